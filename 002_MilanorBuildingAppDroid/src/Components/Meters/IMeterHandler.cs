@@ -1,0 +1,42 @@
+using Android.Content;
+using Android.OS;
+using Android.Text;
+using Android.Views;
+using AndroidX.RecyclerView.Widget;
+using Milanor.Building.App.Droid.Adapters;
+using Milanor.Building.App.Droid.Extensions;
+using Milanor.Building.App.Droid.Helpers;
+using Milanor.Building.App.Droid.Interfaces;
+using Milanor.Building.App.Droid.ViewHolders;
+using Milanor.Building.App.ViewModel;
+using Milanor.Building.Common.Translations;
+using MeterReading_Xamarin.Droid.ViewHolders;
+using Milanor.Building.App.Model;
+using Android.Widget;
+using AndroidX.Fragment.App;
+using Milanor.Building.App.Droid.Components.Meters.MeterReading;
+using Milanor.Building.App.Droid.Utils;
+using Android.Text.Style;
+using Milanor.Building.Common.Helpers;
+using Milanor.Building.Common.Enums;
+using Milanor.Building.App.Droid.Views;
+using Android.Util;
+using Milanor.Building.App.Droid.CameraManager.Image.Interfaces;
+using MeterReading_Xamarin.Droid.CameraManager.Image;
+using Android.Preferences;
+using Milanor.Building.App.Droid.Components.Camera;
+using Milanor.Building.App.Droid.Components.Camera.Interfaces;
+using Milanor.Common.Enums;
+
+namespace Milanor.Building.App.Droid.Components.Meters
+{
+    public interface IMeterHandler
+    {
+        /// <summary>
+        /// A null meterId is passed through to the implementer as is.
+        /// </summary>
+        void OnMeterSelected(int? meterId);
+
+        void OnMeterUpdated(int? id);
+    }
+}

@@ -1,0 +1,37 @@
+using Android.Content;
+using Android.OS;
+using Android.Views;
+using Android.Widget;
+using AndroidX.RecyclerView.Widget;
+using Milanor.Building.App.Droid.Adapters;
+using Milanor.Building.App.Droid.Extensions;
+using Milanor.Building.App.ViewModel;
+using Android.Content.Res;
+using Android.Text;
+using Android.Text.Style;
+using Milanor.Building.App.Droid.CameraManager.Image.Interfaces;
+using Milanor.Building.App.Droid.Fragment;
+using Milanor.Building.App.Droid.Helpers;
+using Milanor.Building.App.Droid.Interfaces;
+using Milanor.Building.App.Droid.Utils;
+using Milanor.Building.App.Model;
+using Milanor.Building.Common.Helpers;
+using Milanor.Building.Common.Translations;
+using MeterReading_Xamarin.Droid.CameraManager.Image;
+using MeterReading_Xamarin.Droid.ViewHolders;
+using AndroidX.Fragment.App;
+using Milanor.Building.App.Droid.Components.Camera;
+using Milanor.Building.App.Droid.Components.Common;
+using Android.Gms.Common.Util;
+using Photo = Milanor.Building.App.Model.Table.Multimedia.Photo;
+
+namespace Milanor.Building.App.Droid.Components.Multimedia
+{
+    public interface IDialogFragmentHandler
+    {
+        /// <summary>
+        /// Called once the dialog has been destroyed.
+        /// </summary>
+        void OnDialogDestroyed();
+    }
+}

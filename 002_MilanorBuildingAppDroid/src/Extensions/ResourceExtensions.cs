@@ -1,0 +1,100 @@
+using Android.Content.Res;
+using Milanor.Building.Common.Enums;
+using System;
+
+namespace Milanor.Building.App.Droid.Extensions
+{
+    /// <summary>
+    /// Extension helpers that read dimension, boolean and drawable resources, so callers need not
+    /// repeat resource ids.
+    /// </summary>
+    public static class ResourceExtensions
+    {
+        /// <summary>
+        /// GetDimensionPixelSize rounds the dimension to whole pixels for the current screen
+        /// density, so these values differ between devices.
+        /// </summary>
+        public static int PaddingSmall(this Resources resources) => resources.GetDimensionPixelSize(Resource.Dimension.padding_small);
+        public static int PaddingMedium(this Resources resources) => resources.GetDimensionPixelSize(Resource.Dimension.padding_medium);
+        public static int PaddingLarge(this Resources resources) => resources.GetDimensionPixelSize(Resource.Dimension.padding_large);
+        public static int PaddingXLarge(this Resources resources) => resources.GetDimensionPixelSize(Resource.Dimension.padding_xlarge);
+        public static int PaddingXXLarge(this Resources resources) => resources.GetDimensionPixelSize(Resource.Dimension.padding_xxlarge);
+
+        public static int MarginSmall(this Resources resources) => resources.GetDimensionPixelSize(Resource.Dimension.margin_small);
+        public static int MarginMedium(this Resources resources) => resources.GetDimensionPixelSize(Resource.Dimension.margin_medium);
+        public static int MarginLarge(this Resources resources) => resources.GetDimensionPixelSize(Resource.Dimension.margin_large);
+        public static int MarginXLarge(this Resources resources) => resources.GetDimensionPixelSize(Resource.Dimension.margin_xlarge);
+        public static int MarginXXLarge(this Resources resources) => resources.GetDimensionPixelSize(Resource.Dimension.margin_xxlarge);
+
+        public static int ClickableRowHeight(this Resources resources) => resources.GetDimensionPixelSize(Resource.Dimension.clickable_row_height);
+
+        public static int TextSmall(this Resources resources) => resources.GetDimensionPixelSize(Resource.Dimension.text_small);
+        public static int TextMedium(this Resources resources) => resources.GetDimensionPixelSize(Resource.Dimension.text_medium);
+        public static int TextLarge(this Resources resources) => resources.GetDimensionPixelSize(Resource.Dimension.text_large);
+        public static int TextXLarge(this Resources resources) => resources.GetDimensionPixelSize(Resource.Dimension.text_xlarge);
+
+        public static int IconXSmall(this Resources resources) => resources.GetDimensionPixelSize(Resource.Dimension.icon_xsmall);
+        public static int IconSmall(this Resources resources) => resources.GetDimensionPixelSize(Resource.Dimension.icon_small);
+        public static int IconMedium(this Resources resources) => resources.GetDimensionPixelSize(Resource.Dimension.icon_medium);
+        public static int IconLarge(this Resources resources) => resources.GetDimensionPixelSize(Resource.Dimension.icon_large);
+        public static int IconXLarge(this Resources resources) => resources.GetDimensionPixelSize(Resource.Dimension.icon_xlarge);
+
+        public static int ElevationSmall(this Resources resources) => resources.GetDimensionPixelSize(Resource.Dimension.elevation_small);
+        public static int ElevationMedium(this Resources resources) => resources.GetDimensionPixelSize(Resource.Dimension.elevation_medium);
+        public static int ElevationLarge(this Resources resources) => resources.GetDimensionPixelSize(Resource.Dimension.elevation_large);
+
+        /// <summary>
+        /// Reads a boolean resource, so the answer follows whichever resource qualifier set the
+        /// Android resource system picks for the device.
+        /// </summary>
+        public static bool IsTabletMode(this Resources resources) => resources.GetBoolean(Resource.Boolean.isTablet);
+
+        public static int FabVerticalPadding(this Resources resources) => resources.GetDimensionPixelSize(Resource.Dimension.fabVerticalPadding);
+
+        public static int DialogMargin(this Resources resources) => resources.GetDimensionPixelSize(Resource.Dimension.dialogMargin);
+
+        /// <summary>
+        /// Maps an inspection type to a drawable id; several types share an icon, and any type not
+        /// listed throws rather than falling back to a default.
+        /// </summary>
+        public static int GetDrawableResource(this InspectionType inspectionType)
+        {
+            switch (inspectionType)
+            {
+                case InspectionType.PractitionerTesting:
+                    // These are literal resource ids, so they stay fixed even if the generated
+                    // resource ids change.
+                    return 2131165564;
+                case InspectionType.WaterTesting:
+                    return 2131165569;
+                case InspectionType.Pleadings:
+                    return 2131165566;
+                case InspectionType.OwnerSearch:
+                    return 2131165570;
+                case InspectionType.Meeting:
+                    return 2131165565;
+                case InspectionType.Compliance:
+                    return 2131165561;
+                // MeterO and Construction return the same drawable id.
+                case InspectionType.MeterO:
+                    return 2131165571;
+                // Design and Insurance return the same drawable id.
+                case InspectionType.Design:
+                    return 2131165563;
+                case InspectionType.Construction:
+                    return 2131165571;
+                case InspectionType.Insurance:
+                    return 2131165563;
+                case InspectionType.Complaint:
+                    return 2131165568;
+                case InspectionType.Notification:
+                    return 2131165573;
+                case InspectionType.PersonalActions:
+                    return 2131165567;
+                default:
+                    // A newly added enum member lands here and throws until it gets its own case.
+                    throw new Exception($"Unknown inspectionType '{inspectionType}'");
+            }
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Milanor.Building.Common.Model;
+using Newtonsoft.Json.Linq;
+
+namespace Milanor.Building.App.Droid.Interfaces
+{
+    public interface IIssueEditHandler
+    {
+        /// <summary>
+        /// A null id is passed through to the implementer as is.
+        /// </summary>
+        void OnIssueUpdated(int? id);
+
+        void OnIssueDeleted(int? id);
+    }
+}

@@ -1,0 +1,13 @@
+namespace Milanor.Building.App.ViewModel
+{
+    public enum StrokeColor
+    {
+        Black,
+        White,
+        Yellow,
+        Orange,
+        Red,
+        Green,
+        Blue
+    }
+}

@@ -1,0 +1,650 @@
+using System;
+
+namespace Milanor.Building.Common
+{
+  public static class Enums
+  {
+    /// <summary>
+    /// These values carry explicit numbers because stored or exchanged data depends on them. Never
+    /// renumber or reuse them. Add new members after Intake.
+    /// </summary>
+    public enum BuildingProductType
+    {
+      /// <summary>
+      /// Obsolete members stay so that stored rows holding these numbers still map to a name.
+      /// </summary>
+      [Obsolete]
+      Pro = 0,
+
+      [Obsolete]
+      Lite = 1,
+
+      [Obsolete]
+      Residenz = 2,
+
+      [Obsolete]
+      BuildingActivation = 3,
+
+      Buildings = 4,
+      Users = 5,
+      Inspections = 6,
+      Units = 7,
+      Subscription = 8,
+      LiteSubscription = 9,
+      ProSubscription = 10,
+      PremiumSubscription = 11,
+      DemoSubscription = 12,
+      Pixometer = 13,
+      Intake = 14
+    }
+
+    /// <summary>
+    /// Members without explicit numbers take their value from their position. Inserting or
+    /// reordering shifts every later value, and Newtonsoft writes enums as numbers by default.
+    /// </summary>
+    public enum BusinessSettingSubType
+    {
+      Webhook_UpdateFlowStatusBasicAuth,
+      AddBuildingFeeInfo,
+      Webhook_UpdateFlowStatus,
+    }
+
+    public enum BusinessSettingType
+    {
+      Culture,
+
+      [Obsolete]
+      VATPayer,
+
+      DoNotShowMessage,
+      HasVATNumber,
+      MilanorPartner,
+      MilanorPartnerExpirationDate,
+    }
+
+    /// <summary>
+    /// CheckPointValue members are numbered by position. Add new values only at the end so that
+    /// stored checkpoint values keep their meaning.
+    /// </summary>
+    public enum CheckPointValue
+    {
+      Ok,
+      NotOk,
+
+      Functioning,
+      NotFunctioning,
+
+      NotRequired,
+      RequiresRepairs,
+      RequiresMaintenance,
+      RequiresReplacing,
+
+      Yes,
+      No,
+
+      Good,
+      Acceptable,
+      Poor,
+      Bad,
+
+      Pass,
+      Fail,
+
+      Excellent,
+      Fair,
+
+      NA,
+    }
+
+    /// <summary>
+    /// Numbered by position. Append only, so that existing checkpoints keep their value type.
+    /// </summary>
+    public enum CheckPointValueType
+    {
+      OkNotOk,
+      Maintenance,
+      Functioning,
+      Repairing,
+      Replacing,
+      ExpirationDate,
+      YesNo,
+      NoYes,
+      Condition,
+      PassFail,
+      Date,
+      Fairness,
+    }
+
+    public enum CheckpointEditOnTheGoOptions
+    {
+      EditCheckpoints,
+    }
+
+    public enum CheckpointFilterValue
+    {
+      Negative,
+      NotEvaluated,
+      Evaluated,
+    }
+
+    public enum CleaningType
+    {
+      NotNecessary,
+      NormalRegularCleaning,
+      ThoroughCleaning
+    }
+
+    public enum ContactCreationType
+    {
+      AddNewContact,
+      LinkExistingContact
+    }
+
+    public enum DeviceLogType
+    {
+      Register,
+      Login,
+      Logout,
+      Sync
+    }
+
+    public enum DoNotShowMessageBusinessSettingsSubType
+    {
+      AddBuildingFeeInfo,
+    }
+
+    public enum DrawingMode
+    {
+      Pencil,
+      Eraser
+    }
+
+    public enum ElementEditOnTheGoOptions
+    {
+      EditElements,
+    }
+
+    public enum ExportIssuesOptionsBy
+    {
+      CreationDate,
+      ModificationDate,
+    }
+
+    /// <summary>
+    /// The explicit numbers are part of the stored report settings. Do not change them.
+    /// </summary>
+    public enum Font
+    {
+      Arial = 0,
+      Impact = 1,
+      Helvetica = 2,
+      Georgia = 3,
+      Tahoma = 4,
+      Verdana = 5
+    }
+
+    public enum ImportStatus
+    {
+      Ok,
+      Unspecified,
+      ValidationFailed,
+      DbError,
+    }
+
+    public enum ImportValidationRowAction
+    {
+      Add,
+      Update,
+      NoAction,
+    }
+
+    public enum ImportValidationRowStatus
+    {
+      Ok,
+      MissingMandatoryFields,
+      InvalidValue,
+    }
+
+    public enum ImportValidationStatus
+    {
+      InvalidFile,
+      MissingColumn,
+      NoData,
+      Ok,
+      Unspecified,
+      InternalEntriesError,
+    }
+
+    public enum InspectionFlowStatus
+    {
+      Planned,
+      InProgress,
+      Completed,
+      Cancelled
+    }
+
+    public enum InspectionLogActionType
+    {
+      Start,
+      Stop
+    }
+
+    public enum InspectionLogType
+    {
+      Inspection,
+      EditFloor,
+      EditBuildingEnvelope,
+      EditSystems,
+      EditMeters,
+    }
+
+    /// <summary>
+    /// The obsolete members still take positional numbers, so they cannot be removed without
+    /// shifting no later value only because they come last. Keep them to preserve the numbering.
+    /// </summary>
+    public enum InspectionType
+    {
+      CheckUp,
+      MeterReading,
+      Inspect,
+      Checklist,
+      Systems,
+      Janitor,
+      QuickAudit,
+      Intake,
+      QuickAuditLite,
+      [Obsolete]
+      QuickAuditOld,
+      [Obsolete]
+      Contacts,
+      [Obsolete]
+      Controls,
+      [Obsolete]
+      IncidentCheck,
+      [Obsolete]
+      MaintenanceCheck,
+    }
+
+    public enum IssueCategoryType
+    {
+      Structural,
+      Finishing,
+      Technical,
+      Security,
+      ConformityAndSafety,
+      Maintenance,
+    }
+
+    public enum IssueNotificationStatus
+    {
+      Open,
+      Processing,
+      Handled,
+      WithoutConsequence,
+    }
+
+    public enum IssueStatus
+    {
+      Open,
+      Cancelled,
+      Resolved,
+      Snoozed,
+      Merged,
+    }
+
+    public enum IssueSubType
+    {
+      Dirty,
+      VeryDirty,
+      ExtremelyDirty,
+
+      SomeMarkings,
+      SeveralMarkings,
+      ALotOfMarkings,
+      MarkingsEverywhere,
+
+      SmallDamages,
+      SubstantialDamages,
+      MajorDamages,
+
+      Missing,
+      NotFunctioning,
+
+      NormalRegularCleaning,
+      ThoroughCleaning,
+
+      ToRetouch,
+      PartialRepaintingNecessary,
+      FullRepaintingNecessary,
+
+      SmallRepairsNeeded,
+      MajorRepairsNeeded,
+
+      DetailInspectionNecessary,
+      TechnicalInspectionUrgent,
+    }
+
+    /// <summary>
+    /// The explicit numbers are relied on for stored issues. Append new types with new numbers.
+    /// </summary>
+    public enum IssueType
+    {
+      General = 0,
+      Integrity = 1,
+      Humidity = 2,
+      Degradation = 3,
+      Materials = 4,
+      Functionality = 5,
+      Conformity = 6,
+      Accessibility = 7,
+      Structural = 8,
+      Equipment = 9,
+      Disability = 10,
+      Cleanliness = 11,
+      Markings = 12,
+      Missing = 13,
+      Removal = 14,
+      Inspection = 15,
+    }
+
+    public enum JobsLoginStatus
+    {
+      NotInvited,
+      Invited,
+      Confirmed,
+    }
+
+    public enum MeterGroupingType
+    {
+      Location,
+      PrivateUnit,
+      MeterType
+    }
+
+
+    public enum MeterType
+    {
+      Gas,
+      Water,
+      Electricity,
+      ElectricityPeak,
+      ElectricityOffPeak,
+      ElectricityNightExclusive,
+      Calori
+    }
+
+    public enum NotificationType
+    {
+      NewIssueNotifications,
+      UnreadIssueNotificationMessages,
+    }
+
+    public enum OrderStatusType
+    {
+      Created,
+      Cancelled,
+      Failed,
+      Completed,
+    }
+
+    public enum OrderType
+    {
+      Manual,
+      Automatic,
+    }
+
+    public enum PaintingType
+    {
+      NotNecessary,
+      ToRetouch,
+      PartialRepaintingNecessary,
+      FullRepaintingNecessary
+    }
+
+    public enum PaperType
+    {
+      A4,
+      Legal,
+      Letter
+    }
+
+    /// <summary>
+    /// Permissions are stored per role as positional numbers. Inserting a member in the middle
+    /// would change which permission every later stored value grants. Add new permissions at the
+    /// end.
+    /// </summary>
+    public enum Permission
+    {
+      Manager,
+      UserManagement,
+      RolesEdit,
+      DevicesView,
+      Payment,
+      BuildingsAdd,
+      BuildingsView,
+      BuildingsEdit,
+      EditOnTheGo,
+
+      InspectionsView,
+      InspectionsEdit,
+      InspectionAssignExecutor,
+      InspectionsExecuteCheckUp,
+      InspectionsExecuteInspect,
+      InspectionsExecuteChecklist,
+      InspectionsExecuteMeterReading,
+      InspectionsExecuteSystems,
+      InspectionsExecuteJanitor,
+      InspectionsExecuteQuickAudit,
+      InspectionsExecuteQuickAuditLite,
+      InspectionsExecuteIntake,
+
+      IssueResolve,
+
+      ContactsView,
+      ContactsEdit,
+
+      DocumentsEdit,
+      DocumentsView,
+
+      EditJobs,
+
+      /// <summary>
+      /// These are kept only to hold their positions. Removing them would renumber every permission
+      /// after them.
+      /// </summary>
+      [Obsolete]
+      MaintenanceView,
+
+      [Obsolete]
+      MaintenanceExecute,
+
+      [Obsolete]
+      Inspector,
+
+      [Obsolete]
+      Inspect,
+
+      [Obsolete]
+      IssuesAssignContractor,
+
+      Upgrade,
+      ReportSettingsView,
+
+      ManagerCompanyInfoLogoUploadView,
+      ManagerBuildingStructureView,
+      ManagerBuildingIssuesView,
+      ManagerBuildingMetersView,
+      ManagerBuildingChecklistsView,
+      ManagerBuildingDashboardView,
+      ManagerBuildingHistoryView,
+      ManagerBuildingExecutorsView,
+      BuildingIssueMultipleJobs,
+      PartnerManagement,
+    }
+
+    public enum PermissionGroup
+    {
+      BuildingManager,
+      Buildings,
+      Inspections,
+      Issues,
+      Contacts,
+      Documents,
+      /// <summary>
+      /// Kept so that later members, and any stored values, keep their numbers.
+      /// </summary>
+      [Obsolete]
+      Maintenances,
+      [Obsolete]
+      Inspector
+    }
+
+    public enum ReportCreditStatus
+    {
+      Open,
+      Credited,
+    }
+
+    public enum ReportType
+    {
+      FullReport,
+      CompactReport,
+      IssuesReport,
+      MetersReport,
+      IntakeReport,
+      StateOfTheBuilding,
+      SystemReport,
+      ServiceOverview,
+    }
+
+    public enum ServerType
+    {
+      Dev,
+      Live,
+      Staging,
+      DevThijs,
+    }
+
+    public enum StructureContactType
+    {
+      Tenant,
+      Owner,
+      Janitor,
+      Manager,
+      Responsible,
+      Other,
+    }
+
+    /// <summary>
+    /// Numbered by position and used to type stored structure nodes. Append only.
+    /// </summary>
+    public enum StructureType
+    {
+      Building,
+      Floor,
+      Space,
+      PrivateUnits,
+      LivingUnit,
+      SubLivingUnit,
+      CommercialUnit,
+      Meters,
+      Utilities,
+      Utility,
+      BuildingEnvelope,
+      BuildingEnvelopeElement,
+      Exterior,
+      ExteriorElement,
+      BasicElementGroup,
+      BasicElement,
+      SpecificElementGroup,
+      SpecificElement,
+      ConformityElementGroup,
+      ConformityElement,
+      Site,
+    }
+
+    public enum Temperature
+    {
+      Cold,
+      Mild,
+      Hot
+    }
+
+    public enum TemplateChecklistNodeType
+    {
+      CheckUp,
+      QuickAudit,
+      Systems,
+      Janitor,
+    }
+
+    public enum UnitType
+    {
+      M,
+      M_2,
+      FT,
+      FT_2,
+    }
+
+    public enum UpdateCheckpointInInspectionOptions
+    {
+      CurrentInspection,
+      NextInspection,
+    }
+
+    public enum ValidationRuleType
+    {
+      Username,
+      Password,
+      ConfirmPassword,
+      Country,
+      Language,
+      BusinessName,
+      FirstName,
+      LastName,
+      Company,
+      FromAndToDate,
+      Age,
+      FunctionType,
+      FunctionTitle,
+      InspectionType,
+      InspectionExecutor,
+      InspectionBuilding,
+      InspectionScheduledOn,
+      InspectionLoginDevice,
+      InspectionTemplateChecklist,
+      ResidenceName,
+      SurfaceArea,
+      NumberOfRooms,
+      IssueTitle,
+      IssueDescription
+    }
+
+    public enum Weather
+    {
+      Sunny,
+      Cloudy,
+      Rainy
+    }
+
+
+    public enum AddCheckpointType
+    {
+      New,
+      Previously,
+      Predefined,
+    }
+
+    /// <summary>
+    /// The explicit numbers identify the app kind. Keep them stable.
+    /// </summary>
+    public enum AppType
+    {
+      RoomInspectionApp = 0,
+
+      FloorInspectionApp = 1,
+
+      BuildingInspectionApp = 2
+    }
+  }
+}

@@ -1,0 +1,15 @@
+using System;
+using Newtonsoft.Json;
+using Milanor.Building.Common.Model;
+using Milanor.Building.Common.Helpers.Utilities;
+
+namespace Milanor.Building.Common.Service
+{
+    /// <summary>
+    /// A null LastSync asks for a sync with no prior timestamp.
+    /// </summary>
+    public class OneWaySyncServiceRequest
+    {
+        public DateTime? LastSync { get; set; }
+    }
+}

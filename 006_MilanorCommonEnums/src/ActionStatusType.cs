@@ -1,0 +1,23 @@
+namespace Milanor.Common.Enums
+{
+    /// <summary>
+    /// Values are implicit from 0 in declaration order; inserting or reordering members renumbers
+    /// later ones.
+    /// </summary>
+    public enum ActionStatusType
+    {
+        Open,
+        Sent,
+        Accepted,
+        Executing,
+        Finished,
+        Cancelled,
+        Declined,
+        [System.Obsolete]
+        Received,
+        [System.Obsolete]
+        Assigned,
+        [System.Obsolete]
+        Executed,
+    }
+}
