@@ -602,11 +602,11 @@ namespace Milanor.Building.App.DAL
             }
             if (deletedDbEntities.Any())
             {
-                HandleException(new MilanorBuildingException("Attempting to insert deleted ClientServerEntities from server", severity:SeverityType.Warning), $"{deletedDbEntities.Count} deleted Entities of type {typeof(T)} were found in the list of Created Entities from server, ignoring insert of these entities.");
+                HandleException(new MilanorBuildingException("Attempting to insert deleted ClientServerEntities from server", severityType: SeverityType.Warning), $"{deletedDbEntities.Count} deleted Entities of type {typeof(T)} were found in the list of Created Entities from server, ignoring insert of these entities.");
             }
             if (updatedDbEntities.Any())
             {
-                HandleException(new MilanorBuildingException("Attempting to insert updated ClientServerEntities from server", severity: SeverityType.Warning), $"{updatedDbEntities.Count} updated Entities of type {typeof(T)} were found in the list of Created Entities from server, updated these entries instead of inserting them.");
+                HandleException(new MilanorBuildingException("Attempting to insert updated ClientServerEntities from server", severityType: SeverityType.Warning), $"{updatedDbEntities.Count} updated Entities of type {typeof(T)} were found in the list of Created Entities from server, updated these entries instead of inserting them.");
             }
         }
 
@@ -655,11 +655,11 @@ namespace Milanor.Building.App.DAL
             }
             if (deletedDbEntities.Any())
             {
-                HandleException(new MilanorBuildingException("Attempting to insert deleted ServerEntities from server", severity: SeverityType.Warning), String.Format("{0} deleted Entities of type {1} were found in the list of Created Entities from server, ignoring insert of these entities.", deletedDbEntities.Count, typeof(T)));
+                HandleException(new MilanorBuildingException("Attempting to insert deleted ServerEntities from server", severityType: SeverityType.Warning), String.Format("{0} deleted Entities of type {1} were found in the list of Created Entities from server, ignoring insert of these entities.", deletedDbEntities.Count, typeof(T)));
             }
             if (updatedDbEntities.Any())
             {
-                HandleException(new MilanorBuildingException("Attempting to insert updated ServerEntities from server", severity: SeverityType.Warning), String.Format("{0} updated Entities of type {1} were found in the list of Created Entities from server, updated these entries instead of inserting them.", updatedDbEntities.Count, typeof(T)));
+                HandleException(new MilanorBuildingException("Attempting to insert updated ServerEntities from server", severityType: SeverityType.Warning), String.Format("{0} updated Entities of type {1} were found in the list of Created Entities from server, updated these entries instead of inserting them.", updatedDbEntities.Count, typeof(T)));
             }
         }
         /// <summary>
@@ -705,7 +705,7 @@ namespace Milanor.Building.App.DAL
             }
             if (updatedDbEntities.Any())
             {
-                HandleException(new MilanorBuildingException("Attempting to insert updated ClientServerEntities from server", severity: SeverityType.Warning), String.Format("{0} updated Entities of type {1} were found in the list of Created Entities from server, updated these entries instead of inserting them.", updatedDbEntities.Count, typeof(T)));
+                HandleException(new MilanorBuildingException("Attempting to insert updated ClientServerEntities from server", severityType: SeverityType.Warning), String.Format("{0} updated Entities of type {1} were found in the list of Created Entities from server, updated these entries instead of inserting them.", updatedDbEntities.Count, typeof(T)));
             }
         }
         /// <summary>

@@ -1,9 +1,7 @@
 using System;
 
-namespace Milanor.Building.Common
+namespace Milanor.Building.Common.Enums
 {
-  public static class Enums
-  {
     /// <summary>
     /// These values carry explicit numbers because stored or exchanged data depends on them. Never
     /// renumber or reuse them. Add new members after Intake.
@@ -273,6 +271,7 @@ namespace Milanor.Building.Common
       Security,
       ConformityAndSafety,
       Maintenance,
+      Inspection,
     }
 
     public enum IssueNotificationStatus
@@ -290,6 +289,12 @@ namespace Milanor.Building.Common
       Resolved,
       Snoozed,
       Merged,
+      Opened = Open,
+      InProgress,
+      Closed,
+      Default,
+      Repaired,
+      Covered,
     }
 
     public enum IssueSubType
@@ -523,6 +528,9 @@ namespace Milanor.Building.Common
       Live,
       Staging,
       DevThijs,
+      Local,
+      AndroidSimulator,
+      Production,
     }
 
     public enum StructureContactType
@@ -561,6 +569,7 @@ namespace Milanor.Building.Common
       ConformityElementGroup,
       ConformityElement,
       Site,
+      Unit,
     }
 
     public enum Temperature
@@ -646,5 +655,4 @@ namespace Milanor.Building.Common
 
       BuildingInspectionApp = 2
     }
-  }
 }

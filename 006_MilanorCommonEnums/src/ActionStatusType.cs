@@ -19,5 +19,23 @@ namespace Milanor.Common.Enums
         Assigned,
         [System.Obsolete]
         Executed,
+        Blocked,
+        Cancel,
+        Closed,
+        Completed,
+        CompletedUncertifiedByTenant,
+        CompletedWithIssue,
+        Created,
+        Done,
+        InProgress,
+        NotStarted,
+        Paused,
+        ReadyForApproval,
+        ReadyForConfirmation,
+        Refused,
+        Rejected,
+        Signed,
+        ToBePlanned,
+        ToDo,
     }
 }

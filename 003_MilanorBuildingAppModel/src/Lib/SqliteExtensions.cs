@@ -7,7 +7,7 @@ namespace Milanor.Building.App.Model.Lib
 {
     public static class SqliteExtensions
     {
-        public static string GetSqlTableName(Type type)
+        public static string GetSqlTableName(this Type type)
         {
             // CustomAttributes only covers attributes declared on the type itself, so a Table
             // attribute on a base class is not used. InflateAttribute rebuilds the attribute to

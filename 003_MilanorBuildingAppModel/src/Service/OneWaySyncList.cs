@@ -6,6 +6,7 @@ namespace Milanor.Building.App.Model.Service
     using Milanor.Building.Common.Model;
     using Milanor.Building.Common.Model.Maintenance;
     using Milanor.Building.Common.Model.Template;
+    using IStructure = Milanor.Building.Common.Model.Template.IStructure;
     using Milanor.Building.Common.Service;
 
     using Newtonsoft.Json;

@@ -1,6 +1,5 @@
 using Milanor.Building.Common.Model;
 using Milanor.Common.Enums;
-using Milanor.Common.Model;
 using Newtonsoft.Json;
 using SQLite;
 using System;

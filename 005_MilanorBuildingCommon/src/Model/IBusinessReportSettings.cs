@@ -1,4 +1,4 @@
-using static Milanor.Building.Common.Enums;
+using Milanor.Building.Common.Enums;
 
 namespace Milanor.Building.Common.Model
 {

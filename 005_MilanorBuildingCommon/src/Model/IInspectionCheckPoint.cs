@@ -1,5 +1,5 @@
 using System;
-using static Milanor.Building.Common.Enums;
+using Milanor.Building.Common.Enums;
 
 namespace Milanor.Building.Common.Model
 {

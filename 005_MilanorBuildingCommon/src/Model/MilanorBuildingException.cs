@@ -12,7 +12,7 @@ namespace Milanor.Building.Common.Model
         /// The stored message always starts with "MilanorBuildingException: ", so wrapping one of
         /// these again repeats that prefix.
         /// </summary>
-        public MilanorBuildingException(string message, Exception innerException = null, ErrorType? type = null, SeverityType? severity = null)
+        public MilanorBuildingException(string message, Exception innerException = null, ErrorType? errorType = null, SeverityType? severityType = null)
             : base("MilanorBuildingException: " + message, innerException)
         {
             // Without an inner exception of this type or explicit arguments, Severity stays Low
@@ -29,8 +29,8 @@ namespace Milanor.Building.Common.Model
                 HelpUrl = exception.HelpUrl;
                 UIMessage = exception.UIMessage;
             }
-            if (type != null) Type = type.Value;
-            if (severity != null) Severity = severity.Value;
+            if (errorType != null) Type = errorType.Value;
+            if (severityType != null) Severity = severityType.Value;
         }
 
         public int? ErrorId { get; set; }

@@ -1,7 +1,6 @@
 using System;
 using Newtonsoft.Json;
 using Milanor.Building.Common.Model;
-using Milanor.Building.Common.Helpers.Utilities;
 
 namespace Milanor.Building.Common.Service
 {

@@ -5,6 +5,7 @@ namespace Milanor.Building.Common.Service {
 	public enum UpdateType {
 		None,
 		Minor,
-		Mayor
+		Major,
+		Unknown
 	}
 }

@@ -31,7 +31,7 @@ namespace Milanor.Building.Common.Translations
                         // Translations.Enums namespace; FloorLevel sits in another namespace and
                         // is not picked up here.
                         var enumTranslationTypes = typeof(EnumTranslations).GetTypeInfo().Assembly.GetTypes().ToList().Where(t => t.Namespace == "Milanor.Building.Common.Translations.Enums").ToList();
-                        var enumTypes = typeof(Milanor.Building.Common.Enums).GetTypeInfo().GetNestedTypes().ToList();
+                        var enumTypes = typeof(EnumTranslations).GetTypeInfo().Assembly.GetTypes().Where(t => t.Namespace == "Milanor.Building.Common.Enums").ToList();
                         foreach (var enumTranslationType in enumTranslationTypes)
                         {
                             var type = enumTypes.FirstOrDefault(t => t.GetTypeInfo().IsEnum && t.Name == enumTranslationType.Name);

@@ -1,3 +1,4 @@
+using Milanor.Building.Common.Enums;
 using Milanor.Common.Enums;
 using System;
 using System.Collections.Generic;

@@ -1,0 +1,7 @@
+namespace Milanor.Common.Enums
+{
+    public enum ActionType
+    {
+        AvisoDeMantenimiento,
+    }
+}

@@ -1,0 +1,6 @@
+namespace Milanor.Common.Enums
+{
+    public enum GenderType
+    {
+    }
+}

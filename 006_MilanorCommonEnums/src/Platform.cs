@@ -1,0 +1,8 @@
+namespace Milanor.Common.Enums
+{
+    public enum Platform
+    {
+        Android,
+        Apple,
+    }
+}

@@ -1,0 +1,14 @@
+namespace Milanor.Common.Enums
+{
+    public enum SeverityType
+    {
+        Debug,
+        Info,
+        Notice,
+        Low,
+        LittleProblem,
+        Warning,
+        Error,
+        Critical,
+    }
+}

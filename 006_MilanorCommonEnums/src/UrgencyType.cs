@@ -1,0 +1,9 @@
+namespace Milanor.Common.Enums
+{
+    public enum UrgencyType
+    {
+        Normal,
+        Medium,
+        Urgent,
+    }
+}
