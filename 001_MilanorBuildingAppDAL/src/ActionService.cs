@@ -24,7 +24,7 @@ namespace Milanor.Building.App.DAL
 			{
 				// The action row goes in first so its generated Id can be copied into the link row
 				// below.
-				await Database.InsertAsync(action);
+				await Database.InsertAsync<IAction>(action);
 
 				var issueAction = new IssueAction
 				{
@@ -32,7 +32,7 @@ namespace Milanor.Building.App.DAL
 					IssueId = issueId,
 					IssueGuid = issueGuid
 				};
-				await Database.InsertAsync(issueAction);
+				await Database.InsertAsync<IssueAction>(issueAction);
 
 				// Status is logged only after both inserts succeed, so every log belongs to a
 				// linked action.
@@ -69,7 +69,7 @@ namespace Milanor.Building.App.DAL
 				}
 
 				// Action updaten
-				await Database.UpdateAsync(action);
+				await Database.UpdateAsync<IAction>(action);
 			}
 			catch (Exception exception)
 			{
@@ -217,7 +217,7 @@ namespace Milanor.Building.App.DAL
 					ActionId = actionId,
 					Status = actionStatus
 				};
-				await Database.InsertAsync(actionLog);
+				await Database.InsertAsync<ActionLog>(actionLog);
 			}
 			catch (Exception exception)
 			{

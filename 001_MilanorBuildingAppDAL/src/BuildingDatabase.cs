@@ -1542,7 +1542,7 @@ namespace Milanor.Building.App.DAL
 
 
         /// <inheritdoc />
-        public void InsertFromServer<T>(AClientServerEntity item) where T : AClientServerEntity, new()
+        public void InsertFromServer<T>(T item) where T : AClientServerEntity, new()
         {
             try
             {
@@ -1581,7 +1581,7 @@ namespace Milanor.Building.App.DAL
         }
 
         /// <inheritdoc />
-        public async Task InsertAsync<T>(AClientServerEntity item, bool fromServer = false) where T : AClientServerEntity, new()
+        public async Task InsertAsync<T>(T item, bool fromServer = false) where T : AClientServerEntity, new()
         {
             try
             {
@@ -1670,7 +1670,7 @@ namespace Milanor.Building.App.DAL
         }
 
         /// <inheritdoc />
-        public void Update<T>(AClientServerEntity item, bool fromServer = false) where T : AClientServerEntity
+        public void Update<T>(T item, bool fromServer = false) where T : AClientServerEntity
         {
             try
             {
@@ -1717,7 +1717,7 @@ namespace Milanor.Building.App.DAL
 
 
         /// <inheritdoc />
-        public async Task InsertAllAsync<T>(List<AClientServerEntity> items, bool fromServer = false) where T : AClientServerEntity, new()
+        public async Task InsertAllAsync<T>(List<T> items, bool fromServer = false) where T : AClientServerEntity, new()
         {
             AClientServerEntity? itemToInsert = null;
             try
@@ -1895,7 +1895,7 @@ namespace Milanor.Building.App.DAL
         }
 
         /// <inheritdoc />
-        public void Insert<T>(IEntity item) where T : IEntity
+        public void Insert<T>(T item) where T : IEntity
         {
             try
             {
@@ -2077,7 +2077,7 @@ namespace Milanor.Building.App.DAL
         }
 
         /// <inheritdoc />
-        public async Task UpdateAsync<T>(AClientServerEntity item, bool fromServer = false) where T : AClientServerEntity
+        public async Task UpdateAsync<T>(T item, bool fromServer = false) where T : AClientServerEntity
         {
             await Task.Run(() => Update<T>(item, fromServer));
         }

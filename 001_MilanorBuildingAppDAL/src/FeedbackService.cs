@@ -45,7 +45,7 @@ namespace Milanor.Building.App.DAL
 											Message = message,
 											DeviceInfo = deviceInfo
 										});
-					success = feedbackResponse.Code == ServiceResponseCode.Success;
+					success = feedbackResponse.Code == ErrorType.Success;
 				});
 			} 
 			catch(Exception exception)

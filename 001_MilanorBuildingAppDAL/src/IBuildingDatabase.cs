@@ -34,14 +34,14 @@ namespace Milanor.Building.App.DAL
         /// The fromServer overloads separate rows received from the server from rows created on the
         /// device.
         /// </summary>
-        void InsertFromServer<T>(AClientServerEntity item) where T : AClientServerEntity, new();
-        Task InsertAsync<T>(AClientServerEntity item, bool fromServer = false) where T : AClientServerEntity, new();
-        void Update<T>(AClientServerEntity item, bool fromServer = false) where T : AClientServerEntity;
-        Task InsertAllAsync<T>(List<AClientServerEntity> items, bool fromServer = false) where T : AClientServerEntity, new();
+        void InsertFromServer<T>(T item) where T : AClientServerEntity, new();
+        Task InsertAsync<T>(T item, bool fromServer = false) where T : AClientServerEntity, new();
+        void Update<T>(T item, bool fromServer = false) where T : AClientServerEntity;
+        Task InsertAllAsync<T>(List<T> items, bool fromServer = false) where T : AClientServerEntity, new();
         /// <summary>
         /// IEntity overloads have no fromServer flag.
         /// </summary>
-        void Insert<T>(IEntity item) where T : IEntity;
+        void Insert<T>(T item) where T : IEntity;
         void Update<T>(IEntity item) where T : IEntity;
         void Delete<T>(int id) where T : IEntity, new();
         List<T> Query<T>(string query, params object[] args) where T : new();
@@ -49,7 +49,7 @@ namespace Milanor.Building.App.DAL
         T ExecuteScalar<T>(string query, params object[] args);
         Task<T> GetAsync<T>(int id) where T : new();
         Task<T> FindAsync<T>(int id) where T : new();
-        Task UpdateAsync<T>(AClientServerEntity item, bool fromServer = false) where T : AClientServerEntity;
+        Task UpdateAsync<T>(T item, bool fromServer = false) where T : AClientServerEntity;
         Task UpdateAsync<T>(IEntity item) where T : IEntity;
         Task DeleteAsync<T>(int id) where T : IEntity, new();
         Task<List<T>> QueryAsync<T>(string query, params object[] args) where T : new();

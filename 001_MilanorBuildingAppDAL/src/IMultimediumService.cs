@@ -62,6 +62,6 @@ namespace Milanor.Building.App.DAL
         /// <summary>
         /// Covers every structure under the root, each item carrying its structure id.
         /// </summary>
-        List<StructureMultimedium> FullListByRootStructure(int rootStructureId);
+        List<DbResult.StructureMultimedium> FullListByRootStructure(int rootStructureId);
     }
 }

@@ -10,10 +10,8 @@ using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Model;
 using Milanor.Building.Common.Model.Maintenance;
 using Milanor.Building.Common.Model.Report;
-using Milanor.Building.Common.Model.Report.Pedb;
 using Milanor.Building.Common.Model.Template;
 using Milanor.Common.Enums;
-using Milanor.Building.Common.Model.Rating;
 using Milanor.Building.Common.Rules.Business;
 using Milanor.Common.Culture;
 

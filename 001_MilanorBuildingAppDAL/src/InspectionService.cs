@@ -402,7 +402,7 @@ namespace Milanor.Building.App.DAL
 
             using (var transaction = Database.CreateTransactionScope())
             {
-                await Database.InsertAllAsync(structureTemplateCheckPoints.ToList<AClientServerEntity>(), false);
+                await Database.InsertAllAsync(structureTemplateCheckPoints.ToList(), false);
                 transaction.Complete();
             }
         }
@@ -516,7 +516,7 @@ namespace Milanor.Building.App.DAL
 
 					// The document must be inserted first, because each mail row refers to the id
 					// it is given.
-					await this.Database.InsertAsync(document, ignoreBaseProperties: false);
+					await this.Database.InsertAsync(document);
 
 					// Contacts without an e-mail address are skipped, so an empty list or one with
 					// no addresses still yields the document.
@@ -527,7 +527,7 @@ namespace Milanor.Building.App.DAL
 							SentToEmailAddress = contact.Email
 						};
 
-						await this.Database.InsertAsync(mail, ignoreBaseProperties: false);
+						await this.Database.InsertAsync(mail);
 					}
 					transaction.Complete();
 				}

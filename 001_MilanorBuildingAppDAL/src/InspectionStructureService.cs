@@ -37,7 +37,7 @@ namespace Milanor.Building.App.DAL
                 if (finished)
                 {
                     inspectionStructure.IsMarkedAsChecked = finished;
-                    Database.Update(inspectionStructure);
+                    Database.Update<InspectionStructure>(inspectionStructure);
                 }
                 else
                 {

@@ -83,7 +83,7 @@ namespace Milanor.Building.App.DAL
         {
             try
             {
-                await Database.InsertAsync(interventionTeam, false);
+                await Database.InsertAsync<InterventionTeam>(interventionTeam, false);
             }
             catch (Exception exception)
             {

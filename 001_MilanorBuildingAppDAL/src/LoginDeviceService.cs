@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Milanor.Building.App.Model.Table;
-using Milanor.Common.Model;
 
 namespace Milanor.Building.App.DAL
 {

@@ -5,7 +5,6 @@ using System.Security.Cryptography;
 using System.Threading.Tasks;
 using Milanor.Building.App.Model;
 using Milanor.Building.App.DAL.WebApi;
-using Milanor.Building.App.Model.Enum;
 using Milanor.Building.App.Model.Table;
 using Milanor.Building.Common.Model;
 using Milanor.Building.Common.Service;
@@ -45,7 +44,7 @@ namespace Milanor.Building.App.DAL
             var loginResponse =
                 await webApiService.Get<LoginServiceResponse<Login>>(_appProperties.BaseApiLink + "account/login");
 
-            if ((int)loginResponse.Code == (int)BuildingErrorType.Ok)
+            if ((int)loginResponse.Code == (int)ErrorType.Ok)
             {
                 var login = loginResponse.Login;
                 login.PasswordHash = passwordHash;
@@ -56,7 +55,7 @@ namespace Milanor.Building.App.DAL
                 }
                 else
                 {
-                    Database.Update(login);
+                    Database.Update<Login>(login);
                 }
 
                 Database.SetCurrentLogin(Database.Get<Login>(login.Id.Value, false));
@@ -70,7 +69,7 @@ namespace Milanor.Building.App.DAL
                 {
                     alreadyExistingLogin.Username = login.Username;
                     alreadyExistingLogin.PasswordHash = login.PasswordHash;
-                    Database.Update(alreadyExistingLogin);
+                    Database.Update<Login>(alreadyExistingLogin);
                 }
                 else
                 {
@@ -119,7 +118,7 @@ namespace Milanor.Building.App.DAL
                     var registerResponse =
                         await webApiService.Post<RegisterServiceResponse<Login>>(_appProperties.BaseApiLink + "account/register", login);
 
-                    if ((int)registerResponse.Code == (int)BuildingErrorType.Ok)
+                    if ((int)registerResponse.Code == (int)ErrorType.Ok)
                     {
                         login.Id = -1; //Set login id to -1 for current logged in login (which we are registering)
                         Database.Insert(login);
@@ -154,7 +153,7 @@ namespace Milanor.Building.App.DAL
                 webApiService.SetCredentials(Database.CurrentLogin.Username, Database.CurrentLogin.PasswordHash);
 
                 var loginResponse = await webApiService.Get<LoginServiceResponse<Login>>(_appProperties.BaseApiLink + "account/login");
-                if ((int)loginResponse.Code == (int)BuildingErrorType.Ok)
+                if ((int)loginResponse.Code == (int)ErrorType.Ok)
                 {
                     var login = loginResponse.Login;
                     if (Database.CurrentLoginId != login.Id)
@@ -165,7 +164,7 @@ namespace Milanor.Building.App.DAL
                     }
                     else
                     {
-                        Database.Update(login);
+                        Database.Update<Login>(login);
                     }
 
                     Database.SetCurrentLogin(Database.Get<Login>(login.Id.Value, false));
@@ -224,7 +223,7 @@ namespace Milanor.Building.App.DAL
                     if (oldLogin != null)
                     {
                         oldLogin.PasswordHash = loginPasswordHash;
-                        Database.Update(oldLogin);
+                        Database.Update<Login>(oldLogin);
                         Database.SetCurrentLogin(Database.Table<Login>().SingleOrDefault(l => l.PasswordHash != null));
                     }
 
@@ -315,7 +314,7 @@ namespace Milanor.Building.App.DAL
 
             Database.CurrentLogin.PasswordHash = passwordHash;
 
-            Database.Update(Database.CurrentLogin as Login);
+            Database.Update<Login>(Database.CurrentLogin as Login);
         }
 
         public void ClearDatabase(bool withLock = true)

@@ -67,7 +67,7 @@ namespace Milanor.Building.App.DAL
                     {
                         var response = await UploadMultimedium(multimedium.Id.Value, multimediumFile, editedMultimediumFile);
 
-                        if (response.Code == ResponseCode.Success)
+                        if (response.Code == ErrorType.Success)
                         {
                             // nevertheless deleted flag
                             if (!response.Multimedium.IsDeleted)

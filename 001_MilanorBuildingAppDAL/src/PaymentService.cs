@@ -56,7 +56,7 @@ namespace Milanor.Building.App.DAL
 
                 var response = await webServiceClient.Post<ServiceResponse>(_appProperties.BaseApiLink.AddSlashIfNeeded() + $"Payment/AddAppstorePurchase", request);
                 // Any code other than Ok counts as failure.
-                if (response.Code != Communication.WebApi.Responses.WebApiResponseCode.Ok)
+                if (response.Code != ErrorType.Ok)
                     throw new MilanorBuildingException($"Failed adding purchase: responseCode:'{response?.Code}'", ErrorType: ErrorType.Connection);
             }
             catch (Exception ex)
@@ -85,7 +85,7 @@ namespace Milanor.Building.App.DAL
                 };
 
                 var response = await webServiceClient.Post<ServiceResponse>(_appProperties.BaseApiLink.AddSlashIfNeeded() + $"Payment/AddPlaystorePurchase", request);
-                if (response.Code != Communication.WebApi.Responses.WebApiResponseCode.Ok)
+                if (response.Code != ErrorType.Ok)
                     throw new MilanorBuildingException($"Failed adding purchase: responseCode:'{response?.Code}'", ErrorType: ErrorType.Connection);
             }
             catch (Exception ex)

@@ -71,7 +71,7 @@ namespace Milanor.Building.App.DAL
                     var response = await webApiService.Post<ReservedIdResponse<ReservedIdRange>>($"{webServiceUrl}", request);
                     // Only a Success code inserts ranges; response is dereferenced first, so a
                     // null response throws there rather than reaching the message below.
-                    if (response.Code == ServiceResponseCode.Success)
+                    if (response.Code == ErrorType.Success)
                     {
                         foreach (var reservedIdRange in response.ReservedIdRanges)
                         {
@@ -125,7 +125,7 @@ namespace Milanor.Building.App.DAL
             var webServiceUrl = _appProperties.BaseApiLink + "reservedId";
             var response = webApiService.Post<ReservedIdResponse<ReservedIdRange>>($"{webServiceUrl}",
                 request).Result;
-            if (response.Code == ServiceResponseCode.Success)
+            if (response.Code == ErrorType.Success)
             {
                 foreach (var reservedIdRange in response.ReservedIdRanges)
                 {

@@ -5,8 +5,6 @@ using System.Threading.Tasks;
 using AutoMapper;
 using Milanor.Building.App.Model;
 using Milanor.Building.App.Model.Table;
-using Milanor.Building.Common.Exceptions;
-using Milanor.Building.Common.API;
 using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Helpers;
 using Milanor.Building.Common.Rules.Business;
@@ -161,16 +159,14 @@ namespace Milanor.Building.App.DAL
                         copiedStructureResult.Structure.Index++;
                     }
 
-                    await Database.UpdateAsync<Structure>(copiedStructureResult.Structure, saveHistory: false).ConfigureAwait(false);
+                    await Database.UpdateAsync<Structure>(copiedStructureResult.Structure).ConfigureAwait(false);
 
                     // Checkpoints and meters are inserted only after every structure copy has its
                     // id, because the meter ids are remapped during the recursion. The HasValue
                     // filter inserts only rows that have not been saved yet.
-                    await Database.InsertAllAsync<StructureTemplateCheckPoint>(copiedStructureResult.StructureTemplateCheckPoints.Where(c => !c.Id.HasValue).ToList<AClientServerEntity>(),
-                        saveHistory: false);
+                    await Database.InsertAllAsync<StructureTemplateCheckPoint>(copiedStructureResult.StructureTemplateCheckPoints.Where(c => !c.Id.HasValue).ToList());
 
-                    await Database.InsertAllAsync<Meter>(copiedStructureResult.Meters.Where(m => !m.Id.HasValue).ToList<AClientServerEntity>(),
-                        saveHistory: false);
+                    await Database.InsertAllAsync<Meter>(copiedStructureResult.Meters.Where(m => !m.Id.HasValue).ToList());
 
                     transactionScope.Complete();
 
@@ -228,20 +224,20 @@ namespace Milanor.Building.App.DAL
 
             var copiedStructure = GetStructureCopy(structure, structureLabel, parentStructureId, utcNow);
 
-            await Database.InsertAsync<Structure>(copiedStructure, saveHistory: false).ConfigureAwait(false);
+            await Database.InsertAsync<Structure>(copiedStructure).ConfigureAwait(false);
 
             // A structure that is its own building or site root must point at its copy. The copy's
             // id exists only after the insert, so this needs a second update.
             if (structure.BuildingStructureId == structure.Id)
             {
                 copiedStructure.BuildingStructureId = copiedStructure.Id;
-                await Database.UpdateAsync<Structure>(copiedStructure, saveHistory: false).ConfigureAwait(false);
+                await Database.UpdateAsync<Structure>(copiedStructure).ConfigureAwait(false);
             }
 
             if (structure.SiteStructureId == structure.Id)
             {
                 copiedStructure.SiteStructureId = copiedStructure.Id;
-                await Database.UpdateAsync<Structure>(copiedStructure, saveHistory: false).ConfigureAwait(false);
+                await Database.UpdateAsync<Structure>(copiedStructure).ConfigureAwait(false);
             }
 
             if (structure.AddressId != null)
@@ -249,10 +245,10 @@ namespace Milanor.Building.App.DAL
                 // Single throws if the address is deleted or missing, because only non-deleted
                 // addresses were loaded. The whole copy then fails.
                 var copiedAddress = GetAddressCopy(allAddresses.Single(a => a.Id == structure.AddressId), structureLabel, utcNow);
-                await Database.InsertAsync<Address>(copiedAddress, saveHistory: false).ConfigureAwait(false);
+                await Database.InsertAsync<Address>(copiedAddress).ConfigureAwait(false);
 
                 copiedStructure.AddressId = copiedAddress.Id;
-                await Database.UpdateAsync<Structure>(copiedStructure, saveHistory: false).ConfigureAwait(false);
+                await Database.UpdateAsync<Structure>(copiedStructure).ConfigureAwait(false);
             }
 
             if (allStructureTemplateCheckPointsByStructureId.TryGetValue(structure.Id.Value, out var structureCheckPoints))

@@ -7,7 +7,6 @@ using Milanor.Building.Common.Model;
 using Milanor.Building.Common.Rules.Business;
 using Milanor.Building.Common.Translations;
 using Milanor.Common.Enums;
-using Milanor.Common.Mapper;
 using Newtonsoft.Json;
 using SQLite;
 using System;

@@ -643,7 +643,7 @@ namespace Milanor.Building.App.DAL
                         }
                         else if (Database.Find<T>(e.Id.Value) != null)
                         {
-                            Database.Update(e);
+                            Database.Update<T>(e);
                             updatedDbEntities.Add(e);
                         }
                         else
@@ -688,13 +688,13 @@ namespace Milanor.Building.App.DAL
                     // The asynchronous database call is waited on here because this code already
                     // runs on a pool thread via Task.Run, and the caller expects every row to be
                     // written before the transaction completes.
-                    Database.InsertAsync(e, true).Wait();
+                    Database.InsertAsync<T>(e, true).Wait();
                 }
                 catch
                 {
                     if (Database.FindAsync<T>(e.Id.Value) != null)
                     {
-                        Database.UpdateAsync(e, true).Wait();
+                        Database.UpdateAsync<T>(e, true).Wait();
                         updatedDbEntities.Add(e);
                     }
                     else
@@ -722,7 +722,7 @@ namespace Milanor.Building.App.DAL
                     maintenanceEntity.ExistsOnServer = true;
                 }
 
-                Database.UpdateAsync(e, true).Wait();
+                Database.UpdateAsync<T>(e, true).Wait();
             }
         }
         /// <summary>
@@ -743,7 +743,7 @@ namespace Milanor.Building.App.DAL
         {
             foreach (var e in dbEntities)
             {
-                Database.Update(e);
+                Database.Update<T>(e);
             }
         }
 
@@ -755,7 +755,7 @@ namespace Milanor.Building.App.DAL
                 if (e.Id == Database.CurrentLogin.Id)
                     e.PasswordHash = Database.CurrentLogin.PasswordHash;
 
-                Database.Update(e);
+                Database.Update<Login>(e);
             }
         }
 

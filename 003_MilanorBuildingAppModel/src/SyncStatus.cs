@@ -9,5 +9,8 @@ namespace Milanor.Building.App.Model
         InProgress,
         Completed,
         Failed,
+        Error = Failed,
+        Finished = Completed,
+        Running = InProgress,
     }
 }

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Milanor.Building.App.DAL;
 using Milanor.Building.App.Model;
-using Milanor.Building.App.Model.Filter;
 using Milanor.Building.App.Model.Table;
 
 namespace Milanor.Building.App.ViewModel

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Milanor.Building.App.DAL;
 using Milanor.Building.App.Model;
 using Milanor.Building.App.Model.Table;
-using Milanor.Building.App.Model.Filter;
 using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Model;
 using Milanor.Building.Common.Translations;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Milanor.Building.App.DAL;
 using Milanor.Building.App.Model;
-using Milanor.Building.App.Model.Filter;
 using Milanor.Building.App.Model.Table;
 using Milanor.Building.Common.Model;
 using Milanor.Building.Common.Translations;

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Milanor.Building.App.DAL;
 using Milanor.Building.App.Model;
-using Milanor.Building.App.Model.Extensions;
 using Milanor.Building.App.Model.Table;
 using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Translations;

@@ -6,7 +6,6 @@ namespace Milanor.Building.App.ViewModel
     using Milanor.Building.App.DAL;
     using Milanor.Building.App.Model;
     using Milanor.Building.App.Model.Table;
-    using Milanor.Building.App.ViewModel.Rules;
     using Milanor.Common.Enums;
     using Milanor.Building.Common.Enums;
     using Milanor.Building.Common.Translations;

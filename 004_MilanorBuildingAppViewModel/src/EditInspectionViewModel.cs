@@ -9,7 +9,6 @@ namespace Milanor.Building.App.ViewModel
     using Milanor.Building.App.Model;
     using Milanor.Building.App.Model.Table;
     using Milanor.Building.App.Model.Table.Template;
-    using Milanor.Building.App.ViewModel.Rules;
     using Milanor.Common.Enums;
     using Milanor.Building.Common;
     using Milanor.Building.Common.Enums;
@@ -62,7 +61,7 @@ namespace Milanor.Building.App.ViewModel
             get
             {
                 return InspectionBusinessRules
-                    .GetAvailableInspectionTypesToSchedule(InspectionSubject.Building)
+                    .GetAvailableInspectionTypesToSchedule()
                     .Where(it => _inspectionService.CheckPermissionForInspectionType(it, SelectedBuilding?.StructureId) ||
                                  _inspectionService.CheckPermissionForInspectionType(it, SelectedBuilding?.SiteStructureId)).ToList();
             }

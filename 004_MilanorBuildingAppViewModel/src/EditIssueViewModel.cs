@@ -8,7 +8,6 @@ using Milanor.Building.App.Model;
 using Milanor.Building.App.Model.Table;
 using Milanor.Building.App.Model.Table.Maintenance;
 using Milanor.Building.App.Model.Table.Template;
-using Milanor.Building.App.Model.ViewModel;
 using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Model;
 using Milanor.Building.Common.Rules.Business;

@@ -10,7 +10,6 @@ using Milanor.Common.Enums;
 using Action = Milanor.Building.App.Model.Table.Maintenance.Action;
 using Milanor.Building.Common;
 using System.Collections.Generic;
-using Milanor.Common.UserManagement;
 using System.Linq;
 using System.Threading.Tasks;
 

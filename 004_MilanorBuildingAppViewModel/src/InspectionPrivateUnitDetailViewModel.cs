@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Milanor.Building.App.DAL;
 using Milanor.Building.App.Model;
-using Milanor.Building.App.Model.Data;
 using Milanor.Building.App.Model.Table;
 using Milanor.Building.App.ViewModel.Interfaces;
 using Milanor.Building.Common.Enums;

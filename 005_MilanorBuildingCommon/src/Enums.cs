@@ -33,7 +33,9 @@ namespace Milanor.Building.Common.Enums
       PremiumSubscription = 11,
       DemoSubscription = 12,
       Pixometer = 13,
-      Intake = 14
+      Intake = 14,
+      Pedb = 15,
+      Unknown = 16,
     }
 
     /// <summary>
@@ -218,13 +220,16 @@ namespace Milanor.Building.Common.Enums
       Planned,
       InProgress,
       Completed,
-      Cancelled
+      Cancelled,
+      Complete = Completed,
+      Created,
     }
 
     public enum InspectionLogActionType
     {
       Start,
-      Stop
+      Stop,
+      New,
     }
 
     public enum InspectionLogType
@@ -261,6 +266,9 @@ namespace Milanor.Building.Common.Enums
       IncidentCheck,
       [Obsolete]
       MaintenanceCheck,
+      Audit,
+      Default,
+      Pedb,
     }
 
     public enum IssueCategoryType
@@ -485,6 +493,9 @@ namespace Milanor.Building.Common.Enums
       ManagerBuildingExecutorsView,
       BuildingIssueMultipleJobs,
       PartnerManagement,
+      BUILDING_READ,
+      ExecuteSiteStructureInspection,
+      ViewStructure,
     }
 
     public enum PermissionGroup
@@ -570,6 +581,19 @@ namespace Milanor.Building.Common.Enums
       ConformityElement,
       Site,
       Unit,
+      CurrentBusinessStructure,
+      Entrance,
+      Flat,
+      Location,
+      Meter,
+      ParkingSurface,
+      Plot,
+      PrivateUnit,
+      PublicUnit,
+      Rent,
+      SiteStructure,
+      Storey,
+      Terrain,
     }
 
     public enum Temperature
@@ -585,6 +609,7 @@ namespace Milanor.Building.Common.Enums
       QuickAudit,
       Systems,
       Janitor,
+      Default,
     }
 
     public enum UnitType
@@ -653,6 +678,7 @@ namespace Milanor.Building.Common.Enums
 
       FloorInspectionApp = 1,
 
-      BuildingInspectionApp = 2
+      BuildingInspectionApp = 2,
+      Inspection_App = 3,
     }
 }

@@ -21,7 +21,7 @@ namespace Milanor.Building.App.DAL.Template
 
         public void Update(CheckPointInspectionType templateCheckPointInspectionType)
         {
-            Database.Update(templateCheckPointInspectionType);
+            Database.Update<CheckPointInspectionType>(templateCheckPointInspectionType);
         }
 
         public void Delete(int templateCheckPointInspectionTypeId)

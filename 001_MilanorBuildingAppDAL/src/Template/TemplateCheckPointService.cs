@@ -25,7 +25,7 @@ namespace Milanor.Building.App.DAL.Template
 
 		public void Update(CheckPoint templateCheckPoint)
 		{
-			Database.Update(templateCheckPoint);
+			Database.Update<CheckPoint>(templateCheckPoint);
 		}
 
 		public void Delete(int templateCheckPointId)

@@ -18,7 +18,7 @@ namespace Milanor.Building.App.DAL.Template
 
         public void Update(CheckPointStructure templateheckPointStructure)
         {
-            Database.Update(templateheckPointStructure);
+            Database.Update<CheckPointStructure>(templateheckPointStructure);
         }
 
         public void Delete(int templateheckPointStructureId)

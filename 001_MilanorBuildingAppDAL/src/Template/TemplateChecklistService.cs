@@ -5,9 +5,7 @@ using Milanor.Building.Common.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Milanor.Building.App.DAL.Helper;
 using Milanor.Building.Common.Translations;
-using Milanor.Building.App.Model.Utility;
 
 namespace Milanor.Building.App.DAL.Template
 {

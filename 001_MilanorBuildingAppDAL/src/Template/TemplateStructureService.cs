@@ -1,6 +1,7 @@
 using Milanor.Building.App.Model;
 using Milanor.Building.App.Model.Table;
 using Milanor.Building.App.Model.Table.Template;
+using Structure = Milanor.Building.App.Model.Table.Template.Structure;
 using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Rules.Business;
 using Milanor.Building.Common.Translations;
@@ -36,7 +37,7 @@ namespace Milanor.Building.App.DAL.Template
 
 		public void Update(Structure templateStructure)
 		{
-			Database.Update(templateStructure);
+			Database.Update<Structure>(templateStructure);
 		}
 
 		public void Delete(int templateStructureId)

@@ -7,7 +7,7 @@ namespace Milanor.Building.App.Model.Table
     /// A block of ids reserved per table, from StartId to EndId; rows are looked up through the
     /// indexed TableName.
     /// </summary>
-    public class ReservedIdRange : IReservedIdRange
+    public class ReservedIdRange : IReservedIdRange, IEntity
     {
         [PrimaryKey, AutoIncrement]
         public int? Id { get; set; }

@@ -208,7 +208,7 @@ namespace Milanor.Building.App.Droid.Components.Authentication
                 else
                 {
                     var registerResult = await ViewModel.DoRegister();
-                    if (registerResult.Code == ServiceEventCode.Ok)
+                    if (registerResult.Code == ErrorType.Ok)
                     {
                         ((AuthActivity)Activity).OnRegisterSuccess();
                     }
