@@ -8,7 +8,7 @@ using System;
 namespace Milanor.Building.Common.ReportGenerator
 {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorTemplatePreprocessor", "17.2.0.177")]
-    public class CoverPageRazorTemplate : CoverPageRazorTemplateBase
+    public class CoverPageRazorTemplate : RazorTemplateBase
     {
         public BaseReport Model { get; set; }
 

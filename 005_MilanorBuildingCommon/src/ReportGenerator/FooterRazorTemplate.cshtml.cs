@@ -4,7 +4,7 @@ using Milanor.Building.Common.Model.Report;
 namespace Milanor.Building.Common.ReportGenerator
 {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorTemplatePreprocessor", "16.4.0.313")]
-    public class FooterRazorTemplate : FooterRazorTemplateBase
+    public class FooterRazorTemplate : RazorTemplateBase
     {
         public BaseReport Model { get; set; }
 
@@ -44,7 +44,7 @@ namespace Milanor.Building.Common.ReportGenerator
     using Milanor.Building.Common.Model.Report;
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorTemplatePreprocessor", "4.12.3.81")]
-    public class HeaderRazorTemplate : HeaderRazorTemplateBase
+    public class HeaderRazorTemplate : RazorTemplateBase
     {
         public InspectionReport Model { get; set; }
 

@@ -7,7 +7,7 @@ using System.Linq;
 namespace Milanor.Building.Common.ReportGenerator
 {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorTemplatePreprocessor", "16.4.0.308")]
-    public class InspectionCompactReportRazorTemplate : InspectionCompactReportRazorTemplateBase
+    public class InspectionCompactReportRazorTemplate : RazorTemplateBase
     {
         public InspectionReport Model { get; set; }
 

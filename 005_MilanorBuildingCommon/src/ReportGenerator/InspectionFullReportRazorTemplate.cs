@@ -5,7 +5,7 @@ namespace Milanor.Building.Common.ReportGenerator
     using Milanor.Building.Common.Model;
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorTemplatePreprocessor", "17.0.0.343")]
-    public class InspectionFullReportRazorTemplate : InspectionFullReportRazorTemplateBase
+    public class InspectionFullReportRazorTemplate : RazorTemplateBase
     {
 #line hidden
         public Milanor.Building.Common.Model.Report.InspectionReport Model

@@ -15,7 +15,7 @@ namespace Milanor.Building.Common.ReportGenerator
         
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorTemplatePreprocessor", "16.7.0.440")]
-    public class InspectionIntakeReportRazorTemplate : InspectionIntakeReportRazorTemplateBase
+    public class InspectionIntakeReportRazorTemplate : RazorTemplateBase
     {
 #line hidden
 

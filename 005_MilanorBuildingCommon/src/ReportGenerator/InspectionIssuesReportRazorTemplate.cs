@@ -10,7 +10,7 @@ namespace Milanor.Building.Common.ReportGenerator
     using System;
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorTemplatePreprocessor", "16.4.0.308")]
-    public class InspectionIssuesReportRazorTemplate : InspectionIssuesReportRazorTemplateBase
+    public class InspectionIssuesReportRazorTemplate : RazorTemplateBase
     {
         public InspectionReport Model { get; set; }
 
@@ -331,7 +331,7 @@ namespace Milanor.Building.Common.ReportGenerator
     using System;
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorTemplatePreprocessor", "4.12.3.81")]
-    public class InspectionMetersReportRazorTemplate : InspectionMetersReportRazorTemplateBase
+    public class InspectionMetersReportRazorTemplate : RazorTemplateBase
     {
         public InspectionReport Model { get; set; }
 

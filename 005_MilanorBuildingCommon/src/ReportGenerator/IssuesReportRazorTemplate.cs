@@ -8,7 +8,7 @@ namespace Milanor.Building.Common.ReportGenerator
     using System;
 
     [GeneratedCode("RazorTemplatePreprocessor", "17.4.0.312")]
-    public class IssuesReportRazorTemplate : Milanor.Building.Common.ReportGenerator.IssuesReportRazorTemplateBase
+    public class IssuesReportRazorTemplate : RazorTemplateBase
     {
         public Milanor.Building.Common.Model.Report.IssuesReport Model
         {

@@ -1,6 +1,6 @@
 using Milanor.Building.Common.ReportGenerator;
 using Milanor.Building.Common.ReportGenerator.ViewModel;
-using Enums;
+using Milanor.Building.Common.Enums;
 using System;
 
 namespace Milanor.Building.Common.ReportGenerator

@@ -6,7 +6,7 @@ using System.Linq;
 namespace Milanor.Building.Common.ReportGenerator
 {
     [System.CodeDom.Compiler.GeneratedCode("RazorTemplatePreprocessor", "16.4.0.308")]
-    public class TableOfContentsRazorTemplate : TableOfContentsRazorTemplateBase
+    public class TableOfContentsRazorTemplate : RazorTemplateBase
     {
         public InspectionReport Model { get; set; }
 

@@ -7,7 +7,7 @@ namespace Milanor.Building.Common.ReportGenerator {
     /// Class representing a Razor template.
     /// </summary>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorTemplatePreprocessor", "17.5.0.173")]
-    public class UnitInspectionFullReportRazorTemplate : UnitInspectionFullReportRazorTemplateBase {
+    public class UnitInspectionFullReportRazorTemplate : RazorTemplateBase {
         public Milanor.Building.Common.Model.Report.UnitInspectionReport Model { get; set; }
         
         private void Raw(string html)

@@ -48,7 +48,7 @@ namespace Milanor.Building.Common.ReportGenerator
     using System.Linq;
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorTemplatePreprocessor", "16.4.0.308")]
-    public class _CheckPointsRazorTemplate : _CheckPointsRazorTemplateBase
+    public class _CheckPointsRazorTemplate : RazorTemplateBase
     {
 #line hidden
         #line 13 "../../ReportGenerator/Templates/CheckPointsRazorTemplate.cshtml"

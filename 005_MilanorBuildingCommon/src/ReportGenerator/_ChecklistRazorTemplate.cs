@@ -35,7 +35,7 @@ namespace Milanor.Building.Common.ReportGenerator
     using Milanor.Common.Enums;
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorTemplatePreprocessor", "16.4.0.308")]
-    public class _ChecklistRazorTemplate : _ChecklistRazorTemplateBase
+    public class _ChecklistRazorTemplate : RazorTemplateBase
     {
 #line hidden
         #line 9 "../../ReportGenerator/Templates/ChecklistRazorTemplate.cshtml"

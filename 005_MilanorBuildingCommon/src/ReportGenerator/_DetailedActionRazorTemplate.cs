@@ -24,7 +24,7 @@ namespace Milanor.Building.Common.ReportGenerator
     #line hidden
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorTemplatePreprocessor", "2.6.0.0")]
-    public class _DetailedActionRazorTemplate : _DetailedActionRazorTemplateBase
+    public class _DetailedActionRazorTemplate : RazorTemplateBase
     {
 #line hidden
 

@@ -5,7 +5,7 @@ using Milanor.Building.Common.Model.Report;
 using Milanor.Building.Common.ReportGenerator.ViewModel;
 using Milanor.Building.Common.Translations;
 using Milanor.Common.Enums;
-using Enums = Milanor.Building.Common.Model.Enums;
+using Enums = Milanor.Building.Common.Enums;
 
 namespace Milanor.Building.Common.ReportGenerator
 {
@@ -15,7 +15,7 @@ namespace Milanor.Building.Common.ReportGenerator
     using Milanor.Building.Common.Model.Report;
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorTemplatePreprocessor", "2.6.0.0")]
-    public class _IssueRazorTemplate : _IssueRazorTemplateBase
+    public class _IssueRazorTemplate : RazorTemplateBase
     {
 public IssueViewModel Model { get; set; }
 

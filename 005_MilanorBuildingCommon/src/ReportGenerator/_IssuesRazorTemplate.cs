@@ -3,7 +3,7 @@ using Milanor.Building.Common.ReportGenerator.ViewModel;
 namespace Milanor.Building.Common.ReportGenerator
 {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorTemplatePreprocessor", "16.4.0.308")]
-    public class _IssuesRazorTemplate : _IssuesRazorTemplateBase
+    public class _IssuesRazorTemplate : RazorTemplateBase
     {
 public IssuesViewModel Model { get; set; }
 

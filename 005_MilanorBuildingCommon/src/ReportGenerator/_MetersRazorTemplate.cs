@@ -23,6 +23,7 @@ namespace Milanor.Building.Common.ReportGenerator
     
     #line 5 "ReportGenerator/_MetersRazorTemplate.cshtml"
     using Exception = System.Exception;
+    using _MetersRazorTemplateBase = Milanor.Building.Common.ReportGenerator.RazorTemplateBase;
     
     #line default
     #line hidden
@@ -34,13 +35,11 @@ namespace Milanor.Building.Common.ReportGenerator
     #line hidden
     
     #line 7 "ReportGenerator/_MetersRazorTemplate.cshtml"
-    using static Milanor.Building.Common.ReportGenerator.ReportRazorPartialHelper;
     
     #line default
     #line hidden
     
     #line 9 "ReportGenerator/_MetersRazorTemplate.cshtml"
-    using static Milanor.Building.Common.ReportGenerator.RazorGlobalHelper;
     
     #line default
     #line hidden
@@ -52,7 +51,6 @@ namespace Milanor.Building.Common.ReportGenerator
     #line hidden
     
     #line 11 "ReportGenerator/_MetersRazorTemplate.cshtml"
-    using Milanor.Building.Common.Statistics;
     
     #line default
     #line hidden
@@ -64,7 +62,6 @@ namespace Milanor.Building.Common.ReportGenerator
     #line hidden
     
     #line 13 "ReportGenerator/_MetersRazorTemplate.cshtml"
-    using static Milanor.Building.Common.Helper.TypeSpecificTranslationsHelper;
     
     #line default
     #line hidden

@@ -6,7 +6,7 @@ using Milanor.Common.Enums;
 namespace Milanor.Building.Common.ReportGenerator
 {
     [System.CodeDom.Compiler.GeneratedCode("RazorTemplatePreprocessor", "16.4.0.308")]
-    public class _MultimediumRazorTemplate : _MultimediumRazorTemplateBase
+    public class _MultimediumRazorTemplate : RazorTemplateBase
     {
         public Milanor.Building.Common.Model.IMultimedium Model { get; set; }
 

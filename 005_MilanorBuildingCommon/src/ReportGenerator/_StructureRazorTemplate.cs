@@ -11,7 +11,7 @@ using Milanor.Building.Common.Translations;
 namespace Milanor.Building.Common.ReportGenerator
 {
     [System.CodeDom.Compiler.GeneratedCode("RazorTemplatePreprocessor", "17.0.0.343")]
-    public class _StructureRazorTemplate : _StructureRazorTemplateBase
+    public class _StructureRazorTemplate : RazorTemplateBase
     {
         public Milanor.Building.Common.ReportGenerator.ViewModel.StructureViewModel Model { get; set; }
 

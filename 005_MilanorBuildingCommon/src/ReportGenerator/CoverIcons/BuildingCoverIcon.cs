@@ -7,7 +7,7 @@ using Milanor.Building.Common.ReportGenerator.CoverIcons;
 namespace Milanor.Building.Common.ReportGenerator.CoverIcons
 {
     [System.CodeDom.Compiler.GeneratedCode("RazorTemplatePreprocessor", "16.4.0.313")]
-    public class BuildingCoverIcon : BuildingCoverIconBase
+    public class BuildingCoverIcon : RazorTemplateBase
     {
         public Milanor.Building.Common.Model.Report.BaseReport Model { get; set; }
 

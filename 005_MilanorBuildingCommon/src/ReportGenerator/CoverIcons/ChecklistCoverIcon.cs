@@ -7,7 +7,7 @@ using Milanor.Building.Common.ReportGenerator.CoverIcons;
 namespace Milanor.Building.Common.ReportGenerator.CoverIcons
 {
     [System.CodeDom.Compiler.GeneratedCode("RazorTemplatePreprocessor", "16.4.0.313")]
-    public class ChecklistCoverIcon : ChecklistCoverIconBase
+    public class ChecklistCoverIcon : RazorTemplateBase
     {
         public Milanor.Building.Common.Model.Report.BaseReport Model { get; set; }
 

@@ -25,7 +25,6 @@ using System.ComponentModel.DataAnnotations;
 #line hidden
 
 #line 8 ".\src\Milanor.Building.Common\ReportGenerator\CoverIcons\JanitorCoverIcon.cshtml-template"
-using Milanor.Building.Common.ReportGenerator.Markup;
 
 #line default
 #line hidden
@@ -37,13 +36,11 @@ using Milanor.Common.Enums;
 #line hidden
 
 #line 10 ".\src\Milanor.Building.Common\ReportGenerator\CoverIcons\JanitorCoverIcon.cshtml-template"
-using Milanor.Building.Common.Tools;
 
 #line default
 #line hidden
 
 #line 11 ".\src\Milanor.Building.Common\ReportGenerator\CoverIcons\JanitorCoverIcon.cshtml-template"
-using Milanor.Building.Common.Model.Extensions;
 
 #line default
 #line hidden
@@ -67,7 +64,7 @@ using Milanor.Building.Common.Model.Report;
 #line hidden
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorTemplatePreprocessor", "16.4.0.313")]
-    public class JanitorCoverIcon : JanitorCoverIconBase
+    public class JanitorCoverIcon : RazorTemplateBase
     {
 #line hidden
 

@@ -11,7 +11,7 @@ namespace Milanor.Building.Common.ReportGenerator.CoverIcons
     
     #line 2 "..\..\Reports\CoverIcons\MeterReading.cshtml"
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorTemplatePreprocessor", "16.4.0.313")]
-    public class MeterReadingCoverIcon : MeterReadingCoverIconBase
+    public class MeterReadingCoverIcon : RazorTemplateBase
     {
 #line hidden
 

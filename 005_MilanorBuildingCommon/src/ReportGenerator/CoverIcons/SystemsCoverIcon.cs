@@ -11,7 +11,7 @@ namespace Milanor.Building.Common.ReportGenerator.CoverIcons
     
     #line 2 "..\..\Reports\CoverIcons\Systems.cshtml"
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorTemplatePreprocessor", "16.7.0.440")]
-    public class SystemsCoverIcon : SystemsCoverIconBase
+    public class SystemsCoverIcon : RazorTemplateBase
     {
 #line hidden
 
