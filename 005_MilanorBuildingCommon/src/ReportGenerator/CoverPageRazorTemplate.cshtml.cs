@@ -3,6 +3,7 @@ using Milanor.Building.Common.Model.Report;
 using Milanor.Building.Common.ReportGenerator.CoverIcons;
 using Milanor.Building.Common.Translations;
 using Milanor.Common.Enums;
+using Milanor.Building.Common.Enums;
 using System;
 
 namespace Milanor.Building.Common.ReportGenerator
