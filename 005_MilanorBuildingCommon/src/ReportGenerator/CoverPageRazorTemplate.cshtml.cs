@@ -3,12 +3,13 @@ using Milanor.Building.Common.Model.Report;
 using Milanor.Building.Common.ReportGenerator.CoverIcons;
 using Milanor.Building.Common.Translations;
 using Milanor.Common.Enums;
+using Milanor.Building.Common.Enums;
 using System;
 
 namespace Milanor.Building.Common.ReportGenerator
 {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("RazorTemplatePreprocessor", "17.2.0.177")]
-    public class CoverPageRazorTemplate : CoverPageRazorTemplateBase
+    public class CoverPageRazorTemplate : RazorTemplateBase
     {
         public BaseReport Model { get; set; }
 
