@@ -20,7 +20,7 @@ namespace Milanor.Building.App.DAL
         /// <summary>
         /// The exception is returned, not thrown, so callers must throw it themselves to stop.
         /// </summary>
-        protected Common.Model.MilanorBuildingException HandleException(Exception exception, string additionalInfo)
+        protected Common.Model.MilanorBuildingException HandleException(Exception exception, string additionalInfo = null)
         {
             return _errorService.HandleException(exception, additionalInfo);
         }

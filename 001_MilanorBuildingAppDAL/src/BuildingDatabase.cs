@@ -2087,7 +2087,7 @@ namespace Milanor.Building.App.DAL
         /// <inheritdoc />
         public async Task InsertAsync<T>(IEntity item) where T : IEntity
         {
-            await Task.Run(() => Insert<T>(item));
+            await Task.Run(() => Insert<T>((T)item));
         }
         /// <inheritdoc />
         public async Task UpdateAsync<T>(IEntity item) where T : IEntity

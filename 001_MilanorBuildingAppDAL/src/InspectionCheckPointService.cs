@@ -70,7 +70,7 @@ namespace Milanor.Building.App.DAL
 				var inspectionCheckPointMap = inspectionCheckPoints.ToDictionary(i => i.InspectionCheckPointId, i => i);
 
 				// Get Issues for each checkpoint
-				var issues = _issueService.List(inspectionId: inspectionId, statusType: null, onCover: true, structureId: structureId);
+				var issues = _issueService.List(inspectionId: inspectionId, locationStructureId: structureId);
 
 				// Since each InspectionCheckPointDetail has an List of Issues, we need to distribute back, so all issues are discplayed at their corresponding 
 				// InspectionCheckPoint

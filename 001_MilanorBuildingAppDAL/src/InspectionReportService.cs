@@ -176,7 +176,7 @@ namespace Milanor.Building.App.DAL
                     }
                     // When the issues appendix is requested, issues not attached to the inspection
                     // are listed as well.
-                    var inspectionIssues = _issueService.List(inspectionId: inspectionId, includeNotAttachedToInspection: includeIssuesAppendix);
+                    var inspectionIssues = _issueService.List(inspectionId: inspectionId, includeRelatedInspectionIssues: includeIssuesAppendix);
                     foreach (var issue in inspectionIssues)
                     {
                         var reportIssue = BuildingAutoMapper.Map<Common.Model.Report.ReportDetailedIssue>(issue);

@@ -7,8 +7,10 @@ using Milanor.Building.App.DAL.Template;
 using Milanor.Building.App.Model;
 using Milanor.Building.App.Model.Table;
 using Milanor.Building.App.Model.Table.Template;
+using Structure = Milanor.Building.App.Model.Table.Structure;
 using Milanor.Building.Common;
 using Milanor.Building.Common.Enums;
+using Milanor.Building.Common.Extensions;
 using Milanor.Building.Common.Model;
 using Milanor.Building.Common.Rules.Business;
 using Milanor.Common.Enums;
@@ -268,7 +270,7 @@ namespace Milanor.Building.App.DAL
             // Checkpoints are ordered by their template index. A missing index is stored as 0.
             var allCheckPoints = fullChecklist.GetAllCheckpoints().OrderBy(e => e.Index).ToList();
 
-            List<AClientServerEntity> inspectionCheckPoints = new List<AClientServerEntity>();
+            List<InspectionCheckPoint> inspectionCheckPoints = new List<InspectionCheckPoint>();
 
             foreach (ChecklistNodeCheckPoint checklistNodeCheckPoint in allCheckPoints)
             {
@@ -300,7 +302,7 @@ namespace Milanor.Building.App.DAL
             // Only structures with a template count as assets that can carry checkpoints.
             var assetStructures = allStructures.Where(s => s.TemplateStructureId.HasValue);
 
-            var inspectionCheckPoints = new List<AClientServerEntity>();
+            var inspectionCheckPoints = new List<InspectionCheckPoint>();
 
             foreach (var structure in assetStructures)
             {
@@ -471,7 +473,7 @@ namespace Milanor.Building.App.DAL
 			try {
                 // The stored row is read including deleted ones, so updates to a deleted
                 // inspection are silently ignored instead of failing.
-                var ownDBEntity = Database.Get<Inspection>(inspection.Id.Value, ignoreIsDeleted: true);
+                var ownDBEntity = Database.Get<Inspection>(inspection.Id.Value, allowDeleted: true);
                 if (ownDBEntity.IsDeleted)
                     return;
 

@@ -228,7 +228,7 @@ namespace Milanor.Building.App.DAL
                     if (meterReadingDetail.MeterDetail.Meter.LocationStructureId.HasValue)
                     {
                         // Unlike List(int), this path includes the building label.
-                        meterReadingDetail.MeterDetail.LocationPath = _structureService.GetStructurePath(meterReadingDetail.MeterDetail.Meter.LocationStructureId, includeBuildingLabel: true);
+                        meterReadingDetail.MeterDetail.LocationPath = _structureService.GetStructurePath(meterReadingDetail.MeterDetail.Meter.LocationStructureId, withRootLabel: true);
                     }
                     meterReadingDetailList.Add(meterReadingDetail);
                 });

@@ -80,7 +80,7 @@ namespace Milanor.Building.App.DAL
                     // check if there is an edited image file to be retrieved
                     if (multimedium.WithAnnotation && !multimedium.HasEditedFile && multimedium.EditedFileStoreReference != null)
                     {
-                        var editedMultimediumFilePath = _multimediumService.GetFilePath(multimedium.Id.Value, multimedium.Type, editedFile: true);
+                        var editedMultimediumFilePath = _multimediumService.GetFilePath(multimedium.Id.Value, multimedium.Type, withAnnotations: true);
 
                         if (!File.Exists(editedMultimediumFilePath))
                         {

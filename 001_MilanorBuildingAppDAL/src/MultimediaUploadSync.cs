@@ -58,7 +58,7 @@ namespace Milanor.Building.App.DAL
 
                     if (multimedium.WithAnnotation && multimedium.HasEditedFile && multimedium.EditedFileStoreReference == null)
                     {
-                        var editedFilePath = _multimediumService.GetFilePath(multimedium.Id.Value, multimedium.Type, annotatedFile: true);
+                        var editedFilePath = _multimediumService.GetFilePath(multimedium.Id.Value, multimedium.Type, withAnnotations: true);
                         editedMultimediumFile = File.ReadAllBytes(editedFilePath);
                     }
 

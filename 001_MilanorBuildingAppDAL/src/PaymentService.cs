@@ -42,7 +42,7 @@ namespace Milanor.Building.App.DAL
         public async Task AddAppStorePurchase(string appStoreReceipt, string productIdentifier)
         {
             if (!_appConnectivity.TestConnection(_appProperties.BaseApiLink))
-                throw new MilanorBuildingException("No connection", ErrorType: ErrorType.ConnectionFailed, Severity: SeverityType.LittleProblem);
+                throw new MilanorBuildingException("No connection", errorType: ErrorType.ConnectionFailed, severityType: SeverityType.LittleProblem);
             try
             {
                 // A new client is built per call from the current login and handler, so each
@@ -57,7 +57,7 @@ namespace Milanor.Building.App.DAL
                 var response = await webServiceClient.Post<ServiceResponse>(_appProperties.BaseApiLink.AddSlashIfNeeded() + $"Payment/AddAppstorePurchase", request);
                 // Any code other than Ok counts as failure.
                 if (response.Code != ErrorType.Ok)
-                    throw new MilanorBuildingException($"Failed adding purchase: responseCode:'{response?.Code}'", ErrorType: ErrorType.Connection);
+                    throw new MilanorBuildingException($"Failed adding purchase: responseCode:'{response?.Code}'", errorType: ErrorType.Connection);
             }
             catch (Exception ex)
             {
@@ -73,7 +73,7 @@ namespace Milanor.Building.App.DAL
         public async Task AddPlayStorePurchase(string packageName, string productIdentifier, string orderId)
         {
             if (!_appConnectivity.TestConnection(_appProperties.BaseApiLink))
-                throw new MilanorBuildingException("No connection", ErrorType: ErrorType.ConnectionFailed, Severity: SeverityType.LittleProblem);
+                throw new MilanorBuildingException("No connection", errorType: ErrorType.ConnectionFailed, severityType: SeverityType.LittleProblem);
             try
             {
                 var webServiceClient = new WebApiService(_appProperties.GetAppInfo(), _userStoreService.CurrentLogin, _networkClientService.GetHttpClientHandler(), true);
@@ -86,7 +86,7 @@ namespace Milanor.Building.App.DAL
 
                 var response = await webServiceClient.Post<ServiceResponse>(_appProperties.BaseApiLink.AddSlashIfNeeded() + $"Payment/AddPlaystorePurchase", request);
                 if (response.Code != ErrorType.Ok)
-                    throw new MilanorBuildingException($"Failed adding purchase: responseCode:'{response?.Code}'", ErrorType: ErrorType.Connection);
+                    throw new MilanorBuildingException($"Failed adding purchase: responseCode:'{response?.Code}'", errorType: ErrorType.Connection);
             }
             catch (Exception ex)
             {

@@ -594,6 +594,7 @@ namespace Milanor.Building.Common.Enums
       SiteStructure,
       Storey,
       Terrain,
+      PhysicalBuilding,
     }
 
     public enum Temperature

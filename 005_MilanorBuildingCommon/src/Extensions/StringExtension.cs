@@ -22,6 +22,14 @@ namespace Milanor.Building.Common.Extensions
     }
 
     /// <summary>
+    /// The text with a '/' at its end, added only when it has none.
+    /// </summary>
+    public static string AddSlashIfNeeded(this string text)
+    {
+      return text.EndsWith("/") ? text : text + "/";
+    }
+
+    /// <summary>
     /// Returns false rather than throwing for null, blank, malformed or slow-to-check input. This
     /// is a shape check only and does not prove that the address exists.
     /// </summary>
