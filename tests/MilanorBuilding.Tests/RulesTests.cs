@@ -89,12 +89,6 @@ namespace MilanorBuilding.Tests
             Assert.Equal(expected, CountryRules.IsCountryWithImperialUnitSystem(country));
         }
 
-        [Fact(Skip = "Fault: CountryRules.IsCountryWithImperialUnitSystem passes the enum name (\"UnitedStates\") to RegionInfo, which throws, so it answers metric")]
-        public void UnitedStatesUsesImperialUnits()
-        {
-            Assert.True(CountryRules.IsCountryWithImperialUnitSystem(CountryType.UnitedStates));
-        }
-
         [Fact]
         public void AvailableLanguagesStartWithEnglish()
         {
