@@ -1,9 +1,7 @@
 using System;
 
-namespace Milanor.Building.Common
+namespace Milanor.Building.Common.Enums
 {
-  public static class Enums
-  {
     /// <summary>
     /// These values carry explicit numbers because stored or exchanged data depends on them. Never
     /// renumber or reuse them. Add new members after Intake.
@@ -35,7 +33,9 @@ namespace Milanor.Building.Common
       PremiumSubscription = 11,
       DemoSubscription = 12,
       Pixometer = 13,
-      Intake = 14
+      Intake = 14,
+      Pedb = 15,
+      Unknown = 16,
     }
 
     /// <summary>
@@ -220,13 +220,16 @@ namespace Milanor.Building.Common
       Planned,
       InProgress,
       Completed,
-      Cancelled
+      Cancelled,
+      Complete = Completed,
+      Created,
     }
 
     public enum InspectionLogActionType
     {
       Start,
-      Stop
+      Stop,
+      New,
     }
 
     public enum InspectionLogType
@@ -263,6 +266,9 @@ namespace Milanor.Building.Common
       IncidentCheck,
       [Obsolete]
       MaintenanceCheck,
+      Audit,
+      Default,
+      Pedb,
     }
 
     public enum IssueCategoryType
@@ -273,6 +279,7 @@ namespace Milanor.Building.Common
       Security,
       ConformityAndSafety,
       Maintenance,
+      Inspection,
     }
 
     public enum IssueNotificationStatus
@@ -290,6 +297,12 @@ namespace Milanor.Building.Common
       Resolved,
       Snoozed,
       Merged,
+      Opened = Open,
+      InProgress,
+      Closed,
+      Default,
+      Repaired,
+      Covered,
     }
 
     public enum IssueSubType
@@ -480,6 +493,9 @@ namespace Milanor.Building.Common
       ManagerBuildingExecutorsView,
       BuildingIssueMultipleJobs,
       PartnerManagement,
+      BUILDING_READ,
+      ExecuteSiteStructureInspection,
+      ViewStructure,
     }
 
     public enum PermissionGroup
@@ -523,6 +539,9 @@ namespace Milanor.Building.Common
       Live,
       Staging,
       DevThijs,
+      Local,
+      AndroidSimulator,
+      Production,
     }
 
     public enum StructureContactType
@@ -561,6 +580,20 @@ namespace Milanor.Building.Common
       ConformityElementGroup,
       ConformityElement,
       Site,
+      Unit,
+      CurrentBusinessStructure,
+      Entrance,
+      Flat,
+      Location,
+      Meter,
+      ParkingSurface,
+      Plot,
+      PrivateUnit,
+      PublicUnit,
+      Rent,
+      SiteStructure,
+      Storey,
+      Terrain,
     }
 
     public enum Temperature
@@ -576,6 +609,7 @@ namespace Milanor.Building.Common
       QuickAudit,
       Systems,
       Janitor,
+      Default,
     }
 
     public enum UnitType
@@ -644,7 +678,7 @@ namespace Milanor.Building.Common
 
       FloorInspectionApp = 1,
 
-      BuildingInspectionApp = 2
+      BuildingInspectionApp = 2,
+      Inspection_App = 3,
     }
-  }
 }
