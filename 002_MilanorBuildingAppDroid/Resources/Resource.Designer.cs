@@ -560,98 +560,98 @@ namespace Milanor.Building.App.Droid
 			// aapt resource value: 0x7F070010
 			public const int Edit = 2131165200;
 			
-			// aapt resource value: 0x7F070084
-			public const int Enum_ActionType_AvisoDeMantenimiento = 2131165316;
+			// aapt resource value: 0x7F0700A8
+			public const int Enum_ActionType_AvisoDeMantenimiento = 2131165352;
 			
-			// aapt resource value: 0x7F070085
-			public const int Enum_ActionType_AvisoDeMantenimiento_Thick = 2131165317;
+			// aapt resource value: 0x7F0700A9
+			public const int Enum_ActionType_AvisoDeMantenimiento_Thick = 2131165353;
 			
-			// aapt resource value: 0x7F070086
-			public const int Enum_ActionType_CancelInspection = 2131165318;
+			// aapt resource value: 0x7F0700AA
+			public const int Enum_ActionType_CancelInspection = 2131165354;
 			
-			// aapt resource value: 0x7F070087
-			public const int Enum_ActionType_CancelInspection_Thick = 2131165319;
+			// aapt resource value: 0x7F0700AB
+			public const int Enum_ActionType_CancelInspection_Thick = 2131165355;
 			
-			// aapt resource value: 0x7F070088
-			public const int Enum_ActionType_Cancelled = 2131165320;
+			// aapt resource value: 0x7F0700AC
+			public const int Enum_ActionType_Cancelled = 2131165356;
 			
-			// aapt resource value: 0x7F070089
-			public const int Enum_ActionType_Cancelled_Thick = 2131165321;
+			// aapt resource value: 0x7F0700AD
+			public const int Enum_ActionType_Cancelled_Thick = 2131165357;
 			
-			// aapt resource value: 0x7F07008A
-			public const int Enum_ActionType_Close = 2131165322;
+			// aapt resource value: 0x7F0700AE
+			public const int Enum_ActionType_Close = 2131165358;
 			
-			// aapt resource value: 0x7F07008C
-			public const int Enum_ActionType_Close_Thick = 2131165324;
+			// aapt resource value: 0x7F0700AF
+			public const int Enum_ActionType_Close_Thick = 2131165359;
 			
-			// aapt resource value: 0x7F07008D
-			public const int Enum_ActionType_Created = 2131165325;
+			// aapt resource value: 0x7F0700B0
+			public const int Enum_ActionType_Created = 2131165360;
 			
-			// aapt resource value: 0x7F07008E
-			public const int Enum_ActionType_Created_Thick = 2131165326;
+			// aapt resource value: 0x7F0700B1
+			public const int Enum_ActionType_Created_Thick = 2131165361;
 			
-			// aapt resource value: 0x7F07008F
-			public const int Enum_ActionType_End = 2131165327;
+			// aapt resource value: 0x7F0700B2
+			public const int Enum_ActionType_End = 2131165362;
 			
-			// aapt resource value: 0x7F070090
-			public const int Enum_ActionType_End_Thick = 2131165328;
+			// aapt resource value: 0x7F0700B3
+			public const int Enum_ActionType_End_Thick = 2131165363;
 			
-			// aapt resource value: 0x7F070091
-			public const int Enum_ActionType_Finished = 2131165329;
+			// aapt resource value: 0x7F0700B4
+			public const int Enum_ActionType_Finished = 2131165364;
 			
-			// aapt resource value: 0x7F070092
-			public const int Enum_ActionType_Finished_Thick = 2131165330;
+			// aapt resource value: 0x7F0700B5
+			public const int Enum_ActionType_Finished_Thick = 2131165365;
 			
-			// aapt resource value: 0x7F070093
-			public const int Enum_ActionType_InspectionEnd = 2131165331;
+			// aapt resource value: 0x7F0700B6
+			public const int Enum_ActionType_InspectionEnd = 2131165366;
 			
-			// aapt resource value: 0x7F070094
-			public const int Enum_ActionType_InspectionEnd_Thick = 2131165332;
+			// aapt resource value: 0x7F0700B7
+			public const int Enum_ActionType_InspectionEnd_Thick = 2131165367;
 			
-			// aapt resource value: 0x7F070095
-			public const int Enum_ActionType_MarkedAsResumed = 2131165333;
+			// aapt resource value: 0x7F0700B8
+			public const int Enum_ActionType_MarkedAsResumed = 2131165368;
 			
-			// aapt resource value: 0x7F070096
-			public const int Enum_ActionType_MarkedAsResumed_Thick = 2131165334;
+			// aapt resource value: 0x7F0700B9
+			public const int Enum_ActionType_MarkedAsResumed_Thick = 2131165369;
 			
-			// aapt resource value: 0x7F070097
-			public const int Enum_ActionType_MarkedAsStarted = 2131165335;
+			// aapt resource value: 0x7F0700BA
+			public const int Enum_ActionType_MarkedAsStarted = 2131165370;
 			
-			// aapt resource value: 0x7F070098
-			public const int Enum_ActionType_MarkedAsStarted_Thick = 2131165336;
+			// aapt resource value: 0x7F0700BB
+			public const int Enum_ActionType_MarkedAsStarted_Thick = 2131165371;
 			
-			// aapt resource value: 0x7F070099
-			public const int Enum_ActionType_New = 2131165337;
+			// aapt resource value: 0x7F0700BC
+			public const int Enum_ActionType_New = 2131165372;
 			
-			// aapt resource value: 0x7F07009A
-			public const int Enum_ActionType_New_Thick = 2131165338;
+			// aapt resource value: 0x7F0700BD
+			public const int Enum_ActionType_New_Thick = 2131165373;
 			
-			// aapt resource value: 0x7F07009B
-			public const int Enum_ActionType_Start = 2131165339;
+			// aapt resource value: 0x7F0700BE
+			public const int Enum_ActionType_Start = 2131165374;
 			
-			// aapt resource value: 0x7F07009C
-			public const int Enum_ActionType_Start_Thick = 2131165340;
+			// aapt resource value: 0x7F0700BF
+			public const int Enum_ActionType_Start_Thick = 2131165375;
 			
-			// aapt resource value: 0x7F07009D
-			public const int Enum_InspectionType_Assessment = 2131165341;
+			// aapt resource value: 0x7F0700C0
+			public const int Enum_InspectionType_Assessment = 2131165376;
 			
-			// aapt resource value: 0x7F07009E
-			public const int Enum_InspectionType_Audit = 2131165342;
+			// aapt resource value: 0x7F0700C1
+			public const int Enum_InspectionType_Audit = 2131165377;
 			
-			// aapt resource value: 0x7F07009F
-			public const int Enum_InspectionType_AutomatedSafetyHealthInspection = 2131165343;
+			// aapt resource value: 0x7F0700C2
+			public const int Enum_InspectionType_AutomatedSafetyHealthInspection = 2131165378;
 			
-			// aapt resource value: 0x7F0700A0
-			public const int Enum_InspectionType_Check = 2131165344;
+			// aapt resource value: 0x7F0700C3
+			public const int Enum_InspectionType_Check = 2131165379;
 			
-			// aapt resource value: 0x7F0700A1
-			public const int Enum_InspectionType_CheckList = 2131165345;
+			// aapt resource value: 0x7F0700C4
+			public const int Enum_InspectionType_CheckList = 2131165380;
 			
-			// aapt resource value: 0x7F0700A2
-			public const int Enum_InspectionType_CheckUp = 2131165346;
+			// aapt resource value: 0x7F0700C5
+			public const int Enum_InspectionType_CheckUp = 2131165381;
 			
-			// aapt resource value: 0x7F0700A3
-			public const int Enum_InspectionType_Checklist = 2131165347;
+			// aapt resource value: 0x7F0700C6
+			public const int Enum_InspectionType_Checklist = 2131165382;
 			
 			// aapt resource value: 0x7F070180
 			public const int Enum_InspectionType_Complaint = 2131165568;
@@ -659,86 +659,86 @@ namespace Milanor.Building.App.Droid
 			// aapt resource value: 0x7F070179
 			public const int Enum_InspectionType_Compliance = 2131165561;
 			
-			// aapt resource value: 0x7F0700A4
-			public const int Enum_InspectionType_Construction = 2131165348;
+			// aapt resource value: 0x7F0700C7
+			public const int Enum_InspectionType_Construction = 2131165383;
 			
-			// aapt resource value: 0x7F0700A5
-			public const int Enum_InspectionType_Contacts = 2131165349;
+			// aapt resource value: 0x7F0700C8
+			public const int Enum_InspectionType_Contacts = 2131165384;
 			
-			// aapt resource value: 0x7F0700A6
-			public const int Enum_InspectionType_Controls = 2131165350;
+			// aapt resource value: 0x7F0700C9
+			public const int Enum_InspectionType_Controls = 2131165385;
 			
-			// aapt resource value: 0x7F0700A7
-			public const int Enum_InspectionType_Default = 2131165351;
+			// aapt resource value: 0x7F0700CA
+			public const int Enum_InspectionType_Default = 2131165386;
 			
 			// aapt resource value: 0x7F07017B
 			public const int Enum_InspectionType_Design = 2131165563;
 			
-			// aapt resource value: 0x7F0700A8
-			public const int Enum_InspectionType_DwellingIntake = 2131165352;
+			// aapt resource value: 0x7F0700CB
+			public const int Enum_InspectionType_DwellingIntake = 2131165387;
 			
-			// aapt resource value: 0x7F0700A9
-			public const int Enum_InspectionType_Element = 2131165353;
+			// aapt resource value: 0x7F0700CC
+			public const int Enum_InspectionType_Element = 2131165388;
 			
-			// aapt resource value: 0x7F0700AA
-			public const int Enum_InspectionType_GeneralInspection = 2131165354;
+			// aapt resource value: 0x7F0700CD
+			public const int Enum_InspectionType_GeneralInspection = 2131165389;
 			
-			// aapt resource value: 0x7F0700AB
-			public const int Enum_InspectionType_IncidentCheck = 2131165355;
+			// aapt resource value: 0x7F0700CE
+			public const int Enum_InspectionType_IncidentCheck = 2131165390;
 			
-			// aapt resource value: 0x7F0700AC
-			public const int Enum_InspectionType_InlineJsonCheckup = 2131165356;
+			// aapt resource value: 0x7F0700CF
+			public const int Enum_InspectionType_InlineJsonCheckup = 2131165391;
 			
-			// aapt resource value: 0x7F0700AD
-			public const int Enum_InspectionType_Inspect = 2131165357;
+			// aapt resource value: 0x7F0700D0
+			public const int Enum_InspectionType_Inspect = 2131165392;
 			
-			// aapt resource value: 0x7F0700AE
-			public const int Enum_InspectionType_Inspection = 2131165358;
+			// aapt resource value: 0x7F0700D1
+			public const int Enum_InspectionType_Inspection = 2131165393;
 			
-			// aapt resource value: 0x7F0700AF
-			public const int Enum_InspectionType_Insurance = 2131165359;
+			// aapt resource value: 0x7F0700D2
+			public const int Enum_InspectionType_Insurance = 2131165394;
 			
-			// aapt resource value: 0x7F0700B0
-			public const int Enum_InspectionType_Intake = 2131165360;
+			// aapt resource value: 0x7F0700D3
+			public const int Enum_InspectionType_Intake = 2131165395;
 			
-			// aapt resource value: 0x7F0700B1
-			public const int Enum_InspectionType_IntakeInspection = 2131165361;
+			// aapt resource value: 0x7F0700D4
+			public const int Enum_InspectionType_IntakeInspection = 2131165396;
 			
-			// aapt resource value: 0x7F0700B2
-			public const int Enum_InspectionType_Janitor = 2131165362;
+			// aapt resource value: 0x7F0700D5
+			public const int Enum_InspectionType_Janitor = 2131165397;
 			
-			// aapt resource value: 0x7F0700B3
-			public const int Enum_InspectionType_LiabilityInspection = 2131165363;
+			// aapt resource value: 0x7F0700D6
+			public const int Enum_InspectionType_LiabilityInspection = 2131165398;
 			
-			// aapt resource value: 0x7F0700B4
-			public const int Enum_InspectionType_MaintenanceCheck = 2131165364;
+			// aapt resource value: 0x7F0700D7
+			public const int Enum_InspectionType_MaintenanceCheck = 2131165399;
 			
 			// aapt resource value: 0x7F07017D
 			public const int Enum_InspectionType_Meeting = 2131165565;
 			
-			// aapt resource value: 0x7F0700B5
-			public const int Enum_InspectionType_Meter = 2131165365;
+			// aapt resource value: 0x7F0700D8
+			public const int Enum_InspectionType_Meter = 2131165400;
 			
 			// aapt resource value: 0x7F070183
 			public const int Enum_InspectionType_MeterO = 2131165571;
 			
-			// aapt resource value: 0x7F0700B6
-			public const int Enum_InspectionType_MeterReading = 2131165366;
+			// aapt resource value: 0x7F0700D9
+			public const int Enum_InspectionType_MeterReading = 2131165401;
 			
-			// aapt resource value: 0x7F0700B7
-			public const int Enum_InspectionType_None = 2131165367;
+			// aapt resource value: 0x7F0700DA
+			public const int Enum_InspectionType_None = 2131165402;
 			
 			// aapt resource value: 0x7F070185
 			public const int Enum_InspectionType_Notification = 2131165573;
 			
-			// aapt resource value: 0x7F0700B8
-			public const int Enum_InspectionType_OnSite = 2131165368;
+			// aapt resource value: 0x7F0700DB
+			public const int Enum_InspectionType_OnSite = 2131165403;
 			
 			// aapt resource value: 0x7F070182
 			public const int Enum_InspectionType_OwnerSearch = 2131165570;
 			
-			// aapt resource value: 0x7F0700B9
-			public const int Enum_InspectionType_Pedb = 2131165369;
+			// aapt resource value: 0x7F0700DC
+			public const int Enum_InspectionType_Pedb = 2131165404;
 			
 			// aapt resource value: 0x7F07017F
 			public const int Enum_InspectionType_PersonalActions = 2131165567;
@@ -746,89 +746,89 @@ namespace Milanor.Building.App.Droid
 			// aapt resource value: 0x7F07017E
 			public const int Enum_InspectionType_Pleadings = 2131165566;
 			
-			// aapt resource value: 0x7F0700BA
-			public const int Enum_InspectionType_PowerMeter = 2131165370;
+			// aapt resource value: 0x7F0700DD
+			public const int Enum_InspectionType_PowerMeter = 2131165405;
 			
 			// aapt resource value: 0x7F07017C
 			public const int Enum_InspectionType_PractitionerTesting = 2131165564;
 			
-			// aapt resource value: 0x7F0700BB
-			public const int Enum_InspectionType_Private = 2131165371;
+			// aapt resource value: 0x7F0700DE
+			public const int Enum_InspectionType_Private = 2131165406;
 			
-			// aapt resource value: 0x7F0700BC
-			public const int Enum_InspectionType_QuickAudit = 2131165372;
+			// aapt resource value: 0x7F0700DF
+			public const int Enum_InspectionType_QuickAudit = 2131165407;
 			
-			// aapt resource value: 0x7F0700BD
-			public const int Enum_InspectionType_QuickAuditLite = 2131165373;
+			// aapt resource value: 0x7F0700E0
+			public const int Enum_InspectionType_QuickAuditLite = 2131165408;
 			
-			// aapt resource value: 0x7F0700BE
-			public const int Enum_InspectionType_QuickAuditOld = 2131165374;
+			// aapt resource value: 0x7F0700E1
+			public const int Enum_InspectionType_QuickAuditOld = 2131165409;
 			
-			// aapt resource value: 0x7F0700BF
-			public const int Enum_InspectionType_QuickInspection = 2131165375;
+			// aapt resource value: 0x7F0700E2
+			public const int Enum_InspectionType_QuickInspection = 2131165410;
 			
-			// aapt resource value: 0x7F0700C0
-			public const int Enum_InspectionType_System = 2131165376;
+			// aapt resource value: 0x7F0700E3
+			public const int Enum_InspectionType_System = 2131165411;
 			
-			// aapt resource value: 0x7F0700C1
-			public const int Enum_InspectionType_Systems = 2131165377;
+			// aapt resource value: 0x7F0700E4
+			public const int Enum_InspectionType_Systems = 2131165412;
 			
-			// aapt resource value: 0x7F0700C2
-			public const int Enum_InspectionType_UnitChecklist = 2131165378;
+			// aapt resource value: 0x7F0700E5
+			public const int Enum_InspectionType_UnitChecklist = 2131165413;
 			
-			// aapt resource value: 0x7F0700C3
-			public const int Enum_InspectionType_Walkthrough = 2131165379;
+			// aapt resource value: 0x7F0700E6
+			public const int Enum_InspectionType_Walkthrough = 2131165414;
 			
 			// aapt resource value: 0x7F070181
 			public const int Enum_InspectionType_WaterTesting = 2131165569;
 			
-			// aapt resource value: 0x7F0700C4
-			public const int Enum_IssueCategoryType_ConformityAndSafety = 2131165380;
+			// aapt resource value: 0x7F0700E7
+			public const int Enum_IssueCategoryType_ConformityAndSafety = 2131165415;
 			
-			// aapt resource value: 0x7F0700C5
-			public const int Enum_IssueCategoryType_ConformityAndSafety_Thick = 2131165381;
+			// aapt resource value: 0x7F0700E8
+			public const int Enum_IssueCategoryType_ConformityAndSafety_Thick = 2131165416;
 			
-			// aapt resource value: 0x7F0700C6
-			public const int Enum_IssueCategoryType_Finishing = 2131165382;
+			// aapt resource value: 0x7F0700E9
+			public const int Enum_IssueCategoryType_Finishing = 2131165417;
 			
-			// aapt resource value: 0x7F0700C7
-			public const int Enum_IssueCategoryType_Finishing_Thick = 2131165383;
+			// aapt resource value: 0x7F0700EA
+			public const int Enum_IssueCategoryType_Finishing_Thick = 2131165418;
 			
-			// aapt resource value: 0x7F0700C8
-			public const int Enum_IssueCategoryType_Inspection = 2131165384;
+			// aapt resource value: 0x7F0700EB
+			public const int Enum_IssueCategoryType_Inspection = 2131165419;
 			
-			// aapt resource value: 0x7F0700C9
-			public const int Enum_IssueCategoryType_Inspection_Thick = 2131165385;
+			// aapt resource value: 0x7F0700EC
+			public const int Enum_IssueCategoryType_Inspection_Thick = 2131165420;
 			
-			// aapt resource value: 0x7F0700CA
-			public const int Enum_IssueCategoryType_Maintenance = 2131165386;
+			// aapt resource value: 0x7F0700ED
+			public const int Enum_IssueCategoryType_Maintenance = 2131165421;
 			
-			// aapt resource value: 0x7F0700CB
-			public const int Enum_IssueCategoryType_Maintenance_Thick = 2131165387;
+			// aapt resource value: 0x7F0700EE
+			public const int Enum_IssueCategoryType_Maintenance_Thick = 2131165422;
 			
-			// aapt resource value: 0x7F0700CC
-			public const int Enum_IssueCategoryType_Other = 2131165388;
+			// aapt resource value: 0x7F0700EF
+			public const int Enum_IssueCategoryType_Other = 2131165423;
 			
-			// aapt resource value: 0x7F0700CD
-			public const int Enum_IssueCategoryType_Other_Thick = 2131165389;
+			// aapt resource value: 0x7F0700F0
+			public const int Enum_IssueCategoryType_Other_Thick = 2131165424;
 			
-			// aapt resource value: 0x7F0700CE
-			public const int Enum_IssueCategoryType_Security = 2131165390;
+			// aapt resource value: 0x7F0700F1
+			public const int Enum_IssueCategoryType_Security = 2131165425;
 			
-			// aapt resource value: 0x7F0700CF
-			public const int Enum_IssueCategoryType_Security_Thick = 2131165391;
+			// aapt resource value: 0x7F0700F2
+			public const int Enum_IssueCategoryType_Security_Thick = 2131165426;
 			
-			// aapt resource value: 0x7F0700D0
-			public const int Enum_IssueCategoryType_Structural = 2131165392;
+			// aapt resource value: 0x7F0700F3
+			public const int Enum_IssueCategoryType_Structural = 2131165427;
 			
-			// aapt resource value: 0x7F0700D1
-			public const int Enum_IssueCategoryType_Structural_Thick = 2131165393;
+			// aapt resource value: 0x7F0700F4
+			public const int Enum_IssueCategoryType_Structural_Thick = 2131165428;
 			
-			// aapt resource value: 0x7F0700D2
-			public const int Enum_IssueCategoryType_Technical = 2131165394;
+			// aapt resource value: 0x7F0700F5
+			public const int Enum_IssueCategoryType_Technical = 2131165429;
 			
-			// aapt resource value: 0x7F0700D3
-			public const int Enum_IssueCategoryType_Technical_Thick = 2131165395;
+			// aapt resource value: 0x7F0700F6
+			public const int Enum_IssueCategoryType_Technical_Thick = 2131165430;
 			
 			// aapt resource value: 0x7F070013
 			public const int ExclamationIcon = 2131165203;
@@ -851,8 +851,8 @@ namespace Milanor.Building.App.Droid
 			// aapt resource value: 0x7F07007F
 			public const int TrashcanIcon = 2131165311;
 			
-			// aapt resource value: 0x7F070082
-			public const int UnitImage = 2131165314;
+			// aapt resource value: 0x7F0700A7
+			public const int UnitImage = 2131165351;
 			
 			// aapt resource value: 0x7F070000
 			public const int abc_ic_search_api_material = 2131165184;
@@ -1224,7 +1224,112 @@ namespace Milanor.Building.App.Droid
 			public const int trash = 2131165310;
 			
 			// aapt resource value: 0x7F070080
-			public const int tree_structure = 2131165312;
+			public const int tree_basicelement = 2131165312;
+			
+			// aapt resource value: 0x7F070082
+			public const int tree_basicelementgroup = 2131165314;
+			
+			// aapt resource value: 0x7F070084
+			public const int tree_building = 2131165316;
+			
+			// aapt resource value: 0x7F070085
+			public const int tree_buildingenvelope = 2131165317;
+			
+			// aapt resource value: 0x7F070086
+			public const int tree_buildingenvelopeelement = 2131165318;
+			
+			// aapt resource value: 0x7F070087
+			public const int tree_commercialunit = 2131165319;
+			
+			// aapt resource value: 0x7F070088
+			public const int tree_conformityelement = 2131165320;
+			
+			// aapt resource value: 0x7F070089
+			public const int tree_conformityelementgroup = 2131165321;
+			
+			// aapt resource value: 0x7F07008A
+			public const int tree_currentbusinessstructure = 2131165322;
+			
+			// aapt resource value: 0x7F07008C
+			public const int tree_entrance = 2131165324;
+			
+			// aapt resource value: 0x7F07008D
+			public const int tree_exterior = 2131165325;
+			
+			// aapt resource value: 0x7F07008E
+			public const int tree_exteriorelement = 2131165326;
+			
+			// aapt resource value: 0x7F07008F
+			public const int tree_flat = 2131165327;
+			
+			// aapt resource value: 0x7F070090
+			public const int tree_floor = 2131165328;
+			
+			// aapt resource value: 0x7F070091
+			public const int tree_livingunit = 2131165329;
+			
+			// aapt resource value: 0x7F070092
+			public const int tree_location = 2131165330;
+			
+			// aapt resource value: 0x7F070093
+			public const int tree_meter = 2131165331;
+			
+			// aapt resource value: 0x7F070094
+			public const int tree_meters = 2131165332;
+			
+			// aapt resource value: 0x7F070095
+			public const int tree_parkingsurface = 2131165333;
+			
+			// aapt resource value: 0x7F070096
+			public const int tree_plot = 2131165334;
+			
+			// aapt resource value: 0x7F070097
+			public const int tree_privateunit = 2131165335;
+			
+			// aapt resource value: 0x7F070098
+			public const int tree_privateunits = 2131165336;
+			
+			// aapt resource value: 0x7F070099
+			public const int tree_publicunit = 2131165337;
+			
+			// aapt resource value: 0x7F07009A
+			public const int tree_rent = 2131165338;
+			
+			// aapt resource value: 0x7F07009B
+			public const int tree_site = 2131165339;
+			
+			// aapt resource value: 0x7F07009C
+			public const int tree_sitestructure = 2131165340;
+			
+			// aapt resource value: 0x7F07009D
+			public const int tree_space = 2131165341;
+			
+			// aapt resource value: 0x7F07009E
+			public const int tree_specificelement = 2131165342;
+			
+			// aapt resource value: 0x7F07009F
+			public const int tree_specificelementgroup = 2131165343;
+			
+			// aapt resource value: 0x7F0700A0
+			public const int tree_storey = 2131165344;
+			
+			// aapt resource value: 0x7F0700A1
+			public const int tree_structure = 2131165345;
+			
+			// aapt resource value: 0x7F0700A2
+			public const int tree_sublivingunit = 2131165346;
+			
+			// aapt resource value: 0x7F0700A3
+			public const int tree_terrain = 2131165347;
+			
+			// aapt resource value: 0x7F0700A4
+			public const int tree_unit = 2131165348;
+			
+			// aapt resource value: 0x7F0700A5
+			public const int tree_utilities = 2131165349;
+			
+			// aapt resource value: 0x7F0700A6
+			public const int tree_utility = 2131165350;
 		}
 		
 		public partial class Id
