@@ -23,9 +23,9 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
-        public void DocumentedValueReadsBackWithItsPlaceholders()
+        public void DocumentedValueReadsBack()
         {
-            Assert.Equal("Version 1.2 (Build: 7)", string.Format(Localization.VersionBuild, "1.2", 7));
+            Assert.Equal("Checkpoints are empty.\nPlease add one or more checkpoints to inspect.", Localization.EmptyCheckPoints);
         }
 
         [Fact]
