@@ -407,7 +407,7 @@ namespace Milanor.Building.App.DAL
 			public int Id { get; set; }
 		}
 
-		public async Task<BuildingSummary> Create(int? siteStructureId, Milanor.Building.App.Model.Table.Address address, string reference)
+		public async Task<BuildingSummary> Create(int? siteStructureId, Milanor.Building.App.Model.Table.Address address, string reference = null)
 		{
 			try
 			{

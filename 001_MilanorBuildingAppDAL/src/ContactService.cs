@@ -241,6 +241,18 @@ namespace Milanor.Building.App.DAL
             }
         }
 
+        /// <summary>
+        /// The contacts of the unit's building that hold a function on the unit itself.
+        /// </summary>
+        public IEnumerable<ContactWithMultimedium> GetContactsWithMultimediumBySubunit(int unitStructureId)
+        {
+            var unit = Database.Get<Structure>(unitStructureId);
+            var contactIds = Database.Table<StructureContact>()
+                .Where(e => e.StructureId == unitStructureId && e.IsDeleted == false).Select(e => e.ContactId).ToList();
+            return GetContactsWithMultimediumByBuilding(unit.BuildingStructureId ?? unit.SiteStructureId ?? unitStructureId)
+                .Where(e => contactIds.Contains(e.Id.Value)).ToList();
+        }
+
         public void MarkContactAsFavorite(int contactId, bool isFavorite)
         {
             // Throws when the contact does not exist.

@@ -27,7 +27,7 @@ namespace Milanor.Building.App.DAL
         /// <summary>
         /// A null site id creates a building that belongs to no site.
         /// </summary>
-        Task<BuildingSummary> Create(int? siteStructureId, Address address, string reference);
+        Task<BuildingSummary> Create(int? siteStructureId, Address address, string reference = null);
         Task DuplicateBuildingStructure(int structureId);
         BuildingSummary UpdateSiteName(int siteId, string siteName);
     }

@@ -27,6 +27,7 @@ namespace Milanor.Building.App.DAL
         /// </summary>
         IEnumerable<ContactWithMultimedium> GetContactsWithMultimediumByBuilding(
             int rootStructureId);
+        IEnumerable<ContactWithMultimedium> GetContactsWithMultimediumBySubunit(int unitStructureId);
 
         void MarkContactAsFavorite(int contactId, bool isFavorite);
     }

@@ -27,6 +27,7 @@ namespace Milanor.Building.App.DAL
         List<TreeNode> GetStructureTree(int rootStructureId, int structureId, bool includeElements = false, int? inspectionId = null, InspectionType? inspectionType = null);
         List<string> GetBuildingLayerNameProposals(List<string> currentBuildingLayerNames);
         List<Structure> ListByParent(int parentStructureId);
+        List<Structure> List();
         /// <summary>
         /// Joins the labels along the path with the separator, bottom-up unless topDown; root and
         /// private-unit labels are opt-in.

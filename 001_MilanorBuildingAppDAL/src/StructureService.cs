@@ -727,6 +727,11 @@ namespace Milanor.Building.App.DAL
 			return Database.Table<Structure>().Where(s => s.ParentStructureId == parentStructureId && s.IsDeleted == false).OrderBy(s => s.Index).ToList();
 		}
 
+		public List<Structure> List()
+		{
+			return Database.Table<Structure>().Where(s => s.IsDeleted == false).ToList();
+		}
+
 		public string GetStructurePath(int? structureId, string seperator = " / ", bool topDown = false, bool withRootLabel = false, bool withPrivateUnitsLabel = false)
 		{
 			try

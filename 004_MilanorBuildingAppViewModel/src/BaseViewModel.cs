@@ -38,7 +38,7 @@ namespace Milanor.Building.App.ViewModel
         /// Returns the exception rather than throwing it, so callers write "throw
         /// HandleException(...)" and keep control flow visible to the compiler.
         /// </summary>
-        public MilanorBuildingException HandleException(Exception exception, string additionalInfo)
+        public MilanorBuildingException HandleException(Exception exception, string additionalInfo = null)
         {
             return _errorService.HandleException(exception, additionalInfo);
         }

@@ -65,7 +65,7 @@ namespace Milanor.Building.App.ViewModel
                 await Task.Run(() =>
                 {
                     _building = _buildingService.Get(buildingStructureId);
-                    _issues = _issueService.List(structureId: buildingStructureId);
+                    _issues = _issueService.List(rootStructureId: buildingStructureId);
 
                     // A fresh dictionary is created on every load so groups from an earlier
                     // building never carry over.
@@ -97,7 +97,7 @@ namespace Milanor.Building.App.ViewModel
             // A building on a site is looked up from the site root, so the tree covers the whole
             // site; a standalone building is its own root.
             var rootStructureId = _building.SiteStructureId ?? _building.StructureId;
-            var structureTree = _structureService.GetStructureTree(rootStructureId, structureId: structureId.Value, isReloadIssues: true, companyId: null)
+            var structureTree = _structureService.GetStructureTree(rootStructureId, structureId: structureId.Value)
                                .FirstOrDefault();
 
             // With no tree for the structure the dictionary stays empty and SelectedStructureLabel

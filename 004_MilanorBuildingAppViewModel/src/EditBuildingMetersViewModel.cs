@@ -120,7 +120,7 @@ namespace Milanor.Building.App.ViewModel
             await _inspectionService.CreateNewInspection(newInspection);
             // Id.Value assumes CreateNewInspection has given the inspection an id. Without one
             // this throws InvalidOperationException.
-            await _inspectionLogService.SaveUserLocation(newInspection.Id.Value, null);
+            await _inspectionLogService.SaveUserLocation(newInspection.Id.Value, null, InspectionLogType.Undetermined, InspectionLogActionType.Created);
 
             return newInspection;
         }

@@ -163,7 +163,7 @@ namespace Milanor.Building.App.ViewModel
                     if (Issue.StructureId.HasValue)
                     {
                         LocationPath = _structureService.GetStructurePath(Issue.StructureId);
-                        Structure elementStructure = Issue.ElementStructureId.HasValue ? _structureService.Get(Issue.ElementStructureId.Value) : null;
+                        Table.Structure elementStructure = Issue.ElementStructureId.HasValue ? _structureService.Get(Issue.ElementStructureId.Value) : null;
                         ElementPath = elementStructure?.Label;
                         _templateStructureId = Issue.StructureId.HasValue ? _structureService.Get(Issue.StructureId.Value).TemplateStructureId : new int?();
                         _templateElementStructureId = elementStructure?.TemplateStructureId;
@@ -574,7 +574,7 @@ namespace Milanor.Building.App.ViewModel
         public uint DetermineNumberOfExistingIssuesForLocation(int locationId)
         {
             // A null list counts as zero; the count includes issues on child locations.
-            var issuesCountResult = _issueService.List(locationId: locationId, includeChildren: true)?.Count;
+            var issuesCountResult = _issueService.List(locationStructureId: locationId)?.Count;
             var issuesCountNonNullable = issuesCountResult ?? 0;
             return (uint) issuesCountNonNullable;
         }

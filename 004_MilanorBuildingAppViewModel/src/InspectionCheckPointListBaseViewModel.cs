@@ -57,7 +57,7 @@ namespace Milanor.Building.App.ViewModel
 			{
 				await Task.Run(() =>
 				{
-					InspectionCheckPointService.Update(inspectionCheckPointId, dateTimeValue: value );
+					InspectionCheckPointService.Update(inspectionCheckPointId, null, dateTimeValue: value );
 				});
 			}
 			catch (Exception e)

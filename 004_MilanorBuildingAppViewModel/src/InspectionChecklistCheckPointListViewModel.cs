@@ -68,7 +68,7 @@ namespace Milanor.Building.App.ViewModel
 					var inspectionCheckPoints =
 						focusedStructureIdOrNull == null
 							? InspectionCheckPointService.InspectionCheckPoints(InspectionId)
-							: InspectionCheckPointService.InspectionCheckPointsForChecklistInspections(InspectionId, focusedStructureIdOrNull);
+							: InspectionCheckPointService.InspectionCheckPoints(InspectionId, focusedStructureIdOrNull);
 					TemplateChecklist = _templateChecklistService.Get(_inspection.TemplateChecklistNodeId.Value);
 					GroupedCheckpoints = inspectionCheckPoints
 						.ToLookup(c => c.TemplateChecklistNodeId.Value)

@@ -56,8 +56,8 @@ namespace Milanor.Building.App.ViewModel
                 // location.
                 _buildingStructureId = structure.BuildingStructureId;
                 _siteStructureId = structure.SiteStructureId;
-                var issues = _issueService.List(inspectionId: inspectionId, sortByLocation: true,
-                    structureId: structureId);
+                var issues = _issueService.List(inspectionId: inspectionId,
+                    locationStructureId: structureId);
 
                 // We should not show direct issues for checkpoints in private checklists
                 DirectIssues = issues.Where(i =>

@@ -101,7 +101,7 @@ namespace Milanor.Building.App.ViewModel
                     Title = structure.Label;
                     var issues = _issueService.List(
                         inspectionId: _inspectionId,
-                        buildingStructureId: _structureId);
+                        elementStructureId: _structureId);
                     var interventionteams = _interventionTeamService.GetAvailableInterventionTeams(_inspectionRootStructureId);
 
                     var elementStructs = _structureService.ListByParent(_structureId);

@@ -77,7 +77,7 @@ namespace Milanor.Building.App.ViewModel
         {
             await Task.Run((Action)(() =>
             {
-                var inspectionIssues = _issueService.List(inspectionId: InspectionId, structureId: _structure.Id.Value);
+                var inspectionIssues = _issueService.List(inspectionId: InspectionId, locationStructureId: _structure.Id.Value);
                 _issueGroups = new Dictionary<IssueCategoryType, List<IssueSummary>>();
                 // Keys come from the enum rather than from the issues, so empty categories still
                 // appear.

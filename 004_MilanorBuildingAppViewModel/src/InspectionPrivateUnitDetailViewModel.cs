@@ -139,7 +139,7 @@ namespace Milanor.Building.App.ViewModel
 			{
 				// Issues linked to a template checkpoint are excluded below, so only issues raised
 				// directly on the unit are grouped here.
-				List<IssueSummary> issues = IssueService.List(inspectionId: InspectionId, directlyOnLocation: true, structureId: StructureId);
+				List<IssueSummary> issues = IssueService.List(inspectionId: InspectionId, locationStructureId: StructureId);
 
 				DirectIssueGroups = new Dictionary<IssueCategoryType, List<IssueSummary>>();
 				// Every IssueCategoryType value gets an entry, possibly an empty list, so the view

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Milanor.Building.App.DAL;
 using Milanor.Building.App.Model;
 using Milanor.Building.Common.Enums;
+using Milanor.Building.Common.Model;
 using Milanor.Building.Common.Translations;
 using Milanor.Building.Common.Validation;
 using Milanor.Common.Enums;

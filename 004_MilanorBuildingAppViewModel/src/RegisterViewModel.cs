@@ -117,7 +117,7 @@ public class RegisterViewModel : BaseViewModel
                     LastName = LastName,
                     BusinessName = BusinessName,
                     LicenseAgreed = false,
-                    Culture = CultureParser.GetCulture(Language.Value, Country).Name
+                    Culture = CultureParser.GetCulture(Language.Value, Country.Value).Name
                 };
                 var result = await _loginService.DoRegister(login);
                 toReturn = ErrorMessageResult.InitializeMessageFromErrorCode(result);

@@ -85,7 +85,7 @@ public class SettingsViewModel : BaseViewModel
         var appVersion = appInfo.AppVersion;
         var buildNumber = appInfo.BuildNumber;
         var versionInfo = $"{appVersion} / {buildNumber}";
-        if (_appProperties.GetConnections().ServerType != Building.Common.Enums.ServerType.Production)
+        if (_appProperties.GetConnections().ServerType != Milanor.Building.Common.Enums.ServerType.Production)
         {
             versionInfo += $" / {_appProperties.GetConnections().ServerType}";
         }

@@ -68,13 +68,13 @@ namespace Milanor.Building.App.ViewModel
                 _buildingId = buildingId;
                 var units = new List<IUnit>();
                 var addressIdList = new List<int?>();
-                var inspectionsTask = Task.Run(() => _inspectionService.ListByBuilding(buildingId, withBuilding: false, withRooms: true, withChecklistNodes: true));
+                var inspectionsTask = Task.Run(() => _inspectionService.ListByBuilding(buildingId, false));
                 var contactsTask = Task.Run(() => _contactService.GetAvailableInspectionExecutors(buildingId));
                 var tnTask = GetAvailableChecklists(buildingId);
 
                 var building = await Task.Run(() => _buildingService.Get(buildingId)).ConfigureAwait(false);
                 var buildingsTask = Task.FromResult(new List<BuildingSummary> { building });
-                var groupKey = building.Location.GetDescription();
+                var groupKey = building.Label;
 
                 var floors = await Task.Run(() => _buildingService.GetBuildingFloors(_buildingId.Value)).ConfigureAwait(false);
                 foreach (var floor in floors)
@@ -123,9 +123,10 @@ namespace Milanor.Building.App.ViewModel
             {
                 var units  = new List<IUnit>();
                 var buildingsTask = Task.Run(() => _buildingService.List(CurrentLogin.Id.Value));
-                var inspectionsTask = Task.Run(() => _inspectionService.List(withBuilding: true));
+                var inspectionsTask = Task.Run(() => _inspectionService.List(false));
                 var contactsTask = Task.Run(() => _contactService.GetAvailableInspectionExecutors());
-                var tnTask = GetAvailableChecklists((int)Units.First().Key.AsEnum<Location>());
+                // Across all buildings only the checklists shared by every building (no root structure) apply.
+                var tnTask = GetAvailableChecklists(0);
                 var buildings = await buildingsTask;
 
                 var structures = await Task.Run(() => _structureService.List());
@@ -137,13 +138,14 @@ namespace Milanor.Building.App.ViewModel
                 {
                     var buildingUnits = structures
                         .Where(s => s.BuildingStructureId == building.StructureId)
+                        .Where(s => s.Type == StructureType.ApartementBuilding || s.Type == StructureType.ConciergeUnit)
                         .Select(s => new StructureToUnitAdapter(s))
                         .ToList<IUnit>();
                     if (!buildingUnits.Any())
                         continue;
 
                     units.AddRange(buildingUnits);
-                    groupedUnits.Add(new KeyValuePair<string, List<IUnit>>(building.Location.GetDescription(), buildingUnits));
+                    groupedUnits.Add(new KeyValuePair<string, List<IUnit>>(building.Label, buildingUnits));
                 }
 
                 if (units.Any())
@@ -175,7 +177,7 @@ namespace Milanor.Building.App.ViewModel
         {
             var buildingId = _buildingId.Value;
             var unitList = Units.SelectMany(u => u.Value).ToList();
-            var inspectionsTask = Task.Run(() => _inspectionService.ListByBuilding(buildingId, withBuilding: false, withRooms: true, withChecklistNodes: true));
+            var inspectionsTask = Task.Run(() => _inspectionService.ListByBuilding(buildingId, false));
             var contactsTask = Task.Run(() => _contactService.GetAvailableInspectionExecutors(buildingId));
             var tnTask = GetAvailableChecklists(buildingId);
             await AddInspectionsContextToObjects(inspectionsTask, unitList.Cast<IInspectionsContextualizable>().ToList()).ConfigureAwait(false);
@@ -187,9 +189,10 @@ namespace Milanor.Building.App.ViewModel
         {
             var units = Units;
             var buildingsTask = Task.Run(() => _buildingService.List(CurrentLogin.Id.Value));
-            var inspectionsTask = Task.Run(() => _inspectionService.List(withBuilding: true));
+            var inspectionsTask = Task.Run(() => _inspectionService.List(false));
             var contactsTask = Task.Run(() => _contactService.GetAvailableInspectionExecutors());
-            var tnTask =  GetAvailableChecklists((int)Units.First().Key.AsEnum<Location>());
+            // Across all buildings only the checklists shared by every building (no root structure) apply.
+            var tnTask =  GetAvailableChecklists(0);
             await buildingsTask;
             var unitList = units.SelectMany(u => u.Value).ToList();
             await AddInspectionsContextToObjects(inspectionsTask, unitList.Cast<IInspectionsContextualizable>().ToList()).ConfigureAwait(false);

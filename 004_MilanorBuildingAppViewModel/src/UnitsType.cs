@@ -6,6 +6,7 @@ namespace Milanor.Building.App.ViewModel
     public enum UnitsType
     {
         Private,
-        Common
+        Common,
+        Residence,
     }
 }

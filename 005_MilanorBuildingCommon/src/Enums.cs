@@ -36,6 +36,13 @@ namespace Milanor.Building.Common.Enums
       Intake = 14,
       Pedb = 15,
       Unknown = 16,
+      Demo = 17,
+      Go = 18,
+      IntakeInspection = 19,
+      Premium = 20,
+      PremiumProperty = 21,
+      PremiumResidential = 22,
+      StarterPackage = 23,
     }
 
     /// <summary>
@@ -223,6 +230,15 @@ namespace Milanor.Building.Common.Enums
       Cancelled,
       Complete = Completed,
       Created,
+      Approved,
+      Canceled = Cancelled,
+      Closed,
+      Locked,
+      New,
+      Open = InProgress,
+      Pending,
+      Scheduled = Planned,
+      Validated,
     }
 
     public enum InspectionLogActionType
@@ -230,6 +246,15 @@ namespace Milanor.Building.Common.Enums
       Start,
       Stop,
       New,
+      CancelInspection,
+      Cancelled,
+      Close,
+      Created,
+      End,
+      Finished,
+      InspectionEnd,
+      MarkedAsResumed,
+      MarkedAsStarted,
     }
 
     public enum InspectionLogType
@@ -239,6 +264,16 @@ namespace Milanor.Building.Common.Enums
       EditBuildingEnvelope,
       EditSystems,
       EditMeters,
+      Ceiling,
+      Create,
+      Floor,
+      InspectionCancelled,
+      InspectionStarted,
+      LocationPinpointed,
+      Staircase,
+      Undetermined,
+      Unit,
+      Unspecified,
     }
 
     /// <summary>
@@ -269,6 +304,20 @@ namespace Milanor.Building.Common.Enums
       Audit,
       Default,
       Pedb,
+      AutomatedSafetyHealthInspection,
+      Check,
+      CheckList,
+      Element,
+      InlineJsonCheckup,
+      IntakeInspection,
+      None,
+      OnSite,
+      PowerMeter,
+      Private,
+      QuickInspection,
+      System,
+      UnitChecklist,
+      Walkthrough,
     }
 
     public enum IssueCategoryType
@@ -280,6 +329,7 @@ namespace Milanor.Building.Common.Enums
       ConformityAndSafety,
       Maintenance,
       Inspection,
+      Other,
     }
 
     public enum IssueNotificationStatus
@@ -383,7 +433,7 @@ namespace Milanor.Building.Common.Enums
       ElectricityPeak,
       ElectricityOffPeak,
       ElectricityNightExclusive,
-      Calori
+      Calori,
     }
 
     public enum NotificationType
@@ -496,6 +546,49 @@ namespace Milanor.Building.Common.Enums
       BUILDING_READ,
       ExecuteSiteStructureInspection,
       ViewStructure,
+      AddMultipleJobs,
+      AddNewUnit,
+      AllowEditContacts,
+      Buildings,
+      CreateAndEditIssue,
+      CreateInspection_CheckList,
+      CreateInspection_CheckUp,
+      CreateInspection_Inspection,
+      CreateInspection_MeterReading,
+      CreateInspection_QuickAudit,
+      CreateInspection_QuickAuditLite,
+      CreateStructure,
+      Create_locations,
+      Edit,
+      EditBuilding,
+      EditContacts,
+      EditJob,
+      EditValidatedItemContacts,
+      InspectionEdit,
+      LaunchInspectionCheckUp,
+      LaunchInspectionChecklist,
+      LaunchInspectionIntake,
+      LaunchInspectionJanitor,
+      LaunchInspectionMeterReading,
+      LaunchInspectionQuickAudit,
+      LaunchInspectionQuickAuditLite,
+      LaunchInspectionStrolling,
+      LaunchInspectionSystem,
+      ManageContacts,
+      ManageDocuments,
+      SiteEdit,
+      SiteView,
+      StructureContactCreateEditDelete,
+      StructureContactList,
+      StructuresEdit,
+      UpdateBuilding,
+      Update_users,
+      ViewApartmentInspectionActions,
+      ViewContacts,
+      ViewUpgrade,
+      ViewValidatedItemContacts,
+      WalkthroughInspectionApartmentsContactsEdit,
+      WalkthroughInspectionApartmentsView,
     }
 
     public enum PermissionGroup
@@ -595,6 +688,52 @@ namespace Milanor.Building.Common.Enums
       Storey,
       Terrain,
       PhysicalBuilding,
+      ApartementBuilding,
+      Apartment,
+      Basement,
+      BuildingComplex,
+      BuildingFloor,
+      BuildingLayer,
+      BuildingSection,
+      Ceiling,
+      Cellar,
+      CommonArea,
+      CommonAreaStructure,
+      CommonAreaWithStructures,
+      CommonRoom,
+      CommonUnit,
+      ConciergeUnit,
+      DefaultStructure,
+      Department,
+      Equipment,
+      House,
+      Lift,
+      MultiFamilyHouse,
+      NestedStructure,
+      OtherBuilding,
+      Parking,
+      ParkingSpace,
+      PrivateApartment,
+      PrivateUnitStructure,
+      PrivateUnitWithStructures,
+      ResidenceContainer,
+      Roofs,
+      Room,
+      Root,
+      Row,
+      SafeHouse,
+      Saving,
+      SemiDetachedHouse,
+      SharedCommonArea,
+      SharedExtra,
+      SimpleStructure,
+      Staircase,
+      Structure,
+      SubUnit,
+      TerracedHouse,
+      Therico,
+      Undefined,
+      AmmeublementThérico,
     }
 
     public enum Temperature
@@ -619,12 +758,15 @@ namespace Milanor.Building.Common.Enums
       M_2,
       FT,
       FT_2,
+      SquareFoot,
+      SquareMeter,
     }
 
     public enum UpdateCheckpointInInspectionOptions
     {
       CurrentInspection,
       NextInspection,
+      OnlyCurrentInspection = CurrentInspection,
     }
 
     public enum ValidationRuleType
@@ -652,7 +794,26 @@ namespace Milanor.Building.Common.Enums
       SurfaceArea,
       NumberOfRooms,
       IssueTitle,
-      IssueDescription
+      IssueDescription,
+      Address,
+      AddressMinimumRequired,
+      BuildingAssigned,
+      BuildingInspectionDateSchedulded,
+      BuildingInspectionTemplateChecklist,
+      BuildingInspectionType,
+      ContactFunctionTitle,
+      Dates,
+      Description,
+      Email,
+      OneOfAddressFiledsMandatory,
+      StructureContactFromAfterTo,
+      StructureContactTitle,
+      StructureContactTitleEmpty,
+      StructureContactType,
+      StructureContactTypeEmpty,
+      StructureNumberOfRoom,
+      StructureSurface,
+      Title,
     }
 
     public enum Weather

@@ -15,6 +15,9 @@ namespace Milanor.Building.App.Model.Table
         [ForeignKey(typeof(Structure))]
         public int RootStructureId { get; set; }
 
+        [ForeignKey(typeof(Structure))]
+        public int? StructureId { get; set; }
+
         [ForeignKey(typeof(App.Model.Table.Login))]
         public int? ExecutorLoginId { get; set; }
 

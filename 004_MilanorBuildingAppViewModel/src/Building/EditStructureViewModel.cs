@@ -153,7 +153,7 @@ namespace Milanor.Building.App.ViewModel.Building
             {
                 var structureTemplateDetail = await Task.Run(() => _templateStructureService.Get(templateStructureId)).ConfigureAwait(false);
                 var buildingId = structure.Id.Value;
-                var newStructure = await _structureService.CreateFromTemplate(structureTemplateDetail, buildingId, structure.BuildingStructureId.Value, structure.SiteStructureId).ConfigureAwait(false);
+                var newStructure = await _structureService.CreateFromTemplate(structureTemplateDetail, buildingId, structure.BuildingStructureId.Value, structure.SiteStructureId, null).ConfigureAwait(false);
                 
                 SubUnits.Add(newStructure);
             }

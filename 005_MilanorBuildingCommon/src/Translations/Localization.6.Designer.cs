@@ -1996,6 +1996,15 @@ namespace Milanor.Building.Common.Translations {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Unit list.
+        /// </summary>
+        public static string UnitList {
+            get {
+                return ResourceManager.GetString("UnitList", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to View Logbook.
         /// </summary>
         public static string ViewLogbook {

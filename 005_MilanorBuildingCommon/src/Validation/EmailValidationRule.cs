@@ -15,7 +15,7 @@ namespace Milanor.Building.Common.Validation
 
         protected bool Required { get; set; }
 
-        public EmailValidationRule(string key, Func<string> val, bool required)
+        public EmailValidationRule(string key, Func<string> val, bool required = true)
         {
             Key = key;
             Required = required;

@@ -8,7 +8,7 @@ namespace Milanor.Building.Common.Validation
     /// </summary>
     public class EnumValidationRule : IValidationRule
     {
-        public EnumValidationRule(string key, Func<object> val, bool required)
+        public EnumValidationRule(string key, Func<object> val, bool required = true)
         {
             Key = key;
             Required = required;

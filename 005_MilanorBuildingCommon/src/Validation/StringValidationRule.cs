@@ -14,7 +14,7 @@ namespace Milanor.Building.Common.Validation
 
         protected bool Required { get; set; }
 
-        public StringValidationRule(string key, Func<string> val, bool required)
+        public StringValidationRule(string key, Func<string> val, bool required = true)
         {
             Key = key;
             Required = required;

@@ -6,7 +6,7 @@ namespace Milanor.Building.Common.Validation
     /// <summary>
     /// Holds rules in order and merges their errors into one result.
     /// </summary>
-    public class ValidationRules
+    public class ValidationRules : IEnumerable<IValidationRule>
     {
         public ValidationRules()
         {
@@ -52,6 +52,10 @@ namespace Milanor.Building.Common.Validation
         }
 
         public List<IValidationRule> Rules { get; set; }
+
+        public IEnumerator<IValidationRule> GetEnumerator() => Rules.GetEnumerator();
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
 }
