@@ -358,6 +358,7 @@ namespace Milanor.Building.Common.Enums
       Missing = 13,
       Removal = 14,
       Inspection = 15,
+      Other = 16,
     }
 
     public enum JobsLoginStatus

@@ -514,7 +514,7 @@ namespace Milanor.Building.Common.ReportGenerator
 
             
             #line 94 "../../ReportGenerator/InspectionIntakeReportRazorTemplate.cshtml"
-                           Write(Translations.EnumTranslations.GetTranslation(item.Key ?? StructureContactType.OtherContact));
+                           Write(Translations.EnumTranslations.GetTranslation(item.Key ?? StructureContactType.Other));
 
             
             #line default

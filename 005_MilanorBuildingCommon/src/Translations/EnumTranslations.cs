@@ -110,7 +110,7 @@ namespace Milanor.Building.Common.Translations
         /// <summary>
         /// Any failure, such as an unregistered type, gives the member name instead of throwing.
         /// </summary>
-        public static string GetTranslation<T>(T enumValue) where T : struct
+        public static string GetTranslation<T>(this T enumValue) where T : struct
         {
             try
             {
