@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using Milanor.Building.App.Model.Table;
+using Milanor.Building.Common.Enums;
+using Milanor.Building.Common.Model.Report;
+using Milanor.Building.Common.ReportGenerator;
+using Xunit;
+
+namespace MilanorBuilding.Tests
+{
+    public class ReportGeneratorTests
+    {
+        private static InspectionReport Report(InspectionType type)
+        {
+            var report = new InspectionReport
+            {
+                Id = 7,
+                Type = type,
+                StartedOn = new DateTime(2026, 3, 14, 9, 0, 0),
+                ExecutedOn = new DateTime(2026, 3, 14, 10, 30, 0),
+                BuildingReference = "REF-42",
+                BuildingAddress = new Address { Label = "Harbour House", Street = "Quay Street", HouseNumber = 12, ZipCode = "1234", City = "Port Town" },
+                ExecutorContact = new Contact { FirstName = "Ann", LastName = "Inspector" }
+            };
+            var structure = new ReportStructure
+            {
+                Id = 1,
+                Label = "Main building",
+                InspectionComment = "Roof <leaks> at the north side",
+                Characteristics = new List<ReportStructureCharacteristicCategory>
+                {
+                    new ReportStructureCharacteristicCategory
+                    {
+                        Label = "Roof",
+                        Characteristics = new List<ReportStructureCharacteristic> { new ReportStructureCharacteristic { Label = "Material", ValueString = "Slate" } }
+                    }
+                }
+            };
+            structure.Issues.Add(new ReportDetailedIssue { InspectionId = 7, IncludedInReport = true, Category = IssueCategoryType.Security, Status = IssueStatus.Open, Title = "Broken lock" });
+            report.Structures.Add(structure);
+            return report;
+        }
+
+        [Fact]
+        public void FullReportShowsTheInspectionsData()
+        {
+            var html = new ReportHtmlGenerator().GenerateReportHtml(Report(InspectionType.Inspect), ReportType.FullReport);
+
+            Assert.StartsWith("<html><head><meta charset=\"UTF-8\"></head><body><style", html);
+            Assert.Contains("Harbour House", html);
+            Assert.Contains("Quay Street 12", html);
+            Assert.Contains("REF-42", html);
+            Assert.Contains("Ann Inspector", html);
+            Assert.Contains("Main building", html);
+            Assert.Contains("Roof &lt;leaks&gt; at the north side", html);
+            Assert.Contains("Broken lock", html);
+            Assert.Contains("<symbol id=\"icons_issue_Security\"", html);
+            Assert.Contains("xlink:href=\"#icons_issue_Security\"", html);
+            Assert.EndsWith("</body></html>", html);
+        }
+
+        [Theory]
+        [InlineData(InspectionType.Intake, ReportType.IntakeReport, true)]
+        [InlineData(InspectionType.Inspect, ReportType.FullReport, false)]
+        public void OnlyIntakeReportsListCharacteristics(InspectionType inspectionType, ReportType reportType, bool listed)
+        {
+            var html = new ReportHtmlGenerator().GenerateReportHtml(Report(inspectionType), reportType);
+
+            Assert.Equal(listed, html.Contains("<td width=\"25%\">Material</td> <td class=\"text-left\">Slate</td>"));
+        }
+    }
+}
