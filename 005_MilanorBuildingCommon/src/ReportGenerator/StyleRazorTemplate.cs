@@ -66,6 +66,7 @@ WriteLiteral(" }\r\n" +
 "    .cover-footer { display: flex; justify-content: space-between; }\r\n" +
 "    .cover-address span, .cover-inspection-details span { display: block; }\r\n" +
 "    .toc-row { display: flex; justify-content: space-between; }\r\n" +
+"    .toc-indent-3 { padding-left: 12px; } .toc-indent-4 { padding-left: 24px; } .toc-indent-5 { padding-left: 36px; }\r\n" +
 "    .photos, .issue-detail-photos, .checkpoint-detail-photos, .meter-photos { display: flex; flex-wrap: wrap; }\r\n" +
 "    .photos img, .issue-detail-photos img, .checkpoint-detail-photos img, .meter-photo img, .media img { max-width: 45%; max-height: 60mm; }\r\n" +
 "    .image-centered { text-align: center; }\r\n" +
