@@ -625,6 +625,11 @@ namespace Milanor.Building.Common.Enums
       StateOfTheBuilding,
       SystemReport,
       ServiceOverview,
+      Full = FullReport,
+      Compact = CompactReport,
+      Issues = IssuesReport,
+      Meters = MetersReport,
+      Intake = IntakeReport,
     }
 
     public enum ServerType
