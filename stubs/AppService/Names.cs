@@ -1,13 +1,14 @@
 // Stand-in for the app maker's web service: the table and list names of the app's sync protocol.
 using System;
 using System.Linq;
+using Milanor.Building.Common.Enums;
 
 namespace Milanor.Building.AppServiceStandIn
 {
     public static class Names
     {
         /// <summary>Every permission the app knows; the administrator role of a new business holds them all.</summary>
-        public static readonly string[] Permissions = { "Manager", "UserManagement", "RolesEdit", "DevicesView", "Payment", "BuildingsAdd", "BuildingsView", "BuildingsEdit", "EditOnTheGo", "InspectionsView", "InspectionsEdit", "InspectionAssignExecutor", "InspectionsExecuteCheckUp", "InspectionsExecuteInspect", "InspectionsExecuteChecklist", "InspectionsExecuteMeterReading", "InspectionsExecuteSystems", "InspectionsExecuteJanitor", "InspectionsExecuteQuickAudit", "InspectionsExecuteQuickAuditLite", "InspectionsExecuteIntake", "IssueResolve", "ContactsView", "ContactsEdit", "DocumentsEdit", "DocumentsView", "EditJobs", "MaintenanceView", "MaintenanceExecute", "Inspector", "Inspect", "IssuesAssignContractor", "Upgrade", "ReportSettingsView", "ManagerCompanyInfoLogoUploadView", "ManagerBuildingStructureView", "ManagerBuildingIssuesView", "ManagerBuildingMetersView", "ManagerBuildingChecklistsView", "ManagerBuildingDashboardView", "ManagerBuildingHistoryView", "ManagerBuildingExecutorsView", "BuildingIssueMultipleJobs", "PartnerManagement" };
+        public static readonly string[] Permissions = Enum.GetNames(typeof(Permission));
 
         /// <summary>The one-way lists: list name in the JSON, and the app's SQL table name for DeletedEntities.</summary>
         public static readonly (string List, string Table)[] OneWayLists =

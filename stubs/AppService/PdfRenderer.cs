@@ -35,8 +35,9 @@ namespace Milanor.Building.AppServiceStandIn
                 var output = Path.Combine(folder, "report.pdf");
                 File.WriteAllText(input, html, Encoding.UTF8);
                 var start = new ProcessStartInfo(tool) { RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
-                foreach (var argument in new[] { "--quiet", "--encoding", "utf-8", input, output }) start.ArgumentList.Add(argument);
+                foreach (var argument in new[] { "--quiet", "--enable-local-file-access", "--encoding", "utf-8", input, output }) start.ArgumentList.Add(argument);
                 start.Environment["QT_QPA_PLATFORM"] = "offscreen";
+                start.Environment["XDG_RUNTIME_DIR"] = folder;
                 using (var process = Process.Start(start))
                 {
                     var errors = process.StandardError.ReadToEndAsync();
