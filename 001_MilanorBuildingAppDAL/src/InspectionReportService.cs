@@ -10,10 +10,8 @@ using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Model;
 using Milanor.Building.Common.Model.Maintenance;
 using Milanor.Building.Common.Model.Report;
-using Milanor.Building.Common.Model.Report.Pedb;
 using Milanor.Building.Common.Model.Template;
 using Milanor.Common.Enums;
-using Milanor.Building.Common.Model.Rating;
 using Milanor.Building.Common.Rules.Business;
 using Milanor.Common.Culture;
 
@@ -178,7 +176,7 @@ namespace Milanor.Building.App.DAL
                     }
                     // When the issues appendix is requested, issues not attached to the inspection
                     // are listed as well.
-                    var inspectionIssues = _issueService.List(inspectionId: inspectionId, includeNotAttachedToInspection: includeIssuesAppendix);
+                    var inspectionIssues = _issueService.List(inspectionId: inspectionId, includeRelatedInspectionIssues: includeIssuesAppendix);
                     foreach (var issue in inspectionIssues)
                     {
                         var reportIssue = BuildingAutoMapper.Map<Common.Model.Report.ReportDetailedIssue>(issue);

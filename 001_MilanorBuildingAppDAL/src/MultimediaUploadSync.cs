@@ -58,7 +58,7 @@ namespace Milanor.Building.App.DAL
 
                     if (multimedium.WithAnnotation && multimedium.HasEditedFile && multimedium.EditedFileStoreReference == null)
                     {
-                        var editedFilePath = _multimediumService.GetFilePath(multimedium.Id.Value, multimedium.Type, annotatedFile: true);
+                        var editedFilePath = _multimediumService.GetFilePath(multimedium.Id.Value, multimedium.Type, withAnnotations: true);
                         editedMultimediumFile = File.ReadAllBytes(editedFilePath);
                     }
 
@@ -67,7 +67,7 @@ namespace Milanor.Building.App.DAL
                     {
                         var response = await UploadMultimedium(multimedium.Id.Value, multimediumFile, editedMultimediumFile);
 
-                        if (response.Code == ResponseCode.Success)
+                        if (response.Code == ErrorType.Success)
                         {
                             // nevertheless deleted flag
                             if (!response.Multimedium.IsDeleted)
