@@ -1,0 +1,173 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
+using Autofac;
+using Microsoft.AspNetCore.Builder;
+using Milanor.Building.App.DAL;
+using Milanor.Building.App.Model.Table;
+using Milanor.Building.Common.Model;
+using Milanor.Building.Common.Service;
+using Milanor.Common.Enums;
+using Xunit;
+
+namespace MilanorBuilding.Tests
+{
+    /// <summary>
+    /// The sync rules through the app's own services (001) against the server stand-in, each
+    /// device an app instance of its own with its own database.
+    /// </summary>
+    public class SyncTests : IAsyncLifetime
+    {
+        private WebApplication _server;
+        private string _folder;
+        private int _port;
+
+        public async Task InitializeAsync()
+        {
+            _folder = Directory.CreateTempSubdirectory("sync-tests").FullName;
+            _server = Milanor.Building.AppServiceStandIn.Program.Build(new[] { "--DataFolder=" + Path.Combine(_folder, "server"), "--HttpPort=0", "--HttpsPort=-1" });
+            await _server.StartAsync();
+            _port = new Uri(_server.Urls.First()).Port;
+        }
+
+        public async Task DisposeAsync()
+        {
+            await _server.StopAsync();
+            Directory.Delete(_folder, true);
+        }
+
+        /// <summary>A device with a fresh app, logged in to an activated account and synced once.</summary>
+        private async Task<TestDevice> LoggedInDevice(string username)
+        {
+            var device = new TestDevice(Path.Combine(_folder, Guid.NewGuid().ToString("N")), _port);
+            var login = device.Resolve<ILoginService>();
+            if (await login.DoRegister(new Login { Username = username, PasswordHash = login.CalculatePasswordSha1Hash("secret"), FirstName = "Test", Culture = "en-GB" }) == ErrorType.Ok)
+                await new HttpClient().GetStringAsync($"http://127.0.0.1:{_port}/standin/confirm?username={Uri.EscapeDataString(username)}");
+            Assert.Equal(ErrorType.Ok, await login.DoLogin(username, "secret"));
+            await device.Resolve<ISyncService>().Sync();
+            return device;
+        }
+
+        [Fact]
+        public async Task RowCreatedOnOneDeviceReachesTheOther()
+        {
+            var first = await LoggedInDevice("ann@test.example");
+            var second = await LoggedInDevice("ann@test.example");
+
+            var contact = new Contact { FirstName = "Paul", LastName = "Plumber" };
+            await first.Resolve<IContactService>().Add(contact);
+            await first.Resolve<ISyncService>().Sync();
+            await second.Resolve<ISyncService>().Sync();
+
+            Assert.Equal("Plumber", second.Resolve<IContactService>().Get(contact.Id.Value).LastName);
+            Assert.False(first.Resolve<IBuildingDatabase>().Get<Contact>(contact.Id.Value).IsModified);
+        }
+
+        [Fact]
+        public async Task SoftDeleteReachesTheOtherDevice()
+        {
+            var first = await LoggedInDevice("ann@test.example");
+            var contact = new Contact { FirstName = "Paul", LastName = "Plumber" };
+            await first.Resolve<IContactService>().Add(contact);
+            await first.Resolve<ISyncService>().Sync();
+            var second = await LoggedInDevice("ann@test.example");
+
+            first.Resolve<IContactService>().Delete(contact.Id.Value);
+            await first.Resolve<ISyncService>().Sync();
+            await second.Resolve<ISyncService>().Sync();
+
+            Assert.True(second.Resolve<IBuildingDatabase>().Get<Contact>(contact.Id.Value, true).IsDeleted);
+        }
+
+        [Fact]
+        public async Task ReservedIdsNeverCollide()
+        {
+            var devices = new[] { await LoggedInDevice("ann@test.example"), await LoggedInDevice("ann@test.example"), await LoggedInDevice("bob@test.example") };
+            foreach (var device in devices) await device.Resolve<ISyncService>().Sync();
+
+            var ranges = devices.SelectMany(d => d.Resolve<IBuildingDatabase>().Table<ReservedIdRange>().ToList()).Where(r => r.EndId > r.StartId).ToList();
+            Assert.Contains(ranges, r => r.TableName == nameof(Contact));
+            foreach (var table in ranges.GroupBy(r => r.TableName))
+            {
+                var ids = table.SelectMany(r => Enumerable.Range(r.StartId, r.EndId - r.StartId)).ToList();
+                Assert.Equal(ids.Count, ids.Distinct().Count());
+            }
+        }
+    }
+
+    /// <summary>One app instance: the app's data layer with a device's settings in memory.</summary>
+    public class TestDevice
+    {
+        private readonly IContainer _container;
+
+        public TestDevice(string folder, int serverPort)
+        {
+            Directory.CreateDirectory(folder);
+            var builder = new ContainerBuilder();
+            builder.AddAppDAL(new Properties(folder), new Connectivity(), new NetworkClient(serverPort), new Locale(), new Location());
+            _container = builder.Build();
+            Resolve<ILoginService>().InitDatabase();
+        }
+
+        public T Resolve<T>() => _container.Resolve<T>();
+
+        private class Properties(string folder) : AppProperties
+        {
+            private readonly Dictionary<PropertyType, string> _values = new Dictionary<PropertyType, string> { [PropertyType.ServerType] = nameof(Milanor.Building.Common.Enums.ServerType.AndroidSimulator) };
+            private readonly string _deviceToken = Guid.NewGuid().ToString();
+
+            protected override string GetLibraryPath() => folder;
+            public override string DeviceToken => _deviceToken;
+            protected override void SetInt(PropertyType type, int? value) => SetString(type, value?.ToString());
+            protected override int? GetInt(PropertyType type) => int.TryParse(GetString(type), out var value) ? value : null;
+            protected override void SetString(PropertyType type, string value) => _values[type] = value;
+            protected override string GetString(PropertyType type) => _values.TryGetValue(type, out var value) ? value : null;
+            protected override void DeleteProperty(PropertyType type) => _values.Remove(type);
+            protected override Platform Platform => Platform.Android;
+            protected override string DeviceName => "Test device";
+            protected override string DeviceType => "Phone";
+            protected override string OSVersion => "14";
+            protected override string DeviceManufacturer => "Test";
+            protected override string DeviceModel => "Test";
+        }
+
+        private class Connectivity : AppConnectivity
+        {
+            public override NetworkStatus InternetConnectionStatus() => NetworkStatus.ReachableViaWiFiNetwork;
+        }
+
+        /// <summary>As the Android stand-in does, sends the emulator's host address to this machine's loopback.</summary>
+        private class NetworkClient(int serverPort) : INetworkClientService
+        {
+            public HttpMessageHandler GetHttpClientHandler(TimeSpan? timeout = null) =>
+                new LoopbackHandler(serverPort) { InnerHandler = new HttpClientHandler { AutomaticDecompression = System.Net.DecompressionMethods.GZip } };
+        }
+
+        private class LoopbackHandler(int serverPort) : DelegatingHandler
+        {
+            protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+            {
+                if (request.RequestUri.Host == "10.0.2.2")
+                    request.RequestUri = new UriBuilder(request.RequestUri) { Host = "127.0.0.1", Port = serverPort }.Uri;
+                return base.SendAsync(request, cancellationToken);
+            }
+        }
+
+        private class Locale : ILocaleService
+        {
+            public CountryType GetCountryType() => CountryType.BE;
+            public LanguageType GetLanguageType() => LanguageType.English;
+        }
+
+        private class Location : ILocationService
+        {
+            public void InitializeIfNeeded() { }
+            public void StartUpdatingLocation() { }
+            public Milanor.Building.Common.Model.Location CurrentLocation => default;
+        }
+    }
+}
