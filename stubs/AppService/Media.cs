@@ -98,7 +98,7 @@ namespace Milanor.Building.AppServiceStandIn
                         _store.Touch(multimedium);
                     }
                     _store.Save();
-                    response = new JObject { ["Code"] = Codes.Success, ["Multimedium"] = multimedium.Data };
+                    response = new JObject { ["Code"] = Codes.Success, ["Multimedium"] = multimedium.Data.DeepClone() };
                 }
             }
             await Write(context, response);

@@ -29,7 +29,7 @@ namespace Milanor.Building.AppServiceStandIn
             return list.StartsWith("Template") ? _templates.Rows(list) : _store.Rows(list).Where(r => r.BusinessId == businessId);
         }
 
-        private static JObject OneWayRowForApp(string list, Row row) => list == "Logins" ? LoginForApp(row) : row.Data;
+        private static JObject OneWayRowForApp(string list, Row row) => list == "Logins" ? LoginForApp(row) : (JObject)row.Data.DeepClone();
 
         /// <summary>
         /// E8 POST sync/oneway: templates, the business's logins, roles, role permissions, login
@@ -119,7 +119,7 @@ namespace Milanor.Building.AppServiceStandIn
                             {
                                 var row = StoreFromDevice(list, entity, item, login, deviceToken);
                                 if (row != null && echoed.Add(list + "/" + row.Key))
-                                    ((JArray)modified[list]).Add(row.Data);
+                                    ((JArray)modified[list]).Add(row.Data.DeepClone());
                             }
                         }
                     }
@@ -129,8 +129,8 @@ namespace Milanor.Building.AppServiceStandIn
                         foreach (var row in _store.Rows(list).Where(r => r.BusinessId == login.BusinessId && !echoed.Contains(list + "/" + r.Key)))
                         {
                             var kind = Classify(row, lastSync);
-                            if (kind == "Created") ((JArray)created[list]).Add(row.Data);
-                            else if (kind != null) ((JArray)modified[list]).Add(row.Data);
+                            if (kind == "Created") ((JArray)created[list]).Add(row.Data.DeepClone());
+                            else if (kind != null) ((JArray)modified[list]).Add(row.Data.DeepClone());
                         }
                     }
 
