@@ -15,7 +15,6 @@ using Milanor.Building.App.Droid.Helpers;
 using Milanor.Building.App.Droid.Views;
 using Milanor.Building.App.Droid.Components.Common;
 using Milanor.Building.App.Droid.Components.Inspections.Inspection;
-using Milanor.Building.App.Droid.Adapters;
 using AndroidX.Fragment.App;
 
 namespace Milanor.Building.App.Droid.Components

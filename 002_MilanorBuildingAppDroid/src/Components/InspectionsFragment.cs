@@ -24,7 +24,6 @@ using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Extensions;
 using Milanor.Building.Common.Model;
 using Milanor.Building.Common.Rules.Business;
-using Milanor.Building.Common.Services;
 using Milanor.Building.Common.Translations;
 using Google.Android.Material.FloatingActionButton;
 using Google.Android.Material.Tabs;

@@ -6,8 +6,6 @@ using Android.Widget;
 using Android.Views;
 using Milanor.Building.Common.Translations;
 using Android.Content.Res;
-using Milanor.Building.App.Droid.Assets;
-using Milanor.Common.Culture.Extensions;
 
 namespace Milanor.Building.App.Droid.Views
 {

@@ -3,7 +3,6 @@ using Android.Util;
 using AndroidX.Fragment.App;
 using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.Common;
-using Milanor.Building.Common.Interfaces;
 using System.Linq;
 
 namespace Milanor.Building.App.Droid.Views

@@ -3,8 +3,6 @@ using System.Linq;
 using Android.Content;
 using Android.Util;
 using Milanor.Building.Common;
-using Milanor.Building.Common.ExtensionMethods;
-using Milanor.Building.Common.Interfaces;
 using Milanor.Building.Common.Translations;
 
 namespace Milanor.Building.App.Droid.Views

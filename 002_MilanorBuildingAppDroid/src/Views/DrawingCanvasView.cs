@@ -2,15 +2,12 @@ using Android.Content;
 using Android.Graphics;
 using Android.Util;
 using Android.Views;
-using Milanor.Building.Common.Messenger;
-using Milanor.Building.App.Droid.Events;
 using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.App.Droid.WeakEvents;
 using Milanor.Building.App.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Milanor.Building.App.Droid.Messages;
 
 namespace Milanor.Building.App.Droid.Views
 {

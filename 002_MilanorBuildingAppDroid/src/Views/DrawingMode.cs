@@ -5,7 +5,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using AndroidX.Fragment.App;
-using Milanor.Building.App.Droid.Adapters;
 using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.Common.Model;
 using Android.Graphics.Drawables;

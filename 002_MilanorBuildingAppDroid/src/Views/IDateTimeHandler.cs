@@ -15,7 +15,6 @@ using Milanor.Building.Common.Translations;
 using Milanor.Common.Culture;
 using Milanor.Building.Common.Enums;
 using Milanor.Building.App.Droid.Helpers;
-using Milanor.Building.App.Droid.Utils;
 using Google.Android.Material.TextField;
 using Microsoft.VisualBasic;
 using File = Java.IO.File;

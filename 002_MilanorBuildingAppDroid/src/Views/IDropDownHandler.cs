@@ -2,7 +2,6 @@ using Google.Android.Material.TextField;
 using Android.Content;
 using Android.Views;
 using AndroidX.RecyclerView.Widget;
-using Milanor.Building.App.Droid.Adapters;
 using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Translations;
 using Milanor.Common.Enums;

@@ -7,7 +7,6 @@ using Android.Views;
 using Android.Webkit;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
-using Milanor.Building.App.Droid.Adapters;
 using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.Common.Translations;
 using Google.Android.Material.TextField;
@@ -16,7 +15,6 @@ using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Model;
 using Java.Lang;
 using Java.Sql;
-using Milanor.Building.App.Droid.Components.Profile;
 
 namespace Milanor.Building.App.Droid.Views
 {

@@ -4,7 +4,6 @@ using Android.Util;
 using Android.Views;
 using AndroidX.Fragment.App;
 using AndroidX.RecyclerView.Widget;
-using Milanor.Building.App.Droid.Adapters;
 using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.Common.Translations;
 using Google.Android.Material.BottomSheet;

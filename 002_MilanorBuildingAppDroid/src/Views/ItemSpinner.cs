@@ -5,7 +5,6 @@ using Android.Widget;
 using System.Collections.Generic;
 using Milanor.Building.Common;
 using Milanor.Building.Common.Extensions;
-using Milanor.Building.Common.ExtensionMethods;
 
 namespace Milanor.Building.App.Droid.Views
 {

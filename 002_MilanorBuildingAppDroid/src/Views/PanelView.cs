@@ -7,7 +7,6 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.CardView.Widget;
 using Milanor.Building.App.Droid.Extensions;
-using Milanor.Building.App.Droid.Resources;
 
 namespace Milanor.Building.App.Droid.Views 
 {

@@ -4,7 +4,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Milanor.Building.App.Droid.Extensions;
-using Milanor.Building.App.Droid.Resources;
 
 namespace Milanor.Building.App.Droid.Views 
 {

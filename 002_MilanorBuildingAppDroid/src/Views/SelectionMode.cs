@@ -7,7 +7,6 @@ using Android.Views;
 using Android.Webkit;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
-using Milanor.Building.App.Droid.Adapters;
 using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.App.Model.Table;
 using Milanor.Building.Common.Translations;
@@ -19,7 +18,6 @@ using Kotlin.Text;
 using SimpleUpload.XForms.Progress.DependencyInterfaces;
 using Milanor.Building.App.Droid.Components;
 using Milanor.Building.App.Droid.Helpers;
-using Milanor.Building.App.Droid.Utils;
 
 namespace Milanor.Building.App.Droid.Views
 {

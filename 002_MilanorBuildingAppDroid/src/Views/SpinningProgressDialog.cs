@@ -2,7 +2,6 @@ using Android.App;
 using Android.Content;
 using Android.Runtime;
 using Android.Widget;
-using Milanor.Building.App.Droid.Resources;
 
 namespace Milanor.Building.App.Droid.Views
 {

@@ -4,7 +4,6 @@ using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using Milanor.Building.App.Droid.Resources;
 using Milanor.Building.Common.Extensions;
 
 namespace Milanor.Building.App.Droid.Views

@@ -7,7 +7,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Milanor.Building.App.Droid.Extensions;
-using Milanor.Building.App.Droid.Resources;
 using Java.Lang.Annotation;
 
 namespace Milanor.Building.App.Droid.Views 

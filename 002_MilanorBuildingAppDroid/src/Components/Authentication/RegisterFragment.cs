@@ -12,7 +12,6 @@ using Milanor.Building.App.Droid.Helpers;
 using Milanor.Building.App.Droid.Views;
 using Milanor.Building.App.ViewModel;
 using Milanor.Building.Common.Enums;
-using Milanor.Building.Common.Helpers.Entities;
 using Milanor.Building.Common.Model;
 using Milanor.Building.Common.Rules;
 using Milanor.Building.Common.Translations;

@@ -17,7 +17,6 @@ using Milanor.Building.App.Droid.Components.Buildings.Wizard;
 using Milanor.Building.App.Droid.Components.Inspections;
 using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.App.Droid.Helpers;
-using Milanor.Building.App.Droid.Models;
 using Milanor.Building.App.Droid.Views;
 using Milanor.Building.App.Model;
 using Milanor.Building.App.Model.Table;

@@ -14,14 +14,11 @@ using AndroidX.Fragment.App;
 using Milanor.Building.Common.Model;
 using Milanor.Building.App.Model;
 using Milanor.Building.Common.Helpers;
-using Milanor.Building.Common.Model.Communication;
 using Milanor.Building.Common.Enums;
-using Milanor.Building.App.Droid.Adapters;
 using Android.Content;
 using AndroidX.RecyclerView.Widget;
 using Milanor.Building.Common.Extensions;
 using Milanor.Building.App.Droid.Components.Inspections.CheckPoint;
-using Milanor.Building.Common.Helpers.Entities;
 using Xamarin.Essentials;
 
 namespace Milanor.Building.App.Droid.Components.Buildings

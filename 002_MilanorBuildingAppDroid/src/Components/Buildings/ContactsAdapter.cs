@@ -15,7 +15,6 @@ using Milanor.Building.App.Droid.Views;
 using Milanor.Building.App.Model;
 using Milanor.Building.Common.Extensions;
 using Milanor.Building.Common.Model;
-using Milanor.Building.Common.Views;
 
 namespace Milanor.Building.App.Droid.Components.Buildings {
     /// <summary>

@@ -4,7 +4,6 @@ using Android.Text;
 using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
-using Milanor.Building.App.Droid.Adapters;
 using Milanor.Building.App.Droid.Components.Common;
 using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.App.Droid.Helpers;
@@ -20,8 +19,6 @@ using Google.Android.Material.TextField;
 using AndroidX.Fragment.App;
 using Android.Gms.Common.Util;
 using Milanor.Building.Common.Helpers;
-using Milanor.Building.Common.Enums.Units;
-using Milanor.Building.Common.Helpers.Entities;
 
 namespace Milanor.Building.App.Droid.Components.Characteristics
 {

@@ -3,14 +3,11 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
-using Milanor.Building.App.Droid.Adapters;
 using Milanor.Building.App.ViewModel;
 using Milanor.Building.Common.Extensions;
 using Google.Android.Material.BottomSheet;
 using AndroidX.Fragment.App;
-using Milanor.Building.App.Droid.ViewHolders;
 using Milanor.Building.App.Droid.Helpers;
-using Milanor.Building.App.Droid.Utils;
 
 namespace Milanor.Building.App.Droid.Components.Common
 {

@@ -11,7 +11,6 @@ using Milanor.Building.App.Droid.Helpers;
 using Milanor.Building.App.Droid.Views;
 using Milanor.Building.App.ViewModel;
 using Milanor.Building.Common;
-using Milanor.Building.Common.Entities;
 using Milanor.Building.Common.Translations;
 using System;
 using System.Threading.Tasks;

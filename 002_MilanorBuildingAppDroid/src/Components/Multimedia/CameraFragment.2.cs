@@ -11,7 +11,6 @@ using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.App.Droid.Helpers;
 using Milanor.Building.App.ViewModel;
 using Milanor.Building.Common.Enums;
-using Milanor.Building.Common.Enums.Units;
 using Milanor.Building.Common.Helpers;
 using Milanor.Building.Common.Translations;
 using Xamarin.Essentials;
@@ -19,10 +18,6 @@ using Android.Hardware.Camera2;
 using Android.Views.InputMethods;
 using Android.Webkit;
 using AndroidX.Core.Content;
-using Milanor.Building.App.Droid.Components.Camera;
-using Milanor.Building.App.Droid.CameraManager.Camera;
-using Milanor.Building.App.Droid.CameraManager.Image;
-using Milanor.Building.App.Droid.CameraManager.Image.Interfaces;
 using MeterReading_Xamarin.Droid.CameraManager.Image;
 
 namespace Milanor.Building.App.Droid.Components.Multimedia

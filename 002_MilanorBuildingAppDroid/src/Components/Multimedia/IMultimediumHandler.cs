@@ -4,26 +4,20 @@ using Android.Text;
 using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
-using Milanor.Building.App.Droid.Adapters;
 using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.App.ViewModel;
-using Milanor.Building.Common.Enums.Units;
 using Milanor.Building.Common.Helpers;
 using Milanor.Building.Common.Translations;
 using System.Threading.Tasks;
 using Android.Content.Res;
 using Android.Text.Style;
-using Milanor.Building.App.Droid.Fragment;
 using Milanor.Building.App.Droid.Helpers;
-using Milanor.Building.App.Droid.Utils;
 using Milanor.Building.App.Model;
-using Milanor.Building.App.Model.Table.Multimedia;
 using Milanor.Building.Common.Enums;
 using MeterReading_Xamarin.Droid.ViewHolders;
 using AndroidX.Fragment.App;
 using Milanor.Building.App.Droid.Components.Common;
 using Photo = Milanor.Building.App.Model.Table.Multimedia.Photo;
-using Milanor.Building.App.Droid.CameraManager.Image.Interfaces;
 using Android.Gms.Common.Util;
 
 namespace Milanor.Building.App.Droid.Components.Multimedia

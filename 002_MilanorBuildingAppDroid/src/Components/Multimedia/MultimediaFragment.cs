@@ -6,8 +6,6 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using AndroidX.Fragment.App;
-using Milanor.Building.App.Droid.Components.Collections;
-using Milanor.Building.App.Droid.Components.Reusable;
 using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.App.Droid.Helpers;
 using Milanor.Building.App.Droid.Interfaces;

@@ -16,8 +16,6 @@ using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Graphics.Drawables.Shapes;
 using AndroidX.Fragment.App;
-using Milanor.Building.Common.Helpers.Entities;
-using Milanor.Building.Common.Model.Communication;
 
 namespace Milanor.Building.App.Droid.Components.StructureContact
 {

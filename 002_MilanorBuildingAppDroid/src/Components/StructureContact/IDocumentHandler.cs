@@ -11,10 +11,7 @@ using Google.Android.Material.TextField;
 using AndroidX.Fragment.App;
 using Android.Content;
 using Milanor.Building.App.Droid.Helpers;
-using Milanor.Building.App.Droid.Utils;
 using Milanor.Building.App.Model.Table;
-using Milanor.Building.Common.Helpers.Entities;
-using Milanor.Building.Common.Model.Communication;
 
 namespace Milanor.Building.App.Droid.Components.StructureContact
 {

@@ -5,10 +5,8 @@ using Android.OS;
 using Android.Text;
 using Android.Views;
 using Android.Widget;
-using Milanor.Building.App.Droid.Adapters;
 using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.App.Droid.Views;
-using Milanor.Building.App.ViewModel.Services;
 using Milanor.Building.Common.Translations;
 using Google.Android.Material.BottomSheet;
 using Google.Android.Material.Tabs;
@@ -16,9 +14,7 @@ using AndroidX.Fragment.App;
 using Milanor.Building.App.Droid.Helpers;
 using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Helpers;
-using Milanor.Building.Common.Model.Communication;
 using Milanor.Building.App.Model.Table;
-using Milanor.Building.Common.Helpers.Entities;
 using Java.Util;
 
 namespace Milanor.Building.App.Droid.Components.StructureContact

@@ -7,7 +7,6 @@ using AndroidX.RecyclerView.Widget;
 using Milanor.Building.App.Droid.Components.Common;
 using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.App.Droid.Helpers;
-using Milanor.Building.App.Droid.Models;
 using Milanor.Building.App.Droid.Interfaces;
 using Milanor.Building.App.Droid.Views;
 using Milanor.Building.App.Model.Table;

@@ -7,7 +7,6 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.Core.View;
 using AndroidX.RecyclerView.Widget;
-using Milanor.Building.App.Droid.Adapters;
 using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.App.ViewModel;
 using Milanor.Building.Common.Enums;
@@ -17,13 +16,10 @@ using Google.Android.Material.TextField;
 using AndroidX.Fragment.App;
 using Milanor.Building.App.Droid.Components.Common;
 using Milanor.Building.App.Droid.Helpers;
-using Milanor.Building.App.Droid.Utils;
 using Milanor.Building.App.Model;
-using Milanor.Building.App.ViewModel.Services;
 using Xamarin.Essentials;
 using Milanor.Building.Common.Extensions;
 using Milanor.Building.Common.Model;
-using Milanor.Building.App.Droid.Components.Profile;
 
 namespace Milanor.Building.App.Droid.Components.Structures
 {

@@ -19,7 +19,6 @@ using TextView = Android.Widget.TextView;
 using AndroidX.SwipeRefreshLayout.Widget;
 using AndroidX.Core.Widget;
 using AndroidX.Core.Content;
-using Milanor.Building.App.ViewModel.Property;
 using Android.App;
 using Milanor.Building.App.Droid.Views;
 using Milanor.Building.App.ViewModel;

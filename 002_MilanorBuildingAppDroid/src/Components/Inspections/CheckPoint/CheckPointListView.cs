@@ -6,7 +6,6 @@ using Android.Views;
 using AndroidX.RecyclerView.Widget;
 using Milanor.Building.App.Droid.Components.Inspections.CheckPoint.ViewHolders.ViewHolderEvents;
 using Milanor.Building.App.Droid.Interfaces;
-using Milanor.Building.Common.CheckPoint;
 
 namespace Milanor.Building.App.Droid.Components.Inspections.CheckPoint
 {

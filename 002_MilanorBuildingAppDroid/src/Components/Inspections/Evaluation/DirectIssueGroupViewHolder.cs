@@ -8,7 +8,6 @@ using Android.Util;
 using Milanor.Building.App.Droid.Components.Common;
 using AndroidX.Fragment.App;
 using Milanor.Building.Common.Translations;
-using Milanor.Building.App.Droid.Factories;
 
 namespace Milanor.Building.App.Droid.Components.Inspections.Evaluation
 {

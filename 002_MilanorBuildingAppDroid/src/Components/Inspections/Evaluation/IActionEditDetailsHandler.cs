@@ -5,11 +5,9 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
-using Milanor.Building.App.Droid.Adapters;
 using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.App.Droid.Helpers;
 using Milanor.Building.App.Droid.Views;
-using Milanor.Building.App.ViewModel.Services;
 using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Model;
 using Milanor.Building.Common.Translations;
@@ -20,7 +18,6 @@ using Milanor.Building.App.Droid.Components.Common;
 using Milanor.Building.App.ViewModel;
 using AndroidX.Fragment.App;
 using Android.Gms.Common.Util;
-using Milanor.Building.Common.Enums.Units;
 using Milanor.Building.Common.Helpers;
 
 namespace Milanor.Building.App.Droid.Components.Inspections.Evaluation

@@ -25,7 +25,6 @@ using Milanor.Building.App.ViewModel;
 using Milanor.Building.Common;
 using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Extensions;
-using Milanor.Building.Common.ModelHelpers;
 using Milanor.Building.Common.Translations;
 using Milanor.Common.Enums;
 using Uri = Android.Net.Uri;

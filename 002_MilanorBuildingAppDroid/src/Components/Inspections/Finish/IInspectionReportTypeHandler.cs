@@ -1,5 +1,4 @@
 using AndroidX.RecyclerView.Widget;
-using Milanor.Building.App.Droid.Adapters;
 using Milanor.Building.App.Droid.Components.Common;
 using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.App.ViewModel;

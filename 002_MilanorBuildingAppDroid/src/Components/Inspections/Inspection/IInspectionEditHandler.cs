@@ -15,7 +15,6 @@ using Android.Content;
 using Milanor.Building.App.Droid.Components.Common;
 using Google.Android.Material.Chip;
 using Milanor.Building.App.Droid.Interfaces;
-using Milanor.Building.Common.Helpers.Entities;
 
 namespace Milanor.Building.App.Droid.Components.Inspections.Inspection
 {

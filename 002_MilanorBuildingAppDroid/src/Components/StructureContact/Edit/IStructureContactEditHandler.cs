@@ -1,9 +1,7 @@
 using Android.Views;
 using AndroidX.RecyclerView.Widget;
-using Milanor.Building.App.Droid.Adapters;
 using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.App.ViewModel;
-using Milanor.Building.App.ViewModel.Services;
 using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Rules;
 using Milanor.Building.Common.Translations;
@@ -14,8 +12,6 @@ using Android.OS;
 using Milanor.Building.App.Model.Table;
 using Milanor.Building.Common.Helpers;
 using Console = System.Console;
-using Milanor.Building.Common.Model.Communication;
-using Milanor.Building.Common.Helpers.Entities;
 
 namespace Milanor.Building.App.Droid.Components.StructureContact.Edit
 {

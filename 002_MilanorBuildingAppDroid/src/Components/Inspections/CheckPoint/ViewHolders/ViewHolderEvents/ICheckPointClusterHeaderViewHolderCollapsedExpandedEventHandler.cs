@@ -1,8 +1,6 @@
 using Android.Views;
 using AndroidX.RecyclerView.Widget;
-using Milanor.Building.App.Droid.Adapters;
 using Milanor.Building.App.Droid.Helpers;
-using Milanor.Building.App.Droid.Utils;
 using Milanor.Building.App.Model;
 using Google.Android.Material.Card;
 using Android.Widget;
