@@ -104,11 +104,11 @@ namespace MilanorBuilding.Tests
     {
         private readonly IContainer _container;
 
-        public TestDevice(string folder, int serverPort)
+        public TestDevice(string folder, int serverPort, bool online = true)
         {
             Directory.CreateDirectory(folder);
             var builder = new ContainerBuilder();
-            builder.AddAppDAL(new Properties(folder), new Connectivity(), new NetworkClient(serverPort), new Locale(), new Location());
+            builder.AddAppDAL(new Properties(folder), new Connectivity(online), new NetworkClient(serverPort), new Locale(), new Location());
             _container = builder.Build();
             Resolve<ILoginService>().InitDatabase();
         }
@@ -135,9 +135,9 @@ namespace MilanorBuilding.Tests
             protected override string DeviceModel => "Test";
         }
 
-        private class Connectivity : AppConnectivity
+        private class Connectivity(bool online) : AppConnectivity
         {
-            public override NetworkStatus InternetConnectionStatus() => NetworkStatus.ReachableViaWiFiNetwork;
+            public override NetworkStatus InternetConnectionStatus() => online ? NetworkStatus.ReachableViaWiFiNetwork : NetworkStatus.NotReachable;
         }
 
         /// <summary>As the Android stand-in does, sends the emulator's host address to this machine's loopback.</summary>

@@ -1,0 +1,101 @@
+using System;
+using System.IO;
+using System.Threading.Tasks;
+using Milanor.Building.App.DAL;
+using Milanor.Building.App.Model.Table;
+using Milanor.Building.App.ViewModel;
+using Milanor.Building.Common.Enums;
+using Milanor.Building.Common.Model;
+using Milanor.Building.Common.Service;
+using Milanor.Common.Enums;
+using Xunit;
+
+namespace MilanorBuilding.Tests
+{
+    /// <summary>
+    /// Rules of the data layer (001) and the view models (004) on an offline device whose login
+    /// was stored by an earlier session, as the app finds it on a start without network.
+    /// </summary>
+    public class DataRulesTests : IDisposable
+    {
+        private readonly string _folder = Directory.CreateTempSubdirectory("data-rules").FullName;
+        private readonly TestDevice _device;
+        private readonly IBuildingDatabase _database;
+
+        public DataRulesTests()
+        {
+            _device = new TestDevice(_folder, 0, online: false);
+            _database = _device.Resolve<IBuildingDatabase>();
+            _database.Insert(new Login { Id = 7, Username = "ann@test.example", PasswordHash = "hash", Language = LanguageType.English, Country = CountryType.BE });
+            _device.Resolve<ILoginService>().LoadLogin();
+        }
+
+        public void Dispose() => Directory.Delete(_folder, true);
+
+        private void ReserveIds(string tableName, int startId, int endId) =>
+            _database.Insert(new ReservedIdRange { TableName = tableName, StartId = startId, EndId = endId });
+
+        [Fact]
+        public async Task InsertWithoutReservedIdsWhileOfflineFails()
+        {
+            await Assert.ThrowsAsync<NoReservedIdsAvailableException>(() => _database.InsertAsync(new Contact { LastName = "Plumber" }));
+        }
+
+        [Fact]
+        public async Task InsertTakesTheNextReservedIdAndConsumesIt()
+        {
+            ReserveIds(nameof(Contact), 1000, 1002);
+
+            var contact = new Contact { LastName = "Plumber" };
+            await _database.InsertAsync(contact);
+
+            Assert.Equal(1000, contact.Id);
+            Assert.Equal(1001, Assert.Single(_database.Table<ReservedIdRange>().ToList()).StartId);
+        }
+
+        [Fact]
+        public async Task DeletedContactIsKeptForUploadButNoLongerListed()
+        {
+            ReserveIds(nameof(Contact), 1000, 1002);
+            ReserveIds(nameof(Address), 2000, 2002);
+            var contacts = _device.Resolve<IContactService>();
+            var contact = new Contact { LastName = "Plumber" };
+            await contacts.Add(contact);
+
+            contacts.Delete(contact.Id.Value);
+
+            var row = _database.Get<Contact>(contact.Id.Value, true);
+            Assert.True(row.IsDeleted && row.IsModified);
+            Assert.Empty(contacts.GetAllContacts());
+            Assert.ThrowsAny<Exception>(() => contacts.Get(contact.Id.Value));
+        }
+
+        [Fact]
+        public async Task UpdateOfAClientServerRowWithoutItsStampsIsRefused()
+        {
+            ReserveIds(nameof(Contact), 1000, 1002);
+            var contact = new Contact { LastName = "Plumber" };
+            await _database.InsertAsync(contact);
+
+            contact.LastName = "Painter";
+            Assert.Throws<MilanorBuildingException>(() => _database.Update<Contact>((IEntity)contact));
+
+            Assert.Equal("Plumber", _database.Get<Contact>(contact.Id.Value).LastName);
+        }
+
+        [Fact]
+        public async Task RegisterWithAnEmptyRequiredFieldIsNotSent()
+        {
+            var viewModel = new RegisterViewModel(_device.Resolve<IErrorService>(), _device.Resolve<IReadOnlyUserStoreService>(), _device.Resolve<ILoginService>(), _device.Resolve<ILocaleService>())
+            {
+                Username = "bob@test.example", Password = "secret", ConfirmPassword = "secret", Country = CountryType.BE,
+                Language = LanguageType.English, FirstName = "Bob", LastName = "", BusinessName = "Bob's Inspections"
+            };
+
+            var result = await viewModel.DoRegister();
+
+            Assert.Equal(ErrorType.Validation, result.Code);
+            Assert.Equal("LastName is required", Assert.Single(viewModel.Validate(false).Errors).Message);
+        }
+    }
+}
