@@ -1,15 +1,26 @@
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
+using Milanor.Building.App.DAL;
 using Milanor.Building.App.Model.Table;
+using Milanor.Building.App.ViewModel;
 using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Model.Report;
-using Milanor.Building.Common.ReportGenerator;
 using Xunit;
 
 namespace MilanorBuilding.Tests
 {
+    /// <summary>The report preview as the app builds it: the preview view model renders the report the report service gives.</summary>
     public class ReportGeneratorTests
     {
+        private class ReportService(InspectionReport report) : IInspectionReportService
+        {
+            public Task<InspectionReport> GetInspectionReport(int inspectionId, bool includeMeterReadings = true, bool includeIssuesAppendix = false) => Task.FromResult(report);
+        }
+
+        private static Task<string> Preview(InspectionType inspectionType, ReportType reportType) =>
+            new InspectionReportPreviewViewModel(new ReportService(Report(inspectionType)), null, null, null, null).LoadAsHtml(7, reportType, false);
+
         private static InspectionReport Report(InspectionType type)
         {
             var report = new InspectionReport
@@ -42,9 +53,9 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
-        public void FullReportShowsTheInspectionsData()
+        public async Task FullReportShowsTheInspectionsData()
         {
-            var html = new ReportHtmlGenerator().GenerateReportHtml(Report(InspectionType.Inspect), ReportType.FullReport);
+            var html = await Preview(InspectionType.Inspect, ReportType.Full);
 
             Assert.StartsWith("<html><head><meta charset=\"UTF-8\"></head><body><style", html);
             Assert.Contains("Harbour House", html);
@@ -60,11 +71,11 @@ namespace MilanorBuilding.Tests
         }
 
         [Theory]
-        [InlineData(InspectionType.Intake, ReportType.IntakeReport, true)]
-        [InlineData(InspectionType.Inspect, ReportType.FullReport, false)]
-        public void OnlyIntakeReportsListCharacteristics(InspectionType inspectionType, ReportType reportType, bool listed)
+        [InlineData(InspectionType.Intake, ReportType.Intake, true)]
+        [InlineData(InspectionType.Inspect, ReportType.Full, false)]
+        public async Task OnlyIntakeReportsListCharacteristics(InspectionType inspectionType, ReportType reportType, bool listed)
         {
-            var html = new ReportHtmlGenerator().GenerateReportHtml(Report(inspectionType), reportType);
+            var html = await Preview(inspectionType, reportType);
 
             Assert.Equal(listed, html.Contains("<td width=\"25%\">Material</td> <td class=\"text-left\">Slate</td>"));
         }
