@@ -170,7 +170,7 @@ namespace Milanor.Building.AppServiceStandIn
         /// <summary>
         /// E2 POST account/register: a new login, not activated, heading a business of its own
         /// with one role holding every permission (the products a business has decide which of
-        /// them count) and default report settings.
+        /// them count), the login's contact card and default report settings.
         /// </summary>
         public async Task Register(HttpContext context)
         {
@@ -201,6 +201,25 @@ namespace Milanor.Building.AppServiceStandIn
                     foreach (var permission in Names.Permissions)
                         _store.Add("RolePermissions", "RolePermission", loginId, new JObject { ["RoleId"] = roleId, ["Permission"] = permission, ["CreatedBy"] = loginId, ["IsDeleted"] = false });
                     _store.Add("LoginRoles", "LoginRole", loginId, new JObject { ["LoginId"] = loginId, ["RoleId"] = roleId, ["CreatedBy"] = loginId, ["IsDeleted"] = false });
+                    // The contact card of the login, which the app looks up by LoginId (executor
+                    // of inspections, author of issues); it reaches the devices by two-way sync.
+                    var now = _store.Now();
+                    _store.Add("Contacts", "Contact", loginId, new JObject
+                    {
+                        ["LoginId"] = loginId,
+                        ["FirstName"] = data.GetString("FirstName"),
+                        ["LastName"] = data.GetString("LastName"),
+                        ["Company"] = data.GetString("BusinessName"),
+                        ["Email"] = username,
+                        ["Language"] = data.Get("Language"),
+                        ["Version"] = 1,
+                        ["ClientCreatedOn"] = now,
+                        ["ClientModifiedOn"] = now,
+                        ["CreatedBy"] = loginId,
+                        ["IsDeleted"] = false,
+                        ["IsModified"] = false,
+                        ["ExistsOnServer"] = true
+                    });
                     _store.Add("BusinessReportSettings", "BusinessReportSettings", loginId, new JObject
                     {
                         ["PaperType"] = "A4",

@@ -7,6 +7,7 @@ using Milanor.Building.App.Model.Table;
 using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Model;
 using Milanor.Building.Common.Model.Report;
+using Milanor.Building.Common.ReportGenerator;
 using Milanor.Building.Common.Rules.Business;
 using Milanor.Common.Enums;
 using Newtonsoft.Json;
@@ -86,8 +87,6 @@ namespace Milanor.Building.AppServiceStandIn
             var inspectionId = report.Id;
             report.IncludeIssuesAppendix = documentRow.GetBool("IncludeIssuesAppendix");
 
-            var businessLogin = _store.Find("Logins", _businessId);
-            report.ReportBusiness = new ReportBusiness { Name = businessLogin?.Data.GetString("BusinessName") };
             if (report.ExecutorLoginId != null && Rows("Contacts").FirstOrDefault(c => c.GetInt("LoginId") == report.ExecutorLoginId) is JObject executor)
                 report.ExecutorContact = Map<Contact>(executor);
             report.InspectionContacts = Rows("StructureContacts").Where(sc => sc.GetInt("StructureId") == report.RootStructureId)
@@ -245,6 +244,6 @@ namespace Milanor.Building.AppServiceStandIn
             return result;
         }
 
-        public static string Html(InspectionReport report, ReportType reportType) => throw new NotSupportedException("Waits for 005's report generator to compile.");
+        public static string Html(InspectionReport report, ReportType reportType) => new ReportHtmlGenerator().GenerateReportHtml(report, reportType);
     }
 }
