@@ -9,6 +9,7 @@ using Autofac;
 using Microsoft.AspNetCore.Builder;
 using Milanor.Building.App.DAL;
 using Milanor.Building.App.Model.Table;
+using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Model;
 using Milanor.Building.Common.Service;
 using Milanor.Common.Enums;
@@ -17,21 +18,21 @@ using Xunit;
 namespace MilanorBuilding.Tests
 {
     /// <summary>
-    /// The sync rules through the app's own services (001) against the server stand-in, each
-    /// device an app instance of its own with its own database.
+    /// The app's own services (001) against the server stand-in, each device an app instance of
+    /// its own with its own database.
     /// </summary>
-    public class SyncTests : IAsyncLifetime
+    public abstract class StandInTests : IAsyncLifetime
     {
         private WebApplication _server;
         private string _folder;
-        private int _port;
+        protected int Port { get; private set; }
 
         public async Task InitializeAsync()
         {
             _folder = Directory.CreateTempSubdirectory("sync-tests").FullName;
             _server = Milanor.Building.AppServiceStandIn.Program.Build(new[] { "--DataFolder=" + Path.Combine(_folder, "server"), "--HttpPort=0", "--HttpsPort=-1" });
             await _server.StartAsync();
-            _port = new Uri(_server.Urls.First()).Port;
+            Port = new Uri(_server.Urls.First()).Port;
         }
 
         public async Task DisposeAsync()
@@ -41,17 +42,20 @@ namespace MilanorBuilding.Tests
         }
 
         /// <summary>A device with a fresh app, logged in to an activated account and synced once.</summary>
-        private async Task<TestDevice> LoggedInDevice(string username)
+        protected async Task<TestDevice> LoggedInDevice(string username)
         {
-            var device = new TestDevice(Path.Combine(_folder, Guid.NewGuid().ToString("N")), _port);
+            var device = new TestDevice(Path.Combine(_folder, Guid.NewGuid().ToString("N")), Port);
             var login = device.Resolve<ILoginService>();
             if (await login.DoRegister(new Login { Username = username, PasswordHash = login.CalculatePasswordSha1Hash("secret"), FirstName = "Test", Culture = "en-GB" }) == ErrorType.Ok)
-                await new HttpClient().GetStringAsync($"http://127.0.0.1:{_port}/standin/confirm?username={Uri.EscapeDataString(username)}");
+                await new HttpClient().GetStringAsync($"http://127.0.0.1:{Port}/standin/confirm?username={Uri.EscapeDataString(username)}");
             Assert.Equal(ErrorType.Ok, await login.DoLogin(username, "secret"));
             await device.Resolve<ISyncService>().Sync();
             return device;
         }
+    }
 
+    public class SyncTests : StandInTests
+    {
         [Fact]
         public async Task RowCreatedOnOneDeviceReachesTheOther()
         {
@@ -96,6 +100,34 @@ namespace MilanorBuilding.Tests
                 var ids = table.SelectMany(r => Enumerable.Range(r.StartId, r.EndId - r.StartId)).ToList();
                 Assert.Equal(ids.Count, ids.Distinct().Count());
             }
+        }
+    }
+
+    public class ReportTests : StandInTests
+    {
+        [Fact]
+        public async Task FinishedInspectionGetsItsReportFromTheServer()
+        {
+            var device = await LoggedInDevice("ann@test.example");
+            var inspections = device.Resolve<IInspectionService>();
+            var address = new Address { Street = "Main street", HouseNumber = 1, ZipCode = "1000", City = "Brussels", Country = CountryType.BE };
+            await device.Resolve<IAddressService>().Add(address);
+            var building = new Structure { Type = StructureType.Building, Label = "Main building", AddressId = address.Id, Reference = "B-1" };
+            await device.Resolve<IStructureService>().Add(building);
+            var inspection = await inspections.CreateNewInspection(new Inspection { RootStructureId = building.Id.Value, Type = InspectionType.CheckUp, FlowStatus = InspectionFlowStatus.InProgress, ExecutorLoginId = device.Resolve<IBuildingDatabase>().CurrentLoginId });
+            await inspections.Finish(inspection.Id.Value, new List<Contact>(), false);
+
+            // The sync asks for the reports without waiting for them; a later sync brings them.
+            for (var attempt = 0; attempt < 20 && !inspections.GetGeneratedReportTypes(inspection.Id.Value).Any(); attempt++)
+            {
+                await device.Resolve<ISyncService>().Sync();
+                await Task.Delay(500);
+            }
+
+            Assert.Equal(new[] { ReportType.FullReport }, inspections.GetGeneratedReportTypes(inspection.Id.Value));
+            var pdf = device.Resolve<IBuildingDatabase>().Table<Multimedium>().Single(m => m.Type == MultimediumType.Pdf);
+            var bytes = await new HttpClient().GetByteArrayAsync($"http://127.0.0.1:{Port}/public/filestore.ashx?reference={pdf.FileStoreReference}");
+            Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(bytes, 0, 4));
         }
     }
 
