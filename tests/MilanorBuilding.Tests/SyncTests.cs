@@ -88,6 +88,18 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
+        public async Task BusinessIsUnpaidUntilGivenAProduct()
+        {
+            var device = await LoggedInDevice("ann@test.example");
+            Assert.Equal(BuildingProductType.Unknown, device.Resolve<IProductsService>().GetCurrentSubscription());
+
+            await new HttpClient().PostAsync($"http://127.0.0.1:{Port}/standin/products", new StringContent("{\"Username\":\"ann@test.example\",\"ProductType\":\"ProSubscription\"}"));
+            await device.Resolve<ISyncService>().Sync();
+
+            Assert.Equal(BuildingProductType.ProSubscription, device.Resolve<IProductsService>().GetCurrentSubscription());
+        }
+
+        [Fact]
         public async Task ReservedIdsNeverCollide()
         {
             var devices = new[] { await LoggedInDevice("ann@test.example"), await LoggedInDevice("ann@test.example"), await LoggedInDevice("bob@test.example") };
