@@ -32,7 +32,8 @@ namespace Milanor.Building.AppServiceStandIn
         /// <summary>
         /// Settings (command line --Name=value or environment): DataFolder (default ./data),
         /// HttpPort (default 80), HttpsPort (default 443, -1 for none), CertFile (PFX for the file
-        /// store host, default ./cert/filestore.pfx, made by setup-host.sh; without it no https).
+        /// store host, default /etc/appservice-standin/filestore.pfx, made by setup-host.sh; without
+        /// it no https).
         /// </summary>
         public static WebApplication Build(string[] args)
         {
@@ -43,7 +44,7 @@ namespace Milanor.Building.AppServiceStandIn
             var dataFolder = config["DataFolder"] ?? Path.Combine(root, "data");
             var httpPort = int.Parse(config["HttpPort"] ?? "80");
             var httpsPort = int.Parse(config["HttpsPort"] ?? "443");
-            var certFile = config["CertFile"] ?? Path.Combine(root, "cert", "filestore.pfx");
+            var certFile = config["CertFile"] ?? "/etc/appservice-standin/filestore.pfx";
 
             builder.WebHost.ConfigureKestrel(kestrel =>
             {

@@ -1,11 +1,11 @@
 #!/bin/sh
 # Stand-in for the app maker's web service: points this machine's file store address (https://filestore-dev.example,
 # the file store of ServerType AndroidSimulator) at the stand-in. Maps the host name to 127.0.0.1 in /etc/hosts and
-# makes a self-signed CA plus a certificate for that host (cert/, used by the service on port 443), with the CA
-# installed as trusted. Idempotent; needs root.
+# makes, once per machine, a self-signed CA plus a certificate for that host (/etc/appservice-standin, used by the
+# service on port 443), with the CA installed as trusted. Idempotent; needs root.
 set -e
 HOST=filestore-dev.example
-DIR=$(cd "$(dirname "$0")" && pwd)/cert
+DIR=/etc/appservice-standin
 CA_INSTALLED=/usr/local/share/ca-certificates/appservice-standin-ca.crt
 
 grep -q "[[:space:]]$HOST\$" /etc/hosts || echo "127.0.0.1 $HOST" >> /etc/hosts
