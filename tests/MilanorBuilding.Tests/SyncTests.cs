@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using Autofac;
 using Microsoft.AspNetCore.Builder;
 using Milanor.Building.App.DAL;
+using Milanor.Building.App.Model;
 using Milanor.Building.App.Model.Table;
 using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Model;
@@ -85,6 +86,21 @@ namespace MilanorBuilding.Tests
             await second.Resolve<ISyncService>().Sync();
 
             Assert.True(second.Resolve<IBuildingDatabase>().Get<Contact>(contact.Id.Value, true).IsDeleted);
+        }
+
+        [Fact]
+        public async Task PhotoIsUploadedToTheFileStore()
+        {
+            var device = await LoggedInDevice("ann@test.example");
+            var photo = new Multimedium { Type = MultimediumType.Image, DateTaken = DateTime.UtcNow };
+            var bytes = new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 1, 2, 3 };
+            await device.Resolve<IMultimediumService>().Insert(photo, new PictureData(bytes, 1, 1));
+
+            await device.Resolve<ISyncService>().Sync();
+
+            var stored = device.Resolve<IMultimediumService>().Get(photo.Id.Value);
+            Assert.True(stored.HasFile);
+            Assert.Equal(bytes, await new HttpClient().GetByteArrayAsync($"http://127.0.0.1:{Port}/public/filestore.ashx?reference={stored.FileStoreReference}"));
         }
 
         [Fact]
