@@ -10,6 +10,7 @@ using Microsoft.AspNetCore.Builder;
 using Milanor.Building.App.DAL;
 using Milanor.Building.App.Model;
 using Milanor.Building.App.Model.Table;
+using Milanor.Building.App.ViewModel;
 using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Model;
 using Milanor.Building.Common.Service;
@@ -42,13 +43,24 @@ namespace MilanorBuilding.Tests
             Directory.Delete(_folder, true);
         }
 
+        protected TestDevice NewDevice() => new TestDevice(Path.Combine(_folder, Guid.NewGuid().ToString("N")), Port);
+
+        /// <summary>Registers an account (once) from the device; true when it was new.</summary>
+        protected async Task<bool> Register(TestDevice device, string username)
+        {
+            var login = device.Resolve<ILoginService>();
+            return await login.DoRegister(new Login { Username = username, PasswordHash = login.CalculatePasswordSha1Hash("secret"), FirstName = "Test", Culture = "en-GB" }) == ErrorType.Ok;
+        }
+
+        /// <summary>The stand-in's own call that the link of the confirmation e-mail stands for.</summary>
+        protected Task Activate(string username) => new HttpClient().GetStringAsync($"http://127.0.0.1:{Port}/standin/confirm?username={Uri.EscapeDataString(username)}");
+
         /// <summary>A device with a fresh app, logged in to an activated account and synced once.</summary>
         protected async Task<TestDevice> LoggedInDevice(string username)
         {
-            var device = new TestDevice(Path.Combine(_folder, Guid.NewGuid().ToString("N")), Port);
+            var device = NewDevice();
+            if (await Register(device, username)) await Activate(username);
             var login = device.Resolve<ILoginService>();
-            if (await login.DoRegister(new Login { Username = username, PasswordHash = login.CalculatePasswordSha1Hash("secret"), FirstName = "Test", Culture = "en-GB" }) == ErrorType.Ok)
-                await new HttpClient().GetStringAsync($"http://127.0.0.1:{Port}/standin/confirm?username={Uri.EscapeDataString(username)}");
             Assert.Equal(ErrorType.Ok, await login.DoLogin(username, "secret"));
             await device.Resolve<ISyncService>().Sync();
             return device;
@@ -128,6 +140,37 @@ namespace MilanorBuilding.Tests
                 var ids = table.SelectMany(r => Enumerable.Range(r.StartId, r.EndId - r.StartId)).ToList();
                 Assert.Equal(ids.Count, ids.Distinct().Count());
             }
+        }
+    }
+
+    public class LoginTests : StandInTests
+    {
+        private static LoginViewModel LoginScreen(TestDevice device, string password) =>
+            new LoginViewModel(device.Resolve<ISyncService>(), device.Resolve<IErrorService>(), device.Resolve<IReadOnlyUserStoreService>(), device.Resolve<IAppProperties>(), device.Resolve<ILoginService>())
+            {
+                Username = "ann@test.example",
+                Password = password
+            };
+
+        [Fact]
+        public async Task NewAccountLogsInOnceActivated()
+        {
+            var device = NewDevice();
+            Assert.True(await Register(device, "ann@test.example"));
+            Assert.Equal(ErrorType.AccountNotActivated, (await LoginScreen(device, "secret").DoLogin()).Code);
+
+            await Activate("ann@test.example");
+
+            Assert.Equal(ErrorType.None, (await LoginScreen(device, "secret").DoLogin()).Code);
+            Assert.NotEmpty(device.Resolve<IBuildingDatabase>().Table<Milanor.Building.App.Model.Table.Template.Structure>().ToList());
+        }
+
+        [Fact]
+        public async Task WrongPasswordIsToldApart()
+        {
+            await LoggedInDevice("ann@test.example");
+
+            Assert.Equal(ErrorType.InvalidPassword, (await LoginScreen(NewDevice(), "wrong").DoLogin()).Code);
         }
     }
 
