@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Http;
+using Milanor.Building.Common.Enums;
 using Newtonsoft.Json.Linq;
 
 namespace Milanor.Building.AppServiceStandIn
@@ -450,7 +451,8 @@ namespace Milanor.Building.AppServiceStandIn
             lock (_store.Lock)
             {
                 var login = FindLogin(body?.GetString("Username"));
-                if (login != null && body.GetString("ProductType") != null)
+                // Only a product the app knows: an unknown name would fail every sync of the business.
+                if (login != null && Enum.TryParse<BuildingProductType>(body.GetString("ProductType"), out _))
                 {
                     product = _store.Add("BusinessProducts", "BusinessProduct", login.BusinessId, new JObject
                     {
