@@ -8,7 +8,10 @@ using System.Threading.Tasks;
 using Autofac;
 using Microsoft.AspNetCore.Builder;
 using Milanor.Building.App.DAL;
+using Milanor.Building.App.Model;
 using Milanor.Building.App.Model.Table;
+using Milanor.Building.App.ViewModel;
+using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Model;
 using Milanor.Building.Common.Service;
 using Milanor.Common.Enums;
@@ -17,21 +20,21 @@ using Xunit;
 namespace MilanorBuilding.Tests
 {
     /// <summary>
-    /// The sync rules through the app's own services (001) against the server stand-in, each
-    /// device an app instance of its own with its own database.
+    /// The app's own services (001) against the server stand-in, each device an app instance of
+    /// its own with its own database.
     /// </summary>
-    public class SyncTests : IAsyncLifetime
+    public abstract class StandInTests : IAsyncLifetime
     {
         private WebApplication _server;
         private string _folder;
-        private int _port;
+        protected int Port { get; private set; }
 
         public async Task InitializeAsync()
         {
             _folder = Directory.CreateTempSubdirectory("sync-tests").FullName;
             _server = Milanor.Building.AppServiceStandIn.Program.Build(new[] { "--DataFolder=" + Path.Combine(_folder, "server"), "--HttpPort=0", "--HttpsPort=-1" });
             await _server.StartAsync();
-            _port = new Uri(_server.Urls.First()).Port;
+            Port = new Uri(_server.Urls.First()).Port;
         }
 
         public async Task DisposeAsync()
@@ -40,18 +43,32 @@ namespace MilanorBuilding.Tests
             Directory.Delete(_folder, true);
         }
 
-        /// <summary>A device with a fresh app, logged in to an activated account and synced once.</summary>
-        private async Task<TestDevice> LoggedInDevice(string username)
+        protected TestDevice NewDevice() => new TestDevice(Path.Combine(_folder, Guid.NewGuid().ToString("N")), Port);
+
+        /// <summary>Registers an account (once) from the device; true when it was new.</summary>
+        protected async Task<bool> Register(TestDevice device, string username)
         {
-            var device = new TestDevice(Path.Combine(_folder, Guid.NewGuid().ToString("N")), _port);
             var login = device.Resolve<ILoginService>();
-            if (await login.DoRegister(new Login { Username = username, PasswordHash = login.CalculatePasswordSha1Hash("secret"), FirstName = "Test", Culture = "en-GB" }) == ErrorType.Ok)
-                await new HttpClient().GetStringAsync($"http://127.0.0.1:{_port}/standin/confirm?username={Uri.EscapeDataString(username)}");
+            return await login.DoRegister(new Login { Username = username, PasswordHash = login.CalculatePasswordSha1Hash("secret"), FirstName = "Test", Culture = "en-GB" }) == ErrorType.Ok;
+        }
+
+        /// <summary>The stand-in's own call that the link of the confirmation e-mail stands for.</summary>
+        protected Task Activate(string username) => new HttpClient().GetStringAsync($"http://127.0.0.1:{Port}/standin/confirm?username={Uri.EscapeDataString(username)}");
+
+        /// <summary>A device with a fresh app, logged in to an activated account and synced once.</summary>
+        protected async Task<TestDevice> LoggedInDevice(string username)
+        {
+            var device = NewDevice();
+            if (await Register(device, username)) await Activate(username);
+            var login = device.Resolve<ILoginService>();
             Assert.Equal(ErrorType.Ok, await login.DoLogin(username, "secret"));
             await device.Resolve<ISyncService>().Sync();
             return device;
         }
+    }
 
+    public class SyncTests : StandInTests
+    {
         [Fact]
         public async Task RowCreatedOnOneDeviceReachesTheOther()
         {
@@ -84,6 +101,33 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
+        public async Task PhotoIsUploadedToTheFileStore()
+        {
+            var device = await LoggedInDevice("ann@test.example");
+            var photo = new Multimedium { Type = MultimediumType.Image, DateTaken = DateTime.UtcNow };
+            var bytes = new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 1, 2, 3 };
+            await device.Resolve<IMultimediumService>().Insert(photo, new PictureData(bytes, 1, 1));
+
+            await device.Resolve<ISyncService>().Sync();
+
+            var stored = device.Resolve<IMultimediumService>().Get(photo.Id.Value);
+            Assert.True(stored.HasFile);
+            Assert.Equal(bytes, await new HttpClient().GetByteArrayAsync($"http://127.0.0.1:{Port}/public/filestore.ashx?reference={stored.FileStoreReference}"));
+        }
+
+        [Fact]
+        public async Task BusinessIsUnpaidUntilGivenAProduct()
+        {
+            var device = await LoggedInDevice("ann@test.example");
+            Assert.Equal(BuildingProductType.Unknown, device.Resolve<IProductsService>().GetCurrentSubscription());
+
+            await new HttpClient().PostAsync($"http://127.0.0.1:{Port}/standin/products", new StringContent("{\"Username\":\"ann@test.example\",\"ProductType\":\"ProSubscription\"}"));
+            await device.Resolve<ISyncService>().Sync();
+
+            Assert.Equal(BuildingProductType.ProSubscription, device.Resolve<IProductsService>().GetCurrentSubscription());
+        }
+
+        [Fact]
         public async Task ReservedIdsNeverCollide()
         {
             var devices = new[] { await LoggedInDevice("ann@test.example"), await LoggedInDevice("ann@test.example"), await LoggedInDevice("bob@test.example") };
@@ -96,6 +140,65 @@ namespace MilanorBuilding.Tests
                 var ids = table.SelectMany(r => Enumerable.Range(r.StartId, r.EndId - r.StartId)).ToList();
                 Assert.Equal(ids.Count, ids.Distinct().Count());
             }
+        }
+    }
+
+    public class LoginTests : StandInTests
+    {
+        private static LoginViewModel LoginScreen(TestDevice device, string password) =>
+            new LoginViewModel(device.Resolve<ISyncService>(), device.Resolve<IErrorService>(), device.Resolve<IReadOnlyUserStoreService>(), device.Resolve<IAppProperties>(), device.Resolve<ILoginService>())
+            {
+                Username = "ann@test.example",
+                Password = password
+            };
+
+        [Fact]
+        public async Task NewAccountLogsInOnceActivated()
+        {
+            var device = NewDevice();
+            Assert.True(await Register(device, "ann@test.example"));
+            Assert.Equal(ErrorType.AccountNotActivated, (await LoginScreen(device, "secret").DoLogin()).Code);
+
+            await Activate("ann@test.example");
+
+            Assert.Equal(ErrorType.None, (await LoginScreen(device, "secret").DoLogin()).Code);
+            Assert.NotEmpty(device.Resolve<IBuildingDatabase>().Table<Milanor.Building.App.Model.Table.Template.Structure>().ToList());
+        }
+
+        [Fact]
+        public async Task WrongPasswordIsToldApart()
+        {
+            await LoggedInDevice("ann@test.example");
+
+            Assert.Equal(ErrorType.InvalidPassword, (await LoginScreen(NewDevice(), "wrong").DoLogin()).Code);
+        }
+    }
+
+    public class ReportTests : StandInTests
+    {
+        [Fact]
+        public async Task FinishedInspectionGetsItsReportFromTheServer()
+        {
+            var device = await LoggedInDevice("ann@test.example");
+            var inspections = device.Resolve<IInspectionService>();
+            var address = new Address { Street = "Main street", HouseNumber = 1, ZipCode = "1000", City = "Brussels", Country = CountryType.BE };
+            await device.Resolve<IAddressService>().Add(address);
+            var building = new Structure { Type = StructureType.Building, Label = "Main building", AddressId = address.Id, Reference = "B-1" };
+            await device.Resolve<IStructureService>().Add(building);
+            var inspection = await inspections.CreateNewInspection(new Inspection { RootStructureId = building.Id.Value, Type = InspectionType.CheckUp, FlowStatus = InspectionFlowStatus.InProgress, ExecutorLoginId = device.Resolve<IBuildingDatabase>().CurrentLoginId });
+            await inspections.Finish(inspection.Id.Value, new List<Contact>(), false);
+
+            // The sync asks for the reports without waiting for them; a later sync brings them.
+            for (var attempt = 0; attempt < 20 && !inspections.GetGeneratedReportTypes(inspection.Id.Value).Any(); attempt++)
+            {
+                await device.Resolve<ISyncService>().Sync();
+                await Task.Delay(500);
+            }
+
+            Assert.Equal(new[] { ReportType.FullReport }, inspections.GetGeneratedReportTypes(inspection.Id.Value));
+            var pdf = device.Resolve<IBuildingDatabase>().Table<Multimedium>().Single(m => m.Type == MultimediumType.Pdf);
+            var bytes = await new HttpClient().GetByteArrayAsync($"http://127.0.0.1:{Port}/public/filestore.ashx?reference={pdf.FileStoreReference}");
+            Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(bytes, 0, 4));
         }
     }
 
