@@ -1,4 +1,5 @@
 using System;
+using SQLite;
 
 namespace Milanor.Building.Common.Enums
 {
@@ -6,6 +7,7 @@ namespace Milanor.Building.Common.Enums
     /// These values carry explicit numbers because stored or exchanged data depends on them. Never
     /// renumber or reuse them. Add new members after Intake.
     /// </summary>
+    [StoreAsText]
     public enum BuildingProductType
     {
       /// <summary>
@@ -73,6 +75,7 @@ namespace Milanor.Building.Common.Enums
     /// CheckPointValue members are numbered by position. Add new values only at the end so that
     /// stored checkpoint values keep their meaning.
     /// </summary>
+    [StoreAsText]
     public enum CheckPointValue
     {
       Ok,
@@ -106,6 +109,7 @@ namespace Milanor.Building.Common.Enums
     /// <summary>
     /// Numbered by position. Append only, so that existing checkpoints keep their value type.
     /// </summary>
+    [StoreAsText]
     public enum CheckPointValueType
     {
       OkNotOk,
@@ -222,6 +226,7 @@ namespace Milanor.Building.Common.Enums
       InternalEntriesError,
     }
 
+    [StoreAsText]
     public enum InspectionFlowStatus
     {
       Planned,
@@ -257,6 +262,7 @@ namespace Milanor.Building.Common.Enums
       MarkedAsStarted,
     }
 
+    [StoreAsText]
     public enum InspectionLogType
     {
       Inspection,
@@ -280,6 +286,7 @@ namespace Milanor.Building.Common.Enums
     /// The obsolete members still take positional numbers, so they cannot be removed without
     /// shifting no later value only because they come last. Keep them to preserve the numbering.
     /// </summary>
+    [StoreAsText]
     public enum InspectionType
     {
       CheckUp,
@@ -320,6 +327,7 @@ namespace Milanor.Building.Common.Enums
       Walkthrough,
     }
 
+    [StoreAsText]
     public enum IssueCategoryType
     {
       Structural,
@@ -340,6 +348,7 @@ namespace Milanor.Building.Common.Enums
       WithoutConsequence,
     }
 
+    [StoreAsText]
     public enum IssueStatus
     {
       Open,
@@ -355,6 +364,7 @@ namespace Milanor.Building.Common.Enums
       Covered,
     }
 
+    [StoreAsText]
     public enum IssueSubType
     {
       Dirty,
@@ -390,6 +400,7 @@ namespace Milanor.Building.Common.Enums
     /// <summary>
     /// The explicit numbers are relied on for stored issues. Append new types with new numbers.
     /// </summary>
+    [StoreAsText]
     public enum IssueType
     {
       General = 0,
@@ -426,6 +437,7 @@ namespace Milanor.Building.Common.Enums
     }
 
 
+    [StoreAsText]
     public enum MeterType
     {
       Gas,
@@ -465,6 +477,7 @@ namespace Milanor.Building.Common.Enums
       FullRepaintingNecessary
     }
 
+    [StoreAsText]
     public enum PaperType
     {
       A4,
@@ -477,6 +490,7 @@ namespace Milanor.Building.Common.Enums
     /// would change which permission every later stored value grants. Add new permissions at the
     /// end.
     /// </summary>
+    [StoreAsText]
     public enum Permission
     {
       Manager,
@@ -615,6 +629,7 @@ namespace Milanor.Building.Common.Enums
       Credited,
     }
 
+    [StoreAsText]
     public enum ReportType
     {
       FullReport,
@@ -643,6 +658,7 @@ namespace Milanor.Building.Common.Enums
       Production,
     }
 
+    [StoreAsText]
     public enum StructureContactType
     {
       Tenant,
@@ -656,6 +672,7 @@ namespace Milanor.Building.Common.Enums
     /// <summary>
     /// Numbered by position and used to type stored structure nodes. Append only.
     /// </summary>
+    [StoreAsText]
     public enum StructureType
     {
       Building,
@@ -749,6 +766,7 @@ namespace Milanor.Building.Common.Enums
       Hot
     }
 
+    [StoreAsText]
     public enum TemplateChecklistNodeType
     {
       CheckUp,

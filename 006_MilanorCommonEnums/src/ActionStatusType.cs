@@ -1,9 +1,11 @@
+using SQLite;
 namespace Milanor.Common.Enums
 {
     /// <summary>
     /// Values are implicit from 0 in declaration order; inserting or reordering members renumbers
     /// later ones.
     /// </summary>
+    [StoreAsText]
     public enum ActionStatusType
     {
         Open,

@@ -1,5 +1,7 @@
+using SQLite;
 namespace Milanor.Common.Enums
 {
+    [StoreAsText]
     public enum CountryType
     {
         Unknown,

@@ -1,3 +1,4 @@
+using SQLite;
 namespace Milanor.Common.Enums
 {
     /// <summary>
@@ -5,6 +6,7 @@ namespace Milanor.Common.Enums
     /// value (0), so a missing Code, which stays None, also counts as success; the server may
     /// send any of them.
     /// </summary>
+    [StoreAsText]
     public enum ErrorType
     {
         None = 0,

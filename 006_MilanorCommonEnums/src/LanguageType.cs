@@ -1,8 +1,10 @@
+using SQLite;
 namespace Milanor.Common.Enums
 {
     /// <summary>
     /// Interface languages by their two-letter ISO code; English and German also by name.
     /// </summary>
+    [StoreAsText]
     public enum LanguageType
     {
         Unknown,

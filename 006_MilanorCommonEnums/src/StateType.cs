@@ -1,8 +1,10 @@
+using SQLite;
 namespace Milanor.Common.Enums
 {
     /// <summary>
     /// A state or province: the country's code, an underscore, the state's code.
     /// </summary>
+    [StoreAsText]
     public enum StateType
     {
         CA_AB,

@@ -97,5 +97,17 @@ namespace MilanorBuilding.Tests
             Assert.Equal(ErrorType.Validation, result.Code);
             Assert.Equal("LastName is required", Assert.Single(viewModel.Validate(false).Errors).Message);
         }
+
+        [Fact]
+        public async Task CreatedBuildingIsFoundByItsStoredType()
+        {
+            ReserveIds(nameof(Address), 2000, 2002);
+            ReserveIds(nameof(Structure), 3000, 3010);
+            var buildings = _device.Resolve<IBuildingService>();
+
+            var created = await buildings.Create(null, new Address { Street = "Main Street", City = "Ghent" });
+
+            Assert.Equal(StructureType.Building, buildings.Get(created.StructureId).Type);
+        }
     }
 }
