@@ -1335,491 +1335,494 @@ namespace Milanor.Building.App.Droid
 		public partial class Id
 		{
 			
-			// aapt resource value: 0x7F09001A
-			public const int ActivityInspectionSummary_Fragment = 2131296282;
+			// aapt resource value: 0x7F09001B
+			public const int ActivityInspectionSummary_Fragment = 2131296283;
 			
-			// aapt resource value: 0x7F0900B8
-			public const int Address = 2131296440;
+			// aapt resource value: 0x7F0900C0
+			public const int Address = 2131296448;
 			
-			// aapt resource value: 0x7F0900CE
-			public const int Arrow = 2131296462;
+			// aapt resource value: 0x7F0900D6
+			public const int Arrow = 2131296470;
 			
-			// aapt resource value: 0x7F0900BC
-			public const int CardView = 2131296444;
+			// aapt resource value: 0x7F0900C4
+			public const int CardView = 2131296452;
 			
-			// aapt resource value: 0x7F0900BE
-			public const int CheckPointsView = 2131296446;
+			// aapt resource value: 0x7F0900C6
+			public const int CheckPointsView = 2131296454;
 			
-			// aapt resource value: 0x7F09002D
-			public const int ComingSoonInfoLabel = 2131296301;
+			// aapt resource value: 0x7F090034
+			public const int ComingSoonInfoLabel = 2131296308;
 			
-			// aapt resource value: 0x7F09003A
-			public const int CommentInput = 2131296314;
+			// aapt resource value: 0x7F090041
+			public const int CommentInput = 2131296321;
 			
-			// aapt resource value: 0x7F090039
-			public const int CommentLayout = 2131296313;
+			// aapt resource value: 0x7F090040
+			public const int CommentLayout = 2131296320;
 			
-			// aapt resource value: 0x7F0900EA
-			public const int CommentTextView = 2131296490;
-			
-			// aapt resource value: 0x7F0900BA
-			public const int Date = 2131296442;
-			
-			// aapt resource value: 0x7F0900E9
-			public const int DateTakenTextView = 2131296489;
-			
-			// aapt resource value: 0x7F090036
-			public const int DateTimePickerTextView = 2131296310;
-			
-			// aapt resource value: 0x7F0900CC
-			public const int Description = 2131296460;
-			
-			// aapt resource value: 0x7F090044
-			public const int DescriptionView = 2131296324;
-			
-			// aapt resource value: 0x7F090038
-			public const int DetailSeparator = 2131296312;
-			
-			// aapt resource value: 0x7F090138
-			public const int EmailImage = 2131296568;
-			
-			// aapt resource value: 0x7F090139
-			public const int EmailLabel = 2131296569;
-			
-			// aapt resource value: 0x7F090137
-			public const int EmailLayout = 2131296567;
-			
-			// aapt resource value: 0x7F09008D
-			public const int EmptyState = 2131296397;
-			
-			// aapt resource value: 0x7F090107
-			public const int IconImageView = 2131296519;
-			
-			// aapt resource value: 0x7F0900E2
-			public const int IconsLayout = 2131296482;
-			
-			// aapt resource value: 0x7F0900AE
-			public const int Image = 2131296430;
-			
-			// aapt resource value: 0x7F090029
-			public const int ImageButton = 2131296297;
-			
-			// aapt resource value: 0x7F090042
-			public const int ImageView = 2131296322;
-			
-			// aapt resource value: 0x7F09002C
-			public const int IndicatorImage = 2131296300;
+			// aapt resource value: 0x7F0900F2
+			public const int CommentTextView = 2131296498;
 			
 			// aapt resource value: 0x7F0900C2
-			public const int InspectionCheckList_ProgressBar = 2131296450;
+			public const int Date = 2131296450;
 			
-			// aapt resource value: 0x7F09009F
-			public const int Inspections_Walkthrough_Summary_PrivateUnit_Data_From = 2131296415;
+			// aapt resource value: 0x7F0900F1
+			public const int DateTakenTextView = 2131296497;
 			
-			// aapt resource value: 0x7F09009C
-			public const int Inspections_Walkthrough_Summary_PrivateUnit_Data_Name = 2131296412;
+			// aapt resource value: 0x7F09003D
+			public const int DateTimePickerTextView = 2131296317;
 			
-			// aapt resource value: 0x7F0900A1
-			public const int Inspections_Walkthrough_Summary_PrivateUnit_Data_OccupantType = 2131296417;
+			// aapt resource value: 0x7F0900D4
+			public const int Description = 2131296468;
 			
-			// aapt resource value: 0x7F09009E
-			public const int Inspections_Walkthrough_Summary_PrivateUnit_Data_Telephone = 2131296414;
+			// aapt resource value: 0x7F09004B
+			public const int DescriptionView = 2131296331;
 			
-			// aapt resource value: 0x7F09009D
-			public const int Inspections_Walkthrough_Summary_PrivateUnit_Data_TelephoneIcon = 2131296413;
+			// aapt resource value: 0x7F09003F
+			public const int DetailSeparator = 2131296319;
 			
-			// aapt resource value: 0x7F0900A0
-			public const int Inspections_Walkthrough_Summary_PrivateUnit_Data_To = 2131296416;
+			// aapt resource value: 0x7F090140
+			public const int EmailImage = 2131296576;
 			
-			// aapt resource value: 0x7F09009B
-			public const int Inspections_Walkthrough_Summary_PrivateUnit_SummaryPanel = 2131296411;
+			// aapt resource value: 0x7F090141
+			public const int EmailLabel = 2131296577;
 			
-			// aapt resource value: 0x7F09009A
-			public const int Inspections_Walkthrough_Summary_PrivateUnit_Title_Label = 2131296410;
+			// aapt resource value: 0x7F09013F
+			public const int EmailLayout = 2131296575;
 			
-			// aapt resource value: 0x7F09003C
-			public const int IssueIcon = 2131296316;
+			// aapt resource value: 0x7F090096
+			public const int EmptyState = 2131296406;
 			
-			// aapt resource value: 0x7F09008C
-			public const int Items = 2131296396;
+			// aapt resource value: 0x7F09010F
+			public const int IconImageView = 2131296527;
 			
-			// aapt resource value: 0x7F09002E
-			public const int LabelTextView = 2131296302;
+			// aapt resource value: 0x7F0900EA
+			public const int IconsLayout = 2131296490;
+			
+			// aapt resource value: 0x7F0900B6
+			public const int Image = 2131296438;
+			
+			// aapt resource value: 0x7F090030
+			public const int ImageButton = 2131296304;
+			
+			// aapt resource value: 0x7F090049
+			public const int ImageView = 2131296329;
+			
+			// aapt resource value: 0x7F090033
+			public const int IndicatorImage = 2131296307;
+			
+			// aapt resource value: 0x7F0900CA
+			public const int InspectionCheckList_ProgressBar = 2131296458;
+			
+			// aapt resource value: 0x7F0900A8
+			public const int Inspections_Walkthrough_Summary_PrivateUnit_Data_From = 2131296424;
+			
+			// aapt resource value: 0x7F0900A5
+			public const int Inspections_Walkthrough_Summary_PrivateUnit_Data_Name = 2131296421;
+			
+			// aapt resource value: 0x7F0900AA
+			public const int Inspections_Walkthrough_Summary_PrivateUnit_Data_OccupantType = 2131296426;
+			
+			// aapt resource value: 0x7F0900A7
+			public const int Inspections_Walkthrough_Summary_PrivateUnit_Data_Telephone = 2131296423;
+			
+			// aapt resource value: 0x7F0900A6
+			public const int Inspections_Walkthrough_Summary_PrivateUnit_Data_TelephoneIcon = 2131296422;
+			
+			// aapt resource value: 0x7F0900A9
+			public const int Inspections_Walkthrough_Summary_PrivateUnit_Data_To = 2131296425;
+			
+			// aapt resource value: 0x7F0900A4
+			public const int Inspections_Walkthrough_Summary_PrivateUnit_SummaryPanel = 2131296420;
+			
+			// aapt resource value: 0x7F0900A3
+			public const int Inspections_Walkthrough_Summary_PrivateUnit_Title_Label = 2131296419;
+			
+			// aapt resource value: 0x7F090043
+			public const int IssueIcon = 2131296323;
+			
+			// aapt resource value: 0x7F090095
+			public const int Items = 2131296405;
+			
+			// aapt resource value: 0x7F090035
+			public const int LabelTextView = 2131296309;
 			
 			// aapt resource value: 0x7F09000D
 			public const int Layout = 2131296269;
 			
-			// aapt resource value: 0x7F09001E
-			public const int LinearLayout = 2131296286;
-			
-			// aapt resource value: 0x7F0900DC
-			public const int ListViewItem_Icon = 2131296476;
-			
-			// aapt resource value: 0x7F0900DD
-			public const int ListViewItem_Text = 2131296477;
-			
-			// aapt resource value: 0x7F09015A
-			public const int MeterReadingIcon = 2131296602;
-			
-			// aapt resource value: 0x7F0900B3
-			public const int MeterReadingView = 2131296435;
-			
-			// aapt resource value: 0x7F090037
-			public const int MoreButton = 2131296311;
-			
-			// aapt resource value: 0x7F09003B
-			public const int MultimediaContainer = 2131296315;
-			
-			// aapt resource value: 0x7F09003D
-			public const int MultimediaCountTextView = 2131296317;
-			
-			// aapt resource value: 0x7F0900E6
-			public const int MultimediaListView = 2131296486;
-			
-			// aapt resource value: 0x7F0900E7
-			public const int MultimediumVideoView = 2131296487;
-			
-			// aapt resource value: 0x7F0900B9
-			public const int NameOfLatestInspection = 2131296441;
-			
-			// aapt resource value: 0x7F090135
-			public const int NumberImage = 2131296565;
-			
-			// aapt resource value: 0x7F090136
-			public const int NumberLabel = 2131296566;
-			
-			// aapt resource value: 0x7F090134
-			public const int NumberLayout = 2131296564;
-			
-			// aapt resource value: 0x7F0900CD
-			public const int Path = 2131296461;
-			
-			// aapt resource value: 0x7F090133
-			public const int Photo = 2131296563;
+			// aapt resource value: 0x7F090025
+			public const int LinearLayout = 2131296293;
 			
 			// aapt resource value: 0x7F0900E4
-			public const int PickPictureFromGalleryIconView = 2131296484;
+			public const int ListViewItem_Icon = 2131296484;
 			
 			// aapt resource value: 0x7F0900E5
-			public const int PlaceHolderView = 2131296485;
+			public const int ListViewItem_Text = 2131296485;
 			
-			// aapt resource value: 0x7F0900E8
-			public const int PlayView = 2131296488;
+			// aapt resource value: 0x7F090162
+			public const int MeterReadingIcon = 2131296610;
 			
-			// aapt resource value: 0x7F09002B
-			public const int ProOnlyInfoLabel = 2131296299;
+			// aapt resource value: 0x7F0900BB
+			public const int MeterReadingView = 2131296443;
+			
+			// aapt resource value: 0x7F09003E
+			public const int MoreButton = 2131296318;
+			
+			// aapt resource value: 0x7F090042
+			public const int MultimediaContainer = 2131296322;
+			
+			// aapt resource value: 0x7F090044
+			public const int MultimediaCountTextView = 2131296324;
+			
+			// aapt resource value: 0x7F0900EE
+			public const int MultimediaListView = 2131296494;
+			
+			// aapt resource value: 0x7F0900EF
+			public const int MultimediumVideoView = 2131296495;
+			
+			// aapt resource value: 0x7F0900C1
+			public const int NameOfLatestInspection = 2131296449;
+			
+			// aapt resource value: 0x7F09013D
+			public const int NumberImage = 2131296573;
+			
+			// aapt resource value: 0x7F09013E
+			public const int NumberLabel = 2131296574;
+			
+			// aapt resource value: 0x7F09013C
+			public const int NumberLayout = 2131296572;
+			
+			// aapt resource value: 0x7F0900D5
+			public const int Path = 2131296469;
+			
+			// aapt resource value: 0x7F09013B
+			public const int Photo = 2131296571;
+			
+			// aapt resource value: 0x7F0900EC
+			public const int PickPictureFromGalleryIconView = 2131296492;
+			
+			// aapt resource value: 0x7F0900ED
+			public const int PlaceHolderView = 2131296493;
+			
+			// aapt resource value: 0x7F0900F0
+			public const int PlayView = 2131296496;
+			
+			// aapt resource value: 0x7F090032
+			public const int ProOnlyInfoLabel = 2131296306;
 			
 			// aapt resource value: 0x7F09000E
 			public const int Progress = 2131296270;
 			
-			// aapt resource value: 0x7F09001F
-			public const int ProgressBar = 2131296287;
+			// aapt resource value: 0x7F090026
+			public const int ProgressBar = 2131296294;
 			
-			// aapt resource value: 0x7F0900C1
-			public const int RecyclerView = 2131296449;
+			// aapt resource value: 0x7F0900C9
+			public const int RecyclerView = 2131296457;
 			
-			// aapt resource value: 0x7F09008B
-			public const int SearchBox = 2131296395;
+			// aapt resource value: 0x7F090094
+			public const int SearchBox = 2131296404;
 			
-			// aapt resource value: 0x7F090116
-			public const int StructureSelector_selectableCheckBox = 2131296534;
+			// aapt resource value: 0x7F09011E
+			public const int StructureSelector_selectableCheckBox = 2131296542;
 			
-			// aapt resource value: 0x7F0900E3
-			public const int TakePictureIconView = 2131296483;
+			// aapt resource value: 0x7F0900EB
+			public const int TakePictureIconView = 2131296491;
 			
-			// aapt resource value: 0x7F0900C0
-			public const int TextView_Placeholder = 2131296448;
+			// aapt resource value: 0x7F0900C8
+			public const int TextView_Placeholder = 2131296456;
 			
-			// aapt resource value: 0x7F0900BF
-			public const int TextView_SubTitle = 2131296447;
+			// aapt resource value: 0x7F0900C7
+			public const int TextView_SubTitle = 2131296455;
 			
-			// aapt resource value: 0x7F0900BB
-			public const int Time = 2131296443;
+			// aapt resource value: 0x7F0900C3
+			public const int Time = 2131296451;
 			
-			// aapt resource value: 0x7F0900BD
-			public const int Title = 2131296445;
+			// aapt resource value: 0x7F0900C5
+			public const int Title = 2131296453;
 			
-			// aapt resource value: 0x7F09002A
-			public const int TitleLabel = 2131296298;
+			// aapt resource value: 0x7F090031
+			public const int TitleLabel = 2131296305;
 			
-			// aapt resource value: 0x7F090043
-			public const int TitleView = 2131296323;
+			// aapt resource value: 0x7F09004A
+			public const int TitleView = 2131296330;
 			
 			// aapt resource value: 0x7F09000C
 			public const int Toolbar = 2131296268;
 			
-			// aapt resource value: 0x7F0900CB
-			public const int Type = 2131296459;
+			// aapt resource value: 0x7F0900D3
+			public const int Type = 2131296467;
+			
+			// aapt resource value: 0x7F0900BC
+			public const int UnitImage = 2131296444;
+			
+			// aapt resource value: 0x7F0900BD
+			public const int UnitImageWithPhoto = 2131296445;
+			
+			// aapt resource value: 0x7F0900BE
+			public const int UnitName = 2131296446;
+			
+			// aapt resource value: 0x7F0900BF
+			public const int UnitType = 2131296447;
+			
+			// aapt resource value: 0x7F09003B
+			public const int ValueSpinner = 2131296315;
+			
+			// aapt resource value: 0x7F09003C
+			public const int ValueSpinnerIcon = 2131296316;
+			
+			// aapt resource value: 0x7F090036
+			public const int ValueToggleButton = 2131296310;
+			
+			// aapt resource value: 0x7F09014B
+			public const int accountNumberInput = 2131296587;
+			
+			// aapt resource value: 0x7F09014A
+			public const int accountNumberInputLayout = 2131296586;
 			
 			// aapt resource value: 0x7F0900B4
-			public const int UnitImage = 2131296436;
+			public const int action = 2131296436;
 			
-			// aapt resource value: 0x7F0900B5
-			public const int UnitImageWithPhoto = 2131296437;
+			// aapt resource value: 0x7F0900AB
+			public const int actionPanelView = 2131296427;
 			
-			// aapt resource value: 0x7F0900B6
-			public const int UnitName = 2131296438;
+			// aapt resource value: 0x7F09018A
+			public const int action_edit_annotations_menu_drawing_mode_eraser = 2131296650;
 			
-			// aapt resource value: 0x7F0900B7
-			public const int UnitType = 2131296439;
-			
-			// aapt resource value: 0x7F090034
-			public const int ValueSpinner = 2131296308;
-			
-			// aapt resource value: 0x7F090035
-			public const int ValueSpinnerIcon = 2131296309;
-			
-			// aapt resource value: 0x7F09002F
-			public const int ValueToggleButton = 2131296303;
-			
-			// aapt resource value: 0x7F090143
-			public const int accountNumberInput = 2131296579;
-			
-			// aapt resource value: 0x7F090142
-			public const int accountNumberInputLayout = 2131296578;
-			
-			// aapt resource value: 0x7F0900AC
-			public const int action = 2131296428;
-			
-			// aapt resource value: 0x7F0900A3
-			public const int actionPanelView = 2131296419;
-			
-			// aapt resource value: 0x7F090182
-			public const int action_edit_annotations_menu_drawing_mode_eraser = 2131296642;
-			
-			// aapt resource value: 0x7F090181
-			public const int action_edit_annotations_menu_drawing_mode_pencil = 2131296641;
-			
-			// aapt resource value: 0x7F09011D
-			public const int actions = 2131296541;
-			
-			// aapt resource value: 0x7F090088
-			public const int addFab = 2131296392;
-			
-			// aapt resource value: 0x7F090040
-			public const int addressView = 2131296320;
-			
-			// aapt resource value: 0x7F09012F
-			public const int address_city_input = 2131296559;
-			
-			// aapt resource value: 0x7F09012E
-			public const int address_city_layout = 2131296558;
-			
-			// aapt resource value: 0x7F090130
-			public const int address_country_input = 2131296560;
-			
-			// aapt resource value: 0x7F090123
-			public const int address_layout = 2131296547;
-			
-			// aapt resource value: 0x7F09012B
-			public const int address_mailbox_input = 2131296555;
-			
-			// aapt resource value: 0x7F09012A
-			public const int address_mailbox_layout = 2131296554;
-			
-			// aapt resource value: 0x7F090129
-			public const int address_number_ext_input = 2131296553;
-			
-			// aapt resource value: 0x7F090128
-			public const int address_number_ext_layout = 2131296552;
-			
-			// aapt resource value: 0x7F090127
-			public const int address_number_input = 2131296551;
-			
-			// aapt resource value: 0x7F090126
-			public const int address_number_layout = 2131296550;
-			
-			// aapt resource value: 0x7F090132
-			public const int address_state_input = 2131296562;
-			
-			// aapt resource value: 0x7F090131
-			public const int address_state_row = 2131296561;
+			// aapt resource value: 0x7F090189
+			public const int action_edit_annotations_menu_drawing_mode_pencil = 2131296649;
 			
 			// aapt resource value: 0x7F090125
-			public const int address_street_input = 2131296549;
+			public const int actions = 2131296549;
 			
-			// aapt resource value: 0x7F090124
-			public const int address_street_layout = 2131296548;
+			// aapt resource value: 0x7F090091
+			public const int addFab = 2131296401;
 			
-			// aapt resource value: 0x7F0900F3
-			public const int address_textview = 2131296499;
+			// aapt resource value: 0x7F09008A
+			public const int addMeterButton = 2131296394;
 			
-			// aapt resource value: 0x7F0900C8
-			public const int address_view = 2131296456;
+			// aapt resource value: 0x7F090047
+			public const int addressView = 2131296327;
+			
+			// aapt resource value: 0x7F090137
+			public const int address_city_input = 2131296567;
+			
+			// aapt resource value: 0x7F090136
+			public const int address_city_layout = 2131296566;
+			
+			// aapt resource value: 0x7F090138
+			public const int address_country_input = 2131296568;
+			
+			// aapt resource value: 0x7F09012B
+			public const int address_layout = 2131296555;
+			
+			// aapt resource value: 0x7F090133
+			public const int address_mailbox_input = 2131296563;
+			
+			// aapt resource value: 0x7F090132
+			public const int address_mailbox_layout = 2131296562;
+			
+			// aapt resource value: 0x7F090131
+			public const int address_number_ext_input = 2131296561;
+			
+			// aapt resource value: 0x7F090130
+			public const int address_number_ext_layout = 2131296560;
+			
+			// aapt resource value: 0x7F09012F
+			public const int address_number_input = 2131296559;
+			
+			// aapt resource value: 0x7F09012E
+			public const int address_number_layout = 2131296558;
+			
+			// aapt resource value: 0x7F09013A
+			public const int address_state_input = 2131296570;
+			
+			// aapt resource value: 0x7F090139
+			public const int address_state_row = 2131296569;
 			
 			// aapt resource value: 0x7F09012D
-			public const int address_zip_input = 2131296557;
+			public const int address_street_input = 2131296557;
 			
 			// aapt resource value: 0x7F09012C
-			public const int address_zip_layout = 2131296556;
+			public const int address_street_layout = 2131296556;
 			
-			// aapt resource value: 0x7F090184
-			public const int annotateMultimediumMenuItem = 2131296644;
+			// aapt resource value: 0x7F0900FB
+			public const int address_textview = 2131296507;
 			
-			// aapt resource value: 0x7F09017E
-			public const int annotate_multimedium_eraser = 2131296638;
+			// aapt resource value: 0x7F0900D0
+			public const int address_view = 2131296464;
 			
-			// aapt resource value: 0x7F09016D
-			public const int annotate_multimedium_menu_color_black = 2131296621;
+			// aapt resource value: 0x7F090135
+			public const int address_zip_input = 2131296565;
 			
-			// aapt resource value: 0x7F09016E
-			public const int annotate_multimedium_menu_color_blue = 2131296622;
+			// aapt resource value: 0x7F090134
+			public const int address_zip_layout = 2131296564;
 			
-			// aapt resource value: 0x7F090171
-			public const int annotate_multimedium_menu_color_cyan = 2131296625;
+			// aapt resource value: 0x7F09018C
+			public const int annotateMultimediumMenuItem = 2131296652;
 			
-			// aapt resource value: 0x7F09016F
-			public const int annotate_multimedium_menu_color_green = 2131296623;
-			
-			// aapt resource value: 0x7F090172
-			public const int annotate_multimedium_menu_color_orange = 2131296626;
-			
-			// aapt resource value: 0x7F090170
-			public const int annotate_multimedium_menu_color_purple = 2131296624;
-			
-			// aapt resource value: 0x7F09016C
-			public const int annotate_multimedium_menu_color_red = 2131296620;
-			
-			// aapt resource value: 0x7F090173
-			public const int annotate_multimedium_menu_size_1 = 2131296627;
-			
-			// aapt resource value: 0x7F090174
-			public const int annotate_multimedium_menu_size_1_text = 2131296628;
+			// aapt resource value: 0x7F090186
+			public const int annotate_multimedium_eraser = 2131296646;
 			
 			// aapt resource value: 0x7F090175
-			public const int annotate_multimedium_menu_size_2 = 2131296629;
+			public const int annotate_multimedium_menu_color_black = 2131296629;
 			
 			// aapt resource value: 0x7F090176
-			public const int annotate_multimedium_menu_size_2_text = 2131296630;
-			
-			// aapt resource value: 0x7F090177
-			public const int annotate_multimedium_menu_size_3 = 2131296631;
-			
-			// aapt resource value: 0x7F090178
-			public const int annotate_multimedium_menu_size_3_text = 2131296632;
+			public const int annotate_multimedium_menu_color_blue = 2131296630;
 			
 			// aapt resource value: 0x7F090179
-			public const int annotate_multimedium_menu_size_4 = 2131296633;
+			public const int annotate_multimedium_menu_color_cyan = 2131296633;
+			
+			// aapt resource value: 0x7F090177
+			public const int annotate_multimedium_menu_color_green = 2131296631;
 			
 			// aapt resource value: 0x7F09017A
-			public const int annotate_multimedium_menu_size_4_text = 2131296634;
+			public const int annotate_multimedium_menu_color_orange = 2131296634;
+			
+			// aapt resource value: 0x7F090178
+			public const int annotate_multimedium_menu_color_purple = 2131296632;
+			
+			// aapt resource value: 0x7F090174
+			public const int annotate_multimedium_menu_color_red = 2131296628;
 			
 			// aapt resource value: 0x7F09017B
-			public const int annotate_multimedium_menu_size_5 = 2131296635;
+			public const int annotate_multimedium_menu_size_1 = 2131296635;
 			
 			// aapt resource value: 0x7F09017C
-			public const int annotate_multimedium_menu_size_5_text = 2131296636;
+			public const int annotate_multimedium_menu_size_1_text = 2131296636;
 			
 			// aapt resource value: 0x7F09017D
-			public const int annotate_multimedium_pencil = 2131296637;
+			public const int annotate_multimedium_menu_size_2 = 2131296637;
 			
-			// aapt resource value: 0x7F09011E
-			public const int arrow = 2131296542;
+			// aapt resource value: 0x7F09017E
+			public const int annotate_multimedium_menu_size_2_text = 2131296638;
+			
+			// aapt resource value: 0x7F09017F
+			public const int annotate_multimedium_menu_size_3 = 2131296639;
+			
+			// aapt resource value: 0x7F090180
+			public const int annotate_multimedium_menu_size_3_text = 2131296640;
+			
+			// aapt resource value: 0x7F090181
+			public const int annotate_multimedium_menu_size_4 = 2131296641;
+			
+			// aapt resource value: 0x7F090182
+			public const int annotate_multimedium_menu_size_4_text = 2131296642;
+			
+			// aapt resource value: 0x7F090183
+			public const int annotate_multimedium_menu_size_5 = 2131296643;
+			
+			// aapt resource value: 0x7F090184
+			public const int annotate_multimedium_menu_size_5_text = 2131296644;
+			
+			// aapt resource value: 0x7F090185
+			public const int annotate_multimedium_pencil = 2131296645;
+			
+			// aapt resource value: 0x7F090126
+			public const int arrow = 2131296550;
 			
 			// aapt resource value: 0x7F09000F
 			public const int back_bar = 2131296271;
 			
-			// aapt resource value: 0x7F090017
-			public const int backbar = 2131296279;
+			// aapt resource value: 0x7F090018
+			public const int backbar = 2131296280;
 			
 			// aapt resource value: 0x7F09000B
 			public const int base_fragment_container = 2131296267;
 			
-			// aapt resource value: 0x7F090165
-			public const int btnMore = 2131296613;
+			// aapt resource value: 0x7F09016D
+			public const int btnMore = 2131296621;
 			
-			// aapt resource value: 0x7F09014F
-			public const int buildingView = 2131296591;
+			// aapt resource value: 0x7F090157
+			public const int buildingView = 2131296599;
 			
-			// aapt resource value: 0x7F0900C9
-			public const int cancelButton = 2131296457;
+			// aapt resource value: 0x7F0900D1
+			public const int cancelButton = 2131296465;
 			
-			// aapt resource value: 0x7F090068
-			public const int cancel_link = 2131296360;
+			// aapt resource value: 0x7F09006F
+			public const int cancel_link = 2131296367;
+			
+			// aapt resource value: 0x7F09011F
+			public const int cardView = 2131296543;
+			
+			// aapt resource value: 0x7F090097
+			public const int centeredLayout = 2131296407;
+			
+			// aapt resource value: 0x7F090084
+			public const int changeServerLabel = 2131296388;
+			
+			// aapt resource value: 0x7F0900E3
+			public const int checkBox = 2131296483;
+			
+			// aapt resource value: 0x7F090124
+			public const int checkIcon = 2131296548;
+			
+			// aapt resource value: 0x7F090116
+			public const int checkpoint_checkbox1 = 2131296534;
+			
+			// aapt resource value: 0x7F090118
+			public const int checkpoint_checkbox2 = 2131296536;
+			
+			// aapt resource value: 0x7F090115
+			public const int checkpoint_header1 = 2131296533;
 			
 			// aapt resource value: 0x7F090117
-			public const int cardView = 2131296535;
+			public const int checkpoint_header2 = 2131296535;
 			
-			// aapt resource value: 0x7F09008E
-			public const int centeredLayout = 2131296398;
+			// aapt resource value: 0x7F090114
+			public const int checkpoint_label = 2131296532;
 			
-			// aapt resource value: 0x7F09007D
-			public const int changeServerLabel = 2131296381;
+			// aapt resource value: 0x7F090074
+			public const int closeTextView = 2131296372;
 			
-			// aapt resource value: 0x7F0900DB
-			public const int checkBox = 2131296475;
+			// aapt resource value: 0x7F0900B9
+			public const int coming_notice = 2131296441;
 			
-			// aapt resource value: 0x7F09011C
-			public const int checkIcon = 2131296540;
+			// aapt resource value: 0x7F090169
+			public const int commentTextView = 2131296617;
 			
-			// aapt resource value: 0x7F09010E
-			public const int checkpoint_checkbox1 = 2131296526;
+			// aapt resource value: 0x7F090172
+			public const int comment_multimedium_drawing_menu_item = 2131296626;
 			
-			// aapt resource value: 0x7F090110
-			public const int checkpoint_checkbox2 = 2131296528;
+			// aapt resource value: 0x7F090149
+			public const int companyInput = 2131296585;
 			
-			// aapt resource value: 0x7F09010D
-			public const int checkpoint_header1 = 2131296525;
+			// aapt resource value: 0x7F090148
+			public const int companyInputLayout = 2131296584;
 			
-			// aapt resource value: 0x7F09010F
-			public const int checkpoint_header2 = 2131296527;
+			// aapt resource value: 0x7F090108
+			public const int company_input = 2131296520;
 			
-			// aapt resource value: 0x7F09010C
-			public const int checkpoint_label = 2131296524;
+			// aapt resource value: 0x7F090107
+			public const int company_layout = 2131296519;
+			
+			// aapt resource value: 0x7F090102
+			public const int confirm_password_input = 2131296514;
+			
+			// aapt resource value: 0x7F090101
+			public const int confirm_password_layout = 2131296513;
 			
 			// aapt resource value: 0x7F09006D
-			public const int closeTextView = 2131296365;
+			public const int confirmation_text = 2131296365;
 			
-			// aapt resource value: 0x7F0900B1
-			public const int coming_notice = 2131296433;
+			// aapt resource value: 0x7F090054
+			public const int contact_email = 2131296340;
 			
-			// aapt resource value: 0x7F090161
-			public const int commentTextView = 2131296609;
+			// aapt resource value: 0x7F090053
+			public const int contact_email_layout = 2131296339;
 			
-			// aapt resource value: 0x7F09016A
-			public const int comment_multimedium_drawing_menu_item = 2131296618;
-			
-			// aapt resource value: 0x7F090141
-			public const int companyInput = 2131296577;
-			
-			// aapt resource value: 0x7F090140
-			public const int companyInputLayout = 2131296576;
-			
-			// aapt resource value: 0x7F090100
-			public const int company_input = 2131296512;
-			
-			// aapt resource value: 0x7F0900FF
-			public const int company_layout = 2131296511;
-			
-			// aapt resource value: 0x7F0900FA
-			public const int confirm_password_input = 2131296506;
-			
-			// aapt resource value: 0x7F0900F9
-			public const int confirm_password_layout = 2131296505;
-			
-			// aapt resource value: 0x7F090066
-			public const int confirmation_text = 2131296358;
-			
-			// aapt resource value: 0x7F09004D
-			public const int contact_email = 2131296333;
+			// aapt resource value: 0x7F090050
+			public const int contact_function = 2131296336;
 			
 			// aapt resource value: 0x7F09004C
-			public const int contact_email_layout = 2131296332;
+			public const int contact_icon_layout = 2131296332;
 			
-			// aapt resource value: 0x7F090049
-			public const int contact_function = 2131296329;
+			// aapt resource value: 0x7F09004F
+			public const int contact_name = 2131296335;
 			
-			// aapt resource value: 0x7F090045
-			public const int contact_icon_layout = 2131296325;
+			// aapt resource value: 0x7F090052
+			public const int contact_phone = 2131296338;
 			
-			// aapt resource value: 0x7F090048
-			public const int contact_name = 2131296328;
-			
-			// aapt resource value: 0x7F09004B
-			public const int contact_phone = 2131296331;
-			
-			// aapt resource value: 0x7F09004A
-			public const int contact_phone_layout = 2131296330;
+			// aapt resource value: 0x7F090051
+			public const int contact_phone_layout = 2131296337;
 			
 			// aapt resource value: 0x7F090012
 			public const int container = 2131296274;
@@ -1830,152 +1833,155 @@ namespace Milanor.Building.App.Droid
 			// aapt resource value: 0x7F090007
 			public const int coordinator = 2131296263;
 			
-			// aapt resource value: 0x7F0900A5
-			public const int count = 2131296421;
-			
-			// aapt resource value: 0x7F090102
-			public const int country_input = 2131296514;
-			
-			// aapt resource value: 0x7F090019
-			public const int cw_toolbar = 2131296281;
-			
 			// aapt resource value: 0x7F0900AD
-			public const int date = 2131296429;
+			public const int count = 2131296429;
 			
-			// aapt resource value: 0x7F09015D
-			public const int dateIcon = 2131296605;
+			// aapt resource value: 0x7F09010A
+			public const int country_input = 2131296522;
 			
-			// aapt resource value: 0x7F09015E
-			public const int dateLayout = 2131296606;
+			// aapt resource value: 0x7F09001A
+			public const int cw_toolbar = 2131296282;
 			
-			// aapt resource value: 0x7F090160
-			public const int dateTakenTextView = 2131296608;
+			// aapt resource value: 0x7F0900B5
+			public const int date = 2131296437;
 			
-			// aapt resource value: 0x7F09014E
-			public const int dateView = 2131296590;
+			// aapt resource value: 0x7F090165
+			public const int dateIcon = 2131296613;
 			
-			// aapt resource value: 0x7F0900AA
-			public const int description = 2131296426;
+			// aapt resource value: 0x7F090166
+			public const int dateLayout = 2131296614;
 			
-			// aapt resource value: 0x7F090041
-			public const int descriptionView = 2131296321;
+			// aapt resource value: 0x7F090168
+			public const int dateTakenTextView = 2131296616;
 			
-			// aapt resource value: 0x7F0900A9
-			public const int description_icon = 2131296425;
+			// aapt resource value: 0x7F090156
+			public const int dateView = 2131296598;
 			
-			// aapt resource value: 0x7F090028
-			public const int document_description = 2131296296;
+			// aapt resource value: 0x7F0900B2
+			public const int description = 2131296434;
 			
-			// aapt resource value: 0x7F090026
-			public const int document_image = 2131296294;
+			// aapt resource value: 0x7F090048
+			public const int descriptionView = 2131296328;
+			
+			// aapt resource value: 0x7F0900B1
+			public const int description_icon = 2131296433;
+			
+			// aapt resource value: 0x7F090022
+			public const int detail_container = 2131296290;
+			
+			// aapt resource value: 0x7F09002F
+			public const int document_description = 2131296303;
+			
+			// aapt resource value: 0x7F09002D
+			public const int document_image = 2131296301;
+			
+			// aapt resource value: 0x7F09002E
+			public const int document_label = 2131296302;
+			
+			// aapt resource value: 0x7F090142
+			public const int editButton = 2131296578;
 			
 			// aapt resource value: 0x7F090027
-			public const int document_label = 2131296295;
+			public const int edit_bar_layout_multimedium_drawing = 2131296295;
 			
-			// aapt resource value: 0x7F09013A
-			public const int editButton = 2131296570;
+			// aapt resource value: 0x7F09014F
+			public const int emailInput = 2131296591;
 			
-			// aapt resource value: 0x7F090020
-			public const int edit_bar_layout_multimedium_drawing = 2131296288;
+			// aapt resource value: 0x7F09014E
+			public const int emailInputLayout = 2131296590;
 			
-			// aapt resource value: 0x7F090147
-			public const int emailInput = 2131296583;
+			// aapt resource value: 0x7F0900FE
+			public const int email_input = 2131296510;
 			
-			// aapt resource value: 0x7F090146
-			public const int emailInputLayout = 2131296582;
+			// aapt resource value: 0x7F0900FD
+			public const int email_layout = 2131296509;
 			
-			// aapt resource value: 0x7F0900F6
-			public const int email_input = 2131296502;
+			// aapt resource value: 0x7F09009B
+			public const int emptyListView = 2131296411;
 			
-			// aapt resource value: 0x7F0900F5
-			public const int email_layout = 2131296501;
+			// aapt resource value: 0x7F090068
+			public const int emptyListView_container = 2131296360;
 			
-			// aapt resource value: 0x7F090092
-			public const int emptyListView = 2131296402;
+			// aapt resource value: 0x7F090069
+			public const int emptyListView_fab = 2131296361;
 			
-			// aapt resource value: 0x7F090061
-			public const int emptyListView_container = 2131296353;
+			// aapt resource value: 0x7F090066
+			public const int emptyListView_image = 2131296358;
 			
-			// aapt resource value: 0x7F090062
-			public const int emptyListView_fab = 2131296354;
+			// aapt resource value: 0x7F090067
+			public const int emptyListView_text = 2131296359;
 			
-			// aapt resource value: 0x7F09005F
-			public const int emptyListView_image = 2131296351;
-			
-			// aapt resource value: 0x7F090060
-			public const int emptyListView_text = 2131296352;
-			
-			// aapt resource value: 0x7F090157
-			public const int emptyToState = 2131296599;
-			
-			// aapt resource value: 0x7F090087
-			public const int emptyView = 2131296391;
-			
-			// aapt resource value: 0x7F09014A
-			public const int empty_screen_description = 2131296586;
-			
-			// aapt resource value: 0x7F090148
-			public const int empty_screen_icon = 2131296584;
-			
-			// aapt resource value: 0x7F090149
-			public const int empty_screen_title = 2131296585;
-			
-			// aapt resource value: 0x7F090051
-			public const int empty_view = 2131296337;
-			
-			// aapt resource value: 0x7F090180
-			public const int eraser_multimedium_drawing_menu_item = 2131296640;
-			
-			// aapt resource value: 0x7F090052
-			public const int fab = 2131296338;
-			
-			// aapt resource value: 0x7F090050
-			public const int fast_scroll_view = 2131296336;
-			
-			// aapt resource value: 0x7F090063
-			public const int fastscroll_bubble = 2131296355;
-			
-			// aapt resource value: 0x7F090064
-			public const int fastscroll_handle = 2131296356;
-			
-			// aapt resource value: 0x7F090083
-			public const int filterTitle = 2131296387;
-			
-			// aapt resource value: 0x7F09013C
-			public const int firstNameInput = 2131296572;
-			
-			// aapt resource value: 0x7F09013B
-			public const int firstNameInputLayout = 2131296571;
-			
-			// aapt resource value: 0x7F090031
-			public const int firstText = 2131296305;
-			
-			// aapt resource value: 0x7F090030
-			public const int firstToggle = 2131296304;
-			
-			// aapt resource value: 0x7F0900FC
-			public const int firstname_input = 2131296508;
-			
-			// aapt resource value: 0x7F0900FB
-			public const int firstname_layout = 2131296507;
-			
-			// aapt resource value: 0x7F09006C
-			public const int flashModeImageView = 2131296364;
-			
-			// aapt resource value: 0x7F09006B
-			public const int focusFrameLayout = 2131296363;
-			
-			// aapt resource value: 0x7F09007B
-			public const int forgotPasswordLabel = 2131296379;
+			// aapt resource value: 0x7F09015F
+			public const int emptyToState = 2131296607;
 			
 			// aapt resource value: 0x7F090090
-			public const int formContainer = 2131296400;
+			public const int emptyView = 2131296400;
 			
-			// aapt resource value: 0x7F09008F
-			public const int formLayout = 2131296399;
+			// aapt resource value: 0x7F090152
+			public const int empty_screen_description = 2131296594;
 			
-			// aapt resource value: 0x7F090091
-			public const int formProgress = 2131296401;
+			// aapt resource value: 0x7F090150
+			public const int empty_screen_icon = 2131296592;
+			
+			// aapt resource value: 0x7F090151
+			public const int empty_screen_title = 2131296593;
+			
+			// aapt resource value: 0x7F090058
+			public const int empty_view = 2131296344;
+			
+			// aapt resource value: 0x7F090188
+			public const int eraser_multimedium_drawing_menu_item = 2131296648;
+			
+			// aapt resource value: 0x7F090059
+			public const int fab = 2131296345;
+			
+			// aapt resource value: 0x7F090057
+			public const int fast_scroll_view = 2131296343;
+			
+			// aapt resource value: 0x7F09006A
+			public const int fastscroll_bubble = 2131296362;
+			
+			// aapt resource value: 0x7F09006B
+			public const int fastscroll_handle = 2131296363;
+			
+			// aapt resource value: 0x7F09008C
+			public const int filterTitle = 2131296396;
+			
+			// aapt resource value: 0x7F090144
+			public const int firstNameInput = 2131296580;
+			
+			// aapt resource value: 0x7F090143
+			public const int firstNameInputLayout = 2131296579;
+			
+			// aapt resource value: 0x7F090038
+			public const int firstText = 2131296312;
+			
+			// aapt resource value: 0x7F090037
+			public const int firstToggle = 2131296311;
+			
+			// aapt resource value: 0x7F090104
+			public const int firstname_input = 2131296516;
+			
+			// aapt resource value: 0x7F090103
+			public const int firstname_layout = 2131296515;
+			
+			// aapt resource value: 0x7F090073
+			public const int flashModeImageView = 2131296371;
+			
+			// aapt resource value: 0x7F090072
+			public const int focusFrameLayout = 2131296370;
+			
+			// aapt resource value: 0x7F090082
+			public const int forgotPasswordLabel = 2131296386;
+			
+			// aapt resource value: 0x7F090099
+			public const int formContainer = 2131296409;
+			
+			// aapt resource value: 0x7F090098
+			public const int formLayout = 2131296408;
+			
+			// aapt resource value: 0x7F09009A
+			public const int formProgress = 2131296410;
 			
 			// aapt resource value: 0x7F09000A
 			public const int fragmentContainer = 2131296266;
@@ -1983,335 +1989,344 @@ namespace Milanor.Building.App.Droid
 			// aapt resource value: 0x7F090013
 			public const int fragment_container = 2131296275;
 			
-			// aapt resource value: 0x7F090072
-			public const int fragment_issue_action_edit_dialog_container = 2131296370;
+			// aapt resource value: 0x7F090079
+			public const int fragment_issue_action_edit_dialog_container = 2131296377;
 			
 			// aapt resource value: 0x7F090006
 			public const int frame_auth = 2131296262;
 			
-			// aapt resource value: 0x7F09013F
-			public const int genderSpinner = 2131296575;
+			// aapt resource value: 0x7F090147
+			public const int genderSpinner = 2131296583;
 			
-			// aapt resource value: 0x7F090093
-			public const int icon = 2131296403;
+			// aapt resource value: 0x7F09009C
+			public const int icon = 2131296412;
 			
-			// aapt resource value: 0x7F090054
-			public const int iconImage = 2131296340;
+			// aapt resource value: 0x7F09005B
+			public const int iconImage = 2131296347;
 			
-			// aapt resource value: 0x7F0900A4
-			public const int image = 2131296420;
+			// aapt resource value: 0x7F0900AC
+			public const int image = 2131296428;
 			
-			// aapt resource value: 0x7F0900F1
-			public const int imageView = 2131296497;
+			// aapt resource value: 0x7F0900F9
+			public const int imageView = 2131296505;
 			
-			// aapt resource value: 0x7F0900F2
-			public const int image_iconview = 2131296498;
+			// aapt resource value: 0x7F0900FA
+			public const int image_iconview = 2131296506;
 			
-			// aapt resource value: 0x7F090023
-			public const int image_view_multimedium_drawing = 2131296291;
-			
-			// aapt resource value: 0x7F090099
-			public const int inner_layout = 2131296409;
-			
-			// aapt resource value: 0x7F0900DE
-			public const int inspectionReportTypeCheckbox = 2131296478;
-			
-			// aapt resource value: 0x7F0900E0
-			public const int inspectionReportTypeDescription = 2131296480;
-			
-			// aapt resource value: 0x7F0900DF
-			public const int inspectionReportTypeLabel = 2131296479;
-			
-			// aapt resource value: 0x7F0900E1
-			public const int inspectionReportTypePreviewButton = 2131296481;
-			
-			// aapt resource value: 0x7F090098
-			public const int inspection_evaluation_detail_irregularity_action_row_arrow = 2131296408;
-			
-			// aapt resource value: 0x7F090095
-			public const int inspection_evaluation_detail_irregularity_action_row_description = 2131296405;
-			
-			// aapt resource value: 0x7F090094
-			public const int inspection_evaluation_detail_irregularity_action_row_label = 2131296404;
-			
-			// aapt resource value: 0x7F090097
-			public const int inspection_evaluation_detail_irregularity_action_row_status = 2131296407;
-			
-			// aapt resource value: 0x7F090096
-			public const int inspection_evaluation_detail_irregularity_action_row_urgency = 2131296406;
-			
-			// aapt resource value: 0x7F090071
-			public const int inspection_issue_action_edit_container = 2131296369;
+			// aapt resource value: 0x7F09002A
+			public const int image_view_multimedium_drawing = 2131296298;
 			
 			// aapt resource value: 0x7F0900A2
-			public const int inspection_toolbar = 2131296418;
+			public const int inner_layout = 2131296418;
 			
-			// aapt resource value: 0x7F0900D8
-			public const int item_arrow_image_view = 2131296472;
+			// aapt resource value: 0x7F0900E6
+			public const int inspectionReportTypeCheckbox = 2131296486;
 			
-			// aapt resource value: 0x7F090150
-			public const int iv_left_image = 2131296592;
+			// aapt resource value: 0x7F0900E8
+			public const int inspectionReportTypeDescription = 2131296488;
 			
-			// aapt resource value: 0x7F09005A
-			public const int label = 2131296346;
+			// aapt resource value: 0x7F0900E7
+			public const int inspectionReportTypeLabel = 2131296487;
 			
-			// aapt resource value: 0x7F09003F
-			public const int labelView = 2131296319;
+			// aapt resource value: 0x7F0900E9
+			public const int inspectionReportTypePreviewButton = 2131296489;
 			
-			// aapt resource value: 0x7F09010A
-			public const int label_button = 2131296522;
+			// aapt resource value: 0x7F0900A1
+			public const int inspection_evaluation_detail_irregularity_action_row_arrow = 2131296417;
 			
-			// aapt resource value: 0x7F090101
-			public const int language_input = 2131296513;
+			// aapt resource value: 0x7F09009E
+			public const int inspection_evaluation_detail_irregularity_action_row_description = 2131296414;
 			
-			// aapt resource value: 0x7F09006F
-			public const int lastCapturedImageView = 2131296367;
+			// aapt resource value: 0x7F09009D
+			public const int inspection_evaluation_detail_irregularity_action_row_label = 2131296413;
 			
-			// aapt resource value: 0x7F09013E
-			public const int lastNameInput = 2131296574;
+			// aapt resource value: 0x7F0900A0
+			public const int inspection_evaluation_detail_irregularity_action_row_status = 2131296416;
 			
-			// aapt resource value: 0x7F09013D
-			public const int lastNameInputLayout = 2131296573;
+			// aapt resource value: 0x7F09009F
+			public const int inspection_evaluation_detail_irregularity_action_row_urgency = 2131296415;
 			
-			// aapt resource value: 0x7F0900FE
-			public const int lastname_input = 2131296510;
+			// aapt resource value: 0x7F090078
+			public const int inspection_issue_action_edit_container = 2131296376;
 			
-			// aapt resource value: 0x7F0900FD
-			public const int lastname_layout = 2131296509;
+			// aapt resource value: 0x7F090017
+			public const int inspection_toolbar = 2131296279;
 			
-			// aapt resource value: 0x7F090018
-			public const int layout = 2131296280;
+			// aapt resource value: 0x7F0900E0
+			public const int item_arrow_image_view = 2131296480;
 			
-			// aapt resource value: 0x7F090057
-			public const int layoutOptions = 2131296343;
+			// aapt resource value: 0x7F090158
+			public const int iv_left_image = 2131296600;
 			
-			// aapt resource value: 0x7F090053
-			public const int layoutTitle = 2131296339;
+			// aapt resource value: 0x7F090061
+			public const int label = 2131296353;
 			
-			// aapt resource value: 0x7F090022
-			public const int linear_layout_multimedium_drawing_container = 2131296290;
+			// aapt resource value: 0x7F090046
+			public const int labelView = 2131296326;
 			
-			// aapt resource value: 0x7F09004F
-			public const int list = 2131296335;
+			// aapt resource value: 0x7F090112
+			public const int label_button = 2131296530;
 			
-			// aapt resource value: 0x7F090073
-			public const int list_container = 2131296371;
+			// aapt resource value: 0x7F090109
+			public const int language_input = 2131296521;
 			
-			// aapt resource value: 0x7F090119
-			public const int list_item_play_image_view = 2131296537;
+			// aapt resource value: 0x7F090076
+			public const int lastCapturedImageView = 2131296374;
 			
-			// aapt resource value: 0x7F090074
-			public const int list_progressBar = 2131296372;
+			// aapt resource value: 0x7F090146
+			public const int lastNameInput = 2131296582;
 			
-			// aapt resource value: 0x7F0900DA
-			public const int list_structure_contact_add_button = 2131296474;
+			// aapt resource value: 0x7F090145
+			public const int lastNameInputLayout = 2131296581;
 			
-			// aapt resource value: 0x7F0900D6
-			public const int list_structure_contact_item_email_layout = 2131296470;
-			
-			// aapt resource value: 0x7F0900D7
-			public const int list_structure_contact_item_email_text_view = 2131296471;
-			
-			// aapt resource value: 0x7F0900D3
-			public const int list_structure_contact_item_function_text_view = 2131296467;
-			
-			// aapt resource value: 0x7F0900D2
-			public const int list_structure_contact_item_name_text_view = 2131296466;
-			
-			// aapt resource value: 0x7F0900D4
-			public const int list_structure_contact_item_phone_layout = 2131296468;
-			
-			// aapt resource value: 0x7F0900D5
-			public const int list_structure_contact_item_phone_text_view = 2131296469;
-			
-			// aapt resource value: 0x7F0900D9
-			public const int list_structure_contact_list_recycler_view = 2131296473;
-			
-			// aapt resource value: 0x7F0900B0
-			public const int loader = 2131296432;
-			
-			// aapt resource value: 0x7F09007A
-			public const int loginBtn = 2131296378;
+			// aapt resource value: 0x7F090106
+			public const int lastname_input = 2131296518;
 			
 			// aapt resource value: 0x7F090105
-			public const int login_label = 2131296517;
+			public const int lastname_layout = 2131296517;
+			
+			// aapt resource value: 0x7F090019
+			public const int layout = 2131296281;
+			
+			// aapt resource value: 0x7F09005E
+			public const int layoutOptions = 2131296350;
+			
+			// aapt resource value: 0x7F09005A
+			public const int layoutTitle = 2131296346;
+			
+			// aapt resource value: 0x7F090029
+			public const int linear_layout_multimedium_drawing_container = 2131296297;
+			
+			// aapt resource value: 0x7F090056
+			public const int list = 2131296342;
+			
+			// aapt resource value: 0x7F09007A
+			public const int list_container = 2131296378;
+			
+			// aapt resource value: 0x7F090121
+			public const int list_item_play_image_view = 2131296545;
+			
+			// aapt resource value: 0x7F09007B
+			public const int list_progressBar = 2131296379;
+			
+			// aapt resource value: 0x7F0900E2
+			public const int list_structure_contact_add_button = 2131296482;
+			
+			// aapt resource value: 0x7F0900DE
+			public const int list_structure_contact_item_email_layout = 2131296478;
+			
+			// aapt resource value: 0x7F0900DF
+			public const int list_structure_contact_item_email_text_view = 2131296479;
+			
+			// aapt resource value: 0x7F0900DB
+			public const int list_structure_contact_item_function_text_view = 2131296475;
+			
+			// aapt resource value: 0x7F0900DA
+			public const int list_structure_contact_item_name_text_view = 2131296474;
+			
+			// aapt resource value: 0x7F0900DC
+			public const int list_structure_contact_item_phone_layout = 2131296476;
+			
+			// aapt resource value: 0x7F0900DD
+			public const int list_structure_contact_item_phone_text_view = 2131296477;
+			
+			// aapt resource value: 0x7F0900E1
+			public const int list_structure_contact_list_recycler_view = 2131296481;
+			
+			// aapt resource value: 0x7F0900B8
+			public const int loader = 2131296440;
+			
+			// aapt resource value: 0x7F090081
+			public const int loginBtn = 2131296385;
+			
+			// aapt resource value: 0x7F09010D
+			public const int login_label = 2131296525;
 			
 			// aapt resource value: 0x7F090004
 			public const int logo = 2131296260;
 			
-			// aapt resource value: 0x7F0900C3
-			public const int main_image = 2131296451;
+			// aapt resource value: 0x7F0900CB
+			public const int main_image = 2131296459;
 			
-			// aapt resource value: 0x7F09007F
-			public const int meterReadingView = 2131296383;
+			// aapt resource value: 0x7F090021
+			public const int master_container = 2131296289;
 			
-			// aapt resource value: 0x7F0900B2
-			public const int meterView = 2131296434;
+			// aapt resource value: 0x7F090085
+			public const int meterReadingListRoot = 2131296389;
 			
-			// aapt resource value: 0x7F09005E
-			public const int moreButton = 2131296350;
+			// aapt resource value: 0x7F090087
+			public const int meterReadingView = 2131296391;
 			
-			// aapt resource value: 0x7F09005D
-			public const int multimediaCount = 2131296349;
+			// aapt resource value: 0x7F0900BA
+			public const int meterView = 2131296442;
 			
-			// aapt resource value: 0x7F09005C
-			public const int multimediaIcon = 2131296348;
+			// aapt resource value: 0x7F090089
+			public const int metersList = 2131296393;
 			
-			// aapt resource value: 0x7F09001B
-			public const int multimediaViewPager = 2131296283;
+			// aapt resource value: 0x7F090065
+			public const int moreButton = 2131296357;
 			
-			// aapt resource value: 0x7F09015F
-			public const int multimediumImageView = 2131296607;
+			// aapt resource value: 0x7F090064
+			public const int multimediaCount = 2131296356;
 			
-			// aapt resource value: 0x7F090046
-			public const int multimedium_photo = 2131296326;
+			// aapt resource value: 0x7F090063
+			public const int multimediaIcon = 2131296355;
 			
-			// aapt resource value: 0x7F0900EC
-			public const int nestedScrollViewLinearLayout = 2131296492;
+			// aapt resource value: 0x7F09001C
+			public const int multimediaViewPager = 2131296284;
 			
-			// aapt resource value: 0x7F090159
-			public const int newButton = 2131296601;
+			// aapt resource value: 0x7F090167
+			public const int multimediumImageView = 2131296615;
 			
-			// aapt resource value: 0x7F090158
-			public const int noDoneItemsTextView = 2131296600;
+			// aapt resource value: 0x7F09004D
+			public const int multimedium_photo = 2131296333;
 			
-			// aapt resource value: 0x7F0900AB
-			public const int observation_icon_image = 2131296427;
+			// aapt resource value: 0x7F0900F4
+			public const int nestedScrollViewLinearLayout = 2131296500;
 			
-			// aapt resource value: 0x7F0900EF
-			public const int option_description = 2131296495;
+			// aapt resource value: 0x7F090161
+			public const int newButton = 2131296609;
 			
-			// aapt resource value: 0x7F0900ED
-			public const int option_icon = 2131296493;
+			// aapt resource value: 0x7F090160
+			public const int noDoneItemsTextView = 2131296608;
 			
-			// aapt resource value: 0x7F0900EE
-			public const int option_title = 2131296494;
+			// aapt resource value: 0x7F0900B3
+			public const int observation_icon_image = 2131296435;
 			
-			// aapt resource value: 0x7F0900F0
-			public const int panelLayout = 2131296496;
+			// aapt resource value: 0x7F0900F7
+			public const int option_description = 2131296503;
 			
-			// aapt resource value: 0x7F09001D
-			public const int panelScrollView = 2131296285;
+			// aapt resource value: 0x7F0900F5
+			public const int option_icon = 2131296501;
+			
+			// aapt resource value: 0x7F0900F6
+			public const int option_title = 2131296502;
+			
+			// aapt resource value: 0x7F0900F8
+			public const int panelLayout = 2131296504;
+			
+			// aapt resource value: 0x7F09001E
+			public const int panelScrollView = 2131296286;
 			
 			// aapt resource value: 0x7F090016
 			public const int panel_container = 2131296278;
 			
-			// aapt resource value: 0x7F090079
-			public const int passwordInput = 2131296377;
-			
-			// aapt resource value: 0x7F090078
-			public const int passwordLayout = 2131296376;
-			
-			// aapt resource value: 0x7F0900F8
-			public const int password_input = 2131296504;
-			
-			// aapt resource value: 0x7F0900F7
-			public const int password_layout = 2131296503;
-			
-			// aapt resource value: 0x7F09017F
-			public const int pencil_multimedium_drawing_menu_item = 2131296639;
-			
-			// aapt resource value: 0x7F090145
-			public const int phoneInput = 2131296581;
-			
-			// aapt resource value: 0x7F090144
-			public const int phoneInputLayout = 2131296580;
-			
-			// aapt resource value: 0x7F09003E
-			public const int photoView = 2131296318;
-			
-			// aapt resource value: 0x7F090047
-			public const int photo_icon = 2131296327;
-			
-			// aapt resource value: 0x7F090070
-			public const int picturesCounterBadgeTextView = 2131296368;
-			
 			// aapt resource value: 0x7F090080
-			public const int placeHolder = 2131296384;
+			public const int passwordInput = 2131296384;
 			
-			// aapt resource value: 0x7F09006A
-			public const int placeholder = 2131296362;
+			// aapt resource value: 0x7F09007F
+			public const int passwordLayout = 2131296383;
 			
-			// aapt resource value: 0x7F0900AF
-			public const int pro_premium_notice = 2131296431;
+			// aapt resource value: 0x7F090100
+			public const int password_input = 2131296512;
+			
+			// aapt resource value: 0x7F0900FF
+			public const int password_layout = 2131296511;
+			
+			// aapt resource value: 0x7F090187
+			public const int pencil_multimedium_drawing_menu_item = 2131296647;
+			
+			// aapt resource value: 0x7F09014D
+			public const int phoneInput = 2131296589;
+			
+			// aapt resource value: 0x7F09014C
+			public const int phoneInputLayout = 2131296588;
+			
+			// aapt resource value: 0x7F090045
+			public const int photoView = 2131296325;
+			
+			// aapt resource value: 0x7F09004E
+			public const int photo_icon = 2131296334;
+			
+			// aapt resource value: 0x7F090077
+			public const int picturesCounterBadgeTextView = 2131296375;
+			
+			// aapt resource value: 0x7F090088
+			public const int placeHolder = 2131296392;
+			
+			// aapt resource value: 0x7F090071
+			public const int placeholder = 2131296369;
+			
+			// aapt resource value: 0x7F0900B7
+			public const int pro_premium_notice = 2131296439;
 			
 			// aapt resource value: 0x7F090014
 			public const int progress = 2131296276;
 			
-			// aapt resource value: 0x7F090081
-			public const int progressBar = 2131296385;
+			// aapt resource value: 0x7F09001F
+			public const int progressBar = 2131296287;
 			
-			// aapt resource value: 0x7F090082
-			public const int progressView = 2131296386;
+			// aapt resource value: 0x7F09008B
+			public const int progressView = 2131296395;
 			
-			// aapt resource value: 0x7F090106
-			public const int progress_bar = 2131296518;
+			// aapt resource value: 0x7F09010E
+			public const int progress_bar = 2131296526;
 			
-			// aapt resource value: 0x7F090059
-			public const int recyclerOptions = 2131296345;
+			// aapt resource value: 0x7F090060
+			public const int recyclerOptions = 2131296352;
 			
-			// aapt resource value: 0x7F090086
-			public const int recyclerView = 2131296390;
+			// aapt resource value: 0x7F09008F
+			public const int recyclerView = 2131296399;
 			
-			// aapt resource value: 0x7F090156
-			public const int recycler_view = 2131296598;
+			// aapt resource value: 0x7F09015E
+			public const int recycler_view = 2131296606;
 			
-			// aapt resource value: 0x7F0900A7
-			public const int reference = 2131296423;
+			// aapt resource value: 0x7F0900AF
+			public const int reference = 2131296431;
 			
-			// aapt resource value: 0x7F0900C7
-			public const int reference_input = 2131296455;
+			// aapt resource value: 0x7F0900CF
+			public const int reference_input = 2131296463;
 			
-			// aapt resource value: 0x7F0900C6
-			public const int reference_layout = 2131296454;
+			// aapt resource value: 0x7F0900CE
+			public const int reference_layout = 2131296462;
 			
-			// aapt resource value: 0x7F090067
-			public const int refreshButton = 2131296359;
+			// aapt resource value: 0x7F09006E
+			public const int refreshButton = 2131296366;
 			
-			// aapt resource value: 0x7F09007C
-			public const int registerLabel = 2131296380;
+			// aapt resource value: 0x7F090083
+			public const int registerLabel = 2131296387;
 			
-			// aapt resource value: 0x7F090104
-			public const int register_btn = 2131296516;
+			// aapt resource value: 0x7F09010C
+			public const int register_btn = 2131296524;
 			
-			// aapt resource value: 0x7F0900F4
-			public const int register_panel = 2131296500;
+			// aapt resource value: 0x7F0900FC
+			public const int register_panel = 2131296508;
 			
-			// aapt resource value: 0x7F090021
-			public const int relative_layout_multimedium_drawing = 2131296289;
+			// aapt resource value: 0x7F090028
+			public const int relative_layout_multimedium_drawing = 2131296296;
 			
-			// aapt resource value: 0x7F090185
-			public const int removeMultimediumMenuItem = 2131296645;
+			// aapt resource value: 0x7F09018D
+			public const int removeMultimediumMenuItem = 2131296653;
 			
-			// aapt resource value: 0x7F090155
-			public const int report_btn = 2131296597;
+			// aapt resource value: 0x7F09015D
+			public const int report_btn = 2131296605;
 			
-			// aapt resource value: 0x7F090154
-			public const int report_btn_layout = 2131296596;
+			// aapt resource value: 0x7F09015C
+			public const int report_btn_layout = 2131296604;
 			
-			// aapt resource value: 0x7F0900C5
-			public const int residence_input = 2131296453;
+			// aapt resource value: 0x7F0900CD
+			public const int residence_input = 2131296461;
 			
-			// aapt resource value: 0x7F0900C4
-			public const int residence_layout = 2131296452;
+			// aapt resource value: 0x7F0900CC
+			public const int residence_layout = 2131296460;
 			
 			// aapt resource value: 0x7F090003
 			public const int root = 2131296259;
 			
-			// aapt resource value: 0x7F0900EB
-			public const int rootLayout = 2131296491;
+			// aapt resource value: 0x7F0900F3
+			public const int rootLayout = 2131296499;
 			
-			// aapt resource value: 0x7F090183
-			public const int rotateImageStoreButton = 2131296643;
+			// aapt resource value: 0x7F09018B
+			public const int rotateImageStoreButton = 2131296651;
 			
-			// aapt resource value: 0x7F090065
-			public const int scrollView = 2131296357;
+			// aapt resource value: 0x7F09006C
+			public const int scrollView = 2131296364;
 			
-			// aapt resource value: 0x7F090162
-			public const int scrollViewContent = 2131296610;
+			// aapt resource value: 0x7F09016A
+			public const int scrollViewContent = 2131296618;
 			
-			// aapt resource value: 0x7F090084
-			public const int searchFilter = 2131296388;
+			// aapt resource value: 0x7F09008D
+			public const int searchFilter = 2131296397;
 			
 			// aapt resource value: 0x7F090000
 			public const int search_button = 2131296256;
@@ -2322,119 +2337,122 @@ namespace Milanor.Building.App.Droid
 			// aapt resource value: 0x7F090001
 			public const int search_src_text = 2131296257;
 			
-			// aapt resource value: 0x7F09004E
-			public const int search_view = 2131296334;
+			// aapt resource value: 0x7F090055
+			public const int search_view = 2131296341;
 			
-			// aapt resource value: 0x7F090069
-			public const int searchview = 2131296361;
+			// aapt resource value: 0x7F090070
+			public const int searchview = 2131296368;
 			
-			// aapt resource value: 0x7F090033
-			public const int secondText = 2131296307;
+			// aapt resource value: 0x7F09003A
+			public const int secondText = 2131296314;
 			
-			// aapt resource value: 0x7F090032
-			public const int secondToggle = 2131296306;
+			// aapt resource value: 0x7F090039
+			public const int secondToggle = 2131296313;
 			
-			// aapt resource value: 0x7F090103
-			public const int state_input = 2131296515;
-			
-			// aapt resource value: 0x7F09014D
-			public const int status = 2131296589;
-			
-			// aapt resource value: 0x7F090109
-			public const int stepper_button_minimize = 2131296521;
+			// aapt resource value: 0x7F090020
+			public const int split_view_toolbar = 2131296288;
 			
 			// aapt resource value: 0x7F09010B
-			public const int stepper_button_plus = 2131296523;
+			public const int state_input = 2131296523;
 			
-			// aapt resource value: 0x7F090108
-			public const int stepper_button_row = 2131296520;
-			
-			// aapt resource value: 0x7F09016B
-			public const int stroke_color_multimedium_drawing_menu_item = 2131296619;
-			
-			// aapt resource value: 0x7F090085
-			public const int structureFilter = 2131296389;
+			// aapt resource value: 0x7F090155
+			public const int status = 2131296597;
 			
 			// aapt resource value: 0x7F090111
-			public const int structure_area = 2131296529;
+			public const int stepper_button_minimize = 2131296529;
 			
 			// aapt resource value: 0x7F090113
-			public const int structure_area_unit_type = 2131296531;
+			public const int stepper_button_plus = 2131296531;
 			
-			// aapt resource value: 0x7F090112
-			public const int structure_area_value = 2131296530;
+			// aapt resource value: 0x7F090110
+			public const int stepper_button_row = 2131296528;
 			
-			// aapt resource value: 0x7F09008A
-			public const int structure_container = 2131296394;
+			// aapt resource value: 0x7F090173
+			public const int stroke_color_multimedium_drawing_menu_item = 2131296627;
 			
-			// aapt resource value: 0x7F0900D1
-			public const int structure_description = 2131296465;
+			// aapt resource value: 0x7F09008E
+			public const int structureFilter = 2131296398;
 			
-			// aapt resource value: 0x7F090089
-			public const int structure_edit_toolbar = 2131296393;
+			// aapt resource value: 0x7F090119
+			public const int structure_area = 2131296537;
 			
-			// aapt resource value: 0x7F0900CF
-			public const int structure_handle = 2131296463;
+			// aapt resource value: 0x7F09011B
+			public const int structure_area_unit_type = 2131296539;
 			
-			// aapt resource value: 0x7F090164
-			public const int structure_info_address = 2131296612;
+			// aapt resource value: 0x7F09011A
+			public const int structure_area_value = 2131296538;
 			
-			// aapt resource value: 0x7F090163
-			public const int structure_info_label = 2131296611;
+			// aapt resource value: 0x7F090093
+			public const int structure_container = 2131296403;
 			
-			// aapt resource value: 0x7F0900D0
-			public const int structure_label = 2131296464;
+			// aapt resource value: 0x7F0900D9
+			public const int structure_description = 2131296473;
 			
-			// aapt resource value: 0x7F090114
-			public const int structure_rooms_number = 2131296532;
+			// aapt resource value: 0x7F090092
+			public const int structure_edit_toolbar = 2131296402;
 			
-			// aapt resource value: 0x7F090115
-			public const int structure_rooms_number_value = 2131296533;
+			// aapt resource value: 0x7F0900D7
+			public const int structure_handle = 2131296471;
 			
-			// aapt resource value: 0x7F0900A8
-			public const int subtitle = 2131296424;
+			// aapt resource value: 0x7F09016C
+			public const int structure_info_address = 2131296620;
 			
-			// aapt resource value: 0x7F09007E
-			public const int tabLayout = 2131296382;
+			// aapt resource value: 0x7F09016B
+			public const int structure_info_label = 2131296619;
+			
+			// aapt resource value: 0x7F0900D8
+			public const int structure_label = 2131296472;
+			
+			// aapt resource value: 0x7F09011C
+			public const int structure_rooms_number = 2131296540;
+			
+			// aapt resource value: 0x7F09011D
+			public const int structure_rooms_number_value = 2131296541;
+			
+			// aapt resource value: 0x7F0900B0
+			public const int subtitle = 2131296432;
+			
+			// aapt resource value: 0x7F090086
+			public const int tabLayout = 2131296390;
 			
 			// aapt resource value: 0x7F090011
 			public const int tab_layout = 2131296273;
 			
-			// aapt resource value: 0x7F09011B
-			public const int tabs = 2131296539;
+			// aapt resource value: 0x7F090123
+			public const int tabs = 2131296547;
 			
-			// aapt resource value: 0x7F09006E
-			public const int takePictureImageView = 2131296366;
+			// aapt resource value: 0x7F090075
+			public const int takePictureImageView = 2131296373;
 			
-			// aapt resource value: 0x7F090056
-			public const int textDescription = 2131296342;
+			// aapt resource value: 0x7F09005D
+			public const int textDescription = 2131296349;
 			
-			// aapt resource value: 0x7F090058
-			public const int textQuestion = 2131296344;
+			// aapt resource value: 0x7F09005F
+			public const int textQuestion = 2131296351;
 			
-			// aapt resource value: 0x7F090055
-			public const int textTitle = 2131296341;
+			// aapt resource value: 0x7F09005C
+			public const int textTitle = 2131296348;
 			
 			// aapt resource value: 0x7F090005
 			public const int text_description = 2131296261;
 			
-			// aapt resource value: 0x7F090025
-			public const int text_view_multimedium_drawing_comment = 2131296293;
+			// aapt resource value: 0x7F09002C
+			public const int text_view_multimedium_drawing_comment = 2131296300;
 			
-			// aapt resource value: 0x7F090024
-			public const int text_view_multimedium_drawing_date_taken = 2131296292;
+			// aapt resource value: 0x7F09002B
+			public const int text_view_multimedium_drawing_date_taken = 2131296299;
 			
-			// aapt resource value: 0x7F09011A
-			public const int thumbnail_comment_text_view = 2131296538;
+			// aapt resource value: 0x7F090122
+			public const int thumbnail_comment_text_view = 2131296546;
 			
-			// aapt resource value: 0x7F090118
-			public const int thumbnail_image_view = 2131296536;
+			// aapt resource value: 0x7F090120
+			public const int thumbnail_image_view = 2131296544;
 			
-			// aapt resource value: 0x7F0900A6
-			public const int title = 2131296422;
+			// aapt resource value: 0x7F0900AE
+			public const int title = 2131296430;
 			
-			// aapt resource value: 0x7F090075
-			public const int titleLabel = 2131296373;
+			// aapt resource value: 0x7F09007C
+			public const int titleLabel = 2131296380;
 			
 			// aapt resource value: 0x7F090010
 			public const int toolBar = 2131296272;
@@ -2445,123 +2463,129 @@ namespace Milanor.Building.App.Droid
 			// aapt resource value: 0x7F090015
 			public const int toolbar_top = 2131296277;
 			
-			// aapt resource value: 0x7F09001C
-			public const int topBackBarView = 2131296284;
+			// aapt resource value: 0x7F09001D
+			public const int topBackBarView = 2131296285;
 			
-			// aapt resource value: 0x7F0900CA
-			public const int torchButton = 2131296458;
+			// aapt resource value: 0x7F0900D2
+			public const int torchButton = 2131296466;
 			
-			// aapt resource value: 0x7F090152
-			public const int tv_label = 2131296594;
-			
-			// aapt resource value: 0x7F090153
-			public const int tv_status = 2131296595;
-			
-			// aapt resource value: 0x7F090151
-			public const int tv_type = 2131296593;
-			
-			// aapt resource value: 0x7F09011F
-			public const int twoStateButton_firstLayout = 2131296543;
-			
-			// aapt resource value: 0x7F090120
-			public const int twoStateButton_firstText = 2131296544;
-			
-			// aapt resource value: 0x7F090121
-			public const int twoStateButton_secondLayout = 2131296545;
-			
-			// aapt resource value: 0x7F090122
-			public const int twoStateButton_secondText = 2131296546;
-			
-			// aapt resource value: 0x7F09014B
-			public const int typeIcon = 2131296587;
-			
-			// aapt resource value: 0x7F09005B
-			public const int typeOfJobView = 2131296347;
-			
-			// aapt resource value: 0x7F09014C
-			public const int typeView = 2131296588;
-			
-			// aapt resource value: 0x7F090169
-			public const int undo_multimedium_drawing_menu_item = 2131296617;
-			
-			// aapt resource value: 0x7F090077
-			public const int usernameInput = 2131296375;
-			
-			// aapt resource value: 0x7F090076
-			public const int usernameLayout = 2131296374;
-			
-			// aapt resource value: 0x7F09015C
-			public const int value = 2131296604;
+			// aapt resource value: 0x7F09015A
+			public const int tv_label = 2131296602;
 			
 			// aapt resource value: 0x7F09015B
-			public const int valueLayout = 2131296603;
+			public const int tv_status = 2131296603;
 			
-			// aapt resource value: 0x7F090168
-			public const int wizardStepView_descreption = 2131296616;
+			// aapt resource value: 0x7F090159
+			public const int tv_type = 2131296601;
 			
-			// aapt resource value: 0x7F090166
-			public const int wizardStepView_step = 2131296614;
+			// aapt resource value: 0x7F090127
+			public const int twoStateButton_firstLayout = 2131296551;
 			
-			// aapt resource value: 0x7F090167
-			public const int wizardStepView_title = 2131296615;
+			// aapt resource value: 0x7F090128
+			public const int twoStateButton_firstText = 2131296552;
+			
+			// aapt resource value: 0x7F090129
+			public const int twoStateButton_secondLayout = 2131296553;
+			
+			// aapt resource value: 0x7F09012A
+			public const int twoStateButton_secondText = 2131296554;
+			
+			// aapt resource value: 0x7F090153
+			public const int typeIcon = 2131296595;
+			
+			// aapt resource value: 0x7F090062
+			public const int typeOfJobView = 2131296354;
+			
+			// aapt resource value: 0x7F090154
+			public const int typeView = 2131296596;
+			
+			// aapt resource value: 0x7F090171
+			public const int undo_multimedium_drawing_menu_item = 2131296625;
+			
+			// aapt resource value: 0x7F090024
+			public const int unitMeters = 2131296292;
+			
+			// aapt resource value: 0x7F090023
+			public const int unitTiles = 2131296291;
+			
+			// aapt resource value: 0x7F09007E
+			public const int usernameInput = 2131296382;
+			
+			// aapt resource value: 0x7F09007D
+			public const int usernameLayout = 2131296381;
+			
+			// aapt resource value: 0x7F090164
+			public const int value = 2131296612;
+			
+			// aapt resource value: 0x7F090163
+			public const int valueLayout = 2131296611;
+			
+			// aapt resource value: 0x7F090170
+			public const int wizardStepView_descreption = 2131296624;
+			
+			// aapt resource value: 0x7F09016E
+			public const int wizardStepView_step = 2131296622;
+			
+			// aapt resource value: 0x7F09016F
+			public const int wizardStepView_title = 2131296623;
 		}
 		
 		public partial class Layout
 		{
 			
-			// aapt resource value: 0x7F0B000C
-			public const int ActivityBuildingEdit = 2131427340;
-			
-			// aapt resource value: 0x7F0B000D
-			public const int AnnotateMultimedium = 2131427341;
-			
-			// aapt resource value: 0x7F0B000F
-			public const int BuildingTileItem = 2131427343;
-			
-			// aapt resource value: 0x7F0B0010
-			public const int CheckPointView = 2131427344;
-			
 			// aapt resource value: 0x7F0B0011
-			public const int ComponentBuilding = 2131427345;
+			public const int ActivityBuildingEdit = 2131427345;
 			
 			// aapt resource value: 0x7F0B0012
-			public const int ContactDocumentView = 2131427346;
-			
-			// aapt resource value: 0x7F0B0013
-			public const int ContactListRow = 2131427347;
+			public const int AnnotateMultimedium = 2131427346;
 			
 			// aapt resource value: 0x7F0B0014
-			public const int ContactListView = 2131427348;
+			public const int BuildingTileItem = 2131427348;
 			
-			// aapt resource value: 0x7F0B0027
-			public const int FragmentInspectionBuilding = 2131427367;
+			// aapt resource value: 0x7F0B0015
+			public const int CheckPointView = 2131427349;
 			
-			// aapt resource value: 0x7F0B0028
-			public const int FragmentInspectionCheckPoints = 2131427368;
+			// aapt resource value: 0x7F0B0016
+			public const int ComponentBuilding = 2131427350;
+			
+			// aapt resource value: 0x7F0B0017
+			public const int ContactDocumentView = 2131427351;
+			
+			// aapt resource value: 0x7F0B0018
+			public const int ContactListRow = 2131427352;
+			
+			// aapt resource value: 0x7F0B0019
+			public const int ContactListView = 2131427353;
+			
+			// aapt resource value: 0x7F0B002E
+			public const int FragmentInspectionBuilding = 2131427374;
 			
 			// aapt resource value: 0x7F0B002F
-			public const int Inspections_Walkthrough_Summary_PrivateUnit = 2131427375;
+			public const int FragmentInspectionCheckPoints = 2131427375;
 			
-			// aapt resource value: 0x7F0B0031
-			public const int IssuePanelView = 2131427377;
+			// aapt resource value: 0x7F0B0035
+			public const int Inspections_Walkthrough_Summary_PrivateUnit = 2131427381;
 			
-			// aapt resource value: 0x7F0B0040
-			public const int ListItem_InspectionReportType = 2131427392;
+			// aapt resource value: 0x7F0B0037
+			public const int IssuePanelView = 2131427383;
 			
-			// aapt resource value: 0x7F0B0041
-			public const int MultimediaFragmentDialogBody = 2131427393;
+			// aapt resource value: 0x7F0B0046
+			public const int ListItem_InspectionReportType = 2131427398;
 			
-			// aapt resource value: 0x7F0B0042
-			public const int MultimediaViewPagerVideoView = 2131427394;
+			// aapt resource value: 0x7F0B0047
+			public const int MultimediaFragmentDialogBody = 2131427399;
 			
-			// aapt resource value: 0x7F0B0043
-			public const int MultimediumLayout = 2131427395;
+			// aapt resource value: 0x7F0B0048
+			public const int MultimediaViewPagerVideoView = 2131427400;
 			
-			// aapt resource value: 0x7F0B0044
-			public const int NestedScrollView = 2131427396;
+			// aapt resource value: 0x7F0B0049
+			public const int MultimediumLayout = 2131427401;
 			
 			// aapt resource value: 0x7F0B004A
-			public const int SectionTitleMultimediumViewHolder = 2131427402;
+			public const int NestedScrollView = 2131427402;
+			
+			// aapt resource value: 0x7F0B0050
+			public const int SectionTitleMultimediumViewHolder = 2131427408;
 			
 			// aapt resource value: 0x7F0B0000
 			public const int activity_auth = 2131427328;
@@ -2582,223 +2606,241 @@ namespace Milanor.Building.App.Droid
 			public const int activity_entity_base_list_view = 2131427333;
 			
 			// aapt resource value: 0x7F0B0006
-			public const int activity_inspection_finish = 2131427334;
+			public const int activity_inspection = 2131427334;
 			
 			// aapt resource value: 0x7F0B0007
-			public const int activity_inspectionsummary = 2131427335;
+			public const int activity_inspection_finish = 2131427335;
 			
 			// aapt resource value: 0x7F0B0008
-			public const int activity_multimedia = 2131427336;
+			public const int activity_inspectionsummary = 2131427336;
 			
 			// aapt resource value: 0x7F0B0009
-			public const int activity_panel_scroll_view = 2131427337;
+			public const int activity_multimedia = 2131427337;
 			
 			// aapt resource value: 0x7F0B000A
-			public const int activity_site_edit = 2131427338;
+			public const int activity_panel_scroll_view = 2131427338;
 			
 			// aapt resource value: 0x7F0B000B
-			public const int activity_structures = 2131427339;
+			public const int activity_report_preview = 2131427339;
+			
+			// aapt resource value: 0x7F0B000C
+			public const int activity_site_edit = 2131427340;
+			
+			// aapt resource value: 0x7F0B000D
+			public const int activity_split_view = 2131427341;
 			
 			// aapt resource value: 0x7F0B000E
-			public const int buildingDocument_card = 2131427342;
+			public const int activity_structures = 2131427342;
 			
-			// aapt resource value: 0x7F0B0015
-			public const int dialog_multi_option = 2131427349;
+			// aapt resource value: 0x7F0B000F
+			public const int activity_unit_detail = 2131427343;
 			
-			// aapt resource value: 0x7F0B0016
-			public const int dialog_structure_elements_edit = 2131427350;
+			// aapt resource value: 0x7F0B0010
+			public const int activity_unit_list = 2131427344;
 			
-			// aapt resource value: 0x7F0B0017
-			public const int element_issue_view = 2131427351;
-			
-			// aapt resource value: 0x7F0B0018
-			public const int empty_list_view = 2131427352;
-			
-			// aapt resource value: 0x7F0B0019
-			public const int fast_scroll_layout = 2131427353;
+			// aapt resource value: 0x7F0B0013
+			public const int buildingDocument_card = 2131427347;
 			
 			// aapt resource value: 0x7F0B001A
-			public const int fragment_action_edit = 2131427354;
+			public const int dialog_multi_option = 2131427354;
 			
 			// aapt resource value: 0x7F0B001B
-			public const int fragment_activation = 2131427355;
+			public const int dialog_structure_elements_edit = 2131427355;
 			
 			// aapt resource value: 0x7F0B001C
-			public const int fragment_building_list = 2131427356;
+			public const int element_issue_view = 2131427356;
 			
 			// aapt resource value: 0x7F0B001D
-			public const int fragment_camera = 2131427357;
+			public const int empty_list_view = 2131427357;
 			
 			// aapt resource value: 0x7F0B001E
-			public const int fragment_inspection_action_edit = 2131427358;
+			public const int fast_scroll_layout = 2131427358;
 			
 			// aapt resource value: 0x7F0B001F
-			public const int fragment_inspection_structure_intake = 2131427359;
+			public const int fragment_action_edit = 2131427359;
 			
 			// aapt resource value: 0x7F0B0020
-			public const int fragment_inspectioncheckpointlist = 2131427360;
+			public const int fragment_activation = 2131427360;
 			
 			// aapt resource value: 0x7F0B0021
-			public const int fragment_login = 2131427361;
+			public const int fragment_building_list = 2131427361;
 			
 			// aapt resource value: 0x7F0B0022
-			public const int fragment_meter_reading_list_view = 2131427362;
+			public const int fragment_camera = 2131427362;
 			
 			// aapt resource value: 0x7F0B0023
-			public const int fragment_nested_scroll = 2131427363;
+			public const int fragment_inspection_action_edit = 2131427363;
 			
 			// aapt resource value: 0x7F0B0024
-			public const int fragment_search_with_list = 2131427364;
+			public const int fragment_inspection_structure_intake = 2131427364;
 			
 			// aapt resource value: 0x7F0B0025
-			public const int fragment_structure_edit = 2131427365;
+			public const int fragment_inspectioncheckpointlist = 2131427365;
 			
 			// aapt resource value: 0x7F0B0026
-			public const int fragment_units = 2131427366;
+			public const int fragment_login = 2131427366;
+			
+			// aapt resource value: 0x7F0B0027
+			public const int fragment_meter_reading_list_view = 2131427367;
+			
+			// aapt resource value: 0x7F0B0028
+			public const int fragment_meters = 2131427368;
 			
 			// aapt resource value: 0x7F0B0029
-			public const int generic_formActivity = 2131427369;
+			public const int fragment_nested_scroll = 2131427369;
 			
 			// aapt resource value: 0x7F0B002A
-			public const int generic_recyclerFragment = 2131427370;
+			public const int fragment_search_with_list = 2131427370;
 			
 			// aapt resource value: 0x7F0B002B
-			public const int icon_option_view = 2131427371;
+			public const int fragment_structure_edit = 2131427371;
 			
 			// aapt resource value: 0x7F0B002D
-			public const int inspection_evaluation_detail_irregularity_action_item = 2131427373;
-			
-			// aapt resource value: 0x7F0B002E
-			public const int inspections_issue_edit_fragment = 2131427374;
+			public const int fragment_units = 2131427373;
 			
 			// aapt resource value: 0x7F0B0030
-			public const int intake_inspection_activity = 2131427376;
+			public const int generic_formActivity = 2131427376;
+			
+			// aapt resource value: 0x7F0B0031
+			public const int generic_recyclerFragment = 2131427377;
+			
+			// aapt resource value: 0x7F0B0032
+			public const int icon_option_view = 2131427378;
+			
+			// aapt resource value: 0x7F0B0033
+			public const int inspection_evaluation_detail_irregularity_action_item = 2131427379;
+			
+			// aapt resource value: 0x7F0B0034
+			public const int inspections_issue_edit_fragment = 2131427380;
+			
+			// aapt resource value: 0x7F0B0036
+			public const int intake_inspection_activity = 2131427382;
 			
 			// aapt resource value: 0x7F0B002C
 			public const int item_building = 2131427372;
 			
-			// aapt resource value: 0x7F0B0032
-			public const int item_choice = 2131427378;
-			
-			// aapt resource value: 0x7F0B0033
-			public const int item_icon_tile = 2131427379;
-			
-			// aapt resource value: 0x7F0B0034
-			public const int item_meter_detail = 2131427380;
-			
-			// aapt resource value: 0x7F0B0035
-			public const int item_unit = 2131427381;
-			
-			// aapt resource value: 0x7F0B0036
-			public const int item_unit_header = 2131427382;
-			
-			// aapt resource value: 0x7F0B0037
-			public const int lay_inspection_summary = 2131427383;
-			
 			// aapt resource value: 0x7F0B0038
-			public const int layout_building_identification = 2131427384;
+			public const int item_choice = 2131427384;
 			
 			// aapt resource value: 0x7F0B0039
-			public const int layout_meter_reading = 2131427385;
+			public const int item_icon_tile = 2131427385;
 			
 			// aapt resource value: 0x7F0B003A
-			public const int list_item_contactfunction = 2131427386;
+			public const int item_meter_detail = 2131427386;
 			
 			// aapt resource value: 0x7F0B003B
-			public const int list_item_structure = 2131427387;
+			public const int item_unit = 2131427387;
 			
 			// aapt resource value: 0x7F0B003C
-			public const int list_structure_contact_item = 2131427388;
+			public const int item_unit_header = 2131427388;
 			
 			// aapt resource value: 0x7F0B003D
-			public const int list_structure_contact_list = 2131427389;
+			public const int lay_inspection_summary = 2131427389;
 			
 			// aapt resource value: 0x7F0B003E
-			public const int list_view_popup_item = 2131427390;
+			public const int layout_building_identification = 2131427390;
 			
 			// aapt resource value: 0x7F0B003F
-			public const int list_view_popup_with_icon = 2131427391;
+			public const int layout_meter_reading = 2131427391;
+			
+			// aapt resource value: 0x7F0B0040
+			public const int list_item_contactfunction = 2131427392;
+			
+			// aapt resource value: 0x7F0B0041
+			public const int list_item_structure = 2131427393;
+			
+			// aapt resource value: 0x7F0B0042
+			public const int list_structure_contact_item = 2131427394;
+			
+			// aapt resource value: 0x7F0B0043
+			public const int list_structure_contact_list = 2131427395;
+			
+			// aapt resource value: 0x7F0B0044
+			public const int list_view_popup_item = 2131427396;
 			
 			// aapt resource value: 0x7F0B0045
-			public const int option_item = 2131427397;
-			
-			// aapt resource value: 0x7F0B0046
-			public const int panelMediumStructure = 2131427398;
-			
-			// aapt resource value: 0x7F0B0047
-			public const int placeholder_list = 2131427399;
-			
-			// aapt resource value: 0x7F0B0048
-			public const int private_unit_identification = 2131427400;
-			
-			// aapt resource value: 0x7F0B0049
-			public const int register = 2131427401;
+			public const int list_view_popup_with_icon = 2131427397;
 			
 			// aapt resource value: 0x7F0B004B
-			public const int stepper_button = 2131427403;
+			public const int option_item = 2131427403;
 			
 			// aapt resource value: 0x7F0B004C
-			public const int structure = 2131427404;
+			public const int panelMediumStructure = 2131427404;
 			
 			// aapt resource value: 0x7F0B004D
-			public const int structure_checkpoint_group_header = 2131427405;
+			public const int placeholder_list = 2131427405;
 			
 			// aapt resource value: 0x7F0B004E
-			public const int structure_room_information = 2131427406;
+			public const int private_unit_identification = 2131427406;
 			
 			// aapt resource value: 0x7F0B004F
-			public const int structure_selector_item = 2131427407;
-			
-			// aapt resource value: 0x7F0B0050
-			public const int thumbnail_item = 2131427408;
+			public const int register = 2131427407;
 			
 			// aapt resource value: 0x7F0B0051
-			public const int toolbar = 2131427409;
+			public const int stepper_button = 2131427409;
 			
 			// aapt resource value: 0x7F0B0052
-			public const int tree_icon_item = 2131427410;
+			public const int structure = 2131427410;
 			
 			// aapt resource value: 0x7F0B0053
-			public const int two_state_button = 2131427411;
+			public const int structure_checkpoint_group_header = 2131427411;
 			
 			// aapt resource value: 0x7F0B0054
-			public const int view_add_fab = 2131427412;
+			public const int structure_room_information = 2131427412;
 			
 			// aapt resource value: 0x7F0B0055
-			public const int view_address = 2131427413;
+			public const int structure_selector_item = 2131427413;
 			
 			// aapt resource value: 0x7F0B0056
-			public const int view_contactdetail = 2131427414;
+			public const int thumbnail_item = 2131427414;
 			
 			// aapt resource value: 0x7F0B0057
-			public const int view_edit_contact_detail = 2131427415;
+			public const int toolbar = 2131427415;
 			
 			// aapt resource value: 0x7F0B0058
-			public const int view_empty_screen = 2131427416;
+			public const int tree_icon_item = 2131427416;
 			
 			// aapt resource value: 0x7F0B0059
-			public const int view_inspection_item = 2131427417;
+			public const int two_state_button = 2131427417;
 			
 			// aapt resource value: 0x7F0B005A
-			public const int view_inspection_logbook = 2131427418;
+			public const int view_add_fab = 2131427418;
 			
 			// aapt resource value: 0x7F0B005B
-			public const int view_inspections_tab = 2131427419;
+			public const int view_address = 2131427419;
 			
 			// aapt resource value: 0x7F0B005C
-			public const int view_meter_reading = 2131427420;
+			public const int view_contactdetail = 2131427420;
 			
 			// aapt resource value: 0x7F0B005D
-			public const int view_multimedia_image_pager = 2131427421;
+			public const int view_edit_contact_detail = 2131427421;
 			
 			// aapt resource value: 0x7F0B005E
-			public const int view_scrollview = 2131427422;
+			public const int view_empty_screen = 2131427422;
 			
 			// aapt resource value: 0x7F0B005F
-			public const int view_structure_info = 2131427423;
+			public const int view_inspection_item = 2131427423;
 			
 			// aapt resource value: 0x7F0B0060
-			public const int wizard_step_view = 2131427424;
+			public const int view_inspection_logbook = 2131427424;
+			
+			// aapt resource value: 0x7F0B0061
+			public const int view_inspections_tab = 2131427425;
+			
+			// aapt resource value: 0x7F0B0062
+			public const int view_meter_reading = 2131427426;
+			
+			// aapt resource value: 0x7F0B0063
+			public const int view_multimedia_image_pager = 2131427427;
+			
+			// aapt resource value: 0x7F0B0064
+			public const int view_scrollview = 2131427428;
+			
+			// aapt resource value: 0x7F0B0065
+			public const int view_structure_info = 2131427429;
+			
+			// aapt resource value: 0x7F0B0066
+			public const int wizard_step_view = 2131427430;
 		}
 		
 		public partial class Menu

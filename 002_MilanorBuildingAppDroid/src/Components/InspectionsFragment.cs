@@ -445,7 +445,7 @@ namespace Milanor.Building.App.Droid.Components
         }
 
 
-        public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
+        public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Android.Content.PM.Permission[] grantResults)
         {
             // 0 is the request code used in TryToOpenInspection.
             if (requestCode == 0)

@@ -5,7 +5,6 @@ using Milanor.Building.App.Droid.Extensions;
 using Android.Widget;
 using Android.Views;
 using Milanor.Building.Common.Translations;
-using Android.Content.Res;
 
 namespace Milanor.Building.App.Droid.Views
 {

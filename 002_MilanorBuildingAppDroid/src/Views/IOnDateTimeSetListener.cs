@@ -4,7 +4,6 @@ using Android.Graphics;
 using Android.OS;
 using Android.Util;
 using Android.Views;
-using Android.Webkit;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using Milanor.Building.App.Droid.Extensions;
@@ -14,7 +13,6 @@ using AndroidX.Fragment.App;
 using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Model;
 using Java.Lang;
-using Java.Sql;
 
 namespace Milanor.Building.App.Droid.Views
 {

@@ -5,7 +5,6 @@ using Android.Views;
 using AndroidX.Fragment.App;
 using AndroidX.RecyclerView.Widget;
 using Milanor.Building.App.Droid.Extensions;
-using Google.Android.Material.BottomSheet;
 using Android.Graphics;
 using Android.Widget;
 

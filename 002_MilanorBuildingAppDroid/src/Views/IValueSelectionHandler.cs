@@ -6,7 +6,6 @@ using AndroidX.Fragment.App;
 using AndroidX.RecyclerView.Widget;
 using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.Common.Translations;
-using Google.Android.Material.BottomSheet;
 
 namespace Milanor.Building.App.Droid.Views
 {

@@ -4,18 +4,14 @@ using Android.Graphics;
 using Android.OS;
 using Android.Util;
 using Android.Views;
-using Android.Webkit;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.App.Model.Table;
 using Milanor.Building.Common.Translations;
-using Google.Android.Material.BottomSheet;
 using Google.Android.Material.TextField;
 using Java.Util;
 using AndroidX.Fragment.App;
-using Kotlin.Text;
-using SimpleUpload.XForms.Progress.DependencyInterfaces;
 using Milanor.Building.App.Droid.Components;
 using Milanor.Building.App.Droid.Helpers;
 

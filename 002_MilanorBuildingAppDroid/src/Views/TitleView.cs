@@ -7,7 +7,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Milanor.Building.App.Droid.Extensions;
-using Java.Lang.Annotation;
 
 namespace Milanor.Building.App.Droid.Views 
 {

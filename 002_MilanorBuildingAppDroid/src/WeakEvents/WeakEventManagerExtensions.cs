@@ -16,7 +16,7 @@ namespace Milanor.Building.App.Droid.WeakEvents
         /// <param name="sender">The sender of the raised event.</param>
         /// <param name="eventArgs">The event data.</param>
         /// <param name="eventName">The name of the event to raise.</param>
-        public static void RaiseEvent(this WeakEventManager weakEventManager, object sender, object eventArgs,
+        public static void RaiseEvent(this DelegateWeakEventManager weakEventManager, object sender, object eventArgs,
                                       string eventName)
         {
             // Extension methods can be called on a null instance, so this check turns that case

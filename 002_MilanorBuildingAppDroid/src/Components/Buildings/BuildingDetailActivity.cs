@@ -193,7 +193,7 @@ namespace Milanor.Building.App.Droid.Components.Buildings
             _selectedInspectionId = null;
         }
 
-        public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [Android.Runtime.GeneratedEnum] Permission[] grantResults)
+        public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [Android.Runtime.GeneratedEnum] Android.Content.PM.Permission[] grantResults)
         {
             // The flow continues whatever grantResults holds, so a denied permission still opens
             // or creates the inspection.

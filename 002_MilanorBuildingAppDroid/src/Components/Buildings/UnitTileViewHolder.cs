@@ -17,6 +17,7 @@ using AlertDialog = AndroidX.AppCompat.App.AlertDialog;
 
 namespace Milanor.Building.App.Droid.Components.Buildings
 {
+    using Common = Milanor.Building.Common;
     /// <summary>
     /// Tile view holder that answers taps: enabled tiles run their action, disabled tiles show a
     /// one-button info dialog. It handles both dialog option types itself.

@@ -17,7 +17,6 @@ using Milanor.Building.Common.Translations;
 using Milanor.Common.Enums;
 using Google.Android.Material.TextField;
 using AndroidX.Fragment.App;
-using Android.Gms.Common.Util;
 using Milanor.Building.Common.Helpers;
 
 namespace Milanor.Building.App.Droid.Components.Characteristics

@@ -5,7 +5,6 @@ using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using Milanor.Building.App.ViewModel;
 using Milanor.Building.Common.Extensions;
-using Google.Android.Material.BottomSheet;
 using AndroidX.Fragment.App;
 using Milanor.Building.App.Droid.Helpers;
 

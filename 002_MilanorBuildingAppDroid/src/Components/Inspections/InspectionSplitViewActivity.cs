@@ -81,8 +81,7 @@ namespace Milanor.Building.App.Droid.Components.Inspections
             _inspectionId = Intent.GetIntExtra(InspectionIdParam, -1);
             base.OnCreate(savedInstanceState);
 
-            BackBar.AddMenuItem(ToolBarMenuFinishId, Localization.Finish, showAsAction: ShowAsAction.IfRoom,
-                textColorIsPrimaryDark: true);
+            BackBar.AddMenuItem(ToolBarMenuFinishId, Localization.Finish, showAsAction: ShowAsAction.IfRoom);
             BackBar.SetOnMenuItemClickListener(this);
 
             _progressDialog = new SpinningProgressDialog(this);

@@ -1,4 +1,5 @@
 using Android.App;
+using Android.Content.PM;
 using Android.Content;
 using Android.OS;
 using Android.Views;

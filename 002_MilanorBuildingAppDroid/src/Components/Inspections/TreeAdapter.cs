@@ -15,6 +15,7 @@ using AndroidX.AppCompat.Widget;
 using Android.Widget;
 using Android.Content;
 using Android.Content.Res;
+using Range = Milanor.Building.App.Model.TreeDataSource.Range;
 
 namespace Milanor.Building.App.Droid.Components.Inspections
 {

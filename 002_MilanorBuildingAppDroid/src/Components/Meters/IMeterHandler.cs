@@ -8,7 +8,6 @@ using Milanor.Building.App.Droid.Helpers;
 using Milanor.Building.App.Droid.Interfaces;
 using Milanor.Building.App.ViewModel;
 using Milanor.Building.Common.Translations;
-using MeterReading_Xamarin.Droid.ViewHolders;
 using Milanor.Building.App.Model;
 using Android.Widget;
 using AndroidX.Fragment.App;
@@ -17,8 +16,6 @@ using Milanor.Building.Common.Helpers;
 using Milanor.Building.Common.Enums;
 using Milanor.Building.App.Droid.Views;
 using Android.Util;
-using MeterReading_Xamarin.Droid.CameraManager.Image;
-using Android.Preferences;
 using Milanor.Common.Enums;
 
 namespace Milanor.Building.App.Droid.Components.Meters

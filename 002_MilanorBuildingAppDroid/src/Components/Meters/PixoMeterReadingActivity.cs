@@ -25,7 +25,7 @@ namespace Milanor.Building.App.Droid.Components.Meters;
 [Activity(Label = "PixelMeterReadingActivity")]
 public class PixoMeterReadingActivity : Activity, IMeterReadingViewListener, ICameraViewListener, Android.Views.View.IOnClickListener
 {
-    private MeterReadingView _meterReadingView;
+    private Pixolus.MeterReading.MeterReadingView _meterReadingView;
     private ImageView _torchButton;
     private Button _cancelButton;
 
@@ -52,7 +52,7 @@ public class PixoMeterReadingActivity : Activity, IMeterReadingViewListener, ICa
 
         SetContentView(Resource.Layout.layout_meter_reading);
 
-        _meterReadingView = (MeterReadingView)FindViewById(Resource.Id.meterReadingView);
+        _meterReadingView = (Pixolus.MeterReading.MeterReadingView)FindViewById(Resource.Id.meterReadingView);
 
         // -1 is returned when the intent has no meter id.
         _meterId = Intent.GetIntExtra(MeterIdParam, -1);
@@ -141,19 +141,19 @@ public class PixoMeterReadingActivity : Activity, IMeterReadingViewListener, ICa
         base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
     }
         
-    public void OnCameraViewCameraError(MeterReadingView meterReadingView)
+    public void OnCameraViewCameraError(Pixolus.MeterReading.MeterReadingView meterReadingView)
     {
         this.Finish();
     }
         
-    public void OnCameraViewCameraReady(MeterReadingView meterReadingView)
+    public void OnCameraViewCameraReady(Pixolus.MeterReading.MeterReadingView meterReadingView)
     {
         var hasTorch = meterReadingView.HasTorch;
 
         _torchButton.Visibility = hasTorch ? ViewStates.Visible : ViewStates.Gone;
     }
 
-    public void OnCameraViewLayoutChanged(MeterReadingView meterReadingView, bool changed, int left, int top, int right, int bottom)
+    public void OnCameraViewLayoutChanged(Pixolus.MeterReading.MeterReadingView meterReadingView, bool changed, int left, int top, int right, int bottom)
     {
     }
 
@@ -161,7 +161,7 @@ public class PixoMeterReadingActivity : Activity, IMeterReadingViewListener, ICa
     /// Only the first result is used, so results must be non-empty. The snapshot always goes to one
     /// file, overwritten on each scan.
     /// </summary>
-    public void OnScanReadings(MeterReadingView meterReadingView, System.Collections.Generic.IList<MeterReadingResult> results, Bitmap image, Metadata metadata)
+    public void OnScanReadings(Pixolus.MeterReading.MeterReadingView meterReadingView, System.Collections.Generic.IList<MeterReadingResult> results, Bitmap image, Metadata metadata)
     {
         var intent = new Intent();
 
@@ -198,7 +198,7 @@ public class PixoMeterReadingActivity : Activity, IMeterReadingViewListener, ICa
         this.Finish();
     }
 
-    public void OnFirstDetection(MeterReadingView meterReadingView)
+    public void OnFirstDetection(Pixolus.MeterReading.MeterReadingView meterReadingView)
     { 
     }
 

@@ -12,14 +12,8 @@ using System;
 using AndroidX.Fragment.App;
 using Android.Text.Style;
 using AView = Android.Views.View;
-using GetClipboardUpr.XForms.DependencyInterfaces;
-using SimpleUpload.XForms.Progress.DependencyInterfaces;
-using Android.Provider;
-using Android.Gms.Common.Util;
 using Milanor.Building.App.Droid.Helpers;
 using Milanor.Building.App.Model;
-using Com.Gkemon.XMLtoPDF;
-using MeterReading_Xamarin.Droid.CameraManager.Image;
 using Xamarin.Essentials;
 using Milanor.Building.App.Droid.Components.Inspections.Finish;
 

@@ -14,11 +14,8 @@ using Android.Text.Style;
 using Milanor.Building.App.Droid.Helpers;
 using Milanor.Building.App.Model;
 using Milanor.Building.Common.Enums;
-using MeterReading_Xamarin.Droid.ViewHolders;
 using AndroidX.Fragment.App;
 using Milanor.Building.App.Droid.Components.Common;
-using Photo = Milanor.Building.App.Model.Table.Multimedia.Photo;
-using Android.Gms.Common.Util;
 
 namespace Milanor.Building.App.Droid.Components.Multimedia
 {

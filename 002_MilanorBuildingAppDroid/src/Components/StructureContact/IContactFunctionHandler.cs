@@ -14,7 +14,6 @@ using Google.Android.Material.TextField;
 using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
-using Android.Graphics.Drawables.Shapes;
 using AndroidX.Fragment.App;
 
 namespace Milanor.Building.App.Droid.Components.StructureContact

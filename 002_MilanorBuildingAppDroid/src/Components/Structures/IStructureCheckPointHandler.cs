@@ -1,6 +1,5 @@
 using Android.Graphics.Drawables;
 using Android.Views;
-using AndroidX.Core.Graphics.Drawable;
 using AndroidX.RecyclerView.Widget;
 using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.App.Model;
@@ -10,10 +9,8 @@ using Console = System.Console;
 using Android.Content;
 using Android.OS;
 using Android.Text;
-using Android.Gms.Common.Util;
 using Android.Widget;
 using AndroidX.Fragment.App;
-using Component = Milanor.Building.App.Droid.Utils.Component;
 using FragmentTransaction = AndroidX.Fragment.App.FragmentTransaction;
 using Milanor.Building.App.Droid.Components.Common;
 using Milanor.Building.App.Droid.Helpers;

@@ -9,6 +9,7 @@ using Android.Views;
 
 namespace Milanor.Building.App.Droid.Components.Structures
 {
+    using Common = Milanor.Building.Common;
     /// <summary>
     /// Form block for a room's floor area and room count, with localized hints set on its input
     /// layouts.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Android.Views;
 using Milanor.Building.App.Droid.Components.Structures;
 using Milanor.Building.App.Droid.Extensions;
+using static Milanor.Building.App.ViewModel.EditBuildingViewModel;
 using AndroidX.RecyclerView.Widget;
 
 namespace Milanor.Building.App.Droid.Components.Buildings.BuildingLayer

@@ -73,7 +73,7 @@ namespace Milanor.Building.App.Droid.Components.Buildings.Wizard
         /// reachable. Each attach replaces the container's fragment with a new instance, and
         /// MultimediaFragment is reassigned to it.
         /// </summary>
-        public override void OnAttachedToWindow()
+        protected override void OnAttachedToWindow()
         {
             base.OnAttachedToWindow();
             // start nested fragment

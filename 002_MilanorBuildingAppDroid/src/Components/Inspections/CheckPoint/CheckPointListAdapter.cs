@@ -11,6 +11,7 @@ using Milanor.Building.App.Droid.Components.Inspections.Evaluation;
 using Milanor.Building.App.Droid.Interfaces;
 using Milanor.Building.App.Droid.WeakEvents;
 using Milanor.Building.App.Model;
+using Milanor.Building.App.Droid.Components.Inspections.Walkthrough.Summary;
 using Milanor.Building.App.Model.Table;
 using Milanor.Building.App.Model.Table.Template;
 using Milanor.Building.Common.Enums;

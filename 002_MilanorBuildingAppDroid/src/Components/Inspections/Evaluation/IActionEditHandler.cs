@@ -16,7 +16,6 @@ using Google.Android.Material.TextField;
 using Milanor.Building.Common.Helpers;
 using AndroidX.Fragment.App;
 using AndroidX.RecyclerView.Widget;
-using static Milanor.Building.App.Droid.Adapters.BindingHolderHelper;
 using Android.Content;
 using Milanor.Building.App.Droid.Components.Common;
 

@@ -12,6 +12,7 @@ using Milanor.Building.App.Droid.Helpers;
 using Milanor.Building.App.Droid.Views;
 using Milanor.Building.App.ViewModel;
 using Milanor.Building.Common.Enums;
+using Milanor.Common.Enums;
 using Milanor.Building.Common.Extensions;
 using Milanor.Building.Common.Translations;
 using System;

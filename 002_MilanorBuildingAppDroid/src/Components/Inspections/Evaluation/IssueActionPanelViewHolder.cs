@@ -18,6 +18,7 @@ using Milanor.Building.Common.Translations;
 
 namespace Milanor.Building.App.Droid.Components.Inspections.Evaluation
 {
+    using Common = Milanor.Building.Common;
     class IssueActionPanelViewHolder : RecyclerView.ViewHolder, View.IOnClickListener, IDropDownHandler<Milanor.Common.Enums.ActionType>, IDropDownHandler<Guid?>
     {
         private readonly DelegateWeakEventManager _changedWeakEventManager = new DelegateWeakEventManager();

@@ -13,7 +13,7 @@ using Milanor.Building.App.Model.Table;
 using Milanor.Building.Common.Helpers;
 using Console = System.Console;
 
-namespace Milanor.Building.App.Droid.Components.StructureContact.Edit
+namespace Milanor.Building.App.Droid.Components.StructureContact
 {
     public interface IStructureContactEditHandler
     {

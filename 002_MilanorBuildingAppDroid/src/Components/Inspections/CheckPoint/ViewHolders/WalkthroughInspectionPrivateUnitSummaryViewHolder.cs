@@ -3,6 +3,7 @@ using Android.Views;
 using AndroidX.RecyclerView.Widget;
 using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.App.Model;
+using Milanor.Building.App.Droid.Components.Inspections.Walkthrough.Summary;
 
 namespace Milanor.Building.App.Droid.Components.Inspections.CheckPoint.ViewHolders
 {

@@ -2,7 +2,6 @@ using Android.Views;
 using AndroidX.RecyclerView.Widget;
 using Milanor.Building.App.Droid.Helpers;
 using Milanor.Building.App.Model;
-using Google.Android.Material.Card;
 using Android.Widget;
 using Milanor.Building.App.Droid.Components.Inspections.CheckPoint.ViewHolders;
 using Milanor.Building.App.Droid.Components.Inspections.CheckPoint.ViewHolders.ViewHolderEvents;
