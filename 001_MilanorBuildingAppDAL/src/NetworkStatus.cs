@@ -7,6 +7,9 @@ namespace Milanor.Building.App.DAL
     {
         NotReachable,
         ReachableViaCarrierDataNetwork,
-        ReachableViaWiFiNetwork
+        ReachableViaWiFiNetwork,
+        NoNetwork = NotReachable,
+        Cellular = ReachableViaCarrierDataNetwork,
+        WiFi = ReachableViaWiFiNetwork,
     }
 }

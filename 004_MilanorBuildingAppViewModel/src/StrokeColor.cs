@@ -8,6 +8,10 @@ namespace Milanor.Building.App.ViewModel
         Orange,
         Red,
         Green,
-        Blue
+        Blue,
+        Cyan,
+        Purple,
+        BLACK = Black,
+        Dark = Black,
     }
 }

@@ -10,6 +10,12 @@ namespace Milanor.Building.App.ViewModel
         Thin = 8,
         Normal = 11,
         Thick = 14,
-        Heavy = 17
+        Heavy = 17,
+        ExtraSmall = Fine,
+        Small = Thin,
+        SMALL = Small,
+        Medium = Normal,
+        Large = Thick,
+        ExtraLarge = Heavy,
     }
 }

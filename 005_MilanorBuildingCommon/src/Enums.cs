@@ -45,6 +45,7 @@ namespace Milanor.Building.Common.Enums
       PremiumProperty = 21,
       PremiumResidential = 22,
       StarterPackage = 23,
+      HasMaintenance = 24,
     }
 
     /// <summary>
@@ -148,7 +149,9 @@ namespace Milanor.Building.Common.Enums
     public enum ContactCreationType
     {
       AddNewContact,
-      LinkExistingContact
+      LinkExistingContact,
+      Link,
+      New,
     }
 
     public enum DeviceLogType
@@ -244,6 +247,9 @@ namespace Milanor.Building.Common.Enums
       Pending,
       Scheduled = Planned,
       Validated,
+      Draft,
+      Executed = Completed,
+      ReadyToSubmit,
     }
 
     public enum InspectionLogActionType
@@ -325,6 +331,25 @@ namespace Milanor.Building.Common.Enums
       System,
       UnitChecklist,
       Walkthrough,
+      Assessment,
+      Complaint,
+      Compliance,
+      Construction,
+      Design,
+      DwellingIntake,
+      GeneralInspection,
+      Inspection,
+      Insurance,
+      LiabilityInspection,
+      Meeting,
+      Meter,
+      MeterO,
+      Notification,
+      OwnerSearch,
+      PersonalActions,
+      Pleadings,
+      PractitionerTesting,
+      WaterTesting,
     }
 
     [StoreAsText]
@@ -667,6 +692,7 @@ namespace Milanor.Building.Common.Enums
       Manager,
       Responsible,
       Other,
+      General,
     }
 
     /// <summary>
@@ -757,6 +783,17 @@ namespace Milanor.Building.Common.Enums
       Therico,
       Undefined,
       AmmeublementThérico,
+      AerialPart,
+      Apartment_Bathroom,
+      Apartment_Kitchen,
+      Apartment_Room,
+      ChimneyPart,
+      RoofCover,
+      RoofPart,
+      Storage,
+      SubStructure,
+      SubStructureCover,
+      TechRoom,
     }
 
     public enum Temperature
@@ -838,6 +875,24 @@ namespace Milanor.Building.Common.Enums
       StructureNumberOfRoom,
       StructureSurface,
       Title,
+      BuildingAddress,
+      BuildingReferenceAlphaNumeric,
+      ContactStructure,
+      ContactTo,
+      ContactType,
+      InspectionEditBuilding,
+      InspectionEditDate,
+      InspectionEditInspectionType,
+      InspectionEditTemplate,
+      RequiredEmail,
+      RequiredPassword,
+      ResidenceNameCode,
+      context_contact_company,
+      context_contact_firstname,
+      context_contact_lastname,
+      context_contactfunction_contactfunctiontype,
+      context_contactfunction_title,
+      generic_email,
     }
 
     public enum Weather

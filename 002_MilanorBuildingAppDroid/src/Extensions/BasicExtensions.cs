@@ -28,7 +28,7 @@ namespace Milanor.Building.App.Droid.Extensions
         /// Treats -1 as absent, so a stored -1 cannot be told apart from a missing extra and
         /// returns defaultValue.
         /// </summary>
-        public static int? GetNullableIntExtra(this Intent intent, string name, int? defaultValue)
+        public static int? GetNullableIntExtra(this Intent intent, string name, int? defaultValue = null)
             => intent.GetIntExtra(name, -1) is var value && value == -1 ? defaultValue : value;
 
         public static void PutNullableInt(this Bundle arguments, string key, int? value)
@@ -131,8 +131,18 @@ namespace Milanor.Building.App.Droid.Extensions
         /// <summary>
         /// A null length means a cap of 99999 characters, not no limit.
         /// </summary>
-        public static void SetMaxLength(this TextView textView, int? length)
+        public static void SetMaxLength(this TextView textView, int? length = null)
             => textView.SetFilters(new[] { new Android.Text.InputFilterLengthFilter(length ?? 99999) });
+
+        /// <summary>
+        /// Runs the action on the object and hands the object on, so it can be set up inside an
+        /// expression.
+        /// </summary>
+        public static T Also<T>(this T obj, Action<T> action)
+        {
+            action(obj);
+            return obj;
+        }
 
         public static void HideKeyboard(this Context context, View view = null)
             => ToggleKeyboard(false, context, view);

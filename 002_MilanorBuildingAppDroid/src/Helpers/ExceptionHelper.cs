@@ -11,7 +11,7 @@ namespace Milanor.Building.App.Droid.Helpers
 {
     public static class ExceptionHelper
     {
-        public static void HandleException(Exception e, BaseViewModel? vm, Context? context)
+        public static void HandleException(this Exception e, BaseViewModel? vm, Context? context)
         {
             Console.WriteLine(e);
             System.Diagnostics.Debug.WriteLine(e);

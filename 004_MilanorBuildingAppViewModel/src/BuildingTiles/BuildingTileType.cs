@@ -29,6 +29,14 @@ namespace Milanor.Building.App.ViewModel.BuildingTiles
         /// </summary>
         ShowDisabledTiles,
         HideDisabledTiles,
-        Upgrade
+        Upgrade,
+        Direct,
+        ExpandDisabledFeatures,
+        HideDisabledFeatures,
+        Logbook,
+        MyBuildings,
+        MyDocuments,
+        MyIssues,
+        UpgradePackage,
     }
 }

@@ -22,7 +22,13 @@ namespace Milanor.Building.App.ViewModel.BuildingTiles
         ShowDisabledTiles,
         HideDisabledTiles,
         Upgrade,
-        UnitList
+        UnitList,
+        DirectIssues,
+        GoBack,
+        HideClosedUnits,
+        Logbook,
+        ShowClosedUnits,
+        ToDoIssues,
     }
 
     /// <summary>

@@ -245,7 +245,7 @@ namespace Milanor.Building.App.Droid.Components.StructureContact
 
                 // The button label names the root structure: "site" for a site, otherwise
                 // "building".
-                _copyAddressButton.Text = ViewModel.RootStructure.Type == StructureType.site ? 
+                _copyAddressButton.Text = ViewModel.RootStructure.Type == StructureType.Site ? 
                     Localization.CopyAddressFromSite : 
                     Localization.CopyAddressFromBuilding;
             }

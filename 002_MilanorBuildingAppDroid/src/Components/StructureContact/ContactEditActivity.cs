@@ -220,7 +220,7 @@ namespace Milanor.Building.App.Droid.Components.StructureContact
             if (_addressView != null)
             {
                 _addressView.Address = ViewModel.Contact.Address;
-                _copyAddressButton.Text = ViewModel.Structure.Type == StructureType.site ? 
+                _copyAddressButton.Text = ViewModel.Structure.Type == StructureType.Site ? 
                     Localization.CopyAddressFromSite : 
                     Localization.CopyAddressFromBuilding;
                 // Whether copying is offered is decided only by the view model.
