@@ -229,7 +229,9 @@ namespace Milanor.Building.App.Model
         {
             Transparent,
             BlackTransparent,
-            BlackVeryTransparent
+            BlackVeryTransparent,
+            NotSpecified,
+            Urgent
         }
         public virtual BackgroundColorType BackgroundColor
         {

@@ -12,6 +12,7 @@ using Milanor.Building.App.ViewModel;
 using Milanor.Building.Common.Extensions;
 using Milanor.Building.Common.Translations;
 using Milanor.Common.Enums;
+using Milanor.Building.Common.Enums;
 using Google.Android.Material.FloatingActionButton;
 using AndroidX.AppCompat.Widget;
 using AndroidX.CardView.Widget;

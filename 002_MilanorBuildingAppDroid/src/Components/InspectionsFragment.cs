@@ -387,7 +387,7 @@ namespace Milanor.Building.App.Droid.Components
             // Location permission is asked for before an inspection is opened. Opening continues
             // immediately only when it is already granted.
             if (ContextCompat.CheckSelfPermission(this.Context, Android.Manifest.Permission.AccessFineLocation) !=
-                Permission.Granted)
+                Android.Content.PM.Permission.Granted)
             {
                 // Request code 0 is the value OnRequestPermissionsResult checks before opening the
                 // inspection.

@@ -161,7 +161,7 @@ namespace Milanor.Building.App.Droid.Views
             SetBackgroundResource(0);
 
             SetTextSize(Resources.TextMedium());
-            this.SetPadding(paddingLeft: Resources.PaddingSmall());
+            this.SetPadding(left: Resources.PaddingSmall());
 
             TextLabel.SetAllCaps(true);
         }

@@ -29,14 +29,6 @@ namespace Milanor.Building.App.ViewModel.BuildingTiles
         /// </summary>
         ShowDisabledTiles,
         HideDisabledTiles,
-        Upgrade,
-        Direct,
-        ExpandDisabledFeatures,
-        HideDisabledFeatures,
-        Logbook,
-        MyBuildings,
-        MyDocuments,
-        MyIssues,
-        UpgradePackage,
+        Upgrade
     }
 }

@@ -151,7 +151,7 @@ namespace Milanor.Building.App.Droid.Components.Buildings
         {
                 return 
                     ContextCompat.CheckSelfPermission(this,
-                Android.Manifest.Permission.AccessFineLocation) == (int)Permission.Granted;
+                Android.Manifest.Permission.AccessFineLocation) == (int)Android.Content.PM.Permission.Granted;
         }
 
         private void OpenInspection()

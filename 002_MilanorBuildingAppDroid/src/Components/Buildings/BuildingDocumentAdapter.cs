@@ -7,6 +7,7 @@ using Milanor.Building.App.Model.Table;
 using Milanor.Building.App.Droid.Helpers;
 using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.App.Model;
+using Milanor.Building.Common.Extensions;
 
 namespace Milanor.Building.App.Droid.Components.Buildings
 {

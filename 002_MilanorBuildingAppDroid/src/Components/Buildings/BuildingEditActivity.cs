@@ -110,7 +110,7 @@ namespace Milanor.Building.App.Droid.Components.Buildings
             {
                 // The fragment gets the id from the intent, which is -1 for a new building since
                 // the real id exists only after loading.
-                SupportFragmentManager.BeginTransaction().Replace(_multimediaLayout.Id, _multimediaFragment = MultimediaFragment.New(_buildingStructureId, enableDragDrop: true, editable: true)).Commit();
+                SupportFragmentManager.BeginTransaction().Replace(_multimediaLayout.Id, _multimediaFragment = MultimediaFragment.New(_buildingStructureId, enabled: true)).Commit();
             }
 
             _layout.AddView(_contactPanel = new PanelView(this) { Title = Localization.ContactInfo });
@@ -334,12 +334,12 @@ namespace Milanor.Building.App.Droid.Components.Buildings
 
         public void CreateBuildingLayer(string layerName)
         {
-            StartActivity(BuildingLayerEditActivity.New(this, new System.WeakReference<IBuildingLayerHandler>(this), structureId: null, parentId: ViewModel.BuildingStructure.Id, label: layerName));
+            StartActivity(BuildingLayerEditActivity.New(this, new System.WeakReference<IBuildingLayerHandler>(this), buildingLayerStructureId: null, buildingStructureId: ViewModel.BuildingStructure.Id, buildingLayerName: layerName));
         }
 
         public void OnBuildingLayerSelected(int structureId)
         {
-            StartActivity(BuildingLayerEditActivity.New(this, new System.WeakReference<IBuildingLayerHandler>(this), structureId: structureId, parentId: ViewModel.BuildingStructure.Id));
+            StartActivity(BuildingLayerEditActivity.New(this, new System.WeakReference<IBuildingLayerHandler>(this), buildingLayerStructureId: structureId, buildingStructureId: ViewModel.BuildingStructure.Id));
         }
 
         public async Task OnStructureSelected(int structureId)

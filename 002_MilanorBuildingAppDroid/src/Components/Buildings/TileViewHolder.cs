@@ -64,7 +64,7 @@ namespace Milanor.Building.App.Droid.Components.Buildings
             recyclerView.SetAdapter(_adapter);
             // Columns are chosen once at creation: 2 on a phone or 3 on a tablet in portrait, 4
             // otherwise; a rotation only takes effect when the view is rebuilt.
-            var numOfColumns = Resources.Configuration.Orientation == Orientation.Portrait ?
+            var numOfColumns = Resources.Configuration.Orientation == Android.Content.Res.Orientation.Portrait ?
                 Context.Resources.IsTabletMode() ? 3 : 2 :
                 4;
             recyclerView.SetLayoutManager(new GridLayoutManager(Context, numOfColumns));
@@ -144,15 +144,15 @@ namespace Milanor.Building.App.Droid.Components.Buildings
             var handler = Handler?.TryGetTarget();
             switch (Tile.Type)
             {
-                case BuildingTileType.Contacts: handler?.OpenContactsList(); break;
-                case BuildingTileType.Direct: handler?.AddDirectIssue(); break;
-                case BuildingTileType.MyIssues: handler?.OpenIssueList(); break;
-                case BuildingTileType.Logbook: handler?.OpenLogbook(); break;
-                case BuildingTileType.MyDocuments: handler?.OpenDocumentsList(); break;
-                case BuildingTileType.MyBuildings: handler?.OpenBuildingList(); break;
-                case BuildingTileType.ExpandDisabledFeatures: handler?.ShowDisabledTiles(); break;
-                case BuildingTileType.HideDisabledFeatures: handler?.HideDisabledTiles(); break;
-                case BuildingTileType.UpgradePackage: handler?.Upgrade(Tile.Title, Tile.Description); break;
+                case TileType.Contacts: handler?.OpenContactsList(); break;
+                case TileType.AddDirectIssue: handler?.AddDirectIssue(); break;
+                case TileType.Issues: handler?.OpenIssueList(); break;
+                case TileType.ViewLogbook: handler?.OpenLogbook(); break;
+                case TileType.Documents: handler?.OpenDocumentsList(); break;
+                case TileType.BuildingList: handler?.OpenBuildingList(); break;
+                case TileType.ShowDisabledTiles: handler?.ShowDisabledTiles(); break;
+                case TileType.HideDisabledTiles: handler?.HideDisabledTiles(); break;
+                case TileType.Upgrade: handler?.Upgrade(Tile.Title, Tile.Description); break;
                 // Only tiles that carry an inspection type open the inspection menu; any other
                 // unhandled type does nothing.
                 default:

@@ -91,7 +91,7 @@ namespace Milanor.Building.App.Droid.Components.Buildings
 			return stateListDrawable;
 		}
 
-		private static int GetTileIcon(ViewModel.BuildingTiles.BuildingTileType type)
+		private static int GetTileIcon(ViewModel.BuildingTiles.TileType type)
 		{
 			// Picks the icon by name from the tile type in lower case, and falls back to the
 			// inspections icon when no such drawable exists.

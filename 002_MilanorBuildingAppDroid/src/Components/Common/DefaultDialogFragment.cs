@@ -29,11 +29,12 @@ namespace Milanor.Building.App.Droid.Components.Common
         /// </summary>
         public abstract View GetView(LayoutInflater inflater, ViewGroup container = null);
 
-        public void SetTitle(string title)
+        public DefaultDialogFragment SetTitle(string title)
         {
             _title = title;
             if (Dialog is AlertDialog alertDialog)
                 alertDialog.SetTitle(title);
+            return this;
         }
 
         public override Android.App.Dialog OnCreateDialog(Bundle savedInstanceState)

@@ -324,7 +324,7 @@ namespace Milanor.Building.App.Droid.Components.Inspections
 		public void SelectMultimedium(Multimedium multimedium)
 		{
 			// Opens the medium by its server URL in a separate activity, not inline.
-			StartActivity(MultimediumActivity.New(Context, _viewModel.GetServerUrlForMultimedium(multimedium), multimedium.Type, multimedium.Filename));
+			StartActivity(MultimediumActivity.New(Context, _viewModel.GetServerUrlForMultimedium(multimedium), multimedium.Type, multimedium.Filename, null));
 		}
 	}
 }

@@ -56,7 +56,7 @@ namespace Milanor.Building.App.Droid.Components.Inspections
 			_inspectionDetailTitleView = new InspectionDetailTitleView(Context);
 			_inspectionDetailTitleView.OnOpenQrScanner += OpenQrCodeScanner;
 
-			_multimediaFragment = MultimediaFragment.New(pictureEnabled: true, videoEnabled: true, detectQrCode: false);
+			_multimediaFragment = MultimediaFragment.New(enabled: true);
 			// The container needs its generated Id set before the fragment replaces into it.
 			ChildFragmentManager.BeginTransaction().Replace(qrContainer.Id, _multimediaFragment).Commit();
 

@@ -210,7 +210,7 @@ namespace Milanor.Building.App.Droid.Components.Inspections
 
                 ChildFragmentManager?.BeginTransaction().Replace(
                     _mediaLayout.Id,
-                    MultimediaFragment.New(structureId: _structureId, isEditModeEnabled: true, isOfflineModeEnabled: false))
+                    MultimediaFragment.New(structureId: _structureId, enabled: true))
                 .Commit();
         }
 

@@ -205,7 +205,7 @@ namespace Milanor.Building.App.Droid.Components.Inspections
 			_commentView.SetMaxLength(null);
 			#endregion
 
-			_layout.SetPadding(paddingBottom: Resources.FabVerticalPadding());
+			_layout.SetPadding(bottom: Resources.FabVerticalPadding());
 
 			return view;
 		}
@@ -458,8 +458,7 @@ namespace Milanor.Building.App.Droid.Components.Inspections
 		{
 			var fragment = MultimediaFragment.New(
 				inspectionCheckPointId: checkPoint.InspectionCheckPointId,
-				isEditable: true,
-				deleteOnSave: true);
+				enabled: true);
 
 			fragment.DialogFragmentHandler = new WeakReference<IDialogFragmentHandler>(this);
 			fragment.Show(ChildFragmentManager, "dialog");

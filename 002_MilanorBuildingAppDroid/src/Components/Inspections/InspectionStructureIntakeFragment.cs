@@ -452,14 +452,14 @@ namespace Milanor.Building.App.Droid.Components.Inspections
 		}
 		private void LoadDirectIssueView()
 		{
-			_directIssueView.Load(_inspectionId, _structureId, editAllowDuplicateAction: true);
+			_directIssueView.Load(_inspectionId, _structureId);
 		}
 
 		#region IDirectIssueHandler
 
 		public void SelectDirectIssue(int issueId, bool isNew)
 		{
-			IssueEditFragment.DisplayAt(ParentFragmentManager, View, issueId, isNew, inspectionId: _inspectionId, issueEditHandler: this, allowEdit: true, showFinalizeButton: false, allowDuplicate: true);
+			IssueEditFragment.DisplayAt(ParentFragmentManager, View, issueId, isNew, inspectionId: _inspectionId, handler: this);
 		}
 
 		#endregion

@@ -130,7 +130,7 @@ public class MultimediumView : IconView
             }
 
             fragment.StartActivityForResult(FullScreenMultimediaActivity.New(Context,
-                multimediumId: MultimediumId, showCancelButton: Enabled), FullScreenMultimediaActivity.RequestCode);
+                selectedMultimediumId: MultimediumId, enabled: Enabled), MultimediaHelper.ShowFullScreenMultimediaCode);
         }
     }
 

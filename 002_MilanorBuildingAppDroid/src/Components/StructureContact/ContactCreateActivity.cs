@@ -84,7 +84,7 @@ namespace Milanor.Building.App.Droid.Components.StructureContact
             scrollView.FocusableInTouchMode = true;
 
             _toolbar = FindViewById<BackBar>(Resource.Id.topBackBarView);
-            _toolbar.AddMenuItem(ToolBarMenuCancelId, string.Format(Localization.DeleteItem, Localization.Contact), Resource.Drawable.ic_delete_black_24dp, show: true, alwaysShow: true);
+            _toolbar.AddMenuItem(ToolBarMenuCancelId, string.Format(Localization.DeleteItem, Localization.Contact), Resource.Drawable.ic_delete_black_24dp, visible: true, showAsAction: ShowAsAction.Always);
             _toolbar.SetOnMenuItemClickListener(this);
 
             _progress = FindViewById<ProgressBar>(Resource.Id.progress);

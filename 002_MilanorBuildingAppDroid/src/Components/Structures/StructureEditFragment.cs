@@ -470,7 +470,7 @@ namespace Milanor.Building.App.Droid.Components.Structures
 			}
 			else if (v == _elementsView)
 			{
-				StartActivity(StructureElementsEditActivity.New(Context, _structureId));
+				StartActivity(StructureElementsEditActivity.New(Context, _structureId, null));
 			}
 			else if (v == _deleteButton)
 			{

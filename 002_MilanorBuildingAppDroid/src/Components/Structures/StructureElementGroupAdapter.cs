@@ -10,6 +10,7 @@ using Milanor.Building.App.Droid.Interfaces;
 using Milanor.Building.App.Droid.Views;
 using Milanor.Building.App.Model.Table;
 using Milanor.Building.Common.Translations;
+using Milanor.Building.Common.Extensions;
 using Object = Java.Lang.Object;
 
 using View = Android.Views.View;

@@ -22,6 +22,7 @@ using Milanor.Building.Common.Model.Template;
 using Milanor.Building.Common.Translations;
 using AndroidX.RecyclerView.Widget;
 using Android.Views;
+using IStructure = Milanor.Building.Common.Model.IStructure;
 
 namespace Milanor.Building.App.Droid.Components.Inspections.CheckPoint
 {

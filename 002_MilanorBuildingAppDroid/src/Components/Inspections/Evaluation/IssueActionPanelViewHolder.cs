@@ -144,7 +144,7 @@ namespace Milanor.Building.App.Droid.Components.Inspections.Evaluation
                 ShowBackground = _issueAction.Action != null,
             };
 
-            _typeOfJobView.SetEnabled(true);
+            _typeOfJobView.Enabled = true;
             _actionPanelView.AddView(_typeOfJobView);
 
             // Sets Directive

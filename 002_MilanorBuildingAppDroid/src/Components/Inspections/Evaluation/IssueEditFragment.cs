@@ -208,7 +208,7 @@ namespace Milanor.Building.App.Droid.Components.Inspections.Evaluation
             });
             _includeLayout.SetMargins(right: Resources.MarginXLarge(), top: Resources.MarginSmall());
             footerLayout.SetPadding(Resources.MarginXLarge(), Resources.MarginLarge(), Resources.MarginXLarge(), Resources.MarginXLarge());
-            _includeView.SetPadding(vertical: Resources.PaddingSmall(), horizontal: Resources.PaddingSmall());
+            _includeView.SetPadding(left: Resources.PaddingSmall(), top: Resources.PaddingSmall(), right: Resources.PaddingSmall(), bottom: Resources.PaddingSmall());
             _includeView.SetBackgroundColor(Context.GetColorCompat(Resource.Color.light_grey));
             _includeView.AddView(_includeCheckBox = new CheckBox(Context));
             _includeCheckBox.SetOnCheckedChangeListener(this);
@@ -523,8 +523,8 @@ namespace Milanor.Building.App.Droid.Components.Inspections.Evaluation
                     RightText = ViewModel.TemplateCheckPoint?.Label
                 }.Also(label =>
                     label.SetPadding(
-                        vertical: Resources.PaddingMedium(),
-                        horizontal: Resources.PaddingMedium())));
+                        left: Resources.PaddingMedium(), top: Resources.PaddingMedium(),
+                        right: Resources.PaddingMedium(), bottom: Resources.PaddingMedium())));
                 _locationPanel.AddView(new Divider(Context));
             }
 

@@ -263,7 +263,7 @@ _actionView.Enabled = !isFinished;
 public void OnClick(Android.Views.View v)
 {
 if (v == ItemView)
-IssueViewHolderEventHandler?.TryGetTarget()?.SelectIssue(_issueId);
+IssueViewHolderEventHandler?.TryGetTarget()?.SelectIssue(_issueId, false);
 }
 }
  
