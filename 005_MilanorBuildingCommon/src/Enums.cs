@@ -236,20 +236,20 @@ namespace Milanor.Building.Common.Enums
       InProgress,
       Completed,
       Cancelled,
-      Complete = Completed,
       Created,
       Approved,
-      Canceled = Cancelled,
       Closed,
       Locked,
       New,
-      Open = InProgress,
       Pending,
-      Scheduled = Planned,
       Validated,
       Draft,
-      Executed = Completed,
       ReadyToSubmit,
+      Complete = Completed,
+      Canceled = Cancelled,
+      Open = InProgress,
+      Scheduled = Planned,
+      Executed = Completed,
     }
 
     public enum InspectionLogActionType
@@ -381,12 +381,12 @@ namespace Milanor.Building.Common.Enums
       Resolved,
       Snoozed,
       Merged,
-      Opened = Open,
       InProgress,
-      Closed,
       Default,
       Repaired,
       Covered,
+      Opened = Open,
+      Closed = Cancelled,
     }
 
     [StoreAsText]
