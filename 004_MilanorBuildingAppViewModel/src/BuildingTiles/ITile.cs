@@ -23,12 +23,12 @@ namespace Milanor.Building.App.ViewModel.BuildingTiles
         HideDisabledTiles,
         Upgrade,
         UnitList,
-        DirectIssues,
-        GoBack,
-        HideClosedUnits,
-        Logbook,
-        ShowClosedUnits,
-        ToDoIssues,
+        DirectIssues = AddDirectIssue,
+        GoBack = BuildingList,
+        HideClosedUnits = HideDisabledTiles,
+        Logbook = ViewLogbook,
+        ShowClosedUnits = ShowDisabledTiles,
+        ToDoIssues = Issues,
     }
 
     /// <summary>
