@@ -1,0 +1,195 @@
+// Stand-in for AndroidX.AppCompat.Widget and AndroidX.AppCompat.View.Menu: toolbar with its menu, popup menus kept for the host, search view.
+using System;
+using System.Linq;
+using Android.App;
+using Android.Content;
+using Android.Util;
+using Android.Views;
+
+namespace AndroidX.AppCompat.Widget
+{
+    public class Toolbar : ViewGroup
+    {
+        public Toolbar(Context context) : base(context) => Menu = new Menu(context);
+        public Toolbar(Context context, IAttributeSet attrs) : base(context, attrs) => Menu = new Menu(context);
+        public Toolbar(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs) { }
+
+        private IOnMenuItemClickListener _menuListener;
+        private Android.Views.View.IOnClickListener _navigationListener;
+        public IMenu Menu { get; }
+        public string Title { get; set; }
+        public string Subtitle { get; set; }
+        public int PopupTheme { get; set; }
+        public event EventHandler<MenuItemClickEventArgs> MenuItemClick;
+        public event EventHandler<NavigationClickEventArgs> NavigationClick;
+
+        public void SetOnMenuItemClickListener(IOnMenuItemClickListener listener) => _menuListener = listener;
+        public void SetNavigationOnClickListener(Android.Views.View.IOnClickListener listener) => _navigationListener = listener;
+        public void SetNavigationIcon(int resId) { }
+        public void SetTitleTextColor(Android.Graphics.Color color) { }
+        public void SetSubtitleTextColor(Android.Graphics.Color color) { }
+        public void InflateMenu(int resId) => new MenuInflater(Context).Inflate(resId, Menu);
+
+        /// <summary>What tapping an item of the toolbar's menu does.</summary>
+        public bool SelectMenuItem(IMenuItem item)
+        {
+            if (((MenuItem)item).Invoke()) return true;
+            if (_menuListener != null) return _menuListener.OnMenuItemClick(item);
+            if (MenuItemClick == null) return false;
+            var args = new MenuItemClickEventArgs(true, item);
+            MenuItemClick(this, args);
+            return args.Handled;
+        }
+
+        /// <summary>What tapping the toolbar's navigation (back arrow) does.</summary>
+        public void PerformNavigationClick()
+        {
+            _navigationListener?.OnClick(this);
+            NavigationClick?.Invoke(this, new NavigationClickEventArgs());
+        }
+
+        public interface IOnMenuItemClickListener { bool OnMenuItemClick(IMenuItem item); }
+
+        public class MenuItemClickEventArgs : EventArgs
+        {
+            public MenuItemClickEventArgs(bool handled, IMenuItem item) { Handled = handled; Item = item; }
+            public bool Handled { get; set; }
+            public IMenuItem Item { get; }
+        }
+
+        public class NavigationClickEventArgs : EventArgs { }
+
+        internal override ViewGroup.LayoutParams GenerateLayoutParams(int width, int height) => new LayoutParams(width, height);
+
+        public new class LayoutParams : MarginLayoutParams
+        {
+            public LayoutParams(int width, int height) : base(width, height) { }
+            public LayoutParams(int width, int height, GravityFlags gravity) : base(width, height) => Gravity = gravity;
+            public GravityFlags Gravity { get; set; }
+        }
+    }
+
+    /// <summary>A menu anchored to a view; while shown it is Host.Popup, where the host reads and answers it.</summary>
+    public class PopupMenu : Java.Lang.Object
+    {
+        private readonly Context _context;
+        private IOnMenuItemClickListener _listener;
+        private readonly AndroidX.AppCompat.View.Menu.MenuPopupHelper mPopup;
+
+        public PopupMenu(Context context, Android.Views.View anchor)
+        {
+            _context = context;
+            Anchor = anchor;
+            var menu = new AndroidX.AppCompat.View.Menu.MenuBuilder(context) { Popup = this };
+            Menu = menu;
+            mPopup = new AndroidX.AppCompat.View.Menu.MenuPopupHelper(context, menu, anchor);
+        }
+
+        public Android.Views.View Anchor { get; }
+        public IMenu Menu { get; }
+        public MenuInflater MenuInflater => new MenuInflater(_context);
+        public event EventHandler<MenuItemClickEventArgs> MenuItemClick;
+        public event EventHandler<DismissEventArgs> DismissEvent;
+
+        public void Inflate(int menuRes) => MenuInflater.Inflate(menuRes, Menu);
+        public void SetOnMenuItemClickListener(IOnMenuItemClickListener listener) => _listener = listener;
+
+        public void Show() { Host.Popup = this; }
+
+        public void Dismiss()
+        {
+            if (Host.Popup != this) return;
+            Host.Popup = null;
+            DismissEvent?.Invoke(this, new DismissEventArgs());
+        }
+
+        /// <summary>What tapping an item does: the item's own handler, else the menu's listener; then the menu closes.</summary>
+        public bool Select(IMenuItem item)
+        {
+            Dismiss();
+            if (((MenuItem)item).Invoke()) return true;
+            if (_listener != null) return _listener.OnMenuItemClick(item);
+            if (MenuItemClick == null) return false;
+            var args = new MenuItemClickEventArgs(true, item);
+            MenuItemClick(this, args);
+            return args.Handled;
+        }
+
+        public interface IOnMenuItemClickListener { bool OnMenuItemClick(IMenuItem item); }
+
+        public class MenuItemClickEventArgs : EventArgs
+        {
+            public MenuItemClickEventArgs(bool handled, IMenuItem item) { Handled = handled; Item = item; }
+            public bool Handled { get; set; }
+            public IMenuItem Item { get; }
+        }
+
+        public class DismissEventArgs : EventArgs { }
+    }
+
+    public class SearchView : LinearLayoutCompat
+    {
+        public SearchView(Context context) : base(context) { }
+        public SearchView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        private IOnQueryTextListener _listener;
+        private string _query = "";
+        public string QueryHint { get; set; }
+        public bool Iconified { get; set; } = true;
+        public string Query => _query;
+
+        public void SetOnQueryTextListener(IOnQueryTextListener listener) => _listener = listener;
+        public void SetIconifiedByDefault(bool iconified) => Iconified = iconified;
+
+        public void SetQuery(string query, bool submit)
+        {
+            _query = query ?? "";
+            _listener?.OnQueryTextChange(_query);
+            if (submit) _listener?.OnQueryTextSubmit(_query);
+        }
+
+        public interface IOnQueryTextListener
+        {
+            bool OnQueryTextChange(string newText);
+            bool OnQueryTextSubmit(string query);
+        }
+    }
+
+    public class LinearLayoutCompat : Android.Widget.LinearLayout
+    {
+        public LinearLayoutCompat(Context context) : base(context) { }
+        public LinearLayoutCompat(Context context, IAttributeSet attrs) : base(context, attrs) { }
+    }
+
+    public class AppCompatImageView : Android.Widget.ImageView
+    {
+        public AppCompatImageView(Context context) : base(context) { }
+        public AppCompatImageView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public AppCompatImageView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+    }
+
+    public class ActionMenuView : LinearLayoutCompat
+    {
+        public ActionMenuView(Context context) : base(context) => Menu = new Menu(context);
+        public ActionMenuView(Context context, IAttributeSet attrs) : base(context, attrs) => Menu = new Menu(context);
+        public IMenu Menu { get; }
+    }
+}
+
+namespace AndroidX.AppCompat.View.Menu
+{
+    public class MenuBuilder : Android.Views.Menu
+    {
+        public MenuBuilder(Context context) : base(context) { }
+        internal Widget.PopupMenu Popup;
+    }
+
+    public class MenuPopupHelper : Java.Lang.Object
+    {
+        private readonly MenuBuilder _menu;
+        public MenuPopupHelper(Context context, MenuBuilder menu, Android.Views.View anchorView) => _menu = menu;
+        public bool ForceShowIcon { get; private set; }
+        public void SetForceShowIcon(bool forceShowIcon) => ForceShowIcon = forceShowIcon;
+        public void Show() => _menu.Popup?.Show();
+    }
+}

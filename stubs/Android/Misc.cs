@@ -1,0 +1,62 @@
+// Stand-in for Android.Net, Android.Locations and Android.Animation: Wi-Fi connectivity, location from a setting, animators that end at once.
+using System;
+using Android.App;
+
+namespace Android.Net
+{
+    public class Uri : Java.Lang.Object
+    {
+        private readonly string _uri;
+        private Uri(string uri) => _uri = uri;
+        public static Uri Parse(string uriString) => new Uri(uriString);
+        public static Uri FromFile(Java.IO.File file) => new Uri("file://" + file.AbsolutePath);
+        public static Uri FromParts(string scheme, string ssp, string fragment) => new Uri(scheme + ":" + ssp + (fragment != null ? "#" + fragment : ""));
+        public string Scheme => _uri.Contains(':') ? _uri.Substring(0, _uri.IndexOf(':')) : null;
+        public string Path => _uri.StartsWith("file://") ? _uri.Substring(7) : new System.Uri(_uri).AbsolutePath;
+        public override string ToString() => _uri;
+    }
+
+    /// <summary>The device is on Wi-Fi.</summary>
+    public class ConnectivityManager : Java.Lang.Object
+    {
+        public NetworkInfo ActiveNetworkInfo => new NetworkInfo();
+    }
+
+    public class NetworkInfo : Java.Lang.Object
+    {
+        public bool IsConnected => true;
+        public ConnectivityType Type => ConnectivityType.Wifi;
+    }
+
+    public enum ConnectivityType { Mobile = 0, Wifi = 1 }
+}
+
+namespace Android.Locations
+{
+    public class LocationManager : Java.Lang.Object { }
+}
+
+namespace Android.Animation
+{
+    public class LayoutTransition : Java.Lang.Object { }
+}
+
+namespace Android.Graphics
+{
+    public class Canvas : Java.Lang.Object { }
+    public class Rect : Java.Lang.Object { }
+    public static class PorterDuff
+    {
+        public enum Mode { SrcIn, SrcAtop, Multiply, Clear }
+    }
+}
+
+namespace Android.Views.Animations
+{
+    public class Animation : Java.Lang.Object { }
+}
+
+namespace Android.Animation
+{
+    public class Animator : Java.Lang.Object { }
+}
