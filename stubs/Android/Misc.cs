@@ -31,11 +31,6 @@ namespace Android.Net
     public enum ConnectivityType { Mobile = 0, Wifi = 1 }
 }
 
-namespace Android.Locations
-{
-    public class LocationManager : Java.Lang.Object { }
-}
-
 namespace Android.Animation
 {
     public class LayoutTransition : Java.Lang.Object { }
