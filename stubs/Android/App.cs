@@ -29,6 +29,7 @@ namespace Android.App
         public Content.PM.ConfigChanges ConfigurationChanges { get; set; }
         public SoftInput WindowSoftInputMode { get; set; }
         public Content.PM.ScreenOrientation ScreenOrientation { get; set; }
+        public Content.PM.LaunchMode LaunchMode { get; set; }
     }
 
     public enum Result { Canceled = 0, Ok = -1, FirstUser = 1 }

@@ -69,62 +69,11 @@ namespace AndroidX.AppCompat.Widget
         }
     }
 
-    /// <summary>A menu anchored to a view; while shown it is Host.Popup, where the host reads and answers it.</summary>
-    public class PopupMenu : Java.Lang.Object
+    public class PopupMenu : Android.Widget.PopupMenu
     {
-        private readonly Context _context;
-        private IOnMenuItemClickListener _listener;
-        private readonly AndroidX.AppCompat.View.Menu.MenuPopupHelper mPopup;
-
-        public PopupMenu(Context context, Android.Views.View anchor)
-        {
-            _context = context;
-            Anchor = anchor;
-            var menu = new AndroidX.AppCompat.View.Menu.MenuBuilder(context) { Popup = this };
-            Menu = menu;
-            mPopup = new AndroidX.AppCompat.View.Menu.MenuPopupHelper(context, menu, anchor);
-        }
-
-        public Android.Views.View Anchor { get; }
-        public IMenu Menu { get; }
-        public MenuInflater MenuInflater => new MenuInflater(_context);
-        public event EventHandler<MenuItemClickEventArgs> MenuItemClick;
-        public event EventHandler<DismissEventArgs> DismissEvent;
-
-        public void Inflate(int menuRes) => MenuInflater.Inflate(menuRes, Menu);
-        public void SetOnMenuItemClickListener(IOnMenuItemClickListener listener) => _listener = listener;
-
-        public void Show() { Host.Popup = this; }
-
-        public void Dismiss()
-        {
-            if (Host.Popup != this) return;
-            Host.Popup = null;
-            DismissEvent?.Invoke(this, new DismissEventArgs());
-        }
-
-        /// <summary>What tapping an item does: the item's own handler, else the menu's listener; then the menu closes.</summary>
-        public bool Select(IMenuItem item)
-        {
-            Dismiss();
-            if (((MenuItem)item).Invoke()) return true;
-            if (_listener != null) return _listener.OnMenuItemClick(item);
-            if (MenuItemClick == null) return false;
-            var args = new MenuItemClickEventArgs(true, item);
-            MenuItemClick(this, args);
-            return args.Handled;
-        }
-
-        public interface IOnMenuItemClickListener { bool OnMenuItemClick(IMenuItem item); }
-
-        public class MenuItemClickEventArgs : EventArgs
-        {
-            public MenuItemClickEventArgs(bool handled, IMenuItem item) { Handled = handled; Item = item; }
-            public bool Handled { get; set; }
-            public IMenuItem Item { get; }
-        }
-
-        public class DismissEventArgs : EventArgs { }
+        public PopupMenu(Context context, Android.Views.View anchor) : base(context, anchor) { }
+        public void SetOnMenuItemClickListener(IOnMenuItemClickListener listener) => Listener = listener == null ? null : listener.OnMenuItemClick;
+        public new interface IOnMenuItemClickListener { bool OnMenuItemClick(IMenuItem item); }
     }
 
     public class SearchView : LinearLayoutCompat
@@ -167,13 +116,6 @@ namespace AndroidX.AppCompat.Widget
         public AppCompatImageView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public AppCompatImageView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
     }
-
-    public class ActionMenuView : LinearLayoutCompat
-    {
-        public ActionMenuView(Context context) : base(context) => Menu = new Menu(context);
-        public ActionMenuView(Context context, IAttributeSet attrs) : base(context, attrs) => Menu = new Menu(context);
-        public IMenu Menu { get; }
-    }
 }
 
 namespace AndroidX.AppCompat.View.Menu
@@ -181,7 +123,7 @@ namespace AndroidX.AppCompat.View.Menu
     public class MenuBuilder : Android.Views.Menu
     {
         public MenuBuilder(Context context) : base(context) { }
-        internal Widget.PopupMenu Popup;
+        internal Android.Widget.PopupMenu Popup;
     }
 
     public class MenuPopupHelper : Java.Lang.Object

@@ -275,11 +275,13 @@ namespace Android.Content
 namespace Android.Content.PM
 {
     [Flags]
-    public enum ConfigChanges { Orientation = 0x80, ScreenSize = 0x400, KeyboardHidden = 0x20, Keyboard = 0x10, Locale = 4, ScreenLayout = 0x100, UiMode = 0x200, Navigation = 0x40, SmallestScreenSize = 0x800 }
+    public enum ConfigChanges { Orientation = 0x80, ScreenSize = 0x400, KeyboardHidden = 0x20, Keyboard = 0x10, Locale = 4, ScreenLayout = 0x100, Uimode = 0x200, Navigation = 0x40, SmallestScreenSize = 0x800 }
 
     public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1, Sensor = 4, Locked = 14, FullSensor = 10, SensorPortrait = 7, SensorLandscape = 6 }
 
     public enum Permission { Granted = 0, Denied = -1 }
+
+    public enum LaunchMode { Multiple = 0, SingleTop = 1, SingleTask = 2, SingleInstance = 3 }
 
     public enum PackageInfoFlags { Activities = 1, MetaData = 128 }
 

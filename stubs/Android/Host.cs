@@ -20,7 +20,7 @@ namespace Android.App
         public static readonly List<Dialog> Dialogs = new List<Dialog>();
         public static readonly List<string> Toasts = new List<string>();
         public static readonly List<Content.Intent> OutsideIntents = new List<Content.Intent>();
-        public static AndroidX.AppCompat.Widget.PopupMenu Popup { get; internal set; }
+        public static Widget.PopupMenu Popup { get; internal set; }
         public static Google.Android.Material.Snackbar.Snackbar Snackbar { get; internal set; }
         public static Application Application { get; internal set; }
         public static Assembly AppAssembly { get; set; }

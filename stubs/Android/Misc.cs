@@ -1,4 +1,4 @@
-// Stand-in for Android.Net, Android.Locations and Android.Animation: Wi-Fi connectivity, location from a setting, animators that end at once.
+// Stand-in for Android.Net: uris and connectivity, which reports Wi-Fi.
 using System;
 using Android.App;
 
@@ -29,29 +29,4 @@ namespace Android.Net
     }
 
     public enum ConnectivityType { Mobile = 0, Wifi = 1 }
-}
-
-namespace Android.Animation
-{
-    public class LayoutTransition : Java.Lang.Object { }
-}
-
-namespace Android.Graphics
-{
-    public class Canvas : Java.Lang.Object { }
-    public class Rect : Java.Lang.Object { }
-    public static class PorterDuff
-    {
-        public enum Mode { SrcIn, SrcAtop, Multiply, Clear }
-    }
-}
-
-namespace Android.Views.Animations
-{
-    public class Animation : Java.Lang.Object { }
-}
-
-namespace Android.Animation
-{
-    public class Animator : Java.Lang.Object { }
 }

@@ -352,3 +352,66 @@ namespace Android.Widget
         }
     }
 }
+
+namespace Android.Widget
+{
+    /// <summary>A menu anchored to a view; while shown it is Host.Popup, where the host reads and answers it.</summary>
+    public class PopupMenu : Java.Lang.Object
+    {
+        private readonly Context _context;
+        internal Func<IMenuItem, bool> Listener;
+        private readonly AndroidX.AppCompat.View.Menu.MenuPopupHelper mPopup;
+
+        public PopupMenu(Context context, View anchor)
+        {
+            _context = context;
+            Anchor = anchor;
+            var menu = new AndroidX.AppCompat.View.Menu.MenuBuilder(context) { Popup = this };
+            Menu = menu;
+            mPopup = new AndroidX.AppCompat.View.Menu.MenuPopupHelper(context, menu, anchor);
+        }
+
+        public View Anchor { get; }
+        public IMenu Menu { get; }
+        public MenuInflater MenuInflater => new MenuInflater(_context);
+        public event EventHandler<MenuItemClickEventArgs> MenuItemClick;
+
+        public void Inflate(int menuRes) => MenuInflater.Inflate(menuRes, Menu);
+        public void SetOnMenuItemClickListener(IOnMenuItemClickListener listener) => Listener = listener == null ? null : listener.OnMenuItemClick;
+        public void Show() => Host.Popup = this;
+        public void Dismiss() { if (Host.Popup == this) Host.Popup = null; }
+
+        /// <summary>What tapping an item does: the item's own handler, else the menu's listener; then the menu closes.</summary>
+        public bool Select(IMenuItem item)
+        {
+            Dismiss();
+            if (((MenuItem)item).Invoke()) return true;
+            if (Listener != null) return Listener(item);
+            if (MenuItemClick == null) return false;
+            var args = new MenuItemClickEventArgs(true, item);
+            MenuItemClick(this, args);
+            return args.Handled;
+        }
+
+        public interface IOnMenuItemClickListener { bool OnMenuItemClick(IMenuItem item); }
+
+        public class MenuItemClickEventArgs : EventArgs
+        {
+            public MenuItemClickEventArgs(bool handled, IMenuItem item) { Handled = handled; Item = item; }
+            public bool Handled { get; set; }
+            public IMenuItem Item { get; }
+        }
+    }
+
+    /// <summary>Action items shown in a bar; tapping one calls the listener.</summary>
+    public class ActionMenuView : LinearLayout
+    {
+        public ActionMenuView(Context context) : base(context) => Menu = new Menu(context);
+        public ActionMenuView(Context context, IAttributeSet attrs) : base(context, attrs) => Menu = new Menu(context);
+        public IMenu Menu { get; }
+        private IOnMenuItemClickListener _listener;
+        public void SetOnMenuItemClickListener(IOnMenuItemClickListener listener) => _listener = listener;
+        public bool Select(IMenuItem item) => ((MenuItem)item).Invoke() || _listener?.OnMenuItemClick(item) == true;
+        public interface IOnMenuItemClickListener { bool OnMenuItemClick(IMenuItem item); }
+    }
+}

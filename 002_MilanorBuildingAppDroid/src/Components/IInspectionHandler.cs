@@ -10,7 +10,6 @@ using Google.Android.Material.Tabs;
 using Google.Android.Material.FloatingActionButton;
 using AndroidX.RecyclerView.Widget;
 using Google.Android.Material.AppBar;
-using Google.Android.Material.BottomSheet;
 using Milanor.Building.App.Droid.Helpers;
 using Milanor.Building.App.Droid.Views;
 using Milanor.Building.App.Droid.Components.Common;

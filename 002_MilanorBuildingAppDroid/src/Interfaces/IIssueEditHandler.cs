@@ -1,5 +1,4 @@
 using Milanor.Building.Common.Model;
-using Newtonsoft.Json.Linq;
 
 namespace Milanor.Building.App.Droid.Interfaces
 {

@@ -12,7 +12,6 @@ using AndroidX.Core.App;
 using AndroidX.Core.Content;
 using Milanor.Building.Common.Service;
 using Milanor.Building.Common.Translations;
-using Java.Interop;
 
 namespace Milanor.Building.App.Droid.Services
 {

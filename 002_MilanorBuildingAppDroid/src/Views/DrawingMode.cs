@@ -12,9 +12,7 @@ using Android.Graphics.Drawables;
 using Milanor.Building.App.Droid.Helpers;
 using Milanor.Building.Common.Translations;
 using AndroidX.RecyclerView.Widget;
-using static Java.Util.Jar.Attributes;
 using Milanor.Common.Enums;
-using static Android.Provider.ContactsContract.CommonDataKinds;
 
 namespace Milanor.Building.App.Droid.Views
 {

@@ -1,8 +1,6 @@
-using Google.Android.Material.BottomSheet;
 using Android.App;
 using Android.Content;
 using Android.OS;
-using Android.Webkit;
 using Android.Widget;
 using AndroidX.Fragment.App;
 using AndroidX.RecyclerView.Widget;
@@ -29,7 +27,6 @@ using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Extensions;
 using Milanor.Building.Common.Helpers;
 using Microsoft.VisualBasic;
-using Org.Json;
 using TextView = Android.Widget.TextView;
 using Attribute = Milanor.Building.App.Model.Table.Template.Attribute;
 

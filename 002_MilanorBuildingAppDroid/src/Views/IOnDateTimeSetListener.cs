@@ -4,7 +4,6 @@ using Android.Graphics;
 using Android.OS;
 using Android.Util;
 using Android.Views;
-using Android.Webkit;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using Milanor.Building.App.Droid.Adapters;
@@ -15,7 +14,6 @@ using AndroidX.Fragment.App;
 using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Model;
 using Java.Lang;
-using Java.Sql;
 using Milanor.Building.App.Droid.Components.Profile;
 
 namespace Milanor.Building.App.Droid.Views

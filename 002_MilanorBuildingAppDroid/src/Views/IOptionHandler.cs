@@ -6,7 +6,6 @@ using AndroidX.Fragment.App;
 using AndroidX.RecyclerView.Widget;
 using Milanor.Building.App.Droid.Adapters;
 using Milanor.Building.App.Droid.Extensions;
-using Google.Android.Material.BottomSheet;
 using Android.Graphics;
 using Android.Widget;
 

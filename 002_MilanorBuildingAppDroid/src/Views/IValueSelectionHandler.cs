@@ -7,7 +7,6 @@ using AndroidX.RecyclerView.Widget;
 using Milanor.Building.App.Droid.Adapters;
 using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.Common.Translations;
-using Google.Android.Material.BottomSheet;
 
 namespace Milanor.Building.App.Droid.Views
 {

@@ -8,7 +8,6 @@ using Android.Views;
 using Android.Widget;
 using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.App.Droid.Resources;
-using Java.Lang.Annotation;
 
 namespace Milanor.Building.App.Droid.Views 
 {

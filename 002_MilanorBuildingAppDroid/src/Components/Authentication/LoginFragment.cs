@@ -21,7 +21,6 @@ using Google.Android.Material.TextField;
 using Java.Util;
 using System.Linq;
 using AndroidX.AppCompat.Widget;
-using Android.Views.Accessibility;
 
 namespace Milanor.Building.App.Droid.Components.Authentication
 {

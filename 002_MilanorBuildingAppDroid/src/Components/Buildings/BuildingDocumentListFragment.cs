@@ -19,7 +19,6 @@ using Milanor.Building.App.Droid.Extensions;
 using Android.App;
 using Milanor.Building.Common.Enums;
 using Android.Widget;
-using Android.Provider;
 using Milanor.Building.App.Droid.Components.Buildings.Identification;
 
 namespace Milanor.Building.App.Droid.Components.Buildings

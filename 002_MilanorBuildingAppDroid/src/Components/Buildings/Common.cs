@@ -1,7 +1,6 @@
 using Android.OS;
 using Android.Text;
 using Android.Views;
-using Android.Webkit;
 using Android.Widget;
 using Milanor.Building.App.Droid.Components.Common;
 using Milanor.Building.App.Droid.Extensions;
@@ -9,7 +8,6 @@ using Milanor.Building.App.ViewModel;
 using Milanor.Building.Common.Translations;
 using Milanor.Common.Enums;
 using Google.Android.Material.AppBar;
-using Google.Android.Material.BottomSheet;
 using AndroidX.Fragment.App;
 using Milanor.Building.Common.Model;
 using Milanor.Building.App.Model;

@@ -18,7 +18,6 @@ using Milanor.Building.Common.Translations;
 using Milanor.Common.Enums;
 using Google.Android.Material.TextField;
 using AndroidX.Fragment.App;
-using Android.Gms.Common.Util;
 using Milanor.Building.Common.Helpers;
 using Milanor.Building.Common.Enums.Units;
 using Milanor.Building.Common.Helpers.Entities;

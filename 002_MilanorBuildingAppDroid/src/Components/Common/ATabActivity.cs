@@ -15,7 +15,6 @@ using System.Linq;
 using AndroidX.Fragment.App;
 using Google.Android.Material.Snackbar;
 using AndroidX.RecyclerView.Widget;
-using Google.Android.Material.Button;
 using Android.Graphics.Drawables;
 using Android.Text;
 

@@ -6,7 +6,6 @@ using AndroidX.RecyclerView.Widget;
 using Milanor.Building.App.Droid.Adapters;
 using Milanor.Building.App.ViewModel;
 using Milanor.Building.Common.Extensions;
-using Google.Android.Material.BottomSheet;
 using AndroidX.Fragment.App;
 using Milanor.Building.App.Droid.ViewHolders;
 using Milanor.Building.App.Droid.Helpers;

@@ -20,7 +20,6 @@ using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Extensions;
 using Milanor.Building.Common.Model;
 using Milanor.Building.Common.Translations;
-using Google.Android.Material.Button;
 using Google.Android.Material.Tabs;
 using Object = Java.Lang.Object;
 using Uri = Android.Net.Uri;

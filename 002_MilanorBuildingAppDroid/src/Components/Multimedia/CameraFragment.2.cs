@@ -1,6 +1,5 @@
 using System;
 using Android.Content.Res;
-using Android.Gms.Common.Util;
 using Android.Graphics;
 using Android.OS;
 using Android.Runtime;
@@ -17,13 +16,11 @@ using Milanor.Building.Common.Translations;
 using Xamarin.Essentials;
 using Android.Hardware.Camera2;
 using Android.Views.InputMethods;
-using Android.Webkit;
 using AndroidX.Core.Content;
 using Milanor.Building.App.Droid.Components.Camera;
 using Milanor.Building.App.Droid.CameraManager.Camera;
 using Milanor.Building.App.Droid.CameraManager.Image;
 using Milanor.Building.App.Droid.CameraManager.Image.Interfaces;
-using MeterReading_Xamarin.Droid.CameraManager.Image;
 
 namespace Milanor.Building.App.Droid.Components.Multimedia
 {

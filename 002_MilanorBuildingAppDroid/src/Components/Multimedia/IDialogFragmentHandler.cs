@@ -17,12 +17,9 @@ using Milanor.Building.App.Droid.Utils;
 using Milanor.Building.App.Model;
 using Milanor.Building.Common.Helpers;
 using Milanor.Building.Common.Translations;
-using MeterReading_Xamarin.Droid.CameraManager.Image;
-using MeterReading_Xamarin.Droid.ViewHolders;
 using AndroidX.Fragment.App;
 using Milanor.Building.App.Droid.Components.Camera;
 using Milanor.Building.App.Droid.Components.Common;
-using Android.Gms.Common.Util;
 using Photo = Milanor.Building.App.Model.Table.Multimedia.Photo;
 
 namespace Milanor.Building.App.Droid.Components.Multimedia

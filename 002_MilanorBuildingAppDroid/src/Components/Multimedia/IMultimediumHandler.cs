@@ -19,12 +19,10 @@ using Milanor.Building.App.Droid.Utils;
 using Milanor.Building.App.Model;
 using Milanor.Building.App.Model.Table.Multimedia;
 using Milanor.Building.Common.Enums;
-using MeterReading_Xamarin.Droid.ViewHolders;
 using AndroidX.Fragment.App;
 using Milanor.Building.App.Droid.Components.Common;
 using Photo = Milanor.Building.App.Model.Table.Multimedia.Photo;
 using Milanor.Building.App.Droid.CameraManager.Image.Interfaces;
-using Android.Gms.Common.Util;
 
 namespace Milanor.Building.App.Droid.Components.Multimedia
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Android.Content;
 using Android.Graphics.Drawables;
-using Android.Opengl;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
@@ -18,7 +17,6 @@ using Milanor.Building.App.ViewModel;
 using Milanor.Building.Common.Extensions;
 using Milanor.Common.Culture;
 using Milanor.Common.Enums;
-using Java.Interop;
 
 namespace Milanor.Building.App.Droid.Components.Multimedia
 {

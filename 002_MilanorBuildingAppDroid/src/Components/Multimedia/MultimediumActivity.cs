@@ -9,7 +9,6 @@ using Android.Content;
 using Android.Content.PM;
 using Android.Net;
 using Android.OS;
-using Android.Provider;
 using Android.Views;
 using Android.Widget;
 using Milanor.Building.App.Droid.Helpers;

@@ -11,7 +11,6 @@ using Milanor.Building.Common.Translations;
 using Milanor.Common.Enums;
 using System;
 using Google.Android.Material.TextField;
-using AndroidX.AppCompat.Content.Res;
 using Milanor.Building.Common.Extensions;
 
 namespace Milanor.Building.App.Droid.Components.StructureContact

@@ -14,7 +14,6 @@ using Google.Android.Material.TextField;
 using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
-using Android.Graphics.Drawables.Shapes;
 using AndroidX.Fragment.App;
 using Milanor.Building.Common.Helpers.Entities;
 using Milanor.Building.Common.Model.Communication;

@@ -1,6 +1,5 @@
 using Android.Graphics;
 using Android.Graphics.Drawables;
-using Android.Graphics.Drawables.Shapes;
 using Android.OS;
 using Android.Text;
 using Android.Views;
@@ -10,7 +9,6 @@ using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.App.Droid.Views;
 using Milanor.Building.App.ViewModel.Services;
 using Milanor.Building.Common.Translations;
-using Google.Android.Material.BottomSheet;
 using Google.Android.Material.Tabs;
 using AndroidX.Fragment.App;
 using Milanor.Building.App.Droid.Helpers;

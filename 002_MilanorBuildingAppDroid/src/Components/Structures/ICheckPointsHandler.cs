@@ -18,7 +18,6 @@ using Milanor.Building.App.Droid.Helpers;
 using Milanor.Building.App.Model;
 using Milanor.Building.App.ViewModel;
 using Milanor.Building.Common.Rules;
-using MeterReading_Xamarin.Droid.ViewHolders;
 using AndroidX.Fragment.App;
 using Android.Content.Res;
 

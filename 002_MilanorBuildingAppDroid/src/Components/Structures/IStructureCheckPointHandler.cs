@@ -1,6 +1,5 @@
 using Android.Graphics.Drawables;
 using Android.Views;
-using AndroidX.Core.Graphics.Drawable;
 using AndroidX.RecyclerView.Widget;
 using Milanor.Building.App.Droid.Adapters;
 using Milanor.Building.App.Droid.Extensions;
@@ -12,7 +11,6 @@ using Console = System.Console;
 using Android.Content;
 using Android.OS;
 using Android.Text;
-using Android.Gms.Common.Util;
 using Android.Widget;
 using AndroidX.Fragment.App;
 using Component = Milanor.Building.App.Droid.Utils.Component;

@@ -18,13 +18,11 @@ using Milanor.Building.Common.Extensions;
 using Milanor.Building.Common.Translations;
 using Android.Graphics;
 using AndroidX.Fragment.App;
-using Google.Android.Material.Button;
 using Android.Content.Res;
 using Android.Widget;
 using View = Android.Views.View;
 using Milanor.Building.App.Model;
 using Milanor.Building.Common.Model;
-using Google.Android.Material.Card;
 
 namespace Milanor.Building.App.Droid.Components.Structures
 {

@@ -10,7 +10,6 @@ using Milanor.Building.App.Droid.Interfaces;
 using Milanor.Building.App.Droid.Views;
 using Milanor.Building.App.Model.Table;
 using Milanor.Building.Common.Translations;
-using Google.Android.Material.Button;
 using Object = Java.Lang.Object;
 
 using View = Android.Views.View;

@@ -5,7 +5,6 @@ using Android.OS;
 using Android.Text;
 using Android.Views;
 using Android.Widget;
-using AndroidX.Core.View;
 using AndroidX.RecyclerView.Widget;
 using Milanor.Building.App.Droid.Adapters;
 using Milanor.Building.App.Droid.Extensions;

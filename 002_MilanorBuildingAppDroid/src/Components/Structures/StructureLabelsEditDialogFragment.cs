@@ -16,7 +16,6 @@ using Android.Content;
 using Android.Text;
 using Java.Lang;
 using TextView = Android.Widget.TextView;
-using AndroidX.SwipeRefreshLayout.Widget;
 using AndroidX.Core.Widget;
 using AndroidX.Core.Content;
 using Milanor.Building.App.ViewModel.Property;

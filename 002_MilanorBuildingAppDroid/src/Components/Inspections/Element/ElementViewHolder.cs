@@ -6,7 +6,6 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.AppCompat.App;
 using AndroidX.ConstraintLayout.Widget;
-using AndroidX.Core.Content.Res;
 using AndroidX.RecyclerView.Widget;
 using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.App.Droid.Fragments.Dialogs;

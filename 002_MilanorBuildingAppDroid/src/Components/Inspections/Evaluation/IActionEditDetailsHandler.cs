@@ -19,7 +19,6 @@ using System;
 using Milanor.Building.App.Droid.Components.Common;
 using Milanor.Building.App.ViewModel;
 using AndroidX.Fragment.App;
-using Android.Gms.Common.Util;
 using Milanor.Building.Common.Enums.Units;
 using Milanor.Building.Common.Helpers;
 

@@ -5,7 +5,6 @@ using Android.App;
 using Android.Content;
 using Android.Graphics;
 using Android.OS;
-using Android.Print;
 using Android.Text;
 using Android.Views;
 using Android.Widget;

@@ -13,7 +13,6 @@ using Milanor.Building.App.Droid.Helpers;
 using Milanor.Building.Common.Model;
 using Android.Content;
 using Milanor.Building.App.Droid.Components.Common;
-using Google.Android.Material.Chip;
 using Milanor.Building.App.Droid.Interfaces;
 using Milanor.Building.Common.Helpers.Entities;
 

@@ -15,9 +15,6 @@ using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Rules;
 using System;
 using System.Security.Principal;
-using MeterReading_Xamarin.Droid.Adapters.ItemCallback;
-using Google.Android.Material.Switch;
-using Android.Webkit;
 
 namespace Milanor.Building.App.Droid.Components.Inspections.CheckPoint.ViewHolders.ViewHolderEvents
 {

@@ -4,7 +4,6 @@ using Milanor.Building.App.Droid.Adapters;
 using Milanor.Building.App.Droid.Helpers;
 using Milanor.Building.App.Droid.Utils;
 using Milanor.Building.App.Model;
-using Google.Android.Material.Card;
 using Android.Widget;
 using Milanor.Building.App.Droid.Components.Inspections.CheckPoint.ViewHolders;
 using Milanor.Building.App.Droid.Components.Inspections.CheckPoint.ViewHolders.ViewHolderEvents;

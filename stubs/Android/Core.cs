@@ -1,0 +1,136 @@
+// Stand-in for AndroidX.Core, CardView, ConstraintLayout and VectorDrawable, and Android.Text spans: permissions granted, compat helpers, plain layouts.
+using System;
+using Android.App;
+using Android.Content;
+using Android.Graphics.Drawables;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+
+namespace AndroidX.Core.Content
+{
+    public static class ContextCompat
+    {
+        /// <summary>The device grants every permission.</summary>
+        public static Android.Content.PM.Permission CheckSelfPermission(Context context, string permission) => Android.Content.PM.Permission.Granted;
+        public static Drawable GetDrawable(Context context, int id) => context.Resources.GetDrawable(id);
+    }
+}
+
+namespace AndroidX.Core.App
+{
+    public static class ActivityCompat
+    {
+        public static void RequestPermissions(Activity activity, string[] permissions, int requestCode) => activity.RequestPermissions(permissions, requestCode);
+    }
+}
+
+namespace AndroidX.Core.Widget
+{
+    public class NestedScrollView : FrameLayout
+    {
+        public NestedScrollView(Context context) : base(context) { }
+        public NestedScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+    }
+
+    public static class TextViewCompat
+    {
+        public const int AutoSizeTextTypeNone = 0, AutoSizeTextTypeUniform = 1;
+        public static void SetAutoSizeTextTypeUniformWithConfiguration(TextView textView, int autoSizeMinTextSize, int autoSizeMaxTextSize, int autoSizeStepGranularity, int unit) { }
+        public static int GetAutoSizeTextType(TextView textView) => AutoSizeTextTypeNone;
+    }
+}
+
+namespace AndroidX.CardView.Widget
+{
+    public class CardView : FrameLayout
+    {
+        public CardView(Context context) : base(context) { }
+        public CardView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public CardView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        public float Radius { get; set; }
+        public float CardElevation { get; set; }
+        public void SetCardBackgroundColor(Android.Graphics.Color color) { }
+    }
+}
+
+namespace AndroidX.ConstraintLayout.Widget
+{
+    public class ConstraintLayout : ViewGroup
+    {
+        public ConstraintLayout(Context context) : base(context) { }
+        public ConstraintLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        internal override ViewGroup.LayoutParams GenerateLayoutParams(int width, int height) => new LayoutParams(width, height);
+
+        public new class LayoutParams : MarginLayoutParams
+        {
+            public LayoutParams(int width, int height) : base(width, height) { }
+        }
+    }
+}
+
+namespace AndroidX.VectorDrawable.Graphics.Drawable
+{
+    public class VectorDrawableCompat : Android.Graphics.Drawables.Drawable
+    {
+        private VectorDrawableCompat() { }
+        public static VectorDrawableCompat Create(Android.Content.Res.Resources res, int resId, Android.Content.Res.Resources.Theme theme) => new VectorDrawableCompat();
+    }
+}
+
+namespace Android.Text
+{
+    [Flags]
+    public enum SpanTypes { ExclusiveExclusive = 33, InclusiveExclusive = 17, InclusiveInclusive = 18 }
+
+    public class SpannableString : Java.Lang.Object, Java.Lang.ICharSequence
+    {
+        private readonly string _text;
+        public SpannableString(string source) => _text = source;
+        public void SetSpan(Java.Lang.Object what, int start, int end, SpanTypes flags) { }
+        public override string ToString() => _text;
+    }
+
+    public static class TextUtils
+    {
+        public enum TruncateAt { Start, Middle, End, Marquee }
+    }
+}
+
+namespace Android.Text.Style
+{
+    public class ForegroundColorSpan : Java.Lang.Object
+    {
+        public ForegroundColorSpan(Android.Graphics.Color color) { }
+    }
+
+    public abstract class ClickableSpan : Java.Lang.Object
+    {
+        public abstract void OnClick(View widget);
+    }
+}
+
+namespace Android.Text.Method
+{
+    public class LinkMovementMethod : Java.Lang.Object
+    {
+        public static LinkMovementMethod Instance { get; } = new LinkMovementMethod();
+    }
+}
+
+namespace Android.Views
+{
+    public abstract class OrientationEventListener : Java.Lang.Object
+    {
+        protected OrientationEventListener(Context context) { }
+        public abstract void OnOrientationChanged(int orientation);
+        public void Enable() { }
+        public void Disable() { }
+    }
+}
+
+namespace Android.Hardware.Camera2
+{
+    public enum ControlAEMode { Off = 0, On = 1, OnAutoFlash = 2, OnAlwaysFlash = 3 }
+}
