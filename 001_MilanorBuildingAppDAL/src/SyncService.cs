@@ -602,11 +602,11 @@ namespace Milanor.Building.App.DAL
             }
             if (deletedDbEntities.Any())
             {
-                HandleException(new MilanorBuildingException("Attempting to insert deleted ClientServerEntities from server", severity:SeverityType.Warning), $"{deletedDbEntities.Count} deleted Entities of type {typeof(T)} were found in the list of Created Entities from server, ignoring insert of these entities.");
+                HandleException(new MilanorBuildingException("Attempting to insert deleted ClientServerEntities from server", severityType: SeverityType.Warning), $"{deletedDbEntities.Count} deleted Entities of type {typeof(T)} were found in the list of Created Entities from server, ignoring insert of these entities.");
             }
             if (updatedDbEntities.Any())
             {
-                HandleException(new MilanorBuildingException("Attempting to insert updated ClientServerEntities from server", severity: SeverityType.Warning), $"{updatedDbEntities.Count} updated Entities of type {typeof(T)} were found in the list of Created Entities from server, updated these entries instead of inserting them.");
+                HandleException(new MilanorBuildingException("Attempting to insert updated ClientServerEntities from server", severityType: SeverityType.Warning), $"{updatedDbEntities.Count} updated Entities of type {typeof(T)} were found in the list of Created Entities from server, updated these entries instead of inserting them.");
             }
         }
 
@@ -643,7 +643,7 @@ namespace Milanor.Building.App.DAL
                         }
                         else if (Database.Find<T>(e.Id.Value) != null)
                         {
-                            Database.Update(e);
+                            Database.Update<T>(e);
                             updatedDbEntities.Add(e);
                         }
                         else
@@ -655,11 +655,11 @@ namespace Milanor.Building.App.DAL
             }
             if (deletedDbEntities.Any())
             {
-                HandleException(new MilanorBuildingException("Attempting to insert deleted ServerEntities from server", severity: SeverityType.Warning), String.Format("{0} deleted Entities of type {1} were found in the list of Created Entities from server, ignoring insert of these entities.", deletedDbEntities.Count, typeof(T)));
+                HandleException(new MilanorBuildingException("Attempting to insert deleted ServerEntities from server", severityType: SeverityType.Warning), String.Format("{0} deleted Entities of type {1} were found in the list of Created Entities from server, ignoring insert of these entities.", deletedDbEntities.Count, typeof(T)));
             }
             if (updatedDbEntities.Any())
             {
-                HandleException(new MilanorBuildingException("Attempting to insert updated ServerEntities from server", severity: SeverityType.Warning), String.Format("{0} updated Entities of type {1} were found in the list of Created Entities from server, updated these entries instead of inserting them.", updatedDbEntities.Count, typeof(T)));
+                HandleException(new MilanorBuildingException("Attempting to insert updated ServerEntities from server", severityType: SeverityType.Warning), String.Format("{0} updated Entities of type {1} were found in the list of Created Entities from server, updated these entries instead of inserting them.", updatedDbEntities.Count, typeof(T)));
             }
         }
         /// <summary>
@@ -688,13 +688,13 @@ namespace Milanor.Building.App.DAL
                     // The asynchronous database call is waited on here because this code already
                     // runs on a pool thread via Task.Run, and the caller expects every row to be
                     // written before the transaction completes.
-                    Database.InsertAsync(e, true).Wait();
+                    Database.InsertAsync<T>(e, true).Wait();
                 }
                 catch
                 {
                     if (Database.FindAsync<T>(e.Id.Value) != null)
                     {
-                        Database.UpdateAsync(e, true).Wait();
+                        Database.UpdateAsync<T>(e, true).Wait();
                         updatedDbEntities.Add(e);
                     }
                     else
@@ -705,7 +705,7 @@ namespace Milanor.Building.App.DAL
             }
             if (updatedDbEntities.Any())
             {
-                HandleException(new MilanorBuildingException("Attempting to insert updated ClientServerEntities from server", severity: SeverityType.Warning), String.Format("{0} updated Entities of type {1} were found in the list of Created Entities from server, updated these entries instead of inserting them.", updatedDbEntities.Count, typeof(T)));
+                HandleException(new MilanorBuildingException("Attempting to insert updated ClientServerEntities from server", severityType: SeverityType.Warning), String.Format("{0} updated Entities of type {1} were found in the list of Created Entities from server, updated these entries instead of inserting them.", updatedDbEntities.Count, typeof(T)));
             }
         }
         /// <summary>
@@ -722,7 +722,7 @@ namespace Milanor.Building.App.DAL
                     maintenanceEntity.ExistsOnServer = true;
                 }
 
-                Database.UpdateAsync(e, true).Wait();
+                Database.UpdateAsync<T>(e, true).Wait();
             }
         }
         /// <summary>
@@ -743,7 +743,7 @@ namespace Milanor.Building.App.DAL
         {
             foreach (var e in dbEntities)
             {
-                Database.Update(e);
+                Database.Update<T>(e);
             }
         }
 
@@ -755,7 +755,7 @@ namespace Milanor.Building.App.DAL
                 if (e.Id == Database.CurrentLogin.Id)
                     e.PasswordHash = Database.CurrentLogin.PasswordHash;
 
-                Database.Update(e);
+                Database.Update<Login>(e);
             }
         }
 
