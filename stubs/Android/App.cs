@@ -105,6 +105,11 @@ namespace Android.App
         internal void ActivityResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
 
         public void InvalidateOptionsMenu() => _optionsMenu = null;
+        public View CurrentFocus => ContentView?.Descendants().FirstOrDefault(v => v.HasFocus);
+        public void OverridePendingTransition(int enterAnim, int exitAnim) { }
+
+        /// <summary>Ends this activity and every other one of the app's task.</summary>
+        public void FinishAndRemoveTask() { foreach (var a in Host.Activities.ToList()) a.Finish(); }
 
         /// <summary>What the host's "menu" command does: the item's own handler, else OnOptionsItemSelected.</summary>
         public bool SelectOptionsItem(IMenuItem item) => ((MenuItem)item).Invoke() || OnOptionsItemSelected(item);
@@ -359,6 +364,9 @@ namespace Android.App
         public TBuilder SetCancelable(bool cancelable) { _cancelable = cancelable; return (TBuilder)this; }
         public TBuilder SetIcon(int iconId) => (TBuilder)this;
         public TBuilder SetOnDismissListener(IDialogInterfaceOnDismissListener listener) { _dismissListener = listener; return (TBuilder)this; }
+        public TBuilder SetOnCancelListener(IDialogInterfaceOnCancelListener listener) => Step(d => d.SetOnCancelListener(listener));
+        public TBuilder SetAdapter(Widget.IAdapter adapter, EventHandler<DialogClickEventArgs> handler) =>
+            Step(d => { d.Items = Enumerable.Range(0, adapter.Count).Select(i => adapter.GetItem(i)?.ToString()).ToList(); d.ItemsHandler = handler; });
 
         private TBuilder Button(int which, string text, EventHandler<DialogClickEventArgs> handler) => Step(d => d.ButtonsByWhich[which] = (text, handler));
         public TBuilder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(AlertDialogBase.ButtonPositive, text, handler);

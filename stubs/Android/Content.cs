@@ -61,6 +61,7 @@ namespace Android.Content
         ClearTask = 0x8000,
         GrantReadUriPermission = 1,
         NoHistory = 0x40000000,
+        NoAnimation = 0x10000,
     }
 
     public class Intent : Java.Lang.Object
@@ -277,7 +278,7 @@ namespace Android.Content.PM
     [Flags]
     public enum ConfigChanges { Orientation = 0x80, ScreenSize = 0x400, KeyboardHidden = 0x20, Keyboard = 0x10, Locale = 4, ScreenLayout = 0x100, Uimode = 0x200, Navigation = 0x40, SmallestScreenSize = 0x800 }
 
-    public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1, Sensor = 4, Locked = 14, FullSensor = 10, SensorPortrait = 7, SensorLandscape = 6 }
+    public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1, Sensor = 4, Locked = 14, ReverseLandscape = 8, FullSensor = 10, SensorPortrait = 7, SensorLandscape = 6 }
 
     public enum Permission { Granted = 0, Denied = -1 }
 
@@ -382,10 +383,10 @@ namespace Android.OS
         public static class VERSION
         {
             public static BuildVersionCodes SdkInt => BuildVersionCodes.Q;
+            public static string Release => "10";
         }
 
-        public static string Manufacturer => "Stand-in";
-        public static string Model => "Android host";
+        public static string Device => "generic";
     }
 
     public enum BuildVersionCodes { Lollipop = 21, M = 23, N = 24, O = 26, P = 28, Q = 29, R = 30 }

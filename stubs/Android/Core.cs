@@ -31,6 +31,13 @@ namespace AndroidX.Core.Widget
     {
         public NestedScrollView(Context context) : base(context) { }
         public NestedScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public NestedScrollView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        protected NestedScrollView(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
+    }
+
+    public static class ImageViewCompat
+    {
+        public static void SetImageTintList(ImageView view, Android.Content.Res.ColorStateList tintList) => view.ImageTintList = tintList;
     }
 
     public static class TextViewCompat
@@ -108,7 +115,14 @@ namespace Android.Text.Style
     public abstract class ClickableSpan : Java.Lang.Object
     {
         public abstract void OnClick(View widget);
+        public virtual void UpdateDrawState(TextPaint ds) { }
     }
+}
+
+namespace Android.Text.Util
+{
+    [Flags]
+    public enum MatchOptions { WebUrls = 1, EmailAddresses = 2, PhoneNumbers = 4, MapAddresses = 8, All = 15 }
 }
 
 namespace Android.Text.Method
@@ -133,4 +147,77 @@ namespace Android.Views
 namespace Android.Hardware.Camera2
 {
     public enum ControlAEMode { Off = 0, On = 1, OnAutoFlash = 2, OnAlwaysFlash = 3 }
+}
+
+namespace Android.Text
+{
+    public class TextPaint : Android.Graphics.Paint
+    {
+        public bool UnderlineText { get; set; }
+    }
+}
+
+namespace Android.Graphics.Pdf
+{
+    public class PdfRenderer : Java.Lang.Object { }
+}
+
+namespace Android.Provider
+{
+    public static class MediaStore
+    {
+        public static class Images
+        {
+            public static class Media
+            {
+                public static Net.Uri ExternalContentUri { get; } = Net.Uri.Parse("content://media/external/images/media");
+            }
+        }
+    }
+}
+
+namespace Android.Renderscripts
+{
+    /// <summary>Image scripts over the blank placeholder pictures: nothing to compute, so each call leaves the pixels as they are.</summary>
+    public class RenderScript : Java.Lang.Object
+    {
+        public static RenderScript Create(Context context) => new RenderScript();
+        public static void ReleaseAllContexts() { }
+        public RSMessageHandler MessageHandler { get; set; }
+        public class RSMessageHandler : Java.Lang.Object { }
+    }
+
+    public class RSRuntimeException : Java.Lang.RuntimeException
+    {
+        public RSRuntimeException(string message) : base(message) { }
+    }
+
+    [Flags]
+    public enum AllocationUsage { Script = 1 }
+
+    public class Type : Java.Lang.Object { }
+
+    public class Allocation : Java.Lang.Object
+    {
+        public enum MipmapControl { MipmapNone = 0 }
+        public Type Type { get; } = new Type();
+        public static Allocation CreateFromBitmap(RenderScript rs, Android.Graphics.Bitmap b, MipmapControl mips, AllocationUsage usage) => new Allocation();
+        public static Allocation CreateTyped(RenderScript rs, Type type) => new Allocation();
+        public void CopyTo(Android.Graphics.Bitmap b) { }
+        public void Destroy() { }
+    }
+
+    public class Element : Java.Lang.Object
+    {
+        public static Element U8_4(RenderScript rs) => new Element();
+    }
+
+    public class ScriptIntrinsicBlur : Java.Lang.Object
+    {
+        public static ScriptIntrinsicBlur Create(RenderScript rs, Element e) => new ScriptIntrinsicBlur();
+        public void SetInput(Allocation ain) { }
+        public void SetRadius(float radius) { }
+        public void ForEach(Allocation aout) { }
+        public void Destroy() { }
+    }
 }

@@ -23,6 +23,9 @@ namespace Xamarin.Android.Net
     /// <summary>As on the Android emulator, 10.0.2.2 is the host's loopback: requests to it go to 127.0.0.1.</summary>
     public class AndroidClientHandler : HttpClientHandler
     {
+        public TimeSpan ConnectTimeout { get; set; }
+        public TimeSpan ReadTimeout { get; set; }
+
         protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
         {
             if (request.RequestUri?.Host == "10.0.2.2")

@@ -27,7 +27,12 @@ namespace AndroidX.RecyclerView.Widget
 
         public LayoutManager GetLayoutManager() => _layoutManager;
         private LayoutManager _layoutManager;
-        public void SetLayoutManager(LayoutManager layout) { _layoutManager = layout; ScheduleRebuild(); }
+        public void SetLayoutManager(LayoutManager layout)
+        {
+            _layoutManager = layout;
+            if (layout is LinearLayoutManager linear) linear.Owner = this;
+            ScheduleRebuild();
+        }
         public ItemAnimator GetItemAnimator() => null;
         public void SetItemAnimator(ItemAnimator animator) { }
         public bool HasFixedSize { get; set; }
@@ -192,6 +197,9 @@ namespace AndroidX.RecyclerView.Widget
         public LinearLayoutManager(Context context) { }
         public LinearLayoutManager(Context context, int orientation, bool reverseLayout) => Orientation = orientation;
         public int Orientation { get; set; } = RecyclerView.Vertical;
+        internal RecyclerView Owner;
+        public int FindFirstVisibleItemPosition() => Owner?.Rows.Count > 0 ? 0 : RecyclerView.NoPosition;
+        public int FindLastVisibleItemPosition() => (Owner?.Rows.Count ?? 0) - 1;
         public const int Vertical = 1, Horizontal = 0;
     }
 

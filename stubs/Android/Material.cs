@@ -110,6 +110,7 @@ namespace Google.Android.Material.FloatingActionButton
     {
         public FloatingActionButton(Context context) : base(context) { }
         public FloatingActionButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public FloatingActionButton(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs) { }
         public void Show() => Visibility = ViewStates.Visible;
         public void Hide() => Visibility = ViewStates.Gone;
     }

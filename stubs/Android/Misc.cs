@@ -25,6 +25,8 @@ namespace Android.Net
     public class NetworkInfo : Java.Lang.Object
     {
         public bool IsConnected => true;
+        public bool IsAvailable => true;
+        public bool IsConnectedOrConnecting => true;
         public ConnectivityType Type => ConnectivityType.Wifi;
     }
 

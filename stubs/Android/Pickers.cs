@@ -17,6 +17,8 @@ namespace Android
             public const int SimpleListItem1 = 17367043, SimpleSpinnerDropDownItem = 17367049, SimpleSpinnerItem = 17367048, SelectDialogItem = 17367057, SelectDialogSingleChoice = 17367058;
         }
 
+        public static class Color { }
+
         public static class Id
         {
             public const int Text1 = 16908308, Content = 16908290, Home = 16908332, Tabcontent = 16908305;
@@ -129,13 +131,14 @@ namespace Android.Widget
         }
 
         public int SelectedItemPosition => _selected;
+        public View SelectedView => ChildCount > 0 ? GetChildAt(0) : null;
         public Java.Lang.Object SelectedItem => _selected >= 0 ? _adapter.GetItem(_selected) : null;
         public int Count => _adapter?.Count ?? 0;
 
         /// <summary>The drop-down's rows as the host lists them.</summary>
         public IReadOnlyList<string> Items => Enumerable.Range(0, Count).Select(i => (_adapter as BaseAdapter)?.ItemText(i)).ToList();
 
-        public void SetSelection(int position)
+        public virtual void SetSelection(int position)
         {
             if (_adapter == null || position < 0 || position >= _adapter.Count || position == _selected) return;
             _selected = position;
@@ -233,6 +236,7 @@ namespace Android.Views
 
     public class TextureView : View
     {
+        public void SetTransform(Graphics.Matrix transform) { }
         public TextureView(Context context) : base(context) { }
         public TextureView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public TextureView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
@@ -252,6 +256,7 @@ namespace Android.App
     public class ProgressDialog : AlertDialog
     {
         public ProgressDialog(Context context) : base(context) { }
+        public ProgressDialog(Context context, int theme) : base(context) { }
         public void SetMessage(string message) => Message = message;
     }
 

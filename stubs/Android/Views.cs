@@ -47,6 +47,7 @@ namespace Android.Util
     public class TypedValue : Java.Lang.Object
     {
         public int Data { get; set; }
+        public int ResourceId { get; set; }
         /// <summary>The device has density 1: a dp or sp is one pixel.</summary>
         public static float ApplyDimension(ComplexUnitType unit, float value, DisplayMetrics metrics) => value;
     }
@@ -62,6 +63,15 @@ namespace Android.Util
 namespace Android.Views
 {
     public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
+
+    public enum LayerType { None = 0, Software = 1, Hardware = 2 }
+
+    public enum MeasureSpecMode { Unspecified = 0, Exactly = 0x40000000, AtMost = unchecked((int)0x80000000) }
+
+    public class WindowManagerLayoutParams : ViewGroup.LayoutParams
+    {
+        public WindowManagerLayoutParams() : base(MatchParent, MatchParent) { }
+    }
 
     [Flags]
     public enum SoftInput { StateHidden = 2, StateAlwaysHidden = 3, StateVisible = 4, StateAlwaysVisible = 5, AdjustResize = 0x10, AdjustPan = 0x20, AdjustNothing = 0x30 }
@@ -104,7 +114,7 @@ namespace Android.Views
         public virtual bool Enabled { get; set; } = true;
         public virtual bool Selected { get; set; }
         public bool Activated { get; set; }
-        public bool Clickable { get; set; }
+        public virtual bool Clickable { get; set; }
         public bool Focusable { get; set; }
         public bool FocusableInTouchMode { get; set; }
         public float Alpha { get; set; } = 1f;
@@ -133,6 +143,24 @@ namespace Android.Views
         public Resources Resources => Context.Resources;
         public ViewTreeObserver ViewTreeObserver { get; } = new ViewTreeObserver();
         public Handler Handler { get; } = new Handler();
+
+        public Graphics.Drawables.Drawable Foreground { get; set; }
+        public Content.Res.ColorStateList BackgroundTintList { get; set; }
+        public int PaddingStart => PaddingLeft;
+        public float GetX() => TranslationX;
+        public float GetY() => TranslationY;
+        public void SetX(float x) => TranslationX = x;
+        public void SetY(float y) => TranslationY = y;
+        public void SetLayerType(LayerType layerType, Graphics.Paint paint) { }
+        public void StartAnimation(Animations.Animation animation) => animation.Run();
+        public void ClearAnimation() { }
+        public void Measure(int widthMeasureSpec, int heightMeasureSpec) => OnMeasure(widthMeasureSpec, heightMeasureSpec);
+
+        public static class MeasureSpec
+        {
+            public static int GetSize(int measureSpec) => measureSpec & 0x3FFFFFFF;
+            public static int MakeMeasureSpec(int size, MeasureSpecMode mode) => (size & 0x3FFFFFFF) | (int)mode;
+        }
 
         public void SetPadding(int left, int top, int right, int bottom) { PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom; }
         public virtual void SetBackgroundColor(Graphics.Color color) => Background = new Graphics.Drawables.ColorDrawable(color);
@@ -182,7 +210,7 @@ namespace Android.Views
         public event EventHandler<TouchEventArgs> Touch;
         public event EventHandler<FocusChangeEventArgs> FocusChange;
 
-        public void SetOnClickListener(IOnClickListener listener) { _clickListener = listener; Clickable = true; }
+        public virtual void SetOnClickListener(IOnClickListener listener) { _clickListener = listener; Clickable = true; }
         public void SetOnLongClickListener(IOnLongClickListener listener) => _longClickListener = listener;
         public void SetOnTouchListener(IOnTouchListener listener) => _touchListener = listener;
 
@@ -292,6 +320,7 @@ namespace Android.Views
         public Animation.LayoutTransition LayoutTransition { get; set; }
         public bool ClipToPadding { get; set; }
         public void SetClipToPadding(bool clipToPadding) => ClipToPadding = clipToPadding;
+        public void SetClipChildren(bool clipChildren) { }
 
         public virtual void AddView(View child) => AddView(child, -1, child.LayoutParameters ?? GenerateDefaultLayoutParams());
         public virtual void AddView(View child, int index) => AddView(child, index, child.LayoutParameters ?? GenerateDefaultLayoutParams());
@@ -378,6 +407,8 @@ namespace Android.Views
         public MotionEventActions ActionMasked => Action;
         public float GetX() => _x;
         public float GetY() => _y;
+        public float GetX(int pointerIndex) => _x;
+        public float GetY(int pointerIndex) => _y;
         public float RawX => _x;
         public float RawY => _y;
         public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState) => new MotionEvent(action, x, y);
@@ -518,6 +549,7 @@ namespace Android.Views
     {
         int ItemId { get; }
         string TitleFormatted { get; }
+        Graphics.Drawables.Drawable Icon { get; }
         bool IsVisible { get; }
         bool IsEnabled { get; }
         bool IsChecked { get; }
@@ -580,12 +612,14 @@ namespace Android.Views
         public bool IsChecked { get; private set; }
         public bool IsCheckable { get; private set; }
         public int IconRes { get; private set; }
+        public Graphics.Drawables.Drawable Icon => IconRes != 0 ? _icon ??= new Graphics.Drawables.Drawable(IconRes) : _icon;
+        private Graphics.Drawables.Drawable _icon;
         public View ActionView { get; private set; }
         public ShowAsAction ShowAsAction { get; private set; }
 
         public IMenuItem SetTitle(string title) { Title = title; return this; }
-        public IMenuItem SetIcon(int iconRes) { IconRes = iconRes; return this; }
-        public IMenuItem SetIcon(Graphics.Drawables.Drawable icon) => this;
+        public IMenuItem SetIcon(int iconRes) { IconRes = iconRes; _icon = null; return this; }
+        public IMenuItem SetIcon(Graphics.Drawables.Drawable icon) { IconRes = 0; _icon = icon; return this; }
         public IMenuItem SetVisible(bool visible) { IsVisible = visible; return this; }
         public IMenuItem SetEnabled(bool enabled) { IsEnabled = enabled; return this; }
         public IMenuItem SetChecked(bool @checked) { IsChecked = @checked; return this; }

@@ -55,6 +55,8 @@ namespace Android.Widget
 {
     public enum Orientation { Horizontal = 0, Vertical = 1 }
 
+    public enum AutoSizeTextType { None = 0, Uniform = 1 }
+
     public class TextView : View
     {
         private string _text = "";
@@ -102,6 +104,15 @@ namespace Android.Widget
         }
 
         public void SetText(string text, BufferType type) => Text = text;
+        public void SetText(Java.Lang.ICharSequence text, BufferType type) => Text = text?.ToString();
+        public Content.Res.ColorStateList TextColors { get; private set; } = new Content.Res.ColorStateList(Graphics.Color.Black);
+        public TextUtils.TruncateAt Ellipsize { get; set; }
+        public Text.Method.LinkMovementMethod MovementMethod { get; set; }
+        public bool LinksClickable { get; set; } = true;
+        public Text.Util.MatchOptions AutoLinkMask { get; set; }
+        public int LineHeight => (int)TextSize;
+        public Text.TextPaint Paint { get; } = new Text.TextPaint();
+        public void SetMaxWidth(int maxPixels) { }
         public void SetText(int resid) => Text = Context.GetString(resid);
         public void AddTextChangedListener(ITextWatcher watcher) => _watchers.Add(watcher);
         public void RemoveTextChangedListener(ITextWatcher watcher) => _watchers.Remove(watcher);
@@ -114,8 +125,8 @@ namespace Android.Widget
         public Graphics.Typeface Typeface { get; set; }
         public int MaxLines { get; private set; } = int.MaxValue;
 
-        public virtual void SetTextColor(Graphics.Color color) { }
-        public virtual void SetTextColor(Content.Res.ColorStateList colors) { }
+        public virtual void SetTextColor(Graphics.Color color) => TextColors = new Content.Res.ColorStateList(color);
+        public virtual void SetTextColor(Content.Res.ColorStateList colors) => TextColors = colors;
         public void SetHintTextColor(Graphics.Color color) { }
         public void SetTextSize(ComplexUnitType unit, float size) => TextSize = size;
         public void SetTypeface(Graphics.Typeface tf, Graphics.TypefaceStyle style) => Typeface = tf;
@@ -123,6 +134,7 @@ namespace Android.Widget
         public void SetMinLines(int minLines) { }
         public void SetLines(int lines) { }
         public void SetSingleLine(bool singleLine) { if (singleLine) MaxLines = 1; }
+        public void SetSingleLine() => SetSingleLine(true);
         public void SetAllCaps(bool allCaps) { }
         public void SetGravity(GravityFlags gravity) => Gravity = gravity;
         public void SetCompoundDrawablesRelativeWithIntrinsicBounds(int start, int top, int end, int bottom) { }
@@ -167,6 +179,7 @@ namespace Android.Widget
         protected CompoundButton(IntPtr javaReference, Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public event EventHandler<CheckedChangeEventArgs> CheckedChange;
+        public Content.Res.ColorStateList ButtonTintList { get; set; }
         private IOnCheckedChangeListener _listener;
         public void SetOnCheckedChangeListener(IOnCheckedChangeListener listener) => _listener = listener;
 
@@ -230,6 +243,7 @@ namespace Android.Widget
         public virtual void SetImageDrawable(Graphics.Drawables.Drawable drawable) => Drawable = drawable;
         public virtual void SetImageBitmap(Graphics.Bitmap bm) => Drawable = new Graphics.Drawables.BitmapDrawable(bm);
         public void SetColorFilter(Graphics.Color color) { }
+        public void SetColorFilter(Graphics.ColorFilter cf) { }
         public void SetColorFilter(Graphics.Color color, Graphics.PorterDuff.Mode mode) { }
         public void SetScaleType(ScaleType scaleType) => Scale = scaleType;
         public Content.Res.ColorStateList ImageTintList { get; set; }
@@ -258,6 +272,7 @@ namespace Android.Widget
         public FrameLayout(Context context) : base(context) { }
         public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr) { }
         protected FrameLayout(IntPtr javaReference, Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         internal override ViewGroup.LayoutParams GenerateLayoutParams(int width, int height) => new LayoutParams(width, height);
@@ -276,6 +291,7 @@ namespace Android.Widget
         public LinearLayout(Context context, IAttributeSet attrs) : base(context, attrs) =>
             Orientation = (attrs as XmlAttributeSet)?.Android("orientation") == "vertical" ? Orientation.Vertical : Orientation.Horizontal;
         public LinearLayout(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs) { }
+        public LinearLayout(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : this(context, attrs) { }
         protected LinearLayout(IntPtr javaReference, Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public Orientation Orientation { get; set; }
@@ -299,6 +315,7 @@ namespace Android.Widget
     {
         public RelativeLayout(Context context) : base(context) { }
         public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public void SetGravity(GravityFlags gravity) { }
 
         internal override ViewGroup.LayoutParams GenerateLayoutParams(int width, int height) => new LayoutParams(width, height);
 
@@ -326,6 +343,8 @@ namespace Android.Widget
 
     public class HorizontalScrollView : FrameLayout
     {
+        public bool HorizontalScrollBarEnabled { get; set; }
+        public void SmoothScrollTo(int x, int y) { }
         public HorizontalScrollView(Context context) : base(context) { }
         public HorizontalScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
