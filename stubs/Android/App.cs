@@ -101,7 +101,7 @@ namespace Android.App
         internal void Resume() { OnResume(); Resumed = true; }
         internal void Pause() { if (!Resumed) return; Resumed = false; OnPause(); }
         internal void Stop() => OnStop();
-        internal void Destroy() { IsDestroyed = true; OnDestroy(); }
+        internal void Destroy() { IsDestroyed = true; OnDestroy(); _decor?.Attach(false); }
         internal void ActivityResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
 
         public void InvalidateOptionsMenu() => _optionsMenu = null;
@@ -115,13 +115,25 @@ namespace Android.App
         public bool SelectOptionsItem(IMenuItem item) => ((MenuItem)item).Invoke() || OnOptionsItemSelected(item);
 
         #region content
-        internal View ContentView;
+        private Widget.FrameLayout _decor;
+
+        /// <summary>The window's root (android.R.id.content); it holds the content view and is attached while the activity lives.</summary>
+        internal View ContentView => _decor ??= NewDecor();
+
+        private Widget.FrameLayout NewDecor()
+        {
+            var decor = new Widget.FrameLayout(this) { Id = Android.Resource.Id.Content };
+            decor.Attach(true);
+            return decor;
+        }
 
         public virtual void SetContentView(int layoutResID) => SetContentView(LayoutInflater.Inflate(layoutResID, null));
 
         public virtual void SetContentView(View view)
         {
-            ContentView = view;
+            var decor = (Widget.FrameLayout)ContentView;
+            decor.RemoveAllViews();
+            decor.AddView(view);
             InvalidateOptionsMenu();
         }
 
@@ -236,6 +248,8 @@ namespace Android.App
         public event EventHandler CancelEvent;
 
         public void SetContentView(View view) => ContentView = view;
+        /// <summary>What the dialog shows: its content view, else the alert's own view.</summary>
+        internal View Shown => ContentView ?? (this as AlertDialogBase)?.View;
         public void SetContentView(int layoutResID) => ContentView = new LayoutInflater(Context).Inflate(layoutResID, null);
         public void SetCancelable(bool flag) => Cancelable = flag;
         public void SetCanceledOnTouchOutside(bool cancel) { }
@@ -243,7 +257,7 @@ namespace Android.App
         public void SetOnDismissListener(IDialogInterfaceOnDismissListener listener) => DismissListener = listener;
         public void SetOnCancelListener(IDialogInterfaceOnCancelListener listener) => CancelListener = listener;
 
-        public T FindViewById<T>(int id) where T : View => ContentView?.FindViewById<T>(id);
+        public T FindViewById<T>(int id) where T : View => Shown?.FindViewById<T>(id);
 
         protected virtual void OnCreate(Bundle savedInstanceState) { }
 
@@ -255,6 +269,7 @@ namespace Android.App
             if (!_created) { _created = true; OnCreate(null); }
             IsShowing = true;
             Host.Dialogs.Add(this);
+            Shown?.Attach(true);
             ShowListener?.OnShow(this);
         }
 
@@ -263,6 +278,7 @@ namespace Android.App
             if (!IsShowing) return;
             IsShowing = false;
             Host.Dialogs.Remove(this);
+            Shown?.Attach(false);
             DismissListener?.OnDismiss(this);
             DismissEvent?.Invoke(this, EventArgs.Empty);
             Owner?.OnDismiss(this);

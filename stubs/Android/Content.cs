@@ -42,7 +42,9 @@ namespace Android.Content
 
         public ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => SharedPreferences.Open(name);
 
-        public Res.TypedArray ObtainStyledAttributes(Util.IAttributeSet set, int[] attrs) => new Res.TypedArray(set, attrs);
+        /// <summary>The device's theme sets no attributes: every one reads as its default.</summary>
+        public Res.TypedArray ObtainStyledAttributes(int[] attrs) => new Res.TypedArray();
+        public Res.TypedArray ObtainStyledAttributes(int resid, int[] attrs) => new Res.TypedArray();
     }
 
     public enum FileCreationMode { Private = 0 }
@@ -387,6 +389,8 @@ namespace Android.OS
         }
 
         public static string Device => "generic";
+        public static string Manufacturer => "unknown";
+        public static string Model => "Android host";
     }
 
     public enum BuildVersionCodes { Lollipop = 21, M = 23, N = 24, O = 26, P = 28, Q = 29, R = 30 }

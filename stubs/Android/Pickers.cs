@@ -17,7 +17,32 @@ namespace Android
             public const int SimpleListItem1 = 17367043, SimpleSpinnerDropDownItem = 17367049, SimpleSpinnerItem = 17367048, SelectDialogItem = 17367057, SelectDialogSingleChoice = 17367058;
         }
 
-        public static class Color { }
+        public static class Color
+        {
+            public const int Transparent = 17170445;
+        }
+
+        public static class Attribute
+        {
+            public const int StateEnabled = 16842910, StateChecked = 16842912, StatePressed = 16842919, ListDivider = 16843284,
+                ActionBarSize = 16843499, HomeAsUpIndicator = 16843531, SelectableItemBackground = 16843534, DialogPreferredPadding = 16843700,
+                SelectableItemBackgroundBorderless = 16843868;
+        }
+
+        public static class Animation
+        {
+            public const int SlideInLeft = 17432578;
+        }
+
+        public static class String
+        {
+            public const int Cancel = 17039360, Ok = 17039370;
+        }
+
+        public static class Style
+        {
+            public const int ThemeMaterialLightDialog = 16974393;
+        }
 
         public static class Id
         {

@@ -71,6 +71,7 @@ namespace Android.Views
     public class WindowManagerLayoutParams : ViewGroup.LayoutParams
     {
         public WindowManagerLayoutParams() : base(MatchParent, MatchParent) { }
+        public int CopyFrom(WindowManagerLayoutParams o) { Width = o.Width; Height = o.Height; return 0; }
     }
 
     [Flags]
@@ -145,6 +146,7 @@ namespace Android.Views
         public Handler Handler { get; } = new Handler();
 
         public Graphics.Drawables.Drawable Foreground { get; set; }
+        public InputMethods.IBinder WindowToken => IsAttachedToWindow ? RootView as InputMethods.IBinder : null;
         public Content.Res.ColorStateList BackgroundTintList { get; set; }
         public int PaddingStart => PaddingLeft;
         public float GetX() => TranslationX;
@@ -305,7 +307,7 @@ namespace Android.Views
         public override string ToString() => GetType().Name + (Id != NoId ? "#" + (Host.ResourceName("Id", Id) ?? Id.ToString()) : "");
     }
 
-    public class ViewGroup : View, IViewParent
+    public class ViewGroup : View, IViewParent, InputMethods.IBinder
     {
         private readonly List<View> _children = new List<View>();
 
@@ -418,6 +420,7 @@ namespace Android.Views
     public class Window : Java.Lang.Object
     {
         public SoftInput SoftInputMode { get; private set; }
+        public WindowManagerLayoutParams Attributes { get; set; } = new WindowManagerLayoutParams();
         public void SetSoftInputMode(SoftInput mode) => SoftInputMode = mode;
         public void SetBackgroundDrawableResource(int resId) { }
         public void SetLayout(int width, int height) { }
@@ -439,6 +442,13 @@ namespace Android.Views
 
         public View Inflate(int resource, ViewGroup root, bool attachToRoot)
         {
+            if (resource >> 24 == 0x01)
+            {
+                // android.R.layout.simple_*: one text row
+                var row = new Widget.TextView(Context) { Id = Android.Resource.Id.Text1 };
+                if (root != null && attachToRoot) { root.AddView(row); return root; }
+                return row;
+            }
             var element = Host.LoadResource("layout", "Layout", resource);
             if (element.Name.LocalName == "merge")
             {

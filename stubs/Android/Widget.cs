@@ -244,6 +244,7 @@ namespace Android.Widget
         public virtual void SetImageBitmap(Graphics.Bitmap bm) => Drawable = new Graphics.Drawables.BitmapDrawable(bm);
         public void SetColorFilter(Graphics.Color color) { }
         public void SetColorFilter(Graphics.ColorFilter cf) { }
+        public void SetMaxWidth(int maxWidth) { }
         public void SetColorFilter(Graphics.Color color, Graphics.PorterDuff.Mode mode) { }
         public void SetScaleType(ScaleType scaleType) => Scale = scaleType;
         public Content.Res.ColorStateList ImageTintList { get; set; }

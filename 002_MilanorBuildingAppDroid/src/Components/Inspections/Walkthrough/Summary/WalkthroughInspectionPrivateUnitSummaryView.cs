@@ -1,6 +1,7 @@
 using System;
 using Android.Content;
 using Android.Text.Method;
+using Android.Text.Util;
 using Android.Views;
 using Android.Widget;
 using Milanor.Building.App.Droid.Extensions;
