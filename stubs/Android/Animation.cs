@@ -87,7 +87,7 @@ namespace Android.Animation
         internal override void Run() { foreach (var a in _items) a.Start(); }
     }
 
-    public enum LayoutTransitionType { ChangeAppearing = 0, ChangeDisappearing = 1, Appearing = 2, Disappearing = 3, Changing = 4 }
+    public enum LayoutTransitionType { ChangeAppearing = 0, ChangeDisappearing = 1, Appearing = 2, Disappearing = 3, Changing = 4, ChangingAppearing = 5 }
 
     public class LayoutTransition : Java.Lang.Object
     {
@@ -103,6 +103,7 @@ namespace Android.Views.Animations
     {
         private IAnimationListener _listener;
         public long Duration { get; set; }
+        public IInterpolator Interpolator { get; set; }
         public void SetAnimationListener(IAnimationListener listener) => _listener = listener;
 
         internal void Run()
@@ -117,6 +118,23 @@ namespace Android.Views.Animations
             void OnAnimationRepeat(Animation animation);
             void OnAnimationStart(Animation animation);
         }
+    }
+
+    public interface IInterpolator { }
+
+    public class CycleInterpolator : Java.Lang.Object, IInterpolator
+    {
+        public CycleInterpolator(float cycles) { }
+    }
+
+    public class AlphaAnimation : Animation
+    {
+        public AlphaAnimation(float fromAlpha, float toAlpha) { }
+    }
+
+    public class TranslateAnimation : Animation
+    {
+        public TranslateAnimation(float fromXDelta, float toXDelta, float fromYDelta, float toYDelta) { }
     }
 
     public static class AnimationUtils

@@ -34,6 +34,9 @@ namespace Android.App
 
     public enum Result { Canceled = 0, Ok = -1, FirstUser = 1 }
 
+    [Flags]
+    public enum PopBackStackFlags { None = 0, Inclusive = 1 }
+
     public class Application : ContextWrapper
     {
         public Application() { Host.Application = this; }
@@ -326,6 +329,7 @@ namespace Android.App
         }
 
         public void SetTitle(string title) => Title = title;
+        public void SetButton(int whichButton, string text, EventHandler<DialogClickEventArgs> handler) => ButtonsByWhich[whichButton] = (text, handler);
         public void SetMessage(string message) => Message = message;
         public void SetView(View view) => View = view;
 

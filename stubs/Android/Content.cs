@@ -49,9 +49,18 @@ namespace Android.Content
 
     public enum FileCreationMode { Private = 0 }
 
+    public enum DialogButtonType { Positive = -1, Negative = -2, Neutral = -3 }
+
+    public static class DialogInterface
+    {
+        public const int ButtonPositive = -1, ButtonNegative = -2, ButtonNeutral = -3;
+    }
+
     public class ContextWrapper : Context
     {
         public ContextWrapper() { }
+        public ContextWrapper(Context baseContext) => BaseContext = baseContext;
+        public Context BaseContext { get; }
         public ContextWrapper(IntPtr handle, Runtime.JniHandleOwnership transfer) : base(handle, transfer) { }
     }
 
@@ -298,6 +307,11 @@ namespace Android.Content.PM
     /// <summary>Answers from the app's own AndroidManifest.xml in the output folder.</summary>
     public class PackageManager : Java.Lang.Object
     {
+        public const string FeatureCameraFlash = "android.hardware.camera.flash";
+
+        /// <summary>The device has no camera hardware features (no flash).</summary>
+        public bool HasSystemFeature(string name) => false;
+
         internal static readonly PackageManager Instance = new PackageManager();
         private static readonly XNamespace AndroidNs = "http://schemas.android.com/apk/res/android";
         private static XElement _manifest;
@@ -377,7 +391,32 @@ namespace Android.OS
             return true;
         }
 
-        public void RemoveCallbacksAndMessages(Java.Lang.Object token) { }
+        private readonly List<Message> _queued = new List<Message>();
+
+        public bool SendMessageDelayed(Message msg, long delayMillis)
+        {
+            lock (_queued) _queued.Add(msg);
+            System.Threading.Tasks.Task.Delay((int)Math.Max(0, delayMillis)).ContinueWith(_ => Host.Post(() =>
+            {
+                lock (_queued) if (!_queued.Remove(msg)) return;
+                msg.Callback?.Invoke();
+            }));
+            return true;
+        }
+
+        public void RemoveMessages(int what) { lock (_queued) _queued.RemoveAll(m => m.What == what); }
+    }
+
+    public sealed class Message : Java.Lang.Object
+    {
+        internal Action Callback;
+        public int What { get; set; }
+        public static Message Obtain(Handler h, Action callback) => new Message { Callback = callback };
+    }
+
+    public static class SystemClock
+    {
+        public static long UptimeMillis() => System.Environment.TickCount64;
     }
 
     public static class Build
@@ -408,9 +447,10 @@ namespace Android.OS
         }
     }
 
+    /// <summary>Shared storage lives under the data folder ($HOME/Download …).</summary>
     public static class Environment
     {
-        public static string DirectoryPictures => "Pictures";
+        public static string DirectoryDownloads => "Download";
         public static Java.IO.File GetExternalStoragePublicDirectory(string type) => new Java.IO.File(Path.Combine(Host.DataFolder, type));
     }
 }
@@ -419,8 +459,11 @@ namespace Java.IO
 {
     public class File : Lang.Object
     {
-        public File(string path) => AbsolutePath = path;
+        public File(string path) => AbsolutePath = System.IO.Path.GetFullPath(path);
+        public File(File parent, string child) : this(System.IO.Path.Combine(parent.AbsolutePath, child)) { }
         public string AbsolutePath { get; }
-        public string Path => AbsolutePath;
+        public string CanonicalPath => AbsolutePath;
+        public static char SeparatorChar => System.IO.Path.DirectorySeparatorChar;
+        public static string Separator => System.IO.Path.DirectorySeparatorChar.ToString();
     }
 }

@@ -260,3 +260,26 @@ namespace Pixolus.MeterReading
         public void DisableView() { }
     }
 }
+
+namespace Android.Media
+{
+    /// <summary>Reads the picture size from the file; the device writes no orientation tag.</summary>
+    public class ExifInterface : Java.Lang.Object
+    {
+        public const string TagImageWidth = "ImageWidth", TagImageLength = "ImageLength", TagOrientation = "Orientation";
+        private readonly (int Width, int Height)? _size;
+
+        public ExifInterface(string filename)
+        {
+            var bytes = System.IO.File.ReadAllBytes(filename);
+            _size = Graphics.BlankImage.Size(bytes, 0, bytes.Length);
+        }
+
+        public int GetAttributeInt(string tag, int defaultValue) => tag switch
+        {
+            TagImageWidth => _size?.Width ?? defaultValue,
+            TagImageLength => _size?.Height ?? defaultValue,
+            _ => defaultValue
+        };
+    }
+}

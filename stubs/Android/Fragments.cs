@@ -142,6 +142,26 @@ namespace AndroidX.Fragment.App
         public IBackStackEntry GetBackStackEntryAt(int index) => _backStack[index];
         public IList<Fragment> FragmentsList => Fragments;
 
+        private readonly List<FragmentTransaction> _pending = new List<FragmentTransaction>();
+
+        internal void Enqueue(FragmentTransaction transaction)
+        {
+            _pending.Add(transaction);
+            Host.Post(() => { if (_pending.Remove(transaction)) transaction.CommitNow(); });
+        }
+
+        public bool ExecutePendingTransactions()
+        {
+            var any = _pending.Count > 0;
+            while (_pending.Count > 0)
+            {
+                var next = _pending[0];
+                _pending.RemoveAt(0);
+                next.CommitNow();
+            }
+            return any;
+        }
+
         public void PopBackStack() => Host.Post(() => PopBackStackImmediate());
         public void PopBackStack(string name, int flags) => Host.Post(() => Pop(name, flags));
 
@@ -262,7 +282,7 @@ namespace AndroidX.Fragment.App
         public FragmentTransaction SetCustomAnimations(int enter, int exit, int popEnter, int popExit) => this;
         public FragmentTransaction SetTransition(int transit) => this;
 
-        public int Commit() { Host.Post(CommitNow); return 0; }
+        public int Commit() { _manager.Enqueue(this); return 0; }
         public int CommitAllowingStateLoss() => Commit();
         public void CommitNow() => _manager.Run(_ops.ToList(), _addToBackStack, _name);
     }

@@ -171,6 +171,7 @@ namespace Java.Util
         public static Locale Default => new Locale(System.Globalization.CultureInfo.CurrentCulture);
         public string Language => _culture.TwoLetterISOLanguageName;
         public string Country => _culture.Name.Contains('-') ? _culture.Name.Substring(_culture.Name.IndexOf('-') + 1) : "";
+        public string ToLanguageTag() => string.IsNullOrEmpty(_culture.Name) ? "und" : _culture.Name;
     }
 }
 

@@ -192,6 +192,14 @@ namespace AndroidX.RecyclerView.Widget
         }
     }
 
+    public class DefaultItemAnimator : RecyclerView.ItemAnimator { }
+
+    public class DividerItemDecoration : RecyclerView.ItemDecoration
+    {
+        public const int Horizontal = 0, Vertical = 1;
+        public DividerItemDecoration(Context context, int orientation) { }
+    }
+
     public class LinearLayoutManager : RecyclerView.LayoutManager
     {
         public LinearLayoutManager(Context context) { }

@@ -126,6 +126,8 @@ namespace Google.Android.Material.BottomNavigation
         private IOnNavigationItemSelectedListener _listener;
         public IMenu Menu { get; }
         public int SelectedItemId { get; set; }
+        public global::Android.Content.Res.ColorStateList ItemIconTintList { get; set; }
+        public global::Android.Content.Res.ColorStateList ItemTextColor { get; set; }
         public void SetOnNavigationItemSelectedListener(IOnNavigationItemSelectedListener listener) => _listener = listener;
 
         /// <summary>What tapping an item does.</summary>

@@ -200,6 +200,8 @@ namespace Android.Widget
         public int Month => DateTime.Month - 1;
         public int DayOfMonth => DateTime.Day;
         public long MinDate { get; set; }
+        public bool SpinnersShown { get; set; }
+        public bool CalendarViewShown { get; set; }
 
         public void Init(int year, int monthOfYear, int dayOfMonth, IOnDateChangedListener onDateChangedListener)
         {

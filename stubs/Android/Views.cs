@@ -66,12 +66,28 @@ namespace Android.Views
 
     public enum LayerType { None = 0, Software = 1, Hardware = 2 }
 
+    public enum DescendantFocusability { BeforeDescendants = 0x20000, AfterDescendants = 0x40000, BlockDescendants = 0x60000 }
+
+    public class ContextThemeWrapper : ContextWrapper
+    {
+        public ContextThemeWrapper(Context @base, int themeResId) : base(@base) { }
+    }
+
+    public interface IWindowManager { Display DefaultDisplay { get; } }
+
+    public class Display : Java.Lang.Object, IWindowManager
+    {
+        public Display DefaultDisplay => this;
+        public void GetSize(Graphics.Point outSize) { outSize.X = 1080; outSize.Y = 1920; }
+    }
+
     public enum MeasureSpecMode { Unspecified = 0, Exactly = 0x40000000, AtMost = unchecked((int)0x80000000) }
 
     public class WindowManagerLayoutParams : ViewGroup.LayoutParams
     {
         public WindowManagerLayoutParams() : base(MatchParent, MatchParent) { }
-        public int CopyFrom(WindowManagerLayoutParams o) { Width = o.Width; Height = o.Height; return 0; }
+        public int CopyFrom(WindowManagerLayoutParams o) { Width = o.Width; Height = o.Height; WindowAnimations = o.WindowAnimations; return 0; }
+        public int WindowAnimations { get; set; }
     }
 
     [Flags]
@@ -121,6 +137,8 @@ namespace Android.Views
         public float Alpha { get; set; } = 1f;
         public float Elevation { get; set; }
         public float TranslationX { get; set; }
+        public float PivotX { get; set; }
+        public float PivotY { get; set; }
         public float TranslationY { get; set; }
         public float Rotation { get; set; }
         public float ScaleX { get; set; } = 1f;
@@ -172,7 +190,7 @@ namespace Android.Views
         public Java.Lang.Object GetTag(int key) => _keyedTags.TryGetValue(key, out var t) ? t : null;
         private readonly Dictionary<int, Java.Lang.Object> _keyedTags = new Dictionary<int, Java.Lang.Object>();
         public void SetMinimumHeight(int minHeight) { }
-        public void SetOnFocusChangeListener(IOnFocusChangeListener listener) => _focusListener = listener;
+        public virtual IOnFocusChangeListener OnFocusChangeListener { get; set; }
 
         public virtual void RequestLayout() { }
         public virtual void Invalidate() { }
@@ -195,14 +213,13 @@ namespace Android.Views
         {
             if (HasFocus == focus) return;
             HasFocus = focus;
-            _focusListener?.OnFocusChange(this, focus);
+            OnFocusChangeListener?.OnFocusChange(this, focus);
             FocusChange?.Invoke(this, new FocusChangeEventArgs(focus));
         }
 
         internal virtual IEnumerable<View> Descendants() { yield return this; }
 
         #region listeners
-        private IOnFocusChangeListener _focusListener;
         private IOnClickListener _clickListener;
         private IOnLongClickListener _longClickListener;
         private IOnTouchListener _touchListener;
@@ -323,6 +340,7 @@ namespace Android.Views
         public bool ClipToPadding { get; set; }
         public void SetClipToPadding(bool clipToPadding) => ClipToPadding = clipToPadding;
         public void SetClipChildren(bool clipChildren) { }
+        public DescendantFocusability DescendantFocusability { get; set; } = DescendantFocusability.BeforeDescendants;
 
         public virtual void AddView(View child) => AddView(child, -1, child.LayoutParameters ?? GenerateDefaultLayoutParams());
         public virtual void AddView(View child, int index) => AddView(child, index, child.LayoutParameters ?? GenerateDefaultLayoutParams());
@@ -421,6 +439,7 @@ namespace Android.Views
     {
         public SoftInput SoftInputMode { get; private set; }
         public WindowManagerLayoutParams Attributes { get; set; } = new WindowManagerLayoutParams();
+        public IWindowManager WindowManager { get; } = new Display();
         public void SetSoftInputMode(SoftInput mode) => SoftInputMode = mode;
         public void SetBackgroundDrawableResource(int resId) { }
         public void SetLayout(int width, int height) { }
@@ -560,6 +579,7 @@ namespace Android.Views
         int ItemId { get; }
         string TitleFormatted { get; }
         Graphics.Drawables.Drawable Icon { get; }
+        ISubMenu SubMenu { get; }
         bool IsVisible { get; }
         bool IsEnabled { get; }
         bool IsChecked { get; }
@@ -574,6 +594,8 @@ namespace Android.Views
         IMenuItem SetActionView(View view);
         IMenuItem SetOnMenuItemClickListener(IMenuItemOnMenuItemClickListener menuItemClickListener);
     }
+
+    public interface ISubMenu : IMenu { }
 
     public interface IMenuItemOnMenuItemClickListener { bool OnMenuItemClick(IMenuItem item); }
 
@@ -625,6 +647,7 @@ namespace Android.Views
         public Graphics.Drawables.Drawable Icon => IconRes != 0 ? _icon ??= new Graphics.Drawables.Drawable(IconRes) : _icon;
         private Graphics.Drawables.Drawable _icon;
         public View ActionView { get; private set; }
+        public ISubMenu SubMenu => null;
         public ShowAsAction ShowAsAction { get; private set; }
 
         public IMenuItem SetTitle(string title) { Title = title; return this; }
@@ -680,7 +703,11 @@ namespace Android.Views.InputMethods
     {
         public bool HideSoftInputFromWindow(IBinder windowToken, HideSoftInputFlags flags) => true;
         public bool ShowSoftInput(View view, ShowFlags flags) => true;
+        public bool IsAcceptingText => false;
+        public void ToggleSoftInput(ShowFlags showFlags, HideSoftInputFlags hideFlags) { }
     }
 
     public interface IBinder { }
+
+    public enum ImeAction { Unspecified = 0, None = 1, Go = 2, Search = 3, Send = 4, Next = 5, Done = 6 }
 }

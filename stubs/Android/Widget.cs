@@ -34,6 +34,13 @@ namespace Android.Text
         public override string ToString() => _text;
     }
 
+    /// <summary>Keeps a text no longer than Max characters.</summary>
+    public class InputFilterLengthFilter : Java.Lang.Object, Widget.IInputFilter
+    {
+        public InputFilterLengthFilter(int max) => Max = max;
+        public int Max { get; }
+    }
+
     public interface ITextWatcher
     {
         void AfterTextChanged(IEditable s);
@@ -84,6 +91,7 @@ namespace Android.Widget
             set
             {
                 value ??= "";
+                foreach (var f in Filters.OfType<InputFilterLengthFilter>()) if (value.Length > f.Max) value = value.Substring(0, f.Max);
                 var old = _text;
                 var wrapped = new Editable(old);
                 BeforeTextChanged?.Invoke(this, new TextChangedEventArgs(old, 0, old.Length, value.Length));
@@ -119,6 +127,7 @@ namespace Android.Widget
 
         public string Hint { get; set; }
         public InputTypes InputType { get; set; }
+        public Views.InputMethods.ImeAction ImeOptions { get; set; }
         public string Error { get; set; }
         public GravityFlags Gravity { get; set; }
         public float TextSize { get; set; } = 14f;
@@ -149,6 +158,7 @@ namespace Android.Widget
     }
 
     public interface IInputFilter { }
+
 
     public class EditText : TextView
     {
