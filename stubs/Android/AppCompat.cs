@@ -64,8 +64,8 @@ namespace AndroidX.AppCompat.Widget
         public new class LayoutParams : MarginLayoutParams
         {
             public LayoutParams(int width, int height) : base(width, height) { }
-            public LayoutParams(int width, int height, GravityFlags gravity) : base(width, height) => Gravity = gravity;
-            public GravityFlags Gravity { get; set; }
+            public LayoutParams(int width, int height, GravityFlags gravity) : base(width, height) => Gravity = (int)gravity;
+            public int Gravity { get; set; }
         }
     }
 

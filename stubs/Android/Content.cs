@@ -457,10 +457,27 @@ namespace Android.OS
 
 namespace Java.IO
 {
+    using System.IO;
+
     public class File : Lang.Object
     {
         public File(string path) => AbsolutePath = System.IO.Path.GetFullPath(path);
-        public File(File parent, string child) : this(System.IO.Path.Combine(parent.AbsolutePath, child)) { }
+        public File(string parent, string child) : this(System.IO.Path.Combine(parent, child)) { }
+        public bool Exists() => System.IO.File.Exists(AbsolutePath) || Directory.Exists(AbsolutePath);
+        public bool Delete()
+        {
+            if (!System.IO.File.Exists(AbsolutePath)) return false;
+            System.IO.File.Delete(AbsolutePath);
+            return true;
+        }
+
+        public bool CreateNewFile()
+        {
+            if (Exists()) return false;
+            Directory.CreateDirectory(System.IO.Path.GetDirectoryName(AbsolutePath));
+            System.IO.File.Create(AbsolutePath).Dispose();
+            return true;
+        }
         public string AbsolutePath { get; }
         public string CanonicalPath => AbsolutePath;
         public static char SeparatorChar => System.IO.Path.DirectorySeparatorChar;

@@ -30,6 +30,7 @@ namespace AndroidX.Fragment.App
         public bool IsVisible => IsAdded && View != null && View.IsShown;
         public bool IsResumed => Resumed_;
         public bool HasOptionsMenu { get; private set; }
+        public bool RetainInstance { get; set; }
         public Android.Content.Res.Resources Resources => Android.Content.Res.Resources.Instance;
         public LayoutInflater LayoutInflater => new LayoutInflater(Context);
         public FragmentManager FragmentManager => Manager;

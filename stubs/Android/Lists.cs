@@ -166,6 +166,7 @@ namespace AndroidX.RecyclerView.Widget
         {
             public virtual void OnLayoutChildren(Recycler recycler, State state) { }
             public virtual bool CanScrollVertically() => true;
+            public virtual bool SupportsPredictiveItemAnimations() => false;
         }
 
         public class Recycler : Java.Lang.Object { }
@@ -174,7 +175,8 @@ namespace AndroidX.RecyclerView.Widget
 
         public abstract class ItemDecoration : Java.Lang.Object
         {
-            public virtual void OnDraw(Android.Graphics.Canvas c, RecyclerView parent, State state) { }
+            public virtual void OnDraw(Android.Graphics.Canvas c, RecyclerView parent, State state) => OnDraw(c, parent);
+            public virtual void OnDraw(Android.Graphics.Canvas c, RecyclerView parent) { }
             public virtual void GetItemOffsets(Android.Graphics.Rect outRect, View view, RecyclerView parent, State state) { }
         }
 
@@ -214,6 +216,7 @@ namespace AndroidX.RecyclerView.Widget
     public class GridLayoutManager : LinearLayoutManager
     {
         public GridLayoutManager(Context context, int spanCount) : base(context) => SpanCount = spanCount;
+        public GridLayoutManager(Context context, int spanCount, int orientation, bool reverseLayout) : base(context, orientation, reverseLayout) => SpanCount = spanCount;
         public int SpanCount { get; set; }
     }
 
@@ -224,6 +227,7 @@ namespace AndroidX.RecyclerView.Widget
         private readonly Callback _callback;
         public ItemTouchHelper(Callback callback) => _callback = callback;
         public void AttachToRecyclerView(RecyclerView recyclerView) { }
+        public void StartDrag(RecyclerView.ViewHolder viewHolder) { }
 
         public abstract class Callback : Java.Lang.Object
         {

@@ -87,6 +87,7 @@ namespace Google.Android.Material.TextField
         public bool ErrorEnabled { get; set; }
         public bool HintEnabled { get; set; } = true;
         public bool HintAnimationEnabled { get; set; }
+        public global::Android.Content.Res.ColorStateList DefaultHintTextColor { get; set; }
         public void SetHintTextAppearance(int resId) { }
 
         public override void AddView(View child, int index, ViewGroup.LayoutParams @params)

@@ -96,7 +96,7 @@ namespace Android.Views
     [Flags]
     public enum GravityFlags { NoGravity = 0, Center = 0x11, CenterVertical = 0x10, CenterHorizontal = 1, Left = 3, Right = 5, Top = 0x30, Bottom = 0x50, Start = 0x800003, End = 0x800005, FillHorizontal = 7 }
 
-    public interface IViewParent { }
+    public interface IViewParent { IViewParent Parent { get; } }
 
     public class View : Java.Lang.Object
     {
@@ -148,6 +148,11 @@ namespace Android.Views
         public IViewParent Parent { get; internal set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
         public Graphics.Drawables.Drawable Background { get; set; }
+        public int Left { get; private set; }
+        public int Top { get; private set; }
+        public int Right => Left + Width;
+        public int Bottom => Top + Height;
+        public bool LongClickable { get; set; }
         public int Width { get; protected set; }
         public int Height { get; protected set; }
         public int MeasuredWidth => Width;
@@ -314,6 +319,7 @@ namespace Android.Views
         protected virtual void OnDetachedFromWindow() { }
         protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec) { }
         protected virtual void OnSizeChanged(int w, int h, int oldw, int oldh) { }
+        protected virtual void OnConfigurationChanged(Configuration newConfig) { }
         protected virtual void OnDraw(Graphics.Canvas canvas) { }
         public virtual void Draw(Graphics.Canvas canvas) => OnDraw(canvas);
         protected void SetMeasuredDimension(int measuredWidth, int measuredHeight) { Width = measuredWidth; Height = measuredHeight; }
@@ -442,6 +448,7 @@ namespace Android.Views
         public IWindowManager WindowManager { get; } = new Display();
         public void SetSoftInputMode(SoftInput mode) => SoftInputMode = mode;
         public void SetBackgroundDrawableResource(int resId) { }
+        public void SetGravity(GravityFlags gravity) { }
         public void SetLayout(int width, int height) { }
         public void SetBackgroundDrawable(Graphics.Drawables.Drawable drawable) { }
     }

@@ -234,6 +234,9 @@ namespace Android.Widget
 
     public class Switch : CompoundButton
     {
+        public bool ShowText { get; set; }
+        public string TextOn { get; set; }
+        public string TextOff { get; set; }
         public Switch(Context context) : base(context) { }
         public Switch(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
@@ -375,6 +378,8 @@ namespace Android.Widget
         private Toast(string text) => _text = text;
         public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(text);
         public static Toast MakeText(Context context, int resId, ToastLength duration) => new Toast(context.GetString(resId));
+        public void Cancel() { }
+
         public void Show()
         {
             Host.Toasts.Add(_text);
