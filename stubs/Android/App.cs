@@ -108,6 +108,9 @@ namespace Android.App
         internal void ActivityResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
 
         public void InvalidateOptionsMenu() => _optionsMenu = null;
+
+        /// <summary>Ends this instance and starts a new one of the same activity with the same intent, in its place.</summary>
+        public void Recreate() => Host.Post(() => ActivityStack.Recreate(this));
         public View CurrentFocus => ContentView?.Descendants().FirstOrDefault(v => v.HasFocus);
         public void OverridePendingTransition(int enterAnim, int exitAnim) { }
 
@@ -207,6 +210,23 @@ namespace Android.App
                 previous.Stop();
                 if (previous.GetType().GetCustomAttribute<ActivityAttribute>()?.NoHistory == true) previous.Finish();
             }
+        }
+
+        internal static void Recreate(Activity old)
+        {
+            var index = Host.Activities.IndexOf(old);
+            if (index < 0) return;
+            old.Pause();
+            old.Stop();
+            old.Destroy();
+            var fresh = (Activity)Host.CreateObject(old.GetType());
+            fresh.Intent = old.Intent;
+            fresh.Caller = old.Caller;
+            fresh.RequestCode = old.RequestCode;
+            Host.Activities[index] = fresh;
+            fresh.Create(null);
+            fresh.Start();
+            if (fresh == Host.TopActivity) fresh.Resume();
         }
 
         internal static void Remove(Activity activity)

@@ -28,6 +28,7 @@ namespace Android.Content
         public virtual ContentResolver ContentResolver => ContentResolver.Instance;
 
         public string GetString(int resId) => Resources.GetString(resId);
+        public Graphics.Drawables.Drawable GetDrawable(int id) => Resources.GetDrawable(id);
 
         public virtual void StartActivity(Intent intent) => ActivityStack.Start(intent, null, -1);
         public void StartActivity(Type type) => StartActivity(new Intent(this, type));

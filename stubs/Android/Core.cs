@@ -57,6 +57,9 @@ namespace AndroidX.CardView.Widget
         public CardView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
         public float Radius { get; set; }
         public float CardElevation { get; set; }
+        public float MaxCardElevation { get; set; }
+        public bool PreventCornerOverlap { get; set; }
+        public bool UseCompatPadding { get; set; }
         public void SetCardBackgroundColor(Android.Graphics.Color color) { }
     }
 }

@@ -27,6 +27,7 @@ namespace AndroidX.Fragment.App
         public View View { get; private set; }
         public bool IsAdded => Manager != null && !IsRemoving;
         public bool IsRemoving { get; internal set; }
+        public bool IsDetached => false;
         public bool IsVisible => IsAdded && View != null && View.IsShown;
         public bool IsResumed => Resumed_;
         public bool HasOptionsMenu { get; private set; }

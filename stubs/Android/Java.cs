@@ -72,7 +72,11 @@ namespace Java.Lang
         public String(string value) : base(value) { }
     }
 
-    public sealed class Integer : Boxed<int> { public Integer(int value) : base(value) { } }
+    public sealed class Integer : Boxed<int>
+    {
+        public Integer(int value) : base(value) { }
+        public static Integer ValueOf(int i) => new Integer(i);
+    }
     public sealed class Long : Boxed<long> { public Long(long value) : base(value) { } }
     public sealed class Float : Boxed<float> { public Float(float value) : base(value) { } }
     public sealed class Double : Boxed<double> { public Double(double value) : base(value) { } }

@@ -66,6 +66,8 @@ namespace Android.Views
 
     public enum LayerType { None = 0, Software = 1, Hardware = 2 }
 
+    public enum TextAlignment { Inherit = 0, Gravity = 1, TextStart = 2, TextEnd = 3, Center = 4, ViewStart = 5, ViewEnd = 6 }
+
     public enum DescendantFocusability { BeforeDescendants = 0x20000, AfterDescendants = 0x40000, BlockDescendants = 0x60000 }
 
     public class ContextThemeWrapper : ContextWrapper
@@ -138,6 +140,7 @@ namespace Android.Views
         public float Elevation { get; set; }
         public float TranslationX { get; set; }
         public float PivotX { get; set; }
+        public TextAlignment TextAlignment { get; set; }
         public float PivotY { get; set; }
         public float TranslationY { get; set; }
         public float Rotation { get; set; }
@@ -584,6 +587,7 @@ namespace Android.Views
     public interface IMenuItem
     {
         int ItemId { get; }
+        int GroupId { get; }
         string TitleFormatted { get; }
         Graphics.Drawables.Drawable Icon { get; }
         ISubMenu SubMenu { get; }
@@ -616,7 +620,7 @@ namespace Android.Views
 
         public IMenuItem Add(int groupId, int itemId, int order, string title)
         {
-            var item = new MenuItem(this, itemId, order) { Title = title };
+            var item = new MenuItem(this, groupId, itemId, order) { Title = title };
             var at = Items.FindIndex(i => i.Order > order);
             if (at < 0) Items.Add(item); else Items.Insert(at, item);
             Changed?.Invoke();
@@ -640,7 +644,8 @@ namespace Android.Views
     public class MenuItem : Java.Lang.Object, IMenuItem
     {
         private readonly Menu _menu;
-        internal MenuItem(Menu menu, int id, int order) { _menu = menu; ItemId = id; Order = order; }
+        internal MenuItem(Menu menu, int groupId, int id, int order) { _menu = menu; GroupId = groupId; ItemId = id; Order = order; }
+        public int GroupId { get; }
         internal int Order;
         internal IMenuItemOnMenuItemClickListener ClickListener;
         public int ItemId { get; }
