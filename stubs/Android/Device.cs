@@ -263,6 +263,8 @@ namespace Pixolus.MeterReading
 
 namespace Android.Media
 {
+    public enum Orientation { Undefined = 0, Normal = 1, Rotate180 = 3, Rotate90 = 6, Rotate270 = 8 }
+
     /// <summary>Reads the picture size from the file; the device writes no orientation tag.</summary>
     public class ExifInterface : Java.Lang.Object
     {

@@ -5,7 +5,6 @@ using Milanor.Building.App.Droid.Extensions;
 using Android.Widget;
 using Android.Views;
 using Milanor.Building.Common.Translations;
-using Android.Content.Res;
 using Milanor.Building.App.Droid.Assets;
 using Milanor.Common.Culture.Extensions;
 

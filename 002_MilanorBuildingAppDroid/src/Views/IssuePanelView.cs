@@ -5,7 +5,6 @@ using Android.Views;
 using Android.Util;
 using Milanor.Building.App.Droid.Extensions;
 using AndroidX.ConstraintLayout.Widget;
-using Android.Content.Res;
 
 namespace Milanor.Building.App.Droid.Views
 {

@@ -1,5 +1,4 @@
 using Android.Content;
-using Android.Content.Res;
 using Android.Graphics;
 using Android.Runtime;
 using Android.Util;

@@ -8,7 +8,6 @@ using Android.Views;
 using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.App.Droid.Helpers;
 using Android.Widget;
-using Android.Content.Res;
 using Milanor.Building.Common.Extensions;
 
 namespace Milanor.Building.App.Droid.Views
