@@ -37,7 +37,6 @@ namespace AndroidX.RecyclerView.Widget
         public void SetItemAnimator(ItemAnimator animator) { }
         public bool HasFixedSize { get; set; }
         public void SetHasFixedSize(bool hasFixedSize) => HasFixedSize = hasFixedSize;
-        public bool NestedScrollingEnabled { get; set; }
 
         public Adapter GetAdapter() => _adapter;
 

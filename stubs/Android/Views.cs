@@ -140,6 +140,7 @@ namespace Android.Views
         public float Elevation { get; set; }
         public float TranslationX { get; set; }
         public float PivotX { get; set; }
+        public bool NestedScrollingEnabled { get; set; }
         public TextAlignment TextAlignment { get; set; }
         public float PivotY { get; set; }
         public float TranslationY { get; set; }
@@ -251,6 +252,9 @@ namespace Android.Views
             if (Click != null) { Click(this, EventArgs.Empty); handled = true; }
             return handled;
         }
+
+        /// <summary>Calls the click listener directly, as PerformClick does without its side effects.</summary>
+        public bool CallOnClick() => PerformClick();
 
         public virtual bool PerformLongClick()
         {

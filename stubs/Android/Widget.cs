@@ -310,6 +310,7 @@ namespace Android.Widget
 
         public Orientation Orientation { get; set; }
         public float WeightSum { get; set; }
+        public int DividerPadding { get; set; }
         public void SetGravity(GravityFlags gravity) { }
         public void SetHorizontalGravity(GravityFlags horizontalGravity) { }
 
