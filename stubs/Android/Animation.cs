@@ -45,16 +45,13 @@ namespace Android.Animation
 
     public class ValueAnimator : Animator
     {
-        private readonly List<IAnimatorUpdateListener> _updates = new List<IAnimatorUpdateListener>();
         internal object[] Values = new object[0];
         public Java.Lang.Object AnimatedValue { get; private set; }
-        public void AddUpdateListener(IAnimatorUpdateListener listener) => _updates.Add(listener);
 
         internal override void Run()
         {
             var last = Values.LastOrDefault();
             AnimatedValue = last switch { int i => i, float f => f, _ => null };
-            foreach (var l in _updates.ToList()) l.OnAnimationUpdate(this);
         }
 
         public interface IAnimatorUpdateListener { void OnAnimationUpdate(ValueAnimator animation); }
@@ -83,7 +80,6 @@ namespace Android.Animation
     {
         private Animator[] _items = new Animator[0];
         public void PlayTogether(params Animator[] items) => _items = items;
-        public void PlaySequentially(params Animator[] items) => _items = items;
         internal override void Run() { foreach (var a in _items) a.Start(); }
     }
 

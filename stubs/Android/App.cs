@@ -275,7 +275,6 @@ namespace Android.App
         internal View Shown => ContentView ?? (this as AlertDialogBase)?.View;
         public void SetContentView(int layoutResID) => ContentView = new LayoutInflater(Context).Inflate(layoutResID, null);
         public void SetCancelable(bool flag) => Cancelable = flag;
-        public void SetCanceledOnTouchOutside(bool cancel) { }
         public void SetOnShowListener(IDialogInterfaceOnShowListener listener) => ShowListener = listener;
         public void SetOnDismissListener(IDialogInterfaceOnDismissListener listener) => DismissListener = listener;
         public void SetOnCancelListener(IDialogInterfaceOnCancelListener listener) => CancelListener = listener;

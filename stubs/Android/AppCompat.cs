@@ -28,7 +28,6 @@ namespace AndroidX.AppCompat.Widget
         public void SetNavigationIcon(int resId) { }
         public void SetTitleTextColor(Android.Graphics.Color color) { }
         public void SetSubtitleTextColor(Android.Graphics.Color color) { }
-        public void InflateMenu(int resId) => new MenuInflater(Context).Inflate(resId, Menu);
 
         /// <summary>What tapping an item of the toolbar's menu does.</summary>
         public bool SelectMenuItem(IMenuItem item)

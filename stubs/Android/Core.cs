@@ -42,9 +42,8 @@ namespace AndroidX.Core.Widget
 
     public static class TextViewCompat
     {
-        public const int AutoSizeTextTypeNone = 0, AutoSizeTextTypeUniform = 1;
         public static void SetAutoSizeTextTypeUniformWithConfiguration(TextView textView, int autoSizeMinTextSize, int autoSizeMaxTextSize, int autoSizeStepGranularity, int unit) { }
-        public static int GetAutoSizeTextType(TextView textView) => AutoSizeTextTypeNone;
+        public static int GetAutoSizeTextType(TextView textView) => (int)AutoSizeTextType.None;
     }
 }
 
@@ -142,8 +141,6 @@ namespace Android.Views
     {
         protected OrientationEventListener(Context context) { }
         public abstract void OnOrientationChanged(int orientation);
-        public void Enable() { }
-        public void Disable() { }
     }
 }
 

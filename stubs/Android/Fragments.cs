@@ -23,13 +23,11 @@ namespace AndroidX.Fragment.App
         public string Tag { get; internal set; }
         public FragmentActivity Activity => Manager?.Activity;
         public Context Context => Manager?.Activity;
-        public Fragment ParentFragment => Manager?.Parent;
         public View View { get; private set; }
         public bool IsAdded => Manager != null && !IsRemoving;
         public bool IsRemoving { get; internal set; }
         public bool IsDetached => false;
         public bool IsVisible => IsAdded && View != null && View.IsShown;
-        public bool IsResumed => Resumed_;
         public bool HasOptionsMenu { get; private set; }
         public bool RetainInstance { get; set; }
         public Android.Content.Res.Resources Resources => Android.Content.Res.Resources.Instance;
@@ -39,12 +37,10 @@ namespace AndroidX.Fragment.App
         public FragmentManager ChildFragmentManager => Children ??= new FragmentManager(Activity, this);
         public int Id => ContainerId;
 
-        public FragmentActivity RequireActivity() => Activity ?? throw new Java.Lang.IllegalStateException($"Fragment {this} not attached to an activity.");
-        public Context RequireContext() => RequireActivity();
         public string GetString(int resId) => Resources.GetString(resId);
         public void SetHasOptionsMenu(bool hasMenu) { HasOptionsMenu = hasMenu; Activity?.InvalidateOptionsMenu(); }
-        public void StartActivity(Intent intent) => RequireActivity().StartActivity(intent);
-        public void StartActivityForResult(Intent intent, int requestCode) => RequireActivity().StartActivityForResult(intent, requestCode);
+        public void StartActivity(Intent intent) => Activity.StartActivity(intent);
+        public void StartActivityForResult(Intent intent, int requestCode) => Activity.StartActivityForResult(intent, requestCode);
         public void RequestPermissions(string[] permissions, int requestCode) =>
             Host.Post(() => OnRequestPermissionsResult(requestCode, permissions, permissions.Select(_ => Android.Content.PM.Permission.Granted).ToArray()));
 
@@ -139,10 +135,8 @@ namespace AndroidX.Fragment.App
 
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
         public Fragment FindFragmentByTag(string tag) => Fragments.LastOrDefault(f => f.Tag == tag);
-        public Fragment FindFragmentById(int id) => Fragments.LastOrDefault(f => f.ContainerId == id);
         public int BackStackEntryCount => _backStack.Count;
         public IBackStackEntry GetBackStackEntryAt(int index) => _backStack[index];
-        public IList<Fragment> FragmentsList => Fragments;
 
         private readonly List<FragmentTransaction> _pending = new List<FragmentTransaction>();
 
@@ -270,8 +264,6 @@ namespace AndroidX.Fragment.App
         internal FragmentTransaction(FragmentManager manager) => _manager = manager;
 
         public const int TransitFragmentFade = 4099;
-        public const int TransitFragmentOpen = 4097;
-        public const int TransitFragmentClose = 8194;
 
         public FragmentTransaction Add(int containerViewId, Fragment fragment) => Add(containerViewId, fragment, null);
         public FragmentTransaction Add(int containerViewId, Fragment fragment, string tag) { _ops.Add((FragmentManager.Op.Add, containerViewId, fragment, tag, false)); return this; }
@@ -285,7 +277,6 @@ namespace AndroidX.Fragment.App
         public FragmentTransaction SetTransition(int transit) => this;
 
         public int Commit() { _manager.Enqueue(this); return 0; }
-        public int CommitAllowingStateLoss() => Commit();
         public void CommitNow() => _manager.Run(_ops.ToList(), _addToBackStack, _name);
     }
 
@@ -356,7 +347,6 @@ namespace AndroidX.Fragment.App
             _dismissing = false;
         }
 
-        public void DismissAllowingStateLoss() => Dismiss();
 
         internal override View CreateView(ViewGroup container)
         {
@@ -380,7 +370,6 @@ namespace AndroidX.AppCompat.App
 
         public ActionBar SupportActionBar { get; private set; }
         public void SetSupportActionBar(Widget.Toolbar toolbar) => SupportActionBar = toolbar == null ? null : new ActionBar(toolbar);
-        public virtual bool OnSupportNavigateUp() { OnBackPressed(); return true; }
     }
 
     public class ActionBar : Java.Lang.Object
@@ -389,9 +378,7 @@ namespace AndroidX.AppCompat.App
         internal ActionBar(Widget.Toolbar toolbar) => _toolbar = toolbar;
         public string Title { get => _toolbar.Title; set => _toolbar.Title = value; }
         public string Subtitle { get => _toolbar.Subtitle; set => _toolbar.Subtitle = value; }
-        public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) { }
         public void SetDisplayShowTitleEnabled(bool showTitle) { }
-        public void SetHomeAsUpIndicator(int resId) { }
     }
 
     public class AlertDialog : AlertDialogBase

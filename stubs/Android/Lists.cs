@@ -25,7 +25,6 @@ namespace AndroidX.RecyclerView.Widget
         private readonly List<ItemDecoration> _decorations = new List<ItemDecoration>();
         private readonly List<OnScrollListener> _scrollListeners = new List<OnScrollListener>();
 
-        public LayoutManager GetLayoutManager() => _layoutManager;
         private LayoutManager _layoutManager;
         public void SetLayoutManager(LayoutManager layout)
         {
@@ -33,10 +32,7 @@ namespace AndroidX.RecyclerView.Widget
             if (layout is LinearLayoutManager linear) linear.Owner = this;
             ScheduleRebuild();
         }
-        public ItemAnimator GetItemAnimator() => null;
         public void SetItemAnimator(ItemAnimator animator) { }
-        public bool HasFixedSize { get; set; }
-        public void SetHasFixedSize(bool hasFixedSize) => HasFixedSize = hasFixedSize;
 
         public Adapter GetAdapter() => _adapter;
 
@@ -54,14 +50,10 @@ namespace AndroidX.RecyclerView.Widget
         public void RemoveItemDecoration(ItemDecoration decor) => _decorations.Remove(decor);
         public void AddOnScrollListener(OnScrollListener listener) => _scrollListeners.Add(listener);
         public void RemoveOnScrollListener(OnScrollListener listener) => _scrollListeners.Remove(listener);
-        public void ScrollToPosition(int position) { }
         public void SmoothScrollToPosition(int position) { }
         public int ComputeVerticalScrollRange() => 0;
         public int ComputeVerticalScrollOffset() => 0;
 
-        public ViewHolder FindViewHolderForAdapterPosition(int position) => _holders.FirstOrDefault(h => h.Position == position);
-        public ViewHolder GetChildViewHolder(View child) => _holders.FirstOrDefault(h => h.ItemView == child);
-        public int GetChildAdapterPosition(View child) => GetChildViewHolder(child)?.Position ?? NoPosition;
 
         /// <summary>The rows as the host numbers them: one view per adapter item, in order.</summary>
         public IReadOnlyList<View> Rows => _holders.Select(h => h.ItemView).ToList();
@@ -114,10 +106,8 @@ namespace AndroidX.RecyclerView.Widget
             public virtual long GetItemId(int position) => NoPosition;
             public bool HasStableIds { get; set; }
             public virtual void OnViewDetachedFromWindow(Java.Lang.Object holder) { }
-            public virtual void OnAttachedToRecyclerView(RecyclerView recyclerView) { }
 
             public void RegisterAdapterDataObserver(AdapterDataObserver observer) => _dataObservers.Add(observer);
-            public void UnregisterAdapterDataObserver(AdapterDataObserver observer) => _dataObservers.Remove(observer);
 
             private void Changed(Action<AdapterDataObserver> tell)
             {
@@ -133,7 +123,6 @@ namespace AndroidX.RecyclerView.Widget
             public void NotifyItemRangeInserted(int positionStart, int itemCount) => Changed(o => o.OnItemRangeInserted(positionStart, itemCount));
             public void NotifyItemRemoved(int position) => Changed(o => o.OnItemRangeRemoved(position, 1));
             public void NotifyItemRangeRemoved(int positionStart, int itemCount) => Changed(o => o.OnItemRangeRemoved(positionStart, itemCount));
-            public void NotifyItemMoved(int fromPosition, int toPosition) => Changed(o => o.OnChanged());
         }
 
         public abstract class AdapterDataObserver : Java.Lang.Object
@@ -154,17 +143,11 @@ namespace AndroidX.RecyclerView.Widget
             public View ItemView { get; }
             public int ItemViewType { get; internal set; }
             public int AdapterPosition => Owner != null ? Position : NoPosition;
-            public int LayoutPosition => Position;
-            public int BindingAdapterPosition => AdapterPosition;
-            public int AbsoluteAdapterPosition => AdapterPosition;
-            public bool IsRecyclable { get; set; } = true;
-            public void SetIsRecyclable(bool recyclable) => IsRecyclable = recyclable;
         }
 
         public abstract class LayoutManager : Java.Lang.Object
         {
             public virtual void OnLayoutChildren(Recycler recycler, State state) { }
-            public virtual bool CanScrollVertically() => true;
             public virtual bool SupportsPredictiveItemAnimations() => false;
         }
 
@@ -182,7 +165,6 @@ namespace AndroidX.RecyclerView.Widget
         public abstract class OnScrollListener : Java.Lang.Object
         {
             public virtual void OnScrolled(RecyclerView recyclerView, int dx, int dy) { }
-            public virtual void OnScrollStateChanged(RecyclerView recyclerView, int newState) { }
         }
 
         internal override ViewGroup.LayoutParams GenerateLayoutParams(int width, int height) => new LayoutParams(width, height);
@@ -233,8 +215,6 @@ namespace AndroidX.RecyclerView.Widget
             public abstract int GetMovementFlags(RecyclerView recyclerView, RecyclerView.ViewHolder viewHolder);
             public abstract bool OnMove(RecyclerView recyclerView, RecyclerView.ViewHolder viewHolder, RecyclerView.ViewHolder target);
             public abstract void OnSwiped(RecyclerView.ViewHolder viewHolder, int direction);
-            public virtual bool IsLongPressDragEnabled => true;
-            public virtual bool IsItemViewSwipeEnabled => true;
             public static int MakeMovementFlags(int dragFlags, int swipeFlags) => dragFlags << 16 | swipeFlags;
         }
     }
@@ -274,7 +254,6 @@ namespace AndroidX.ViewPager.Widget
             set => SetCurrentItem(value, true);
         }
 
-        public int OffscreenPageLimit { get; set; } = 1;
 
         public void SetCurrentItem(int item, bool smoothScroll)
         {
@@ -284,7 +263,6 @@ namespace AndroidX.ViewPager.Widget
         }
 
         public void AddOnPageChangeListener(IOnPageChangeListener listener) => _listeners.Add(listener);
-        public void RemoveOnPageChangeListener(IOnPageChangeListener listener) => _listeners.Remove(listener);
 
         internal void Populate()
         {
@@ -317,7 +295,6 @@ namespace AndroidX.ViewPager.Widget
         public virtual Java.Lang.Object InstantiateItem(ViewGroup container, int position) => throw new NotSupportedException("Required method instantiateItem was not overridden");
         public virtual void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object) { }
         public virtual int GetItemPosition(Java.Lang.Object @object) => PositionUnchanged;
-        public virtual Java.Lang.ICharSequence GetPageTitleFormatted(int position) => null;
         public void NotifyDataSetChanged() { foreach (var p in Pagers.ToList()) p.Populate(); }
     }
 }

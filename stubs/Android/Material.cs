@@ -31,9 +31,7 @@ namespace Google.Android.Material.Tabs
             if (setSelected) Select(tab);
         }
 
-        public void RemoveAllTabs() { _tabs.Clear(); _selected = null; }
         public void AddOnTabSelectedListener(IOnTabSelectedListener listener) => _listeners.Add(listener);
-        public void RemoveOnTabSelectedListener(IOnTabSelectedListener listener) => _listeners.Remove(listener);
 
         internal void Select(Tab tab)
         {
@@ -55,7 +53,6 @@ namespace Google.Android.Material.Tabs
             public Java.Lang.Object Tag { get; private set; }
             public View CustomView { get; private set; }
             public int Position => _parent._tabs.IndexOf(this);
-            public bool IsSelected => _parent._selected == this;
             public Tab SetText(string text) { Text = text; return this; }
             public Tab SetTag(Java.Lang.Object tag) { Tag = tag; return this; }
             public Tab SetIcon(int resId) => this;
@@ -84,8 +81,6 @@ namespace Google.Android.Material.TextField
         public EditText EditText => Children.OfType<EditText>().FirstOrDefault();
         public string Hint { get; set; }
         public string Error { get; set; }
-        public bool ErrorEnabled { get; set; }
-        public bool HintEnabled { get; set; } = true;
         public bool HintAnimationEnabled { get; set; }
         public global::Android.Content.Res.ColorStateList DefaultHintTextColor { get; set; }
         public void SetHintTextAppearance(int resId) { }

@@ -11,7 +11,6 @@ namespace Android.Net
         public static Uri Parse(string uriString) => new Uri(uriString);
         public static Uri FromFile(Java.IO.File file) => new Uri("file://" + file.AbsolutePath);
         public static Uri FromParts(string scheme, string ssp, string fragment) => new Uri(scheme + ":" + ssp + (fragment != null ? "#" + fragment : ""));
-        public string Scheme => _uri.Contains(':') ? _uri.Substring(0, _uri.IndexOf(':')) : null;
         public string Path => _uri.StartsWith("file://") ? _uri.Substring(7) : new System.Uri(_uri).AbsolutePath;
         public override string ToString() => _uri;
     }
@@ -24,7 +23,6 @@ namespace Android.Net
 
     public class NetworkInfo : Java.Lang.Object
     {
-        public bool IsConnected => true;
         public bool IsAvailable => true;
         public bool IsConnectedOrConnecting => true;
         public ConnectivityType Type => ConnectivityType.Wifi;

@@ -157,7 +157,6 @@ namespace Android.Widget
 
         public int SelectedItemPosition => _selected;
         public View SelectedView => ChildCount > 0 ? GetChildAt(0) : null;
-        public Java.Lang.Object SelectedItem => _selected >= 0 ? _adapter.GetItem(_selected) : null;
         public int Count => _adapter?.Count ?? 0;
 
         /// <summary>The drop-down's rows as the host lists them.</summary>

@@ -145,10 +145,7 @@ namespace Android.Views
         public float PivotY { get; set; }
         public float TranslationY { get; set; }
         public float Rotation { get; set; }
-        public float ScaleX { get; set; } = 1f;
-        public float ScaleY { get; set; } = 1f;
         public Java.Lang.Object Tag { get; set; }
-        public string ContentDescription { get; set; }
         public IViewParent Parent { get; internal set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
         public Graphics.Drawables.Drawable Background { get; set; }
@@ -196,7 +193,6 @@ namespace Android.Views
         public virtual void SetBackgroundResource(int resid) => Background = new Graphics.Drawables.Drawable(resid);
         public void SetBackgroundDrawable(Graphics.Drawables.Drawable background) => Background = background;
         public void SetTag(int key, Java.Lang.Object tag) => _keyedTags[key] = tag;
-        public Java.Lang.Object GetTag(int key) => _keyedTags.TryGetValue(key, out var t) ? t : null;
         private readonly Dictionary<int, Java.Lang.Object> _keyedTags = new Dictionary<int, Java.Lang.Object>();
         public void SetMinimumHeight(int minHeight) { }
         public virtual IOnFocusChangeListener OnFocusChangeListener { get; set; }
@@ -348,7 +344,6 @@ namespace Android.Views
 
         public int ChildCount => _children.Count;
         public View GetChildAt(int index) => index >= 0 && index < _children.Count ? _children[index] : null;
-        public int IndexOfChild(View child) => _children.IndexOf(child);
         public Animation.LayoutTransition LayoutTransition { get; set; }
         public bool ClipToPadding { get; set; }
         public void SetClipToPadding(bool clipToPadding) => ClipToPadding = clipToPadding;
@@ -376,7 +371,6 @@ namespace Android.Views
             if (view.IsAttachedToWindow) view.Attach(false);
         }
 
-        public void RemoveViewAt(int index) => RemoveView(_children[index]);
         public virtual void RemoveAllViews() { foreach (var child in _children.ToList()) RemoveView(child); }
         public void RemoveAllViewsInLayout() => RemoveAllViews();
 
@@ -442,8 +436,6 @@ namespace Android.Views
         public float GetY() => _y;
         public float GetX(int pointerIndex) => _x;
         public float GetY(int pointerIndex) => _y;
-        public float RawX => _x;
-        public float RawY => _y;
         public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState) => new MotionEvent(action, x, y);
         public void Recycle() { }
     }
@@ -718,7 +710,6 @@ namespace Android.Views.InputMethods
     public class InputMethodManager : Java.Lang.Object
     {
         public bool HideSoftInputFromWindow(IBinder windowToken, HideSoftInputFlags flags) => true;
-        public bool ShowSoftInput(View view, ShowFlags flags) => true;
         public bool IsAcceptingText => false;
         public void ToggleSoftInput(ShowFlags showFlags, HideSoftInputFlags hideFlags) { }
     }

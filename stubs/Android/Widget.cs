@@ -309,7 +309,6 @@ namespace Android.Widget
         protected LinearLayout(IntPtr javaReference, Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public Orientation Orientation { get; set; }
-        public float WeightSum { get; set; }
         public int DividerPadding { get; set; }
         public void SetGravity(GravityFlags gravity) { }
         public void SetHorizontalGravity(GravityFlags horizontalGravity) { }
@@ -350,8 +349,6 @@ namespace Android.Widget
     {
         public ScrollView(Context context) : base(context) { }
         public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public void ScrollTo(int x, int y) { }
-        public bool FullScroll(FocusSearchDirection direction) => true;
     }
 
     public enum FocusSearchDirection { Up = 33, Down = 130 }
