@@ -51,7 +51,7 @@ namespace Android.Animation
         internal override void Run()
         {
             var last = Values.LastOrDefault();
-            AnimatedValue = last switch { int i => i, float f => f, _ => null };
+            AnimatedValue = last switch { int i => new Java.Lang.Integer(i), float f => new Java.Lang.Float(f), _ => null };
         }
 
         public interface IAnimatorUpdateListener { void OnAnimationUpdate(ValueAnimator animation); }

@@ -47,13 +47,9 @@ namespace Java.Lang
 
         public static implicit operator Object(string value) => value == null ? null : new String(value);
         public static implicit operator Object(int value) => new Integer(value);
-        public static implicit operator Object(long value) => new Long(value);
         public static implicit operator Object(bool value) => new Boolean(value);
-        public static implicit operator Object(float value) => new Float(value);
-        public static implicit operator Object(double value) => new Double(value);
         public static explicit operator string(Object value) => value?.ToString();
         public static explicit operator int(Object value) => ((Integer)value).Value;
-        public static explicit operator long(Object value) => ((Long)value).Value;
         public static explicit operator bool(Object value) => ((Boolean)value).Value;
     }
 
@@ -77,9 +73,8 @@ namespace Java.Lang
         public Integer(int value) : base(value) { }
         public static Integer ValueOf(int i) => new Integer(i);
     }
-    public sealed class Long : Boxed<long> { public Long(long value) : base(value) { } }
+
     public sealed class Float : Boxed<float> { public Float(float value) : base(value) { } }
-    public sealed class Double : Boxed<double> { public Double(double value) : base(value) { } }
 
     public sealed class Boolean : Boxed<bool>
     {
@@ -181,12 +176,11 @@ namespace Java.Util
 
 namespace Java.Security
 {
+    /// <summary>Collects the bytes of a cache key.</summary>
     public sealed class MessageDigest : Lang.Object
     {
-        private readonly System.Security.Cryptography.IncrementalHash _hash;
-        private MessageDigest(System.Security.Cryptography.IncrementalHash hash) => _hash = hash;
-        public static MessageDigest GetInstance(string algorithm) => new MessageDigest(System.Security.Cryptography.IncrementalHash.CreateHash(new System.Security.Cryptography.HashAlgorithmName(algorithm.Replace("-", ""))));
-        public void Update(byte[] input) => _hash.AppendData(input);
-        public byte[] Digest() => _hash.GetHashAndReset();
+        private readonly System.IO.MemoryStream _input = new System.IO.MemoryStream();
+        internal MessageDigest() { }
+        public void Update(byte[] input) => _input.Write(input, 0, input.Length);
     }
 }
