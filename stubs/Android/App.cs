@@ -56,7 +56,7 @@ namespace Android.App
         internal int RequestCode = -1;
         internal Result ResultCode = Result.Canceled;
         internal Intent ResultData;
-        internal bool Created, Resumed;
+        internal bool Created, Started, Resumed;
         private Menu _optionsMenu;
 
         public Intent Intent { get; set; }
@@ -99,11 +99,11 @@ namespace Android.App
         public virtual void OnBackPressed() => Finish();
 
         internal void Create(Bundle state) { OnCreate(state); Created = true; }
-        internal void Start() => OnStart();
+        internal void Start() { OnStart(); Started = true; }
         internal void Restart() => OnRestart();
         internal void Resume() { OnResume(); Resumed = true; }
         internal void Pause() { if (!Resumed) return; Resumed = false; OnPause(); }
-        internal void Stop() => OnStop();
+        internal void Stop() { if (!Started) return; Started = false; OnStop(); }
         internal void Destroy() { IsDestroyed = true; OnDestroy(); _decor?.Attach(false); }
         internal void ActivityResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
 
@@ -236,15 +236,18 @@ namespace Android.App
             activity.Pause();
             foreach (var dialog in Host.Dialogs.Where(d => d.Context == activity).ToList()) Host.Dialogs.Remove(dialog);
             Host.Activities.Remove(activity);
-            if (activity.Created) activity.Stop();
+            activity.Stop();
             activity.Destroy();
             var next = Host.TopActivity;
             if (activity.RequestCode >= 0 && activity.Caller != null && !activity.Caller.IsDestroyed)
                 activity.Caller.ActivityResult(activity.RequestCode, activity.ResultCode, activity.ResultData);
             if (wasTop && next != null && !next.IsFinishing && !next.Resumed)
             {
-                next.Restart();
-                next.Start();
+                if (!next.Started)
+                {
+                    next.Restart();
+                    next.Start();
+                }
                 next.Resume();
             }
         }
@@ -340,10 +343,7 @@ namespace Android.App
         {
             if (!ButtonsByWhich.TryGetValue(whichButton, out var b)) return null;
             if (!_buttons.TryGetValue(whichButton, out var button))
-            {
                 _buttons[whichButton] = button = new Widget.Button(Context) { Text = b.Text };
-                button.Click += (s, e) => Click(whichButton);
-            }
             return button;
         }
 
@@ -357,8 +357,8 @@ namespace Android.App
         {
             if (which < 0)
             {
-                if (_buttons.TryGetValue(which, out var button) && button.HasClickListener && !button.Enabled) return;
-                if (_buttons.TryGetValue(which, out button) && button.HasClickListener) { button.PerformClick(); return; }
+                // A listener the app set on the button itself replaces the dialog's own handling (and dismissal).
+                if (_buttons.TryGetValue(which, out var button) && button.HasClickListener) { button.PerformClick(); return; }
                 if (!ButtonsByWhich.TryGetValue(which, out var b)) throw new InvalidOperationException("The dialog has no such button");
                 b.Handler?.Invoke(this, new DialogClickEventArgs(which));
                 Dismiss();

@@ -39,6 +39,10 @@ namespace Android.App
 
         internal static void Report(string kind, string text) => Print?.Invoke($"[{kind}] {text}");
 
+        /// <summary>The fragments of an activity (and their children), outermost first.</summary>
+        public static IEnumerable<AndroidX.Fragment.App.Fragment> Fragments(Activity activity) =>
+            (activity as AndroidX.Fragment.App.FragmentActivity)?.SupportFragmentManager.All() ?? Enumerable.Empty<AndroidX.Fragment.App.Fragment>();
+
         #region UI thread
         private static readonly BlockingCollection<Action> Queue = new BlockingCollection<Action>();
         private static Thread _uiThread;

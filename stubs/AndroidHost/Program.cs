@@ -1,0 +1,276 @@
+// Stand-in for the Android device: starts the app and drives it from standard input, one command a line.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.App;
+using Android.Views;
+using Android.Widget;
+using AndroidX.RecyclerView.Widget;
+using AndroidX.ViewPager.Widget;
+using Google.Android.Material.BottomNavigation;
+using Google.Android.Material.Tabs;
+using Google.Android.Material.TextField;
+using PopupMenu = Android.Widget.PopupMenu;
+using Toolbar = AndroidX.AppCompat.Widget.Toolbar;
+
+namespace AndroidHost
+{
+    static class Program
+    {
+        const string Help = "screen | tap ID [N] | longtap ID [N] | type ID TEXT | check ID | select ID N | menu ID|TITLE | " +
+                            "dialog positive|negative|neutral|N | popup N|TITLE | back | wait | quit";
+
+        static int Main()
+        {
+            var output = Console.Out;
+            Host.Print = line => { lock (output) output.WriteLine(line); };
+            Host.Start(App.Assembly);
+            Host.WaitIdle();
+            Host.Invoke(Screen);
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#")) continue;
+                if (line == "quit") break;
+                Console.WriteLine("> " + line);
+                try
+                {
+                    if (line == "wait")
+                    {
+                        if (!Host.WaitIdle(120000)) Console.WriteLine("(still busy)");
+                        continue;
+                    }
+                    Host.Invoke(() => Run(line));
+                    Host.WaitIdle(10000);
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("error: " + (e.InnerException ?? e).Message);
+                }
+            }
+            return 0;
+        }
+
+        static void Run(string line)
+        {
+            var parts = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            var arg = parts.Length > 1 ? parts[1] : null;
+            int? n = parts.Length > 2 && int.TryParse(parts[2], out var k) ? k : null;
+            switch (parts[0])
+            {
+                case "screen": Screen(); break;
+                case "tap": Target(arg, n).PerformClick(); break;
+                case "longtap": Target(arg, n).PerformLongClick(); break;
+                case "type":
+                    var text = parts.Length > 2 ? parts[2] : "";
+                    var field = View(arg) as TextView ?? (View(arg) as TextInputLayout)?.EditText ?? throw new ArgumentException($"{arg} takes no text");
+                    field.RequestFocus();
+                    field.Text = text;
+                    break;
+                case "check": ((CompoundButton)View(arg)).PerformClick(); break;
+                case "select": Select(View(arg), n ?? throw new ArgumentException("select ID N")); break;
+                case "menu": Menu(arg); break;
+                case "dialog": AnswerDialog(arg); break;
+                case "popup":
+                    var popup = Host.Popup ?? throw new InvalidOperationException("no popup menu is open");
+                    popup.Select(((Menu)popup.Menu).Find(arg) ?? throw new ArgumentException($"no item {arg}"));
+                    break;
+                case "back": Back(); break;
+                default: Console.WriteLine(Help); break;
+            }
+        }
+
+        #region finding views
+        /// <summary>The views on screen: the open dialog's, else the top activity's.</summary>
+        static View Root()
+        {
+            var dialog = Host.TopDialog;
+            if (dialog != null) return dialog.ContentView ?? (dialog as AlertDialogBase)?.View;
+            return Host.TopActivity?.FindViewById(Android.Resource.Id.Content);
+        }
+
+        static string IdName(View v) => v.Id > 0 ? Host.ResourceName("Id", v.Id) : null;
+
+        static IEnumerable<View> Tree(View v)
+        {
+            if (v == null || v.Visibility == ViewStates.Gone) yield break;
+            yield return v;
+            if (v is ViewPager pager)
+            {
+                foreach (var c in Tree(pager.CurrentPage)) yield return c;
+                yield break;
+            }
+            if (v is ViewGroup g)
+                for (var i = 0; i < g.ChildCount; i++)
+                    foreach (var c in Tree(g.GetChildAt(i)))
+                        yield return c;
+        }
+
+        static View View(string idName)
+        {
+            var root = Root() ?? throw new InvalidOperationException("nothing on screen");
+            return Tree(root).FirstOrDefault(v => IdName(v) == idName) ?? throw new ArgumentException($"no view {idName} on screen");
+        }
+
+        /// <summary>The view by id, or row N of the list under it.</summary>
+        static View Target(string idName, int? row)
+        {
+            var view = View(idName);
+            if (row == null) return view;
+            var rows = Rows(view) ?? throw new ArgumentException($"{idName} has no rows");
+            if (row < 0 || row >= rows.Count) throw new ArgumentException($"{idName} has {rows.Count} rows");
+            return rows[row.Value];
+        }
+
+        static IReadOnlyList<View> Rows(View view) => view switch
+        {
+            RecyclerView list => list.Rows,
+            _ => Tree(view).OfType<RecyclerView>().FirstOrDefault()?.Rows
+        };
+
+        static void Select(View view, int n)
+        {
+            switch (view)
+            {
+                case Spinner spinner: spinner.SetSelection(n); break;
+                case TabLayout tabs: tabs.GetTabAt(n).Select(); break;
+                case ViewPager pager: pager.SetCurrentItem(n, false); break;
+                case BottomNavigationView nav: nav.Select(nav.Menu.GetItem(n)); break;
+                default: throw new ArgumentException("select works on a spinner, tabs, pager or navigation bar");
+            }
+        }
+        #endregion
+
+        static void Menu(string key)
+        {
+            var activity = Host.TopActivity;
+            var root = Root();
+            foreach (var toolbar in Tree(root).OfType<Toolbar>())
+                if (((Menu)toolbar.Menu).Find(key) is IMenuItem item) { toolbar.SelectMenuItem(item); return; }
+            foreach (var bar in Tree(root).OfType<ActionMenuView>())
+                if (((Menu)bar.Menu).Find(key) is IMenuItem item) { bar.Select(item); return; }
+            foreach (var nav in Tree(root).OfType<BottomNavigationView>())
+                if (((Menu)nav.Menu).Find(key) is IMenuItem item) { nav.Select(item); return; }
+            if (activity != null && ((Menu)activity.OptionsMenu).Find(key) is IMenuItem option) { activity.SelectOptionsItem(option); return; }
+            throw new ArgumentException($"no menu item {key}");
+        }
+
+        static void AnswerDialog(string answer)
+        {
+            var dialog = Host.TopDialog as AlertDialogBase ?? throw new InvalidOperationException("no alert is open");
+            var which = answer switch
+            {
+                "positive" => AlertDialogBase.ButtonPositive,
+                "negative" => AlertDialogBase.ButtonNegative,
+                "neutral" => AlertDialogBase.ButtonNeutral,
+                _ => int.TryParse(answer, out var i) ? i : throw new ArgumentException("dialog positive|negative|neutral|N")
+            };
+            dialog.Click(which);
+        }
+
+        static void Back()
+        {
+            if (Host.Popup != null) { Host.Popup.Dismiss(); return; }
+            var dialog = Host.TopDialog;
+            if (dialog != null)
+            {
+                if (dialog.Cancelable) dialog.Cancel();
+                return;
+            }
+            Host.TopActivity?.OnBackPressed();
+        }
+
+        #region screen
+        static void Screen()
+        {
+            var activity = Host.TopActivity;
+            if (activity == null) { Console.WriteLine("== (no activity)"); return; }
+            var fragments = Host.Fragments(activity).Where(f => f.IsAdded).Select(f => f.GetType().Name).ToList();
+            Console.WriteLine($"== {activity.GetType().Name}" + (fragments.Count > 0 ? $" [{string.Join(", ", fragments)}]" : ""));
+            Views(activity.FindViewById(Android.Resource.Id.Content), "  ");
+            var options = ((Menu)activity.OptionsMenu).Items().ToList();
+            if (options.Count > 0) Console.WriteLine("  menu: " + string.Join(", ", options));
+            foreach (var dialog in Host.Dialogs)
+            {
+                Console.Write("[dialog]");
+                if (dialog is AlertDialogBase alert)
+                {
+                    if (alert.Title != null) Console.Write($" {alert.Title}");
+                    if (alert.Message != null) Console.Write($" \"{alert.Message}\"");
+                    Console.WriteLine();
+                    if (alert.Items != null)
+                        for (var i = 0; i < alert.Items.Count; i++)
+                            Console.WriteLine($"  {i} {alert.Items[i]}" + (alert.CheckedItems != null ? (alert.CheckedItems[i] ? " [x]" : " [ ]") : ""));
+                    foreach (var b in alert.Buttons)
+                        Console.WriteLine($"  {(b.Key == AlertDialogBase.ButtonPositive ? "positive" : b.Key == AlertDialogBase.ButtonNegative ? "negative" : "neutral")}: {b.Value}");
+                    Views(alert.View, "  ");
+                }
+                else
+                {
+                    Console.WriteLine();
+                }
+                Views(dialog.ContentView, "  ");
+            }
+            if (Host.Popup != null)
+            {
+                var items = ((Menu)Host.Popup.Menu).Items().ToList();
+                Console.WriteLine("[popup] " + string.Join(", ", items.Select((t, i) => $"{i} {t}")));
+            }
+            if (Host.Snackbar != null) Console.WriteLine($"[snackbar] {Host.Snackbar.Text}");
+        }
+
+        static IEnumerable<string> Items(this Menu menu) =>
+            Enumerable.Range(0, menu.Size()).Select(i => (MenuItem)menu.GetItem(i)).Where(i => i.IsVisible)
+                .Select(i => (Host.ResourceName("Id", i.ItemId) is string id ? id + " " : "") + $"\"{i.Title}\"" + (i.IsEnabled ? "" : " [disabled]"));
+
+        static void Views(View root, string indent)
+        {
+            if (root == null) return;
+            foreach (var v in Tree(root))
+            {
+                var id = IdName(v);
+                if (id == null || v == root && v.Id == Android.Resource.Id.Content) continue;
+                Console.WriteLine(indent + Describe(v, id));
+                var rows = v switch
+                {
+                    RecyclerView list => list.Rows,
+                    _ => null
+                };
+                if (rows != null)
+                    for (var i = 0; i < rows.Count; i++)
+                        Console.WriteLine($"{indent}  [{i}] {RowText(rows[i])}");
+                if (v is Spinner spinner)
+                    for (var i = 0; i < spinner.Items.Count; i++)
+                        Console.WriteLine($"{indent}  ({i}) {spinner.Items[i]}" + (i == spinner.SelectedItemPosition ? " *" : ""));
+                if (v is TabLayout tabs)
+                    foreach (var tab in tabs.Tabs)
+                        Console.WriteLine($"{indent}  ({tab.Position}) {tab.Text}" + (tab.Position == tabs.SelectedTabPosition ? " *" : ""));
+            }
+        }
+
+        static string Describe(View v, string id)
+        {
+            var text = v switch
+            {
+                TextInputLayout layout => $" \"{layout.EditText?.Text}\"" + (layout.Hint != null ? $" ({layout.Hint})" : ""),
+                TextView t => $" \"{t.Text}\"" + (t is EditText && t.Hint != null ? $" ({t.Hint})" : ""),
+                Toolbar bar => $" \"{bar.Title}\"" + (bar.Subtitle != null ? $" \"{bar.Subtitle}\"" : ""),
+                _ => ""
+            };
+            var state = new List<string>();
+            if (v is CompoundButton c) state.Add(c.Checked ? "[x]" : "[ ]");
+            if (!v.Enabled) state.Add("[disabled]");
+            if (v.Visibility == ViewStates.Invisible) state.Add("[invisible]");
+            if (v is TextView { Error: not null } e) state.Add($"[error: {e.Error}]");
+            if (v is TextInputLayout { Error: not null } l) state.Add($"[error: {l.Error}]");
+            return $"{id} {v.GetType().Name}{text}" + (state.Count > 0 ? " " + string.Join(" ", state) : "");
+        }
+
+        /// <summary>The texts shown in a row, and the ids of what can be tapped in it.</summary>
+        static string RowText(View row) =>
+            string.Join(" | ", Tree(row).Select(v => v is TextView t && !string.IsNullOrEmpty(t.Text) ? t.Text : null).Where(t => t != null))
+            + string.Concat(Tree(row).Skip(1).Select(IdName).Where(i => i != null).Distinct().Select(i => " #" + i));
+        #endregion
+    }
+}
