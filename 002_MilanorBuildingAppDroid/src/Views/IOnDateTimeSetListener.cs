@@ -6,7 +6,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
-using Milanor.Building.App.Droid.Adapters;
 using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.Common.Translations;
 using Google.Android.Material.TextField;
@@ -14,7 +13,6 @@ using AndroidX.Fragment.App;
 using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Model;
 using Java.Lang;
-using Milanor.Building.App.Droid.Components.Profile;
 
 namespace Milanor.Building.App.Droid.Views
 {

@@ -6,7 +6,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
-using Milanor.Building.App.Droid.Adapters;
 using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.App.Model.Table;
 using Milanor.Building.Common.Translations;
@@ -15,7 +14,6 @@ using Java.Util;
 using AndroidX.Fragment.App;
 using Milanor.Building.App.Droid.Components;
 using Milanor.Building.App.Droid.Helpers;
-using Milanor.Building.App.Droid.Utils;
 
 namespace Milanor.Building.App.Droid.Views
 {

@@ -10,17 +10,12 @@ using Milanor.Building.App.Droid.Extensions;
 using Milanor.Building.App.Droid.Helpers;
 using Milanor.Building.App.ViewModel;
 using Milanor.Building.Common.Enums;
-using Milanor.Building.Common.Enums.Units;
 using Milanor.Building.Common.Helpers;
 using Milanor.Building.Common.Translations;
 using Xamarin.Essentials;
 using Android.Hardware.Camera2;
 using Android.Views.InputMethods;
 using AndroidX.Core.Content;
-using Milanor.Building.App.Droid.Components.Camera;
-using Milanor.Building.App.Droid.CameraManager.Camera;
-using Milanor.Building.App.Droid.CameraManager.Image;
-using Milanor.Building.App.Droid.CameraManager.Image.Interfaces;
 
 namespace Milanor.Building.App.Droid.Components.Multimedia
 {

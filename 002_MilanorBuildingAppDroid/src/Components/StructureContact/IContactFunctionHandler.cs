@@ -15,8 +15,6 @@ using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using AndroidX.Fragment.App;
-using Milanor.Building.Common.Helpers.Entities;
-using Milanor.Building.Common.Model.Communication;
 
 namespace Milanor.Building.App.Droid.Components.StructureContact
 {

@@ -18,7 +18,6 @@ using Java.Lang;
 using TextView = Android.Widget.TextView;
 using AndroidX.Core.Widget;
 using AndroidX.Core.Content;
-using Milanor.Building.App.ViewModel.Property;
 using Android.App;
 using Milanor.Building.App.Droid.Views;
 using Milanor.Building.App.ViewModel;

@@ -14,7 +14,6 @@ using Milanor.Building.Common.Model;
 using Android.Content;
 using Milanor.Building.App.Droid.Components.Common;
 using Milanor.Building.App.Droid.Interfaces;
-using Milanor.Building.Common.Helpers.Entities;
 
 namespace Milanor.Building.App.Droid.Components.Inspections.Inspection
 {

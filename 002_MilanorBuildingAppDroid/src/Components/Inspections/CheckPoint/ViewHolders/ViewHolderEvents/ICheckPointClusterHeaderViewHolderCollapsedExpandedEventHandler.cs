@@ -1,8 +1,6 @@
 using Android.Views;
 using AndroidX.RecyclerView.Widget;
-using Milanor.Building.App.Droid.Adapters;
 using Milanor.Building.App.Droid.Helpers;
-using Milanor.Building.App.Droid.Utils;
 using Milanor.Building.App.Model;
 using Android.Widget;
 using Milanor.Building.App.Droid.Components.Inspections.CheckPoint.ViewHolders;
