@@ -47,6 +47,14 @@ namespace AndroidX.Core.Widget
     }
 }
 
+namespace AndroidX.CoordinatorLayout.Widget
+{
+    public class CoordinatorLayout : FrameLayout
+    {
+        public CoordinatorLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+    }
+}
+
 namespace AndroidX.CardView.Widget
 {
     public class CardView : FrameLayout

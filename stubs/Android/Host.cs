@@ -163,14 +163,9 @@ namespace Android.App
                     .Concat(Activities.Select(a => a.GetType().Assembly))
                     .Concat(AppDomain.CurrentDomain.GetAssemblies())
                     .Where(a => a != null && !a.IsDynamic);
-                foreach (var assembly in assemblies)
-                {
-                    var root = assembly.GetCustomAttributes<AssemblyMetadataAttribute>().FirstOrDefault(m => m.Key == "RootNamespace")?.Value;
-                    var type = root != null ? assembly.GetType(root + ".Resource") : null;
-                    type ??= SafeTypes(assembly).FirstOrDefault(t => t.Name == "Resource" && t.GetNestedType("Layout") != null);
-                    if (type != null) return type;
-                }
-                return null;
+                // the app's <RootNamespace>.Resource: the class named Resource that has a nested Layout class
+                return assemblies.Select(a => SafeTypes(a).FirstOrDefault(t => t.Name == "Resource" && t.GetNestedType("Layout") != null))
+                    .FirstOrDefault(t => t != null);
             }
         }
 

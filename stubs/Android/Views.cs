@@ -338,8 +338,11 @@ namespace Android.Views
         private readonly List<View> _children = new List<View>();
 
         public ViewGroup(Context context) : base(context) { }
-        public ViewGroup(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public ViewGroup(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        public ViewGroup(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+            if ((attrs as XmlAttributeSet)?.Android("animateLayoutChanges") == "true") LayoutTransition = new Animation.LayoutTransition();
+        }
+        public ViewGroup(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs) { }
         protected ViewGroup(IntPtr javaReference, Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public int ChildCount => _children.Count;
@@ -625,16 +628,22 @@ namespace Android.Views
 
         public IMenuItem Add(int groupId, int itemId, int order, Java.Lang.ICharSequence title) => Add(groupId, itemId, order, title?.ToString());
         public IMenuItem Add(string title) => Add(0, 0, 0, title);
-        public IMenuItem FindItem(int id) => Items.FirstOrDefault(i => i.ItemId == id);
+        public IMenuItem FindItem(int id) => Items.FirstOrDefault(i => i.ItemId == id) ?? Items.Select(i => i.Sub?.FindItem(id)).FirstOrDefault(i => i != null);
         public IMenuItem GetItem(int index) => Items[index];
         public int Size() => Items.Count;
         public void Clear() { Items.Clear(); Changed?.Invoke(); }
         public void RemoveItem(int id) { Items.RemoveAll(i => i.ItemId == id); Changed?.Invoke(); }
 
-        /// <summary>Finds an item by id name (of Resource.Id), title or position (0-based), as the host names it.</summary>
+        /// <summary>Finds an item by id name (of Resource.Id), title or position (0-based), as the host names it; items of submenus by id name or title.</summary>
         public IMenuItem Find(string key) =>
             Items.FirstOrDefault(i => i.IsVisible && (Host.ResourceName("Id", i.ItemId) == key || string.Equals(i.Title, key, StringComparison.OrdinalIgnoreCase)))
+            ?? Items.Where(i => i.IsVisible && i.Sub != null).Select(i => i.Sub.Find(key)).FirstOrDefault(i => i != null)
             ?? (int.TryParse(key, out var n) && n >= 0 && n < Items.Count(i => i.IsVisible) ? Items.Where(i => i.IsVisible).ElementAt(n) : null);
+    }
+
+    public class SubMenu : Menu, ISubMenu
+    {
+        internal SubMenu(Context context) : base(context) { }
     }
 
     public class MenuItem : Java.Lang.Object, IMenuItem
@@ -655,7 +664,8 @@ namespace Android.Views
         public Graphics.Drawables.Drawable Icon => IconRes != 0 ? _icon ??= new Graphics.Drawables.Drawable(IconRes) : _icon;
         private Graphics.Drawables.Drawable _icon;
         public View ActionView { get; private set; }
-        public ISubMenu SubMenu => null;
+        internal SubMenu Sub;
+        public ISubMenu SubMenu => Sub;
         public ShowAsAction ShowAsAction { get; private set; }
 
         public IMenuItem SetTitle(string title) { Title = title; return this; }
@@ -679,9 +689,12 @@ namespace Android.Views
         private readonly Context _context;
         public MenuInflater(Context context) => _context = context;
 
-        public void Inflate(int menuRes, IMenu menu)
+        public void Inflate(int menuRes, IMenu menu) => Inflate(Host.LoadResource("menu", "Menu", menuRes), menu);
+
+        private void Inflate(XElement element, IMenu menu)
         {
-            foreach (var item in Host.LoadResource("menu", "Menu", menuRes).Descendants().Where(e => e.Name.LocalName == "item"))
+            var items = element.Elements().SelectMany(e => e.Name.LocalName == "group" ? e.Elements() : new[] { e }).Where(e => e.Name.LocalName == "item");
+            foreach (var item in items)
             {
                 var attrs = new XmlAttributeSet(item);
                 var id = attrs.Android("id");
@@ -692,6 +705,8 @@ namespace Android.Views
                 if (attrs.Android("checked") == "true") added.SetChecked(true);
                 var icon = attrs.Android("icon");
                 if (icon != null) added.SetIcon(Host.ResourceId("Drawable", icon.Substring(icon.IndexOf('/') + 1)));
+                var sub = item.Elements().FirstOrDefault(e => e.Name.LocalName == "menu");
+                if (sub != null) Inflate(sub, ((MenuItem)added).Sub = new SubMenu(_context));
             }
         }
     }

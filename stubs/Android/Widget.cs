@@ -367,6 +367,11 @@ namespace Android.Widget
         public TableLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
+    public class TableRow : LinearLayout
+    {
+        public TableRow(Context context, IAttributeSet attrs) : base(context, attrs) { }
+    }
+
     public enum ToastLength { Short = 0, Long = 1 }
 
     /// <summary>A toast is printed and kept in Host.Toasts.</summary>
