@@ -501,7 +501,6 @@ namespace Android.Views
             var height = attrs.Dimension("layout_height", ViewGroup.LayoutParams.WrapContent);
             view.LayoutParameters = parent?.GenerateLayoutParams(width, height) ?? new ViewGroup.LayoutParams(width, height);
             if (view is ViewGroup group) InflateChildren(element, group);
-            (view as IInflated)?.OnFinishInflate();
             return view;
         }
 
@@ -558,9 +557,6 @@ namespace Android.Views
             return _viewTypes.TryGetValue(name, out var type) ? type : null;
         }
     }
-
-    /// <summary>Views that finish their setup once their children are inflated.</summary>
-    internal interface IInflated { void OnFinishInflate(); }
 
     public class InflateException : Java.Lang.RuntimeException
     {
