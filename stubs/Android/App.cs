@@ -331,10 +331,8 @@ namespace Android.App
         public string Message { get; internal set; }
         public View View { get; internal set; }
         public IList<string> Items { get; internal set; }
-        public bool[] CheckedItems { get; internal set; }
         internal readonly Dictionary<int, (string Text, EventHandler<DialogClickEventArgs> Handler)> ButtonsByWhich = new Dictionary<int, (string, EventHandler<DialogClickEventArgs>)>();
         internal EventHandler<DialogClickEventArgs> ItemsHandler;
-        internal EventHandler<DialogMultiChoiceClickEventArgs> MultiChoiceHandler;
         private readonly Dictionary<int, Widget.Button> _buttons = new Dictionary<int, Widget.Button>();
 
         public IReadOnlyDictionary<int, string> Buttons => ButtonsByWhich.ToDictionary(p => p.Key, p => p.Value.Text);
@@ -364,22 +362,9 @@ namespace Android.App
                 Dismiss();
                 return;
             }
-            if (CheckedItems != null)
-            {
-                CheckedItems[which] = !CheckedItems[which];
-                MultiChoiceHandler?.Invoke(this, new DialogMultiChoiceClickEventArgs(which, CheckedItems[which]));
-                return;
-            }
             ItemsHandler?.Invoke(this, new DialogClickEventArgs(which));
             Dismiss();
         }
-    }
-
-    public class DialogMultiChoiceClickEventArgs : EventArgs
-    {
-        public DialogMultiChoiceClickEventArgs(int which, bool isChecked) { Which = which; IsChecked = isChecked; }
-        public int Which { get; }
-        public bool IsChecked { get; }
     }
 
     /// <summary>The builder both alert dialogs (Android.App and AndroidX.AppCompat.App) share.</summary>
@@ -419,9 +404,6 @@ namespace Android.App
             listener == null ? null : (s, e) => listener.OnClick((IDialogInterface)s, e.Which);
 
         public TBuilder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) => Step(d => { d.Items = items; d.ItemsHandler = handler; });
-
-        public TBuilder SetMultiChoiceItems(string[] items, bool[] checkedItems, EventHandler<DialogMultiChoiceClickEventArgs> handler) =>
-            Step(d => { d.Items = items; d.CheckedItems = checkedItems ?? new bool[items.Length]; d.MultiChoiceHandler = handler; });
 
         public virtual TDialog Create()
         {

@@ -295,7 +295,6 @@ namespace Android.Content.PM
     {
         public string VersionName { get; internal set; }
         public long LongVersionCode { get; internal set; }
-        public int VersionCode => (int)LongVersionCode;
     }
 
     /// <summary>Answers from the app's own AndroidManifest.xml in the output folder.</summary>
@@ -425,7 +424,7 @@ namespace Android.OS
         public static string Model => "Android host";
     }
 
-    public enum BuildVersionCodes { Lollipop = 21, M = 23, N = 24, O = 26, P = 28, Q = 29, R = 30 }
+    public enum BuildVersionCodes { M = 23, Q = 29 }
 
     public static class StrictMode
     {

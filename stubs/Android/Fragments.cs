@@ -28,7 +28,6 @@ namespace AndroidX.Fragment.App
         public bool IsRemoving { get; internal set; }
         public bool IsDetached => false;
         public bool IsVisible => IsAdded && View != null && View.IsShown;
-        public bool HasOptionsMenu { get; private set; }
         public bool RetainInstance { get; set; }
         public Android.Content.Res.Resources Resources => Android.Content.Res.Resources.Instance;
         public LayoutInflater LayoutInflater => new LayoutInflater(Context);
@@ -38,7 +37,6 @@ namespace AndroidX.Fragment.App
         public int Id => ContainerId;
 
         public string GetString(int resId) => Resources.GetString(resId);
-        public void SetHasOptionsMenu(bool hasMenu) { HasOptionsMenu = hasMenu; Activity?.InvalidateOptionsMenu(); }
         public void StartActivity(Intent intent) => Activity.StartActivity(intent);
         public void StartActivityForResult(Intent intent, int requestCode) => Activity.StartActivityForResult(intent, requestCode);
         public void RequestPermissions(string[] permissions, int requestCode) =>
@@ -59,8 +57,6 @@ namespace AndroidX.Fragment.App
         public virtual void OnSaveInstanceState(Bundle outState) { }
         public virtual void OnActivityResult(int requestCode, int resultCode, Intent data) { }
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [Android.Runtime.GeneratedEnum] Android.Content.PM.Permission[] grantResults) { }
-        public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater) { }
-        public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
         public virtual void OnConfigurationChanged(Android.Content.Res.Configuration newConfig) { }
         public virtual Android.Views.Animations.Animation OnCreateAnimation(int transit, bool enter, int nextAnim) => null;
         public virtual Android.Animation.Animator OnCreateAnimator(int transit, bool enter, int nextAnim) => null;
@@ -298,21 +294,6 @@ namespace AndroidX.Fragment.App
             if (SupportFragmentManager.PopBackStackImmediate()) return;
             base.OnBackPressed();
         }
-
-        /// <summary>The activity's own menu items, then those of its fragments that have an options menu.</summary>
-        public override bool OnCreateOptionsMenu(IMenu menu)
-        {
-            var shown = false;
-            foreach (var f in SupportFragmentManager.All().Where(f => f.HasOptionsMenu && f.Started))
-            {
-                f.OnCreateOptionsMenu(menu, MenuInflater);
-                shown = true;
-            }
-            return shown;
-        }
-
-        public override bool OnOptionsItemSelected(IMenuItem item) =>
-            SupportFragmentManager.All().Where(f => f.HasOptionsMenu).Any(f => f.OnOptionsItemSelected(item));
 
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {

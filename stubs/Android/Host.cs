@@ -12,7 +12,7 @@ namespace Android.App
 {
     /// <summary>
     /// What the device shows and keeps, for a host program that drives the app: the activity stack, open dialogs,
-    /// the open popup menu, toasts, snackbars and intents sent to other apps. Everything runs on one UI thread.
+    /// the open popup menu, toasts and intents sent to other apps. Everything runs on one UI thread.
     /// </summary>
     public static class Host
     {
@@ -21,11 +21,10 @@ namespace Android.App
         public static readonly List<string> Toasts = new List<string>();
         public static readonly List<Content.Intent> OutsideIntents = new List<Content.Intent>();
         public static Widget.PopupMenu Popup { get; internal set; }
-        public static Google.Android.Material.Snackbar.Snackbar Snackbar { get; internal set; }
         public static Application Application { get; internal set; }
         public static Assembly AppAssembly { get; set; }
 
-        /// <summary>Receives one line for every toast, snackbar, started activity and outside intent.</summary>
+        /// <summary>Receives one line for every toast, started activity and outside intent.</summary>
         public static Action<string> Print = Console.WriteLine;
 
         public static Activity TopActivity => Activities.LastOrDefault(a => !a.IsFinishing) ?? Activities.LastOrDefault();

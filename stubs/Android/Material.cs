@@ -1,4 +1,4 @@
-// Stand-in for Google.Android.Material: tabs, text input layouts, floating buttons, bottom navigation, snackbars kept for the host.
+// Stand-in for Google.Android.Material: tabs, text input layouts, floating buttons, bottom navigation.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -144,37 +144,5 @@ namespace Google.Android.Material.AppBar
     {
         public AppBarLayout(Context context) : base(context) { }
         public AppBarLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-    }
-}
-
-namespace Google.Android.Material.Snackbar
-{
-    /// <summary>A snackbar is printed; while shown it is Host.Snackbar, whose action the host can press.</summary>
-    public class Snackbar : Java.Lang.Object
-    {
-        public const int LengthShort = -1, LengthLong = 0, LengthIndefinite = -2;
-        private Snackbar(string text) => Text = text;
-        public string Text { get; }
-        public string ActionText { get; private set; }
-        private Action<View> _action;
-
-        public static Snackbar Make(View view, string text, int duration) => new Snackbar(text);
-        public Snackbar SetAction(string text, Action<View> clickHandler) { ActionText = text; _action = clickHandler; return this; }
-        public Snackbar SetActionTextColor(global::Android.Graphics.Color color) => this;
-
-        public void Show()
-        {
-            Host.Snackbar = this;
-            Host.Report("snackbar", Text + (ActionText != null ? $" [{ActionText}]" : ""));
-        }
-
-        public void Dismiss() { if (Host.Snackbar == this) Host.Snackbar = null; }
-
-        /// <summary>What pressing the snackbar's action does.</summary>
-        public void PerformAction()
-        {
-            Dismiss();
-            _action?.Invoke(null);
-        }
     }
 }

@@ -60,7 +60,11 @@ namespace AndroidHost
             switch (parts[0])
             {
                 case "screen": Screen(); break;
-                case "tap": Target(arg, n).PerformClick(); break;
+                case "tap":
+                    var target = Target(arg, n);
+                    if (target is Toolbar toolbar) toolbar.PerformNavigationClick();
+                    else target.PerformClick();
+                    break;
                 case "longtap": Target(arg, n).PerformLongClick(); break;
                 case "type":
                     var text = parts.Length > 2 ? parts[2] : "";
@@ -201,7 +205,7 @@ namespace AndroidHost
                     Console.WriteLine();
                     if (alert.Items != null)
                         for (var i = 0; i < alert.Items.Count; i++)
-                            Console.WriteLine($"  {i} {alert.Items[i]}" + (alert.CheckedItems != null ? (alert.CheckedItems[i] ? " [x]" : " [ ]") : ""));
+                            Console.WriteLine($"  {i} {alert.Items[i]}");
                     foreach (var b in alert.Buttons)
                         Console.WriteLine($"  {(b.Key == AlertDialogBase.ButtonPositive ? "positive" : b.Key == AlertDialogBase.ButtonNegative ? "negative" : "neutral")}: {b.Value}");
                     Views(alert.View, "  ");
@@ -217,7 +221,6 @@ namespace AndroidHost
                 var items = ((Menu)Host.Popup.Menu).Items().ToList();
                 Console.WriteLine("[popup] " + string.Join(", ", items.Select((t, i) => $"{i} {t}")));
             }
-            if (Host.Snackbar != null) Console.WriteLine($"[snackbar] {Host.Snackbar.Text}");
         }
 
         static IEnumerable<string> Items(this Menu menu) =>

@@ -13,7 +13,6 @@ using Google.Android.Material.Tabs;
 using Java.Lang;
 using System.Linq;
 using AndroidX.Fragment.App;
-using Google.Android.Material.Snackbar;
 using AndroidX.RecyclerView.Widget;
 using Android.Graphics.Drawables;
 using Android.Text;
