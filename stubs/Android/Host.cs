@@ -28,7 +28,14 @@ namespace Android.App
         public static Action<string> Print = Console.WriteLine;
 
         public static Activity TopActivity => Activities.LastOrDefault(a => !a.IsFinishing) ?? Activities.LastOrDefault();
-        public static Dialog TopDialog => Dialogs.LastOrDefault();
+        /// <summary>The open dialog on top, if it belongs to the top activity (a started activity covers its caller's dialogs).</summary>
+        public static Dialog TopDialog => Dialogs.LastOrDefault(d => ActivityOf(d.Context) == TopActivity);
+
+        public static Activity ActivityOf(Content.Context context)
+        {
+            while (context is Content.ContextWrapper wrapper && context is not Activity && wrapper.BaseContext != null) context = wrapper.BaseContext;
+            return context as Activity;
+        }
 
         public static string DataFolder => Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
         public static string AppFolder => AppContext.BaseDirectory;

@@ -195,7 +195,7 @@ namespace AndroidHost
             Views(activity.FindViewById(Android.Resource.Id.Content), "  ");
             var options = ((Menu)activity.OptionsMenu).Items().ToList();
             if (options.Count > 0) Console.WriteLine("  menu: " + string.Join(", ", options));
-            foreach (var dialog in Host.Dialogs)
+            foreach (var dialog in Host.Dialogs.Where(d => Host.ActivityOf(d.Context) == activity))
             {
                 Console.Write("[dialog]");
                 if (dialog is AlertDialogBase alert)
