@@ -32,7 +32,15 @@ namespace Android.App
         public Content.PM.LaunchMode LaunchMode { get; set; }
     }
 
-    public enum Result { Canceled = 0, Ok = -1, FirstUser = 1 }
+    public enum Result { Canceled = 0, Ok = -1 }
+
+    public abstract class ActionBar : Java.Lang.Object
+    {
+        public class LayoutParams : ViewGroup.MarginLayoutParams
+        {
+            public LayoutParams(int width, int height) : base(width, height) { }
+        }
+    }
 
     [Flags]
     public enum PopBackStackFlags { None = 0, Inclusive = 1 }
