@@ -266,6 +266,20 @@ namespace Android.Views
         public TextureView(Context context) : base(context) { }
         public TextureView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public TextureView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+
+        public interface ISurfaceTextureListener
+        {
+            void OnSurfaceTextureAvailable(Graphics.SurfaceTexture surface, int width, int height);
+            bool OnSurfaceTextureDestroyed(Graphics.SurfaceTexture surface);
+            void OnSurfaceTextureSizeChanged(Graphics.SurfaceTexture surface, int width, int height);
+            void OnSurfaceTextureUpdated(Graphics.SurfaceTexture surface);
+        }
+
+        public ISurfaceTextureListener SurfaceTextureListener { get; set; }
+
+        // The stand-in device's surface is there from the start.
+        public bool IsAvailable => true;
+        public Graphics.SurfaceTexture SurfaceTexture { get; } = new Graphics.SurfaceTexture(0);
     }
 }
 

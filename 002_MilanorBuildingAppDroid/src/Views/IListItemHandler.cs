@@ -25,7 +25,6 @@ using Milanor.Building.Common.Extensions;
 using Milanor.Building.Common.Helpers;
 using Microsoft.VisualBasic;
 using TextView = Android.Widget.TextView;
-using Attribute = Milanor.Building.App.Model.Table.Template.Attribute;
 
 namespace Milanor.Building.App.Droid.Views
 {

@@ -15,7 +15,6 @@ using Milanor.Building.Common.Helpers;
 using Milanor.Building.Common.Translations;
 using AndroidX.Fragment.App;
 using Milanor.Building.App.Droid.Components.Common;
-using Photo = Milanor.Building.App.Model.Table.Multimedia.Photo;
 
 namespace Milanor.Building.App.Droid.Components.Multimedia
 {

@@ -16,7 +16,6 @@ using Milanor.Building.App.Model;
 using Milanor.Building.Common.Enums;
 using AndroidX.Fragment.App;
 using Milanor.Building.App.Droid.Components.Common;
-using Photo = Milanor.Building.App.Model.Table.Multimedia.Photo;
 
 namespace Milanor.Building.App.Droid.Components.Multimedia
 {

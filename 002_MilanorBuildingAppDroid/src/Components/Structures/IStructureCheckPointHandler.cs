@@ -11,7 +11,6 @@ using Android.OS;
 using Android.Text;
 using Android.Widget;
 using AndroidX.Fragment.App;
-using Component = Milanor.Building.App.Droid.Utils.Component;
 using FragmentTransaction = AndroidX.Fragment.App.FragmentTransaction;
 using Milanor.Building.App.Droid.Components.Common;
 using Milanor.Building.App.Droid.Helpers;
