@@ -167,7 +167,21 @@ namespace Android.Text
 
 namespace Android.Graphics.Pdf
 {
-    public class PdfRenderer : Java.Lang.Object { }
+    /// <summary>Pages of A4 size (in points); rendering leaves the blank placeholder bitmap as it is.</summary>
+    public class PdfRenderer : Java.Lang.Object
+    {
+        internal PdfRenderer(int pageCount) => PageCount = pageCount;
+        public int PageCount { get; }
+        public Page OpenPage(int index) => new Page();
+
+        public sealed class Page : Java.Lang.Object
+        {
+            public int Width => 595;
+            public int Height => 842;
+            public void Render(Bitmap destination, Rect destClip, Matrix transform, PdfRenderMode renderMode) { }
+            public void Close() { }
+        }
+    }
 }
 
 namespace Android.Provider

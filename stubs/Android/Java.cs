@@ -68,10 +68,20 @@ namespace Java.Lang
         public String(string value) : base(value) { }
     }
 
-    public sealed class Integer : Boxed<int>
+    public abstract class Number : Object
     {
-        public Integer(int value) : base(value) { }
+        public abstract int IntValue();
+    }
+
+    public sealed class Integer : Number
+    {
+        public Integer(int value) => Value = value;
+        public int Value { get; }
+        public override int IntValue() => Value;
         public static Integer ValueOf(int i) => new Integer(i);
+        public override bool Equals(object obj) => obj is Integer other && other.Value == Value;
+        public override int GetHashCode() => Value;
+        public override string ToString() => Value.ToString();
     }
 
     public sealed class Float : Boxed<float> { public Float(float value) : base(value) { } }

@@ -123,6 +123,7 @@ namespace AndroidX.RecyclerView.Widget
             public void NotifyItemRangeInserted(int positionStart, int itemCount) => Changed(o => o.OnItemRangeInserted(positionStart, itemCount));
             public void NotifyItemRemoved(int position) => Changed(o => o.OnItemRangeRemoved(position, 1));
             public void NotifyItemRangeRemoved(int positionStart, int itemCount) => Changed(o => o.OnItemRangeRemoved(positionStart, itemCount));
+            public void NotifyItemMoved(int fromPosition, int toPosition) => Changed(o => o.OnChanged());
         }
 
         public abstract class AdapterDataObserver : Java.Lang.Object

@@ -146,6 +146,7 @@ namespace Android.Views
         public float TranslationY { get; set; }
         public float Rotation { get; set; }
         public Java.Lang.Object Tag { get; set; }
+        public string ContentDescription { get; set; }
         public IViewParent Parent { get; internal set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
         public Graphics.Drawables.Drawable Background { get; set; }
