@@ -75,25 +75,43 @@ namespace AndroidX.AppCompat.Widget
         public new interface IOnMenuItemClickListener { bool OnMenuItemClick(IMenuItem item); }
     }
 
+    /// <summary>
+    /// Holds, as the library does, a search button, the query field and a close button under the library's ids
+    /// (search_button, search_src_text, search_close_btn of the app's Resource.Id); typing in the field changes the query.
+    /// </summary>
     public class SearchView : LinearLayoutCompat
     {
-        public SearchView(Context context) : base(context) { }
-        public SearchView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public SearchView(Context context) : base(context) => Build(context);
+        public SearchView(Context context, IAttributeSet attrs) : base(context, attrs) => Build(context);
 
         private IOnQueryTextListener _listener;
-        private string _query = "";
-        public string QueryHint { get; set; }
+        private Android.Widget.EditText _text;
+        public string QueryHint { get => _text.Hint; set => _text.Hint = value; }
         public bool Iconified { get; set; } = true;
-        public string Query => _query;
+        public string Query => _text.Text;
+
+        private static int LibraryId(string name) => Host.ResourceId("Id", name) is var id && id != 0 ? id : NoId;
+
+        private void Build(Context context)
+        {
+            var search = new AppCompatImageView(context) { Id = LibraryId("search_button") };
+            _text = new Android.Widget.EditText(context) { Id = LibraryId("search_src_text") };
+            var close = new AppCompatImageView(context) { Id = LibraryId("search_close_btn") };
+            AddView(search);
+            AddView(_text);
+            AddView(close);
+            search.Click += (s, e) => Iconified = false;
+            close.Click += (s, e) => _text.Text = "";
+            _text.TextChanged += (s, e) => _listener?.OnQueryTextChange(_text.Text);
+        }
 
         public void SetOnQueryTextListener(IOnQueryTextListener listener) => _listener = listener;
         public void SetIconifiedByDefault(bool iconified) => Iconified = iconified;
 
         public void SetQuery(string query, bool submit)
         {
-            _query = query ?? "";
-            _listener?.OnQueryTextChange(_query);
-            if (submit) _listener?.OnQueryTextSubmit(_query);
+            _text.Text = query;
+            if (submit) _listener?.OnQueryTextSubmit(_text.Text);
         }
 
         public interface IOnQueryTextListener
