@@ -38,7 +38,7 @@ namespace Milanor.Building.App.ViewModel
 
             // Get all classes from specified namespace
             List<Type> types = typeof(BaseViewModel).GetTypeInfo().Assembly.GetTypes().ToList()
-                                                    .Where(t => t.Namespace.Contains(typeof(BaseViewModel).Namespace)).ToList();
+                                                    .Where(t => t.Namespace?.Contains(typeof(BaseViewModel).Namespace) == true).ToList();
             // Only public concrete classes are kept; abstract types such as BaseViewModel and this
             // module cannot be instantiated by Autofac.
             types = types.Where(t => !t.GetTypeInfo().IsAbstract && t.GetTypeInfo().IsPublic && !t.GetTypeInfo().IsInterface).ToList();

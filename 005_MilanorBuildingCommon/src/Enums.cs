@@ -884,8 +884,6 @@ namespace Milanor.Building.Common.Enums
       InspectionEditDate,
       InspectionEditInspectionType,
       InspectionEditTemplate,
-      RequiredEmail,
-      RequiredPassword,
       ResidenceNameCode,
       context_contact_company,
       context_contact_firstname,

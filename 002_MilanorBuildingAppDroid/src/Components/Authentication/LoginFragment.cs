@@ -116,8 +116,8 @@ namespace Milanor.Building.App.Droid.Components.Authentication
 
         private void BindValidation()
         {
-            ViewModel.ValidationRules.Get(ValidationRuleType.RequiredEmail.ToString()).BindToView(_usernameInput);
-            ViewModel.ValidationRules.Get(ValidationRuleType.RequiredPassword.ToString()).BindToView(_passwordInput);
+            ViewModel.ValidationRules.Get(ValidationRuleType.Username.ToString()).BindToView(_usernameInput);
+            ViewModel.ValidationRules.Get(ValidationRuleType.Password.ToString()).BindToView(_passwordInput);
         }
 
         /// <summary>
