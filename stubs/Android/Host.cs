@@ -12,7 +12,7 @@ namespace Android.App
 {
     /// <summary>
     /// What the device shows and keeps, for a host program that drives the app: the activity stack, open dialogs,
-    /// the open popup menu, toasts, snackbars and intents sent to other apps. Everything runs on one UI thread.
+    /// the open popup menu, toasts and intents sent to other apps. Everything runs on one UI thread.
     /// </summary>
     public static class Host
     {
@@ -21,15 +21,21 @@ namespace Android.App
         public static readonly List<string> Toasts = new List<string>();
         public static readonly List<Content.Intent> OutsideIntents = new List<Content.Intent>();
         public static Widget.PopupMenu Popup { get; internal set; }
-        public static Google.Android.Material.Snackbar.Snackbar Snackbar { get; internal set; }
         public static Application Application { get; internal set; }
         public static Assembly AppAssembly { get; set; }
 
-        /// <summary>Receives one line for every toast, snackbar, started activity and outside intent.</summary>
+        /// <summary>Receives one line for every toast, started activity and outside intent.</summary>
         public static Action<string> Print = Console.WriteLine;
 
         public static Activity TopActivity => Activities.LastOrDefault(a => !a.IsFinishing) ?? Activities.LastOrDefault();
-        public static Dialog TopDialog => Dialogs.LastOrDefault();
+        /// <summary>The open dialog on top, if it belongs to the top activity (a started activity covers its caller's dialogs).</summary>
+        public static Dialog TopDialog => Dialogs.LastOrDefault(d => ActivityOf(d.Context) == TopActivity);
+
+        public static Activity ActivityOf(Content.Context context)
+        {
+            while (context is Content.ContextWrapper wrapper && context is not Activity && wrapper.BaseContext != null) context = wrapper.BaseContext;
+            return context as Activity;
+        }
 
         public static string DataFolder => Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
         public static string AppFolder => AppContext.BaseDirectory;
