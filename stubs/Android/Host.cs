@@ -136,6 +136,8 @@ namespace Android.App
         public static void Start(Assembly appAssembly)
         {
             AppAssembly = appAssembly;
+            // The app keeps its files in the personal folder, which on the device always exists; here it lies under $HOME.
+            Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create);
             Invoke(() =>
             {
                 var appType = appAssembly.GetTypes().FirstOrDefault(t => typeof(Application).IsAssignableFrom(t) && t.GetCustomAttribute<ApplicationAttribute>() != null)

@@ -362,6 +362,13 @@ namespace Android.Views
         public virtual void AddView(View child, int index, LayoutParams @params)
         {
             if (child.Parent != null) throw new Java.Lang.IllegalStateException("The specified child already has a parent. You must call removeView() on the child's parent first.");
+            // As on Android, parameters of another kind are turned into this layout's own (generateLayoutParams).
+            var own = @params == null ? null : GenerateLayoutParams(@params.Width, @params.Height);
+            if (own != null && !own.GetType().IsInstanceOfType(@params))
+            {
+                if (@params is MarginLayoutParams m && own is MarginLayoutParams o) o.SetMargins(m.LeftMargin, m.TopMargin, m.RightMargin, m.BottomMargin);
+                @params = own;
+            }
             child.LayoutParameters = @params;
             child.Parent = this;
             if (index < 0 || index > _children.Count) _children.Add(child); else _children.Insert(index, child);

@@ -100,17 +100,14 @@ namespace Milanor.Building.App.Droid.Views
         }
 
         /// <summary>
-        /// The base AddView of this class is overridden, so calls in here reach the content layout
-        /// once it exists. Only the subtitle and card are added here, and that happens before
-        /// _contentLayout is created.
+        /// AddView of this class is overridden to reach the content layout, so the subtitle and card,
+        /// added here before _contentLayout is created, go to the panel itself through base.AddView.
         /// </summary>
         private void Initialize()
         {
             Orientation = Orientation.Vertical;
 
-            // This goes through the overridden AddView while _contentLayout is still null; this
-            // order has to match how AddView behaves.
-            AddView(_subTitleView = new SubTitleView(Context));
+            base.AddView(_subTitleView = new SubTitleView(Context));
             
             var cardView = new CardView(Context)
             {
@@ -121,7 +118,7 @@ namespace Milanor.Building.App.Droid.Views
                 PreventCornerOverlap = false
             };
 
-            AddView(cardView);
+            base.AddView(cardView);
 
             var panelLayout = new LinearLayout(Context)
             {
