@@ -20,7 +20,10 @@ namespace Xamarin.Essentials
 
 namespace Xamarin.Android.Net
 {
-    /// <summary>As on the Android emulator, 10.0.2.2 is the host's loopback: requests to it go to 127.0.0.1.</summary>
+    /// <summary>
+    /// As on the Android emulator, 10.0.2.2 is the host's loopback: requests to it go to 127.0.0.1, or to the loopback
+    /// address that the setting STANDIN_LOOPBACK names (to run devices and servers side by side).
+    /// </summary>
     public class AndroidClientHandler : HttpClientHandler
     {
         public TimeSpan ConnectTimeout { get; set; }
@@ -29,7 +32,7 @@ namespace Xamarin.Android.Net
         protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
         {
             if (request.RequestUri?.Host == "10.0.2.2")
-                request.RequestUri = new UriBuilder(request.RequestUri) { Host = "127.0.0.1" }.Uri;
+                request.RequestUri = new UriBuilder(request.RequestUri) { Host = System.Environment.GetEnvironmentVariable("STANDIN_LOOPBACK") ?? "127.0.0.1" }.Uri;
             return base.SendAsync(request, cancellationToken);
         }
     }

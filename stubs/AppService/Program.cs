@@ -33,7 +33,7 @@ namespace Milanor.Building.AppServiceStandIn
         /// Settings (command line --Name=value or environment): DataFolder (default ./data),
         /// HttpPort (default 80), HttpsPort (default 443, -1 for none), CertFile (PFX for the file
         /// store host, default /etc/appservice-standin/filestore.pfx, made by setup-host.sh; without
-        /// it no https).
+        /// it no https), STANDIN_LOOPBACK (the loopback address it listens on, default 127.0.0.1).
         /// </summary>
         public static WebApplication Build(string[] args)
         {
@@ -45,15 +45,16 @@ namespace Milanor.Building.AppServiceStandIn
             var httpPort = int.Parse(config["HttpPort"] ?? "80");
             var httpsPort = int.Parse(config["HttpsPort"] ?? "443");
             var certFile = config["CertFile"] ?? "/etc/appservice-standin/filestore.pfx";
+            var loopback = IPAddress.Parse(config["STANDIN_LOOPBACK"] ?? "127.0.0.1");
 
             builder.WebHost.ConfigureKestrel(kestrel =>
             {
                 kestrel.Limits.MaxRequestBodySize = null;
-                kestrel.Listen(IPAddress.Loopback, httpPort);
+                kestrel.Listen(loopback, httpPort);
                 if (httpsPort >= 0 && File.Exists(certFile))
                 {
                     var certificate = X509CertificateLoader.LoadPkcs12FromFile(certFile, null);
-                    kestrel.Listen(IPAddress.Loopback, httpsPort, listen => listen.UseHttps(certificate));
+                    kestrel.Listen(loopback, httpsPort, listen => listen.UseHttps(certificate));
                 }
                 else if (httpsPort >= 0)
                 {

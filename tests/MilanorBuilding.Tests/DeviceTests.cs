@@ -23,6 +23,9 @@ namespace MilanorBuilding.Tests
     public class StandInOnPort80 : IAsyncLifetime
     {
         private readonly string _folder = Directory.CreateTempSubdirectory("device-server").FullName;
+
+        /// <summary>The setting that the device's 10.0.2.2 and the stand-in share, for runs side by side.</summary>
+        public static string Loopback => Environment.GetEnvironmentVariable("STANDIN_LOOPBACK") ?? "127.0.0.1";
         private WebApplication _server;
 
         public async Task InitializeAsync()
@@ -42,8 +45,8 @@ namespace MilanorBuilding.Tests
         {
             var hash = Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(password))).ToLowerInvariant();
             var login = $"{{\"Username\":\"{username}\",\"PasswordHash\":\"{hash}\",\"FirstName\":\"Test\",\"Country\":\"BE\",\"Language\":\"English\",\"Culture\":\"en-BE\"}}";
-            await new HttpClient().PostAsync("http://127.0.0.1/Milanor.Building.Web.AppService/api/account/register", new StringContent(login, Encoding.UTF8, "application/json"));
-            await new HttpClient().GetStringAsync("http://127.0.0.1/standin/confirm?username=" + Uri.EscapeDataString(username));
+            await new HttpClient().PostAsync($"http://{Loopback}/Milanor.Building.Web.AppService/api/account/register", new StringContent(login, Encoding.UTF8, "application/json"));
+            await new HttpClient().GetStringAsync($"http://{Loopback}/standin/confirm?username=" + Uri.EscapeDataString(username));
         }
     }
 
