@@ -62,6 +62,8 @@ namespace AndroidHost
                 case "screen": Screen(); break;
                 case "tap":
                     var target = Target(arg, n);
+                    // A touch that a view does not take goes to the view around it, as on the device.
+                    while (!target.Clickable && target is not Toolbar && target.Parent is View around) target = around;
                     if (target is Toolbar toolbar) toolbar.PerformNavigationClick();
                     else target.PerformClick();
                     break;
@@ -122,7 +124,8 @@ namespace AndroidHost
         {
             var view = View(idName);
             if (row == null) return view;
-            var rows = Rows(view) ?? throw new ArgumentException($"{idName} has no rows");
+            // Without a list under it, N counts the views of that id on screen (tiles of one layout).
+            var rows = Rows(view) ?? Tree(Root()).Where(v => IdName(v) == idName).ToList();
             if (row < 0 || row >= rows.Count) throw new ArgumentException($"{idName} has {rows.Count} rows");
             return rows[row.Value];
         }
