@@ -112,10 +112,10 @@ namespace Milanor.Building.App.ViewModel
             {
                 return await Task.Run(() =>
                 {
-                    // Counts only direct children of type BuildingFloor; floors nested deeper are
+                    // Counts only direct children of type Floor; floors nested deeper are
                     // not counted.
                     return _structureService.ListByParent(Building.StructureId).Count(s =>
-                        s.Type == StructureType.BuildingFloor);
+                        s.Type == StructureType.Floor);
                 });
             }
             catch (Exception ex)

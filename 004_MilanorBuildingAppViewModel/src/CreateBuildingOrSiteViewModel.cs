@@ -117,7 +117,7 @@ namespace Milanor.Building.App.ViewModel
                 FlowStatus = InspectionFlowStatus.New,
                 RootStructureId = structureId,
                 ScheduledOn = DateTime.Now,
-                Type = Common.Enums.InspectionType.IntakeInspection
+                Type = Common.Enums.InspectionType.Intake
             };
 
             return await _inspectionService.CreateNewInspection(inspection);

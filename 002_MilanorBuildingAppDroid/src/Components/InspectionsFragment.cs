@@ -422,7 +422,7 @@ namespace Milanor.Building.App.Droid.Components
                         case InspectionType.MeterReading:
                             intent = MetersDetailActivity.New(Context, _selectedInspection.Inspection.Id.Value);
                             break;
-                        case InspectionType.DwellingIntake:
+                        case InspectionType.Intake:
                             intent = IntakeInspectionActivity.New(Context, _selectedInspection.Inspection.Id.Value);
                             break;
                         // All remaining non-checklist types open in the split view.

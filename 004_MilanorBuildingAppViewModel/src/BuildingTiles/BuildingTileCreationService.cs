@@ -68,13 +68,13 @@ namespace Milanor.Building.App.ViewModel.BuildingTiles
                 Type = TileType.BuildingList
             });
 
-            AddInspectionTile(Permission.LaunchInspectionStrolling, InspectionType.OnSite, TileType.Inspect, Localization.InspectDescription, Localization.InspectDisabledDescription);
+            AddInspectionTile(Permission.LaunchInspectionStrolling, InspectionType.Inspect, TileType.Inspect, Localization.InspectDescription, Localization.InspectDisabledDescription);
             AddInspectionTile(Permission.LaunchInspectionCheckUp, InspectionType.CheckUp, TileType.LaunchCheckUpInspection, Localization.CheckUpDescription, Localization.CheckUpDisabledDescription);
             AddInspectionTile(Permission.LaunchInspectionChecklist, InspectionType.Checklist, TileType.LaunchChecklistInspection, Localization.ChecklistDescription, Localization.ChecklistDisabledDescription);
             AddInspectionTile(Permission.LaunchInspectionQuickAudit, InspectionType.QuickAudit, TileType.LaunchQuickAuditInspection, Localization.QuickAuditDescription, Localization.QuickAuditDisabledDescription);
             // Reuses the checklist description texts.
             AddInspectionTile(Permission.LaunchInspectionQuickAuditLite, InspectionType.QuickAuditLite, TileType.LaunchQuickAuditLiteInspection, Localization.ChecklistDescription, Localization.ChecklistDisabledDescription);
-            AddInspectionTile(Permission.LaunchInspectionSystem, InspectionType.System, TileType.LaunchSystemsInspection, Localization.SystemsDescription, Localization.SystemsDisabledDescription);
+            AddInspectionTile(Permission.LaunchInspectionSystem, InspectionType.Systems, TileType.LaunchSystemsInspection, Localization.SystemsDescription, Localization.SystemsDisabledDescription);
             AddInspectionTile(Permission.LaunchInspectionJanitor, InspectionType.Janitor, TileType.LaunchJanitorInspection, Localization.JanitorDescription, Localization.JanitorDisabledDescription);
             AddInspectionTile(Permission.LaunchInspectionMeterReading, InspectionType.MeterReading, TileType.LaunchMeterInspection, Localization.MeterReadingDescription, Localization.MeterReadingDisabledDescription);
 

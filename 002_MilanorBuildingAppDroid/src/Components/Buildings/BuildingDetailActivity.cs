@@ -171,10 +171,10 @@ namespace Milanor.Building.App.Droid.Components.Buildings
                 {
                     switch(_selectedInspectionType)
                     {
-                        case InspectionType.Meter:
+                        case InspectionType.MeterReading:
                             intent = MetersDetailActivity.New(this, _selectedInspectionId.Value);
                             break;
-                        case InspectionType.IntakeInspection:
+                        case InspectionType.Intake:
                             intent = IntakeInspectionActivity.New(this, _selectedInspectionId.Value);
                             break;
                         default:
@@ -278,7 +278,7 @@ namespace Milanor.Building.App.Droid.Components.Buildings
         {
             try
             {
-                if (_selectedInspectionType == InspectionType.Meter)
+                if (_selectedInspectionType == InspectionType.MeterReading)
                 {
                     // A count of zero or less blocks a meter reading. Editors get a shortcut to
                     // add meters.
@@ -315,7 +315,7 @@ namespace Milanor.Building.App.Droid.Components.Buildings
                         new ListViewPopupDialog<ChecklistNode>(checklists.Select(c => new ListItem<ChecklistNode>() { Label = c.Label, Value = c }).ToList(), new WeakReference<IListItemHandler<ChecklistNode>>(this)).SetTitle(Localization.SelectAChecklist).SetDismissOnSelect(true).Show(SupportFragmentManager, "dialog");
                     }
                 }
-                else if (_selectedInspectionType == InspectionType.GeneralInspection || _selectedInspectionType == InspectionType.LiabilityInspection)
+                else if (_selectedInspectionType == InspectionType.Inspect || _selectedInspectionType == InspectionType.CheckUp)
                 {
                     // The floor check applies only to buildings. Sites skip it and are checked for
                     // child buildings instead.
@@ -359,7 +359,7 @@ namespace Milanor.Building.App.Droid.Components.Buildings
                         }
                     }
                 }
-                else if (_selectedInspectionType == InspectionType.IntakeInspection)
+                else if (_selectedInspectionType == InspectionType.Intake)
                 {
                     StartInspection(_selectedInspectionType);
                 }

@@ -170,7 +170,7 @@ namespace Milanor.Building.App.Droid.Components.Buildings
                         case InspectionType.MeterReading:
                             intent = MetersDetailActivity.New(this, _selectedInspectionId.Value);
                             break;
-                        case InspectionType.IntakeInspection:
+                        case InspectionType.Intake:
                             intent = IntakeInspectionActivity.New(this, _selectedInspectionId.Value);
                             break;
                         default:
