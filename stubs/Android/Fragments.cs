@@ -331,6 +331,8 @@ namespace AndroidX.Fragment.App
 
         internal override View CreateView(ViewGroup container)
         {
+            // Added into a container it is a plain fragment, as on the device.
+            if (container != null || !ShowsDialog) return base.CreateView(container);
             Dialog = OnCreateDialog(null);
             Dialog.Owner = this;
             var view = OnCreateView(LayoutInflater, null, null);
