@@ -61,7 +61,8 @@ namespace AndroidHost
             {
                 case "screen": Screen(); break;
                 case "tap":
-                    var target = Target(arg, n);
+                    // A view without an id is tapped by the text it shows: tap TEXT.
+                    var target = Tree(Root()).Any(v => IdName(v) == arg) ? Target(arg, n) : ByText(line.Substring(4).Trim());
                     // A touch that a view does not take goes to the view around it, as on the device.
                     while (!target.Clickable && target is not Toolbar && target.Parent is View around) target = around;
                     if (target is Toolbar toolbar) toolbar.PerformNavigationClick();
@@ -118,6 +119,9 @@ namespace AndroidHost
             var root = Root() ?? throw new InvalidOperationException("nothing on screen");
             return Tree(root).FirstOrDefault(v => IdName(v) == idName) ?? throw new ArgumentException($"no view {idName} on screen");
         }
+
+        static View ByText(string text) =>
+            Tree(Root()).FirstOrDefault(v => v is TextView t && t.Text == text) ?? throw new ArgumentException($"no view {text} on screen");
 
         /// <summary>The view by id, or row N of the list under it.</summary>
         static View Target(string idName, int? row)
@@ -235,7 +239,7 @@ namespace AndroidHost
             if (root == null) return;
             foreach (var v in Tree(root))
             {
-                var id = IdName(v);
+                var id = IdName(v) ?? (v is Button ? "-" : null);
                 if (id == null || v == root && v.Id == Android.Resource.Id.Content) continue;
                 Console.WriteLine(indent + Describe(v, id));
                 var rows = v switch
