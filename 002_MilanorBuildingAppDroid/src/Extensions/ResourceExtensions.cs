@@ -92,8 +92,8 @@ namespace Milanor.Building.App.Droid.Extensions
                 case InspectionType.PersonalActions:
                     return 2131165567;
                 default:
-                    // A newly added enum member lands here and throws until it gets its own case.
-                    throw new Exception($"Unknown inspectionType '{inspectionType}'");
+                    // The other types take their icon by name, as every enum icon (none: 0).
+                    return inspectionType.GetIconResource();
             }
         }
     }

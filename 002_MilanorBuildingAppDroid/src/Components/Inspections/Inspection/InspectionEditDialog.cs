@@ -237,10 +237,10 @@ namespace Milanor.Building.App.Droid.Components.Inspections.Inspection
 
         private void BindValidation()
         {
-            _viewModel.ValidationRules.Get(ValidationRuleType.InspectionEditInspectionType.ToString()).BindToView(_typeView);
-            _viewModel.ValidationRules.Get(ValidationRuleType.InspectionEditBuilding.ToString()).BindToView(_buildingView);
-            _viewModel.ValidationRules.Get(ValidationRuleType.InspectionEditDate.ToString()).BindToView(_dateView);
-            _viewModel.ValidationRules.Get(ValidationRuleType.InspectionEditTemplate.ToString()).BindToView(_checklistView);
+            _viewModel.ValidationRules.Get(ValidationRuleType.BuildingInspectionType.ToString()).BindToView(_typeView);
+            _viewModel.ValidationRules.Get(ValidationRuleType.BuildingAssigned.ToString()).BindToView(_buildingView);
+            _viewModel.ValidationRules.Get(ValidationRuleType.BuildingInspectionDateSchedulded.ToString()).BindToView(_dateView);
+            _viewModel.ValidationRules.Get(ValidationRuleType.BuildingInspectionTemplateChecklist.ToString()).BindToView(_checklistView);
         }
 
         private void LoadView()
