@@ -121,7 +121,7 @@ namespace AndroidHost
         }
 
         static View ByText(string text) =>
-            Tree(Root()).FirstOrDefault(v => v is TextView t && t.Text == text) ?? throw new ArgumentException($"no view {text} on screen");
+            Tree(Root()).FirstOrDefault(v => v is TextView t && t.Text == text || v is TextInputLayout l && l.Hint == text) ?? throw new ArgumentException($"no view {text} on screen");
 
         /// <summary>The view by id, or row N of the list under it.</summary>
         static View Target(string idName, int? row)
@@ -239,7 +239,7 @@ namespace AndroidHost
             if (root == null) return;
             foreach (var v in Tree(root))
             {
-                var id = IdName(v) ?? (v is Button ? "-" : null);
+                var id = IdName(v) ?? (v is Button or TextInputLayout ? "-" : null);
                 if (id == null || v == root && v.Id == Android.Resource.Id.Content) continue;
                 Console.WriteLine(indent + Describe(v, id));
                 var rows = v switch
