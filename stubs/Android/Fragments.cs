@@ -103,12 +103,10 @@ namespace AndroidX.Fragment.App
         {
             Stop();
             Children?.RemoveAll();
-            if (View != null)
-            {
-                (View.Parent as ViewGroup)?.RemoveView(View);
-                OnDestroyView();
-                View = null;
-            }
+            // OnDestroyView comes whether or not the fragment made a view (a dialog's), as on the device.
+            (View?.Parent as ViewGroup)?.RemoveView(View);
+            OnDestroyView();
+            View = null;
             OnDestroy();
             OnDetach();
         }

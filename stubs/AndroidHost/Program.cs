@@ -120,8 +120,12 @@ namespace AndroidHost
             return Tree(root).FirstOrDefault(v => IdName(v) == idName) ?? throw new ArgumentException($"no view {idName} on screen");
         }
 
-        static View ByText(string text) =>
-            Tree(Root()).FirstOrDefault(v => v is TextView t && t.Text == text || v is TextInputLayout l && l.Hint == text) ?? throw new ArgumentException($"no view {text} on screen");
+        static View ByText(string text)
+        {
+            var view = Tree(Root()).FirstOrDefault(v => v is TextView t && t.Text == text || v is TextInputLayout l && l.Hint == text) ?? throw new ArgumentException($"no view {text} on screen");
+            // A tap on a text field's frame is a tap on its field, unless the frame takes it.
+            return view is TextInputLayout { Clickable: false, EditText: not null } layout ? layout.EditText : view;
+        }
 
         /// <summary>The view by id, or row N of the list under it.</summary>
         static View Target(string idName, int? row)
