@@ -1,0 +1,230 @@
+using System;
+using System.Linq;
+using System.Net.Http;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Milanor.Building.Common.Enums;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace MilanorBuilding.Tests
+{
+    /// <summary>
+    /// Inspections (jobs 28-35) and their finish (56-60), from the program's start on the device.
+    /// </summary>
+    [Collection("device")]
+    public class JobsETests
+    {
+        private const string Api = "/Milanor.Building.Web.AppService/api";
+        private const string Dashboard = "select tabs 1\nwait\ntap list 0\nwait\n";
+        private const string StartWalkthrough = Dashboard + "tap title 0\nwait\ntap recyclerOptions 0\nwait\n";
+        private const string PlanInspect = "tap newButton\nwait\ntap Inspection type\npopup Inspect\nwait\ntap Scheduld on\nwait\ndialog positive\nwait\ndialog positive\nwait\n";
+        private const string Sync = "select tabs 3\nwait\n";
+        private static int _accounts;
+        private readonly StandInOnPort80 _server;
+
+        public JobsETests(StandInOnPort80 server) => _server = server;
+
+        private static string Url(string path) => $"http://{StandInOnPort80.Loopback}{path}";
+
+        private static HttpRequestMessage AppCall(string user, string path, JObject body)
+        {
+            var hash = Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes("secret"))).ToLowerInvariant();
+            var request = new HttpRequestMessage(HttpMethod.Post, Url(Api + path)) { Content = new StringContent(body.ToString(), Encoding.UTF8, "application/json") };
+            request.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.Latin1.GetBytes($"{user}:{hash}")));
+            return request;
+        }
+
+        /// <summary>
+        /// An account whose business has a product (the stand-in's own call) and one building, made
+        /// elsewhere (as by the web portal) and sent through the two-way sync: address, building,
+        /// its entrance and floor.
+        /// </summary>
+        private async Task<string> AccountWithBuilding(string product = "PremiumSubscription")
+        {
+            var n = Interlocked.Increment(ref _accounts);
+            var user = $"inspector{n}@test.example";
+            await _server.Account(user, "secret");
+            if (product != null)
+                await new HttpClient().PostAsync(Url("/standin/products"), new StringContent($"{{\"Username\":\"{user}\",\"ProductType\":\"{product}\"}}", Encoding.UTF8, "application/json"));
+            var id = 7000000 + 100 * n;
+            var rows = new JObject
+            {
+                ["Addresses"] = new JArray(new JObject { ["Id"] = id, ["Street"] = "Kerkstraat", ["HouseNumber"] = 1, ["ZipCode"] = "9000", ["City"] = "Gent", ["Country"] = "BE" }),
+                ["Structures"] = new JArray(
+                    new JObject { ["Id"] = id, ["Label"] = "Kerkstraat 1", ["Type"] = "Building", ["AddressId"] = id, ["BuildingStructureId"] = id },
+                    new JObject { ["Id"] = id + 1, ["Label"] = "Entrance", ["Type"] = "Entrance", ["ParentStructureId"] = id, ["BuildingStructureId"] = id },
+                    new JObject { ["Id"] = id + 2, ["Label"] = "Floor", ["Type"] = "Floor", ["ParentStructureId"] = id, ["BuildingStructureId"] = id })
+            };
+            var response = await new HttpClient().SendAsync(AppCall(user, "/sync/twoway", new JObject { ["CreatedEntities"] = rows, ["ModifiedEntities"] = new JObject() }));
+            response.EnsureSuccessStatusCode();
+            return user;
+        }
+
+        /// <summary>The rows of a two-way list the server holds for the business.</summary>
+        private static async Task<JArray> OnServer(string user, string list)
+        {
+            var response = await new HttpClient().SendAsync(AppCall(user, "/sync/twoway", new JObject { ["CreatedEntities"] = new JObject(), ["ModifiedEntities"] = new JObject() }));
+            return (JArray)JObject.Parse(await response.Content.ReadAsStringAsync())["CreatedEntities"][list];
+        }
+
+        private static string Run(string user, string commands) =>
+            Device.Run(Device.ChooseStandIn + $"type usernameInput {user}\ntype passwordInput secret\ntap loginBtn\nwait\n" + commands);
+
+        private static string Last(string output) => output.Split("> screen")[^1];
+
+        [Fact]
+        public async Task Job28_CompletedTabListsTheFinishedInspection()
+        {
+            var user = await AccountWithBuilding();
+
+            var output = Run(user, StartWalkthrough + "back\nwait\ntap recyclerOptions 0\nwait\nmenu Finish\nwait\ntap Finish\nwait\ndialog positive\nwait\nselect tabLayout 1\nwait\nscreen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("[0] Inspect | Complete", Last(output));
+        }
+
+        [Fact]
+        public async Task Job29_InspectTileStartsTheWalkthroughOfTheBuilding()
+        {
+            var user = await AccountWithBuilding();
+
+            var output = Run(user, StartWalkthrough + "screen");
+
+            Assert.Contains("[activity] InspectionSplitViewActivity", output);
+            Assert.Contains("textTitle TextView \"Kerkstraat 1\"", Last(output));
+            Assert.Contains("textTitle TextView \"Floor\"", Last(output));
+        }
+
+        [Fact]
+        public async Task UnpaidBusinessGetsNoBuildingsAndNoInspections()
+        {
+            var user = await AccountWithBuilding(product: null);
+
+            var output = Run(user, "screen");
+
+            Assert.Contains("== MainTabActivity [SettingsFragment]", output);
+            Assert.DoesNotContain("(2)", Last(output));
+        }
+
+        [Fact]
+        public async Task Job30_PlannedInspectionIsListedAndSynced()
+        {
+            var user = await AccountWithBuilding();
+
+            var output = Run(user, PlanInspect + "screen\n" + Sync);
+
+            Assert.Contains("[0] Inspect | Planned", Last(output));
+            var inspection = Assert.Single(await OnServer(user, "Inspections"));
+            Assert.Equal(InspectionFlowStatus.Planned, Status(inspection));
+            Assert.NotNull((DateTime?)inspection["ScheduledOn"]);
+        }
+
+        [Fact]
+        public async Task PlanningWithoutADateKeepsTheDialogOpen()
+        {
+            var user = await AccountWithBuilding();
+
+            var output = Run(user, "tap newButton\nwait\ntap Inspection type\npopup Inspect\nwait\ndialog positive\nwait\nscreen");
+
+            Assert.Contains("== MainTabActivity [InspectionsFragment, InspectionEditDialog]", Last(output));
+            Assert.Contains("No inspections to do", Last(output));
+        }
+
+        [Fact]
+        public async Task Job31_PlannedInspectionStartsFromTheList()
+        {
+            var user = await AccountWithBuilding();
+
+            var output = Run(user, PlanInspect + "tap recycler_view 0\nwait\ntap recyclerOptions 0\nwait\nscreen");
+
+            Assert.Contains("[activity] InspectionSplitViewActivity", output);
+            Assert.Contains("textTitle TextView \"Kerkstraat 1\"", Last(output));
+        }
+
+        [Fact]
+        public async Task Job32_CancelledInspectionLeavesTheListAndIsCancelledOnTheServer()
+        {
+            var user = await AccountWithBuilding();
+
+            var output = Run(user, PlanInspect + "tap recycler_view 0\nwait\ntap recyclerOptions 2\nwait\ndialog positive\nwait\nscreen\n" + Sync);
+
+            Assert.Contains("No inspections to do", Last(output));
+            Assert.Equal(InspectionFlowStatus.Cancelled, Status(Assert.Single(await OnServer(user, "Inspections"))));
+        }
+
+        [Fact]
+        public async Task Job33_BuildingNodeOpensTheBuildingDetail()
+        {
+            var user = await AccountWithBuilding();
+
+            var output = Run(user, StartWalkthrough + "tap arrow\nwait\nscreen");
+
+            Assert.Contains("InspectionBuildingDetailFragment", Last(output));
+            Assert.Contains("addressView TextView \"Kerkstraat 1, 9000 Gent\"", Last(output));
+        }
+
+        [Fact]
+        public async Task Job56_FinishFromTheWalkthroughShowsTheSummary()
+        {
+            var user = await AccountWithBuilding();
+
+            var output = Run(user, StartWalkthrough + "back\nwait\ntap recyclerOptions 0\nwait\nscreen");
+
+            Assert.Contains("[activity] InspectionSummaryActivity", output);
+            Assert.Contains("TextView_Placeholder TextView \"No issues\"", Last(output));
+        }
+
+        [Fact]
+        public async Task Job57_FinishedInspectionIsCompleteOnTheServerWithItsReport()
+        {
+            var user = await AccountWithBuilding();
+
+            var output = Run(user, StartWalkthrough + "back\nwait\ntap recyclerOptions 0\nwait\nmenu Finish\nwait\ntap Finish\nwait\ndialog positive\nwait");
+
+            Assert.Contains("[toast] Inspection finished", output);
+            Assert.Contains("[toast] Sync Completed", output);
+            var inspection = Assert.Single(await OnServer(user, "Inspections"));
+            Assert.Equal(InspectionFlowStatus.Completed, Status(inspection));
+            Assert.Contains(await OnServer(user, "InspectionDocuments"), d => (int)d["InspectionId"] == (int)inspection["Id"]);
+        }
+
+        [Fact]
+        public async Task Job58_PreviewShowsTheReportBeforeFinishing()
+        {
+            var user = await AccountWithBuilding();
+
+            var output = Run(user, StartWalkthrough + "back\nwait\ntap recyclerOptions 0\nwait\nmenu Finish\nwait\ntap Preview report\nwait\nscreen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.StartsWith("\n== InspectionReportPreviewActivity", Last(output).Replace("\r", ""));
+        }
+
+        /// <summary>The file store is served over https by another address here: the job is checked up to the download's hand-over.</summary>
+        [Fact]
+        public async Task Job59_CompletedInspectionOpensItsReportPdf()
+        {
+            var user = await AccountWithBuilding();
+
+            var output = Run(user, StartWalkthrough + "back\nwait\ntap recyclerOptions 0\nwait\nmenu Finish\nwait\ntap Finish\nwait\ndialog positive\nwait\n" + Sync + "select tabLayout 1\nwait\ntap recycler_view 0\nwait");
+
+            Assert.Contains("[activity] InspectionReportPreviewActivity\n[activity] MultimediumActivity", output.Replace("\r", ""));
+        }
+
+        [Fact]
+        public async Task Job60_LogbookListsTheFinishedInspection()
+        {
+            var user = await AccountWithBuilding();
+
+            var output = Run(user, StartWalkthrough + "back\nwait\ntap recyclerOptions 0\nwait\nmenu Finish\nwait\ntap Finish\nwait\ndialog positive\nwait\n" + Dashboard + "tap View Logbook\nwait\nscreen");
+
+            Assert.Contains("== LogbookActivity", Last(output));
+            Assert.Contains("tv_status TextView \"Complete\"", Last(output));
+        }
+
+        /// <summary>A flow status as the app reads it (the JSON may name it by one of its aliases).</summary>
+        private static InspectionFlowStatus Status(JToken inspection) => Enum.Parse<InspectionFlowStatus>((string)inspection["FlowStatus"]);
+    }
+}
