@@ -309,6 +309,9 @@ namespace AndroidX.Fragment.App
         public bool Cancelable { get; set; } = true;
         public bool ShowsDialog { get; set; } = true;
 
+        /// <summary>As on Android, a dialog fragment added into a container shows inline, not as a dialog.</summary>
+        public override void OnCreate(Bundle savedInstanceState) => ShowsDialog = ContainerId == 0;
+
         public virtual Dialog OnCreateDialog(Bundle savedInstanceState) => new Dialog(Context);
         public virtual void OnDismiss(IDialogInterface dialog) { if (IsAdded && !_dismissing) Dismiss(); }
         public virtual void OnCancel(IDialogInterface dialog) { }
@@ -331,6 +334,7 @@ namespace AndroidX.Fragment.App
 
         internal override View CreateView(ViewGroup container)
         {
+            if (!ShowsDialog) return base.CreateView(container);
             Dialog = OnCreateDialog(null);
             Dialog.Owner = this;
             var view = OnCreateView(LayoutInflater, null, null);

@@ -17,7 +17,7 @@ namespace AndroidHost
 {
     static class Program
     {
-        const string Help = "screen | tap ID [N] | longtap ID [N] | type ID TEXT | check ID | select ID N | menu ID|TITLE | " +
+        const string Help = "screen | tap ID|\"TEXT\" [N] | longtap ID [N] | type ID TEXT | check ID | select ID N | menu ID|TITLE | " +
                             "dialog positive|negative|neutral|N | popup N|TITLE | back | wait | quit";
 
         static int Main()
@@ -55,6 +55,14 @@ namespace AndroidHost
         static void Run(string line)
         {
             var parts = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            // A view without an id by its text in quotes: tap "Next".
+            if (parts.Length > 1 && parts[1].StartsWith('"'))
+            {
+                var rest = line.Substring(line.IndexOf('"') + 1);
+                var end = rest.IndexOf('"');
+                if (end < 0) throw new ArgumentException("no closing quote");
+                parts = new[] { parts[0], rest.Substring(0, end) }.Concat(rest.Substring(end + 1).Split(' ', 2, StringSplitOptions.RemoveEmptyEntries)).ToArray();
+            }
             var arg = parts.Length > 1 ? parts[1] : null;
             int? n = parts.Length > 2 && int.TryParse(parts[2], out var k) ? k : null;
             switch (parts[0])
@@ -62,6 +70,8 @@ namespace AndroidHost
                 case "screen": Screen(); break;
                 case "tap":
                     var target = Target(arg, n);
+                    // As a touch on the device: a view that takes no clicks passes it to the view it lies in.
+                    while (!target.Clickable && target is not Toolbar && target.Parent is View parent) target = parent;
                     if (target is Toolbar toolbar) toolbar.PerformNavigationClick();
                     else target.PerformClick();
                     break;
@@ -114,15 +124,23 @@ namespace AndroidHost
         static View View(string idName)
         {
             var root = Root() ?? throw new InvalidOperationException("nothing on screen");
-            return Tree(root).FirstOrDefault(v => IdName(v) == idName) ?? throw new ArgumentException($"no view {idName} on screen");
+            return Tree(root).FirstOrDefault(v => IdName(v) == idName)
+                   ?? Tree(root).FirstOrDefault(v => v.Id <= 0 && v is TextView t && t.Text == idName)
+                   ?? throw new ArgumentException($"no view {idName} on screen");
         }
 
-        /// <summary>The view by id, or row N of the list under it.</summary>
+        /// <summary>The view by id, or row N of the list under it; of views that share the id and hold no list, the Nth.</summary>
         static View Target(string idName, int? row)
         {
             var view = View(idName);
             if (row == null) return view;
-            var rows = Rows(view) ?? throw new ArgumentException($"{idName} has no rows");
+            var rows = Rows(view);
+            if (rows == null)
+            {
+                var same = Tree(Root()).Where(v => IdName(v) == idName || v.Id <= 0 && v is TextView t && t.Text == idName).ToList();
+                if (row < 0 || row >= same.Count) throw new ArgumentException($"{idName} has no rows and {same.Count} views");
+                return same[row.Value];
+            }
             if (row < 0 || row >= rows.Count) throw new ArgumentException($"{idName} has {rows.Count} rows");
             return rows[row.Value];
         }
@@ -233,6 +251,8 @@ namespace AndroidHost
             foreach (var v in Tree(root))
             {
                 var id = IdName(v);
+                // Buttons without an id are tapped by their text.
+                if (id == null && (v is Button { Text.Length: > 0 } && v.Clickable || v is Toolbar)) id = "-";
                 if (id == null || v == root && v.Id == Android.Resource.Id.Content) continue;
                 Console.WriteLine(indent + Describe(v, id));
                 var rows = v switch
@@ -246,6 +266,8 @@ namespace AndroidHost
                 if (v is Spinner spinner)
                     for (var i = 0; i < spinner.Items.Count; i++)
                         Console.WriteLine($"{indent}  ({i}) {spinner.Items[i]}" + (i == spinner.SelectedItemPosition ? " *" : ""));
+                if (v is Toolbar bar && ((Menu)bar.Menu).Items().ToList() is { Count: > 0 } items)
+                    Console.WriteLine($"{indent}  menu: " + string.Join(", ", items));
                 if (v is TabLayout tabs)
                     foreach (var tab in tabs.Tabs)
                         Console.WriteLine($"{indent}  ({tab.Position}) {tab.Text}" + (tab.Position == tabs.SelectedTabPosition ? " *" : ""));

@@ -185,9 +185,9 @@ namespace Milanor.Building.App.Droid.Components.Buildings
             _wizardPagerAdapter.Step2View.BuildingIdentificationView.BuildingAddress = ViewModel.Address;
             _wizardPagerAdapter.Step2View.BuildingIdentificationView.BuildingReference = ViewModel.BuildingReference;
 
-            // Binds the alphanumeric reference rule to the residence input so the field shows
-            // validation errors.
-            ViewModel.ValidationRules.Get(ValidationRuleType.BuildingReferenceAlphaNumeric.ToString())
+            // Binds the address rule (a residence name or a street) to the residence input so the
+            // field shows validation errors.
+            ViewModel.ValidationRules.Get(ValidationRuleType.AddressMinimumRequired.ToString())
                 .BindToView(_wizardPagerAdapter.Step2View.BuildingIdentificationView.ResidenceInput);
         }
 
