@@ -61,7 +61,8 @@ namespace Milanor.Building.App.DAL
                 Database.SetCurrentLogin(Database.Get<Login>(login.Id.Value, false));
                 _appProperties.LoggedInOnce = true;
             }
-            else if (loginResponse.Code == ErrorType.InvalidPassword || loginResponse.Code == ErrorType.InvalidUsername)
+            else if (loginResponse.Code == ErrorType.InvalidPassword || loginResponse.Code == ErrorType.InvalidUsername
+                     || loginResponse.Code == ErrorType.AccountNotActivated || loginResponse.Code == ErrorType.AccountNotActivatedInService)
             {
                 var login = new Login { Username = username, PasswordHash = passwordHash, Id = -1 };
                 var alreadyExistingLogin = Database.Table<Login>().FirstOrDefault(e => e.Id == login.Id.Value);
@@ -172,7 +173,8 @@ namespace Milanor.Building.App.DAL
                     return true;
                 }
 
-                if (loginResponse.Code == ErrorType.InvalidPassword || loginResponse.Code == ErrorType.InvalidUsername)
+                if (loginResponse.Code == ErrorType.InvalidPassword || loginResponse.Code == ErrorType.InvalidUsername
+                    || loginResponse.Code == ErrorType.AccountNotActivated || loginResponse.Code == ErrorType.AccountNotActivatedInService)
                 {
                     return false;
                 }

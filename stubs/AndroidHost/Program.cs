@@ -96,6 +96,27 @@ namespace AndroidHost
 
         static string IdName(View v) => v.Id > 0 ? Host.ResourceName("Id", v.Id) : null;
 
+        /// <summary>
+        /// The views a user can address: by id name, or, for a text or field without an id (views built in code),
+        /// as Type#K, the K-th such view of that type on screen (rows of lists excepted: they are listed as rows).
+        /// </summary>
+        static IEnumerable<(View View, string Name)> Named(View root)
+        {
+            var counts = new Dictionary<string, int>();
+            var rows = new HashSet<View>(Tree(root).OfType<RecyclerView>().SelectMany(l => Tree(l).Skip(1)));
+            foreach (var v in Tree(root))
+            {
+                var id = IdName(v);
+                if (id != null) yield return (v, id);
+                else if (v is TextView t && (t is EditText || !string.IsNullOrEmpty(t.Text)) && !rows.Contains(v))
+                {
+                    var type = v.GetType().Name;
+                    counts[type] = counts.TryGetValue(type, out var k) ? k + 1 : 0;
+                    yield return (v, $"{type}#{counts[type]}");
+                }
+            }
+        }
+
         static IEnumerable<View> Tree(View v)
         {
             if (v == null || v.Visibility == ViewStates.Gone) yield break;
@@ -114,7 +135,7 @@ namespace AndroidHost
         static View View(string idName)
         {
             var root = Root() ?? throw new InvalidOperationException("nothing on screen");
-            return Tree(root).FirstOrDefault(v => IdName(v) == idName) ?? throw new ArgumentException($"no view {idName} on screen");
+            return Named(root).FirstOrDefault(v => v.Name == idName).View ?? throw new ArgumentException($"no view {idName} on screen");
         }
 
         /// <summary>The view by id, or row N of the list under it.</summary>
@@ -230,10 +251,9 @@ namespace AndroidHost
         static void Views(View root, string indent)
         {
             if (root == null) return;
-            foreach (var v in Tree(root))
+            foreach (var (v, id) in Named(root))
             {
-                var id = IdName(v);
-                if (id == null || v == root && v.Id == Android.Resource.Id.Content) continue;
+                if (v == root && v.Id == Android.Resource.Id.Content) continue;
                 Console.WriteLine(indent + Describe(v, id));
                 var rows = v switch
                 {
@@ -248,7 +268,7 @@ namespace AndroidHost
                         Console.WriteLine($"{indent}  ({i}) {spinner.Items[i]}" + (i == spinner.SelectedItemPosition ? " *" : ""));
                 if (v is TabLayout tabs)
                     foreach (var tab in tabs.Tabs)
-                        Console.WriteLine($"{indent}  ({tab.Position}) {tab.Text}" + (tab.Position == tabs.SelectedTabPosition ? " *" : ""));
+                        Console.WriteLine($"{indent}  ({tab.Position}) {tab.Text ?? string.Join(" ", Tree(tab.CustomView).OfType<TextView>().Select(t => t.Text))}" + (tab.Position == tabs.SelectedTabPosition ? " *" : ""));
             }
         }
 

@@ -241,7 +241,10 @@ namespace Milanor.Building.AppServiceStandIn
             await Write(context, response);
         }
 
-        /// <summary>The confirmation link of the registration e-mail: activates the account.</summary>
+        /// <summary>
+        /// The confirmation link of the registration e-mail: activates the account, whose licence the user agrees to
+        /// there (a stored login counts as activated on the device by its LicenseAgreed).
+        /// </summary>
         public async Task Confirm(HttpContext context)
         {
             lock (_store.Lock)
@@ -255,6 +258,7 @@ namespace Milanor.Building.AppServiceStandIn
                 {
                     login.Data["Confirmed"] = true;
                     login.Data["Active"] = true;
+                    login.Data["LicenseAgreed"] = true;
                     _store.Touch(login);
                     _store.Save();
                 }

@@ -12,11 +12,12 @@ namespace Milanor.Common.Culture
     {
         /// <summary>
         /// The language's two-letter code with the country's region; without a known region, the
-        /// neutral culture of the language. An unknown language throws CultureNotFoundException.
+        /// neutral culture of the language. Unknown (a login stored with its credentials only) is the default
+        /// language; a language without a two-letter code throws CultureNotFoundException.
         /// </summary>
         public static CultureInfo GetCulture(LanguageType language, CountryType country)
         {
-            var languageCode = language == LanguageType.Default || language == LanguageType.English ? "en"
+            var languageCode = language == LanguageType.Unknown || language == LanguageType.Default || language == LanguageType.English ? "en"
                 : language == LanguageType.German ? "de"
                 : language.ToString().ToLowerInvariant();
             if (languageCode.Length != 2)
