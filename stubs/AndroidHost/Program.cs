@@ -106,6 +106,27 @@ namespace AndroidHost
 
         static string IdName(View v) => v.Id > 0 ? Host.ResourceName("Id", v.Id) : null;
 
+        /// <summary>
+        /// The views a user can address: by id name, or, for a text or field without an id (views built in code),
+        /// as Type#K, the K-th such view of that type on screen (rows of lists excepted: they are listed as rows).
+        /// </summary>
+        static IEnumerable<(View View, string Name)> Named(View root)
+        {
+            var counts = new Dictionary<string, int>();
+            var rows = new HashSet<View>(Tree(root).OfType<RecyclerView>().SelectMany(l => Tree(l).Skip(1)));
+            foreach (var v in Tree(root))
+            {
+                var id = IdName(v);
+                if (id != null) yield return (v, id);
+                else if ((v is Toolbar || v is TextView t && (t is EditText || !string.IsNullOrEmpty(t.Text))) && !rows.Contains(v))
+                {
+                    var type = v.GetType().Name;
+                    counts[type] = counts.TryGetValue(type, out var k) ? k + 1 : 0;
+                    yield return (v, $"{type}#{counts[type]}");
+                }
+            }
+        }
+
         static IEnumerable<View> Tree(View v)
         {
             if (v == null || v.Visibility == ViewStates.Gone) yield break;
@@ -124,7 +145,7 @@ namespace AndroidHost
         static View View(string idName)
         {
             var root = Root() ?? throw new InvalidOperationException("nothing on screen");
-            return Tree(root).FirstOrDefault(v => IdName(v) == idName)
+            return Named(root).FirstOrDefault(v => v.Name == idName).View
                    ?? Tree(root).FirstOrDefault(v => v.Id <= 0 && v is TextView t && t.Text == idName)
                    ?? throw new ArgumentException($"no view {idName} on screen");
         }
@@ -248,12 +269,9 @@ namespace AndroidHost
         static void Views(View root, string indent)
         {
             if (root == null) return;
-            foreach (var v in Tree(root))
+            foreach (var (v, id) in Named(root))
             {
-                var id = IdName(v);
-                // Buttons without an id are tapped by their text.
-                if (id == null && (v is Button { Text.Length: > 0 } && v.Clickable || v is Toolbar)) id = "-";
-                if (id == null || v == root && v.Id == Android.Resource.Id.Content) continue;
+                if (v == root && v.Id == Android.Resource.Id.Content) continue;
                 Console.WriteLine(indent + Describe(v, id));
                 var rows = v switch
                 {
@@ -270,7 +288,7 @@ namespace AndroidHost
                     Console.WriteLine($"{indent}  menu: " + string.Join(", ", items));
                 if (v is TabLayout tabs)
                     foreach (var tab in tabs.Tabs)
-                        Console.WriteLine($"{indent}  ({tab.Position}) {tab.Text}" + (tab.Position == tabs.SelectedTabPosition ? " *" : ""));
+                        Console.WriteLine($"{indent}  ({tab.Position}) {tab.Text ?? string.Join(" ", Tree(tab.CustomView).OfType<TextView>().Select(t => t.Text))}" + (tab.Position == tabs.SelectedTabPosition ? " *" : ""));
             }
         }
 
