@@ -583,6 +583,7 @@ namespace Milanor.Building.Common.Enums
       ManagerBuildingExecutorsView,
       BuildingIssueMultipleJobs,
       PartnerManagement,
+      // The names the app's screens and services check, for the permissions above that the products grant.
       BUILDING_READ = BuildingsView,
       ExecuteSiteStructureInspection = InspectionsExecuteInspect,
       ViewStructure = BuildingsView,
@@ -616,8 +617,8 @@ namespace Milanor.Building.Common.Enums
       LaunchInspectionSystem = InspectionsExecuteSystems,
       ManageContacts = ContactsView,
       ManageDocuments = DocumentsView,
-      SiteEdit = BuildingsEdit,
-      SiteView = BuildingsView,
+      SiteEdit = ContactsEdit,
+      SiteView = ContactsView,
       StructureContactCreateEditDelete = ContactsEdit,
       StructureContactList = ContactsView,
       StructuresEdit = BuildingsEdit,

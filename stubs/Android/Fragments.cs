@@ -307,6 +307,9 @@ namespace AndroidX.Fragment.App
         public bool Cancelable { get; set; } = true;
         public bool ShowsDialog { get; set; } = true;
 
+        /// <summary>As on Android, a dialog fragment added into a container shows inline, not as a dialog.</summary>
+        public override void OnCreate(Bundle savedInstanceState) => ShowsDialog = ContainerId == 0;
+
         public virtual Dialog OnCreateDialog(Bundle savedInstanceState) => new Dialog(Context);
         public virtual void OnDismiss(IDialogInterface dialog) { if (IsAdded && !_dismissing) Dismiss(); }
         public virtual void OnCancel(IDialogInterface dialog) { }
@@ -329,8 +332,7 @@ namespace AndroidX.Fragment.App
 
         internal override View CreateView(ViewGroup container)
         {
-            // Added into a container it is a plain fragment, as on the device.
-            if (container != null || !ShowsDialog) return base.CreateView(container);
+            if (!ShowsDialog) return base.CreateView(container);
             Dialog = OnCreateDialog(null);
             Dialog.Owner = this;
             var view = OnCreateView(LayoutInflater, null, null);
