@@ -39,6 +39,9 @@ namespace AndroidX.RecyclerView.Widget
         public void SetAdapter(Adapter adapter)
         {
             _adapter?.Observers.Remove(this);
+            // Holders of the adapter before are not reused for another.
+            foreach (var old in _holders) { RemoveView(old.ItemView); old.Owner = null; }
+            _holders.Clear();
             _adapter = adapter;
             adapter?.Observers.Add(this);
             ScheduleRebuild();
@@ -73,12 +76,16 @@ namespace AndroidX.RecyclerView.Widget
                 _adapter?.OnViewDetachedFromWindow(old);
                 old.Owner = null;
             }
+            // As the device recycles them, a holder of the same view type is bound again rather than made anew.
+            var recycled = _holders.ToList();
             _holders.Clear();
             if (_adapter == null) return;
             for (var i = 0; i < _adapter.ItemCount; i++)
             {
                 var type = _adapter.GetItemViewType(i);
-                var holder = _adapter.OnCreateViewHolder(this, type);
+                var holder = recycled.FirstOrDefault(h => h.ItemViewType == type);
+                if (holder != null) recycled.Remove(holder);
+                else holder = _adapter.OnCreateViewHolder(this, type);
                 holder.ItemViewType = type;
                 holder.Position = i;
                 holder.Owner = this;

@@ -20,7 +20,7 @@ namespace MilanorBuilding.Tests
         private const string Api = "/Milanor.Building.Web.AppService/api";
         private const string Dashboard = "select tabs 1\nwait\ntap list 0\nwait\n";
         private const string StartWalkthrough = Dashboard + "tap title 0\nwait\ntap recyclerOptions 0\nwait\n";
-        private const string PlanInspect = "tap newButton\nwait\ntap Inspection type\npopup Inspect\nwait\ntap Scheduld on\nwait\ndialog positive\nwait\ndialog positive\nwait\n";
+        private const string PlanInspect = "tap newButton\nwait\ntap CenteredTextInputEditText#0\npopup Inspect\nwait\ntap DateTimeEditText#0\nwait\ndialog positive\nwait\ndialog positive\nwait\n";
         private const string Sync = "select tabs 3\nwait\n";
         private static int _accounts;
         private readonly StandInOnPort80 _server;
@@ -127,7 +127,7 @@ namespace MilanorBuilding.Tests
         {
             var user = await AccountWithBuilding();
 
-            var output = Run(user, "tap newButton\nwait\ntap Inspection type\npopup Inspect\nwait\ndialog positive\nwait\nscreen");
+            var output = Run(user, "tap newButton\nwait\ntap CenteredTextInputEditText#0\npopup Inspect\nwait\ndialog positive\nwait\nscreen");
 
             Assert.Contains("== MainTabActivity [InspectionsFragment, InspectionEditDialog]", Last(output));
             Assert.Contains("No inspections to do", Last(output));
@@ -196,7 +196,7 @@ namespace MilanorBuilding.Tests
         {
             var user = await AccountWithBuilding();
 
-            var output = Run(user, StartWalkthrough + "back\nwait\ntap recyclerOptions 0\nwait\nmenu Finish\nwait\ntap Preview report\nwait\nscreen");
+            var output = Run(user, StartWalkthrough + "back\nwait\ntap recyclerOptions 0\nwait\nmenu Finish\nwait\ntap \"Preview report\"\nwait\nscreen");
 
             Assert.DoesNotContain("[crash]", output);
             Assert.StartsWith("\n== InspectionReportPreviewActivity", Last(output).Replace("\r", ""));
@@ -218,7 +218,7 @@ namespace MilanorBuilding.Tests
         {
             var user = await AccountWithBuilding();
 
-            var output = Run(user, StartWalkthrough + "back\nwait\ntap recyclerOptions 0\nwait\nmenu Finish\nwait\ntap Finish\nwait\ndialog positive\nwait\n" + Dashboard + "tap View Logbook\nwait\nscreen");
+            var output = Run(user, StartWalkthrough + "back\nwait\ntap recyclerOptions 0\nwait\nmenu Finish\nwait\ntap Finish\nwait\ndialog positive\nwait\n" + Dashboard + "tap \"View Logbook\"\nwait\nscreen");
 
             Assert.Contains("== LogbookActivity", Last(output));
             Assert.Contains("tv_status TextView \"Complete\"", Last(output));
