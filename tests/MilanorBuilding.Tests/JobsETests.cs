@@ -42,22 +42,23 @@ namespace MilanorBuilding.Tests
         /// elsewhere (as by the web portal) and sent through the two-way sync: address, building,
         /// its entrance and floor.
         /// </summary>
-        private async Task<string> AccountWithBuilding(string product = "PremiumSubscription")
+        private async Task<string> AccountWithBuilding(string product = "PremiumSubscription", bool floor = true, string extraProduct = null)
         {
             var n = Interlocked.Increment(ref _accounts);
             var user = $"inspector{n}@test.example";
             await _server.Account(user, "secret");
-            if (product != null)
-                await new HttpClient().PostAsync(Url("/standin/products"), new StringContent($"{{\"Username\":\"{user}\",\"ProductType\":\"{product}\"}}", Encoding.UTF8, "application/json"));
+            foreach (var given in new[] { product, extraProduct }.Where(p => p != null))
+                await new HttpClient().PostAsync(Url("/standin/products"), new StringContent($"{{\"Username\":\"{user}\",\"ProductType\":\"{given}\"}}", Encoding.UTF8, "application/json"));
             var id = 7000000 + 100 * n;
             var rows = new JObject
             {
                 ["Addresses"] = new JArray(new JObject { ["Id"] = id, ["Street"] = "Kerkstraat", ["HouseNumber"] = 1, ["ZipCode"] = "9000", ["City"] = "Gent", ["Country"] = "BE" }),
                 ["Structures"] = new JArray(
                     new JObject { ["Id"] = id, ["Label"] = "Kerkstraat 1", ["Type"] = "Building", ["AddressId"] = id, ["BuildingStructureId"] = id },
-                    new JObject { ["Id"] = id + 1, ["Label"] = "Entrance", ["Type"] = "Entrance", ["ParentStructureId"] = id, ["BuildingStructureId"] = id },
-                    new JObject { ["Id"] = id + 2, ["Label"] = "Floor", ["Type"] = "Floor", ["ParentStructureId"] = id, ["BuildingStructureId"] = id })
+                    new JObject { ["Id"] = id + 1, ["Label"] = "Entrance", ["Type"] = "Entrance", ["ParentStructureId"] = id, ["BuildingStructureId"] = id })
             };
+            if (floor)
+                ((JArray)rows["Structures"]).Add(new JObject { ["Id"] = id + 2, ["Label"] = "Floor", ["Type"] = "Floor", ["ParentStructureId"] = id, ["BuildingStructureId"] = id });
             var response = await new HttpClient().SendAsync(AppCall(user, "/sync/twoway", new JObject { ["CreatedEntities"] = rows, ["ModifiedEntities"] = new JObject() }));
             response.EnsureSuccessStatusCode();
             return user;
@@ -167,6 +168,42 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
+        public async Task BuildingWithoutFloorsOffersABuildingLayerInsteadOfAWalkthrough()
+        {
+            var user = await AccountWithBuilding(floor: false);
+
+            var output = Run(user, StartWalkthrough + "screen");
+
+            Assert.DoesNotContain("[activity] InspectionSplitViewActivity", output);
+            Assert.Contains("[dialog] Inspect \"No building layers popup title\"", Last(output));
+            Assert.Contains("positive: Add building layer", Last(output));
+        }
+
+        [Fact]
+        public async Task Job34_IntakeKeepsTheCommentOfTheBuilding()
+        {
+            var user = await AccountWithBuilding(floor: false, extraProduct: "Intake");
+
+            var output = Run(user, Dashboard + "tap title 0\nwait\ntap recyclerOptions 0\nwait\nscreen\ntype CenteredTextInputEditText#3 Roof leaks\nmenu Finish\nwait\ntap Finish\nwait\ndialog positive\nwait");
+
+            Assert.Contains("Toolbar#0 Toolbar \"Intake - Kerkstraat 1\"", output);
+            Assert.Contains("[toast] Inspection finished", output);
+            Assert.Equal("Roof leaks", (string)Assert.Single(await OnServer(user, "StructureInspectionComments"))["Comment"]);
+        }
+
+        [Fact]
+        public async Task Job35_ChecklistAnswerReachesTheServer()
+        {
+            var user = await AccountWithBuilding();
+
+            var output = Run(user, Dashboard + "tap title 2\nwait\ntap recyclerOptions 0\nwait\nscreen\ntap firstToggle 1\nwait\nmenu Finish\nwait\nmenu Finish\nwait\ntap Finish\nwait\ndialog positive\nwait");
+
+            Assert.Contains("Toolbar#0 Toolbar \"Checklist - General check-up\"", output);
+            Assert.Contains("[toast] Inspection finished", output);
+            Assert.Contains(await OnServer(user, "InspectionCheckPoints"), c => (string)c["Value"] == "NotRequired");
+        }
+
+        [Fact]
         public async Task Job56_FinishFromTheWalkthroughShowsTheSummary()
         {
             var user = await AccountWithBuilding();
@@ -218,7 +255,7 @@ namespace MilanorBuilding.Tests
         {
             var user = await AccountWithBuilding();
 
-            var output = Run(user, StartWalkthrough + "back\nwait\ntap recyclerOptions 0\nwait\nmenu Finish\nwait\ntap Finish\nwait\ndialog positive\nwait\n" + Dashboard + "tap \"View Logbook\"\nwait\nscreen");
+            var output = Run(user, StartWalkthrough + "back\nwait\ntap recyclerOptions 0\nwait\nmenu Finish\nwait\ntap Finish\nwait\ndialog positive\nwait\n" + Dashboard + "tap title 11\nwait\nscreen");
 
             Assert.Contains("== LogbookActivity", Last(output));
             Assert.Contains("tv_status TextView \"Complete\"", Last(output));
