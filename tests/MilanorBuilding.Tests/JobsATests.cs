@@ -162,10 +162,11 @@ namespace MilanorBuilding.Tests
         public async Task SettingsShowTheAccountAndKeepTheDeviceName()
         {
             await _server.Account("hal@test.example", "secret");
+            var home = Directory.CreateTempSubdirectory("device").FullName;
+            Device.Run(Login("hal@test.example") + "type EditText#0 Site tablet\nselect tabs 1\nwait", home);
 
-            var output = Device.Run(Login("hal@test.example") + "type EditText#0 Site tablet\nselect tabs 1\nwait\nscreen");
+            var screen = Device.Run("wait", home);
 
-            var screen = LastScreen(output);
             Assert.Contains("TextView \"hal@test.example\"", screen);
             Assert.Contains("EditText#0 EditText \"Site tablet\"", screen);
         }
