@@ -230,7 +230,9 @@ namespace Android.Views
         private IOnLongClickListener _longClickListener;
         private IOnTouchListener _touchListener;
 
-        public event EventHandler Click;
+        private EventHandler _click;
+        /// <summary>As on Android, a click handler makes the view clickable.</summary>
+        public event EventHandler Click { add { _click += value; Clickable = true; } remove => _click -= value; }
         public event EventHandler<LongClickEventArgs> LongClick;
         public event EventHandler<TouchEventArgs> Touch;
         public event EventHandler<FocusChangeEventArgs> FocusChange;
@@ -239,14 +241,14 @@ namespace Android.Views
         public void SetOnLongClickListener(IOnLongClickListener listener) => _longClickListener = listener;
         public void SetOnTouchListener(IOnTouchListener listener) => _touchListener = listener;
 
-        internal bool HasClickListener => _clickListener != null || Click != null;
+        internal bool HasClickListener => _clickListener != null || _click != null;
 
         public virtual bool PerformClick()
         {
             if (!Enabled) return false;
             var handled = false;
             if (_clickListener != null) { _clickListener.OnClick(this); handled = true; }
-            if (Click != null) { Click(this, EventArgs.Empty); handled = true; }
+            if (_click != null) { _click(this, EventArgs.Empty); handled = true; }
             return handled;
         }
 
