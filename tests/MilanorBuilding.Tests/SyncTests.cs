@@ -53,7 +53,7 @@ namespace MilanorBuilding.Tests
         }
 
         /// <summary>The stand-in's own call that the link of the confirmation e-mail stands for.</summary>
-        protected Task Activate(string username) => new HttpClient().GetStringAsync($"http://127.0.0.1:{Port}/standin/confirm?username={Uri.EscapeDataString(username)}");
+        protected Task Activate(string username) => new HttpClient().GetStringAsync($"http://{StandInOnPort80.Loopback}:{Port}/standin/confirm?username={Uri.EscapeDataString(username)}");
 
         /// <summary>A device with a fresh app, logged in to an activated account and synced once.</summary>
         protected async Task<TestDevice> LoggedInDevice(string username)
@@ -112,7 +112,7 @@ namespace MilanorBuilding.Tests
 
             var stored = device.Resolve<IMultimediumService>().Get(photo.Id.Value);
             Assert.True(stored.HasFile);
-            Assert.Equal(bytes, await new HttpClient().GetByteArrayAsync($"http://127.0.0.1:{Port}/public/filestore.ashx?reference={stored.FileStoreReference}"));
+            Assert.Equal(bytes, await new HttpClient().GetByteArrayAsync($"http://{StandInOnPort80.Loopback}:{Port}/public/filestore.ashx?reference={stored.FileStoreReference}"));
         }
 
         [Fact]
@@ -121,7 +121,7 @@ namespace MilanorBuilding.Tests
             var device = await LoggedInDevice("ann@test.example");
             Assert.Equal(BuildingProductType.Unknown, device.Resolve<IProductsService>().GetCurrentSubscription());
 
-            await new HttpClient().PostAsync($"http://127.0.0.1:{Port}/standin/products", new StringContent("{\"Username\":\"ann@test.example\",\"ProductType\":\"ProSubscription\"}"));
+            await new HttpClient().PostAsync($"http://{StandInOnPort80.Loopback}:{Port}/standin/products", new StringContent("{\"Username\":\"ann@test.example\",\"ProductType\":\"ProSubscription\"}"));
             await device.Resolve<ISyncService>().Sync();
 
             Assert.Equal(BuildingProductType.ProSubscription, device.Resolve<IProductsService>().GetCurrentSubscription());
@@ -197,7 +197,7 @@ namespace MilanorBuilding.Tests
 
             Assert.Equal(new[] { ReportType.FullReport }, inspections.GetGeneratedReportTypes(inspection.Id.Value));
             var pdf = device.Resolve<IBuildingDatabase>().Table<Multimedium>().Single(m => m.Type == MultimediumType.Pdf);
-            var bytes = await new HttpClient().GetByteArrayAsync($"http://127.0.0.1:{Port}/public/filestore.ashx?reference={pdf.FileStoreReference}");
+            var bytes = await new HttpClient().GetByteArrayAsync($"http://{StandInOnPort80.Loopback}:{Port}/public/filestore.ashx?reference={pdf.FileStoreReference}");
             Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(bytes, 0, 4));
         }
     }
@@ -255,7 +255,7 @@ namespace MilanorBuilding.Tests
             protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
             {
                 if (request.RequestUri.Host == "10.0.2.2")
-                    request.RequestUri = new UriBuilder(request.RequestUri) { Host = "127.0.0.1", Port = serverPort }.Uri;
+                    request.RequestUri = new UriBuilder(request.RequestUri) { Host = StandInOnPort80.Loopback, Port = serverPort }.Uri;
                 return base.SendAsync(request, cancellationToken);
             }
         }
