@@ -231,7 +231,7 @@ namespace Android.Views
         private IOnTouchListener _touchListener;
 
         private EventHandler _click;
-        /// <summary>As on Android, a click handler makes the view clickable.</summary>
+        /// <summary>As on Android, a view with a click handler takes clicks.</summary>
         public event EventHandler Click { add { _click += value; Clickable = true; } remove => _click -= value; }
         public event EventHandler<LongClickEventArgs> LongClick;
         public event EventHandler<TouchEventArgs> Touch;
