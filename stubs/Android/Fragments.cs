@@ -331,6 +331,9 @@ namespace AndroidX.Fragment.App
 
         internal override View CreateView(ViewGroup container)
         {
+            // Added into a container, a dialog fragment shows no dialog: its view goes into the container.
+            if (ContainerId != 0) ShowsDialog = false;
+            if (!ShowsDialog) return base.CreateView(container);
             Dialog = OnCreateDialog(null);
             Dialog.Owner = this;
             var view = OnCreateView(LayoutInflater, null, null);

@@ -61,7 +61,8 @@ namespace AndroidHost
             {
                 case "screen": Screen(); break;
                 case "tap":
-                    var target = Target(arg, n);
+                    // tap TEXT WITH SPACES: a view found by its text
+                    var target = Touched(n == null && parts.Length > 2 ? View(line.Substring(4)) : Target(arg, n));
                     if (target is Toolbar toolbar) toolbar.PerformNavigationClick();
                     else target.PerformClick();
                     break;
@@ -114,7 +115,17 @@ namespace AndroidHost
         static View View(string idName)
         {
             var root = Root() ?? throw new InvalidOperationException("nothing on screen");
-            return Tree(root).FirstOrDefault(v => IdName(v) == idName) ?? throw new ArgumentException($"no view {idName} on screen");
+            // A view without an id (a button made in code) is found by its text.
+            return Tree(root).FirstOrDefault(v => IdName(v) == idName) ?? Tree(root).FirstOrDefault(v => v is TextView t && t.Text == idName)
+                ?? throw new ArgumentException($"no view {idName} on screen");
+        }
+
+        /// <summary>A touch goes to the view, or to the nearest clickable view holding it, as on Android.</summary>
+        static View Touched(View view)
+        {
+            for (var v = view; v != null; v = v.Parent as View)
+                if (v.Clickable) return v;
+            return view;
         }
 
         /// <summary>The view by id, or row N of the list under it.</summary>
