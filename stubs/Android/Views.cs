@@ -122,6 +122,8 @@ namespace Android.Views
             }
             if (attrs.Android("enabled") == "false") Enabled = false;
             if (attrs.Android("tag") is string tag) Tag = Host.Resolve(tag);
+            if (attrs.Android("background") is string background && background.StartsWith("@drawable/"))
+                Background = new Graphics.Drawables.Drawable(Host.ResourceId("Drawable", background.Substring("@drawable/".Length)));
         }
 
         public const int NoId = -1;
