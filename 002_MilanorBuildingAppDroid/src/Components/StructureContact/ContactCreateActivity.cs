@@ -230,10 +230,10 @@ namespace Milanor.Building.App.Droid.Components.StructureContact
             {
                 _detailLayout.Multimedium = ViewModel.Multimedium;
                 _detailLayout.Contact = ViewModel.Contact;
-                ViewModel.ValidationRules.Get(ValidationRuleType.context_contact_firstname.ToString()).BindToView(_detailLayout.FirstNameInput);
-                ViewModel.ValidationRules.Get(ValidationRuleType.context_contact_lastname.ToString()).BindToView(_detailLayout.LastNameInput);
-                ViewModel.ValidationRules.Get(ValidationRuleType.generic_email.ToString()).BindToView(_detailLayout.EmailInput);
-                ViewModel.ValidationRules.Get(ValidationRuleType.context_contact_company.ToString()).BindToView(_detailLayout.CompanyInput);
+                ViewModel.ValidationRules.Get(ValidationRuleType.FirstName.ToString()).BindToView(_detailLayout.FirstNameInput);
+                ViewModel.ValidationRules.Get(ValidationRuleType.LastName.ToString()).BindToView(_detailLayout.LastNameInput);
+                ViewModel.ValidationRules.Get(ValidationRuleType.Email.ToString()).BindToView(_detailLayout.EmailInput);
+                ViewModel.ValidationRules.Get(ValidationRuleType.Company.ToString()).BindToView(_detailLayout.CompanyInput);
             }
         }
 
@@ -255,8 +255,8 @@ namespace Milanor.Building.App.Droid.Components.StructureContact
         {
             if (_functionView != null)
             {
-                ViewModel.ValidationRules.Get(ValidationRuleType.context_contactfunction_title.ToString()).BindToView(_functionView.TitleView);
-                ViewModel.ValidationRules.Get(ValidationRuleType.context_contactfunction_contactfunctiontype.ToString()).BindToView(_functionView.TypeView);
+                ViewModel.ValidationRules.Get(ValidationRuleType.ContactFunctionTitle.ToString()).BindToView(_functionView.TitleView);
+                ViewModel.ValidationRules.Get(ValidationRuleType.StructureContactType.ToString()).BindToView(_functionView.TypeView);
                 _functionView.StructureContact = ViewModel.StructureContact;
                 // Location selection is offered only when the view model allows it; a building
                 // root is identified by BuildingStructureId, otherwise SiteStructureId is used.

@@ -208,10 +208,10 @@ namespace Milanor.Building.App.Droid.Components.StructureContact
             {
                 _detailLayout.Multimedium = ViewModel.Multimedium;
                 _detailLayout.Contact = ViewModel.Contact;
-                ViewModel.ValidationRules.Get(ValidationRuleType.context_contact_firstname.ToString()).BindToView(_detailLayout.FirstNameInput);
-                ViewModel.ValidationRules.Get(ValidationRuleType.context_contact_lastname.ToString()).BindToView(_detailLayout.LastNameInput);
-                ViewModel.ValidationRules.Get(ValidationRuleType.generic_email.ToString()).BindToView(_detailLayout.EmailInput);
-                ViewModel.ValidationRules.Get(ValidationRuleType.context_contact_company.ToString()).BindToView(_detailLayout.CompanyInput);
+                ViewModel.ValidationRules.Get(ValidationRuleType.FirstName.ToString()).BindToView(_detailLayout.FirstNameInput);
+                ViewModel.ValidationRules.Get(ValidationRuleType.LastName.ToString()).BindToView(_detailLayout.LastNameInput);
+                ViewModel.ValidationRules.Get(ValidationRuleType.Email.ToString()).BindToView(_detailLayout.EmailInput);
+                ViewModel.ValidationRules.Get(ValidationRuleType.Company.ToString()).BindToView(_detailLayout.CompanyInput);
             }
         }
 

@@ -110,9 +110,8 @@ namespace Milanor.Building.App.Droid.Components.StructureContact
                 _phoneInput.Text = Contact.Telephone;
                 EmailInput.Text = Contact.Email;
                 _genderSpinner.SelectedValue = Contact.Gender;
-                // Gender.Value throws if the contact has no gender, so this assumes a loaded
-                // contact always has one set.
-                _genderSpinner.EditText.Text = EnumTranslations.GetTranslation(Contact.Gender.Value);
+                // A new contact has no gender yet: the field stays empty.
+                _genderSpinner.EditText.Text = Contact.Gender.HasValue ? EnumTranslations.GetTranslation(Contact.Gender.Value) : null;
                 CompanyInput.Text = Contact.Company;
             }
         }

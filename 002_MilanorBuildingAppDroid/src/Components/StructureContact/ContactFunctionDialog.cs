@@ -111,10 +111,10 @@ namespace Milanor.Building.App.Droid.Components.StructureContact
             // enabled here.
             if (ViewModel != null)
             {
-                // The ContactStructure rule shows its errors on the title row.
-                ViewModel.ValidationRules.Get(ValidationRuleType.ContactStructure.ToString()).BindToView(_view.TitleView);
-                ViewModel.ValidationRules.Get(ValidationRuleType.ContactType.ToString()).BindToView(_view.TypeView);
-                ViewModel.ValidationRules.Get(ValidationRuleType.ContactTo.ToString()).BindToView(_view.ToView);
+                // The title rule shows its errors on the title row.
+                ViewModel.ValidationRules.Get(ValidationRuleType.StructureContactTitle.ToString()).BindToView(_view.TitleView);
+                ViewModel.ValidationRules.Get(ValidationRuleType.StructureContactType.ToString()).BindToView(_view.TypeView);
+                ViewModel.ValidationRules.Get(ValidationRuleType.Dates.ToString()).BindToView(_view.ToView);
                 _view.StructureContact = ViewModel.StructureContact;
                 _view.SetStructure(ViewModel.Structure, ViewModel.RootStructure.StructureId, ViewModel.RootStructure.Label, ViewModel.GetAllowedStructureTypesForLocation(), true, ViewModel.Buildings);
             }
