@@ -152,6 +152,8 @@ namespace AndroidHost
                 case TabLayout tabs: tabs.GetTabAt(n).Select(); break;
                 case ViewPager pager: pager.SetCurrentItem(n, false); break;
                 case BottomNavigationView nav: nav.Select(nav.Menu.GetItem(n)); break;
+                // a label found by its text: the spinner of the view it belongs to
+                case var _ when Tree(Touched(view)).OfType<Spinner>().FirstOrDefault() is Spinner held: held.SetSelection(n); break;
                 default: throw new ArgumentException("select works on a spinner, tabs, pager or navigation bar");
             }
         }
