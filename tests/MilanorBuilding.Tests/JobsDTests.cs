@@ -1,0 +1,109 @@
+using System;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace MilanorBuilding.Tests
+{
+    /// <summary>
+    /// Contacts (jobs 22-27) and the building's documents (51), from the program's start: the login, a building made
+    /// through the wizard, its dashboard.
+    /// </summary>
+    [Collection("device")]
+    public class JobsDTests
+    {
+        private readonly StandInOnPort80 _server;
+
+        public JobsDTests(StandInOnPort80 server) => _server = server;
+
+        private const string NewContact = "tap Contacts\nwait\ntap fab\nwait\ntype firstNameInput Jan\ntype lastNameInput Claes\n" +
+                                          "type phoneInput 0470123456\ntype emailInput jan@claes.example\nselect Type 2\n";
+
+        /// <summary>Logs in to a business holding the Pro subscription (contacts and documents) and opens a new building's dashboard.</summary>
+        private async Task<string> OnDashboard(string user, string commands)
+        {
+            await _server.Account(user, "secret");
+            var product = $"{{\"Username\":\"{user}\",\"ProductType\":\"ProSubscription\"}}";
+            (await new HttpClient().PostAsync($"http://{StandInOnPort80.Loopback}/standin/products", new StringContent(product, Encoding.UTF8, "application/json"))).EnsureSuccessStatusCode();
+
+            var output = Device.Run(Device.ChooseStandIn + $"type usernameInput {user}\ntype passwordInput secret\ntap loginBtn\nwait\n" +
+                                    "tap fab\nwait\ntap panelLayout\ntap Next\nwait\ntype residence_input Rose Court\ntype address_street_input Main Street\n" +
+                                    "type address_number_input 5\ntype address_zip_input 1000\ntype address_city_input Brussels\ntap Next\nwait\n" +
+                                    "tap Go to dashboard\nwait\n" + commands);
+            Assert.DoesNotContain("[crash]", output);
+            return output;
+        }
+
+        private static string LastScreen(string output) => output.Split("> screen")[^1];
+
+        [Fact]
+        public async Task SearchFiltersTheBuildingContacts()
+        {
+            var output = await OnDashboard("d22@test.example", NewContact + "back\nwait\ntype search_src_text zzz\nwait\nscreen\ntype search_src_text cla\nwait\nscreen");
+
+            var screens = output.Split("> screen");
+            Assert.Contains("== BuildingContactListActivity", screens[1]);
+            Assert.DoesNotContain("Jan Claes", screens[1]);
+            Assert.Contains("[1] Jan Claes | 0470123456 | jan@claes.example", screens[2]);
+        }
+
+        [Fact]
+        public async Task NewContactIsListedWithTheBuilding()
+        {
+            var output = await OnDashboard("d23@test.example", NewContact + "back\nwait\nscreen");
+
+            Assert.Contains("[activity] ContactCreateActivity", output);
+            Assert.Contains("[1] Jan Claes | 0470123456 | jan@claes.example", LastScreen(output));
+        }
+
+        [Fact]
+        public async Task ContactWithoutNameOrCompanyIsNotSaved()
+        {
+            var output = await OnDashboard("d23r@test.example", "tap Contacts\nwait\ntap fab\nwait\ntype phoneInput 0470123456\nselect Type 2\nback\nwait\nscreen");
+
+            Assert.Contains("== ContactCreateActivity", LastScreen(output));
+        }
+
+        [Fact]
+        public async Task ContactDetailShowsItsFunctionAndBuilding()
+        {
+            var output = await OnDashboard("d25@test.example", NewContact + "back\nwait\ntap list 1\nwait\nscreen");
+
+            var screen = LastScreen(output);
+            Assert.Contains("== ContactLinkActivity", screen);
+            Assert.Contains("Title TextView \"Jan Claes\"", screen);
+            Assert.Contains("Type TextView \"Janitor\"", screen);
+            Assert.Contains("Path TextView \"Rose Court\"", screen);
+        }
+
+        [Fact]
+        public async Task EditedContactIsSavedAndListed()
+        {
+            var output = await OnDashboard("d26@test.example", NewContact + "back\nwait\ntap list 1\nwait\ntap Title\nwait\ntype lastNameInput Claessens\nback\nwait\nback\nwait\nscreen");
+
+            Assert.Contains("[activity] ContactEditActivity", output);
+            Assert.Contains("[1] Jan Claessens | 0470123456", LastScreen(output));
+        }
+
+        [Fact]
+        public async Task CallAndMailHandTheContactToTheDiallerAndMail()
+        {
+            var output = await OnDashboard("d27@test.example", NewContact + "back\nwait\ntap list 1\nwait\ntap NumberLayout\ntap EmailLayout");
+
+            Assert.Contains("{android.intent.action.DIAL tel:0470123456}", output);
+            Assert.Contains("{android.intent.action.SENDTO mailto:jan@claes.example}", output);
+        }
+
+        [Fact]
+        public async Task DocumentsTileShowsTheBuildingDocuments()
+        {
+            var output = await OnDashboard("d51@test.example", "tap Documents\nwait\nscreen");
+
+            var screen = LastScreen(output);
+            Assert.Contains("== BuildingDocumentListActivity [BuildingDocumentListFragment]", screen);
+            Assert.Contains("This building has no documents", screen);
+        }
+    }
+}
