@@ -107,3 +107,78 @@ namespace MilanorBuilding.Tests
         }
     }
 }
+
+namespace MilanorBuilding.Tests
+{
+    /// <summary>
+    /// Photos (jobs 46-49) in the multimedia panel of the building wizard's address step, from the program's start.
+    /// </summary>
+    [Collection("device")]
+    public class JobsGTests
+    {
+        private readonly StandInOnPort80 _server;
+
+        public JobsGTests(StandInOnPort80 server) => _server = server;
+
+        private const string TakePhoto = "tap TakePictureIconView\nwait\ntap takePictureImageView\nwait\n";
+
+        /// <summary>Logs in (no product needed for a building) and opens the wizard's address step with its photo panel.</summary>
+        private async Task<string> OnAddressStep(string user, string commands)
+        {
+            await _server.Account(user, "secret");
+            var product = $"{{\"Username\":\"{user}\",\"ProductType\":\"LiteSubscription\"}}";
+            (await new HttpClient().PostAsync($"http://{StandInOnPort80.Loopback}/standin/products", new StringContent(product, Encoding.UTF8, "application/json"))).EnsureSuccessStatusCode();
+
+            var output = Device.Run(Device.ChooseStandIn + $"type usernameInput {user}\ntype passwordInput secret\ntap loginBtn\nwait\n" +
+                                    "tap fab\nwait\ntap panelLayout\ntap Next\nwait\n" + commands);
+            Assert.DoesNotContain("[crash]", output);
+            return output;
+        }
+
+        private static string LastScreen(string output) => output.Split("> screen")[^1];
+
+        [Fact]
+        public async Task PhotoTakenWithTheCameraIsListed()
+        {
+            var output = await OnAddressStep("g46@test.example", TakePhoto + "screen");
+
+            var screen = LastScreen(output);
+            Assert.Contains("[0]  #thumbnail_image_view", screen);
+            // One photo is the most the wizard takes: the camera and gallery buttons go.
+            Assert.DoesNotContain("TakePictureIconView", screen);
+        }
+
+        [Fact]
+        public async Task GalleryHandsOverToThePicturePicker()
+        {
+            var output = await OnAddressStep("g47@test.example", "tap PickPictureFromGalleryIconView");
+
+            Assert.Contains("{android.intent.action.PICK content://media/external/images/media image/*}", output);
+        }
+
+        [Fact]
+        public async Task FullScreenPhotoIsRotatedAndRemoved()
+        {
+            var output = await OnAddressStep("g48@test.example", TakePhoto + "tap MultimediaListView 0\nwait\nscreen\nmenu Rotate\nwait\nmenu Remove\nwait\nscreen");
+
+            var screens = output.Split("> screen");
+            Assert.Contains("== FullScreenMultimediaActivity", screens[1]);
+            Assert.Contains("menu: rotateImageStoreButton \"Rotate\", annotateMultimediumMenuItem \"Annotate\", removeMultimediumMenuItem \"Remove\"", screens[1]);
+            Assert.DoesNotContain("[toast]", screens[1]);
+            Assert.Contains("== BuildingOrSiteCreateActivity", screens[2]);
+            Assert.DoesNotContain("#thumbnail_image_view", screens[2]);
+            Assert.Contains("TakePictureIconView", screens[2]);
+        }
+
+        [Fact]
+        public async Task AnnotatedPhotoCanNoLongerBeRotated()
+        {
+            var output = await OnAddressStep("g49@test.example", TakePhoto + "tap MultimediaListView 0\nwait\nmenu Annotate\nwait\ntap Save\nwait\nscreen");
+
+            Assert.Contains("[activity] AnnotateMultimediumActivity", output);
+            var screen = LastScreen(output);
+            Assert.Contains("== FullScreenMultimediaActivity", screen);
+            Assert.Contains("menu: annotateMultimediumMenuItem \"Annotate\", removeMultimediumMenuItem \"Remove\"", screen);
+        }
+    }
+}
