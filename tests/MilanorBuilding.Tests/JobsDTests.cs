@@ -67,15 +67,30 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
-        public async Task ContactDetailShowsItsFunctionAndBuilding()
+        public async Task ContactDetailShowsItsFunctionAndBecomesAFavourite()
         {
-            var output = await OnDashboard("d25@test.example", NewContact + "back\nwait\ntap list 1\nwait\nscreen");
+            var output = await OnDashboard("d25@test.example", NewContact + "back\nwait\ntap list 1\nwait\nscreen\nmenu 0\nwait\nback\nwait\nscreen");
 
+            var screens = output.Split("> screen");
+            Assert.Contains("== ContactLinkActivity", screens[1]);
+            Assert.Contains("Title TextView \"Jan Claes\"", screens[1]);
+            Assert.Contains("Type TextView \"Janitor\"", screens[1]);
+            Assert.Contains("Path TextView \"Rose Court\"", screens[1]);
+            // Favourites are listed under a star instead of their initial.
+            Assert.Contains("[0] ★", screens[2]);
+        }
+
+        [Fact]
+        public async Task ContactIsDeletedOnceItsFunctionIsRemoved()
+        {
+            var output = await OnDashboard("d26d@test.example", NewContact + "back\nwait\ntap list 1\nwait\ntap Title\nwait\nmenu 0\nwait\nscreen\n" +
+                                                               "dialog positive\nback\nwait\ntap Type\nwait\ndialog neutral\nwait\ndialog positive\nwait\n" +
+                                                               "tap Title\nwait\nmenu 0\nwait\ndialog positive\nwait\nscreen");
+
+            Assert.Contains("Unable to delete the contact because it has one or more functions assigned to it", output.Split("> screen")[1]);
             var screen = LastScreen(output);
-            Assert.Contains("== ContactLinkActivity", screen);
-            Assert.Contains("Title TextView \"Jan Claes\"", screen);
-            Assert.Contains("Type TextView \"Janitor\"", screen);
-            Assert.Contains("Path TextView \"Rose Court\"", screen);
+            Assert.Contains("== BuildingContactListActivity", screen);
+            Assert.Contains("This building has no contacts.", screen);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
@@ -205,12 +206,10 @@ namespace Milanor.Building.App.Droid.Components.Multimedia
         }
 
         // When the '✓' icon is tapped
-        private void SaveClicked(object sender, EventArgs eventArgs)
+        private async void SaveClicked(object sender, EventArgs eventArgs)
         {
-            // CreateImageFromAnnotations is async void and is not awaited. The result is set and
-            // the screen closes while the update may still be running, and a later failure is
-            // reported against a closing activity.
-            CreateImageFromAnnotations();
+            // The update ends before the result is set, so the full screen reloads the annotated image.
+            await CreateImageFromAnnotations();
             SetResult(Result.Ok);
             OnBackPressed();
         }
@@ -367,7 +366,7 @@ namespace Milanor.Building.App.Droid.Components.Multimedia
             _editBarLayout.Menu.FindItem(menuItemId).SetIcon(iconResourceId);
         }
 
-        private async void CreateImageFromAnnotations()
+        private async Task CreateImageFromAnnotations()
         {
             var mergedBitmap = ImageHelper.GetBitmapFromView(_containerLayout);
             var mergedBytes = ImageHelper.BitmapToByteArray(mergedBitmap);
