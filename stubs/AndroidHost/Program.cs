@@ -69,7 +69,8 @@ namespace AndroidHost
             {
                 case "screen": Screen(); break;
                 case "tap":
-                    var target = Target(arg, n);
+                    // "tap TEXT" with spaces names a view by the text it shows.
+                    var target = n == null && parts.Length > 2 ? View(line.Substring(4)) : Target(arg, n);
                     // As a touch on the device: a view that takes no clicks passes it to the view it lies in.
                     while (!target.Clickable && target is not Toolbar && target.Parent is View parent) target = parent;
                     if (target is Toolbar toolbar) toolbar.PerformNavigationClick();
@@ -146,7 +147,8 @@ namespace AndroidHost
         {
             var root = Root() ?? throw new InvalidOperationException("nothing on screen");
             return Named(root).FirstOrDefault(v => v.Name == idName).View
-                   ?? Tree(root).FirstOrDefault(v => v.Id <= 0 && v is TextView t && t.Text == idName)
+                   ?? Tree(root).FirstOrDefault(v => v is TextView t && t.Text == idName)
+                   ?? Tree(root).OfType<TextInputLayout>().FirstOrDefault(t => t.Hint == idName)
                    ?? throw new ArgumentException($"no view {idName} on screen");
         }
 
