@@ -157,14 +157,15 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
-        public async Task Job33_BuildingNodeOpensTheBuildingDetail()
+        public async Task Job33_FloorCommentOfTheWalkthroughReachesTheServer()
         {
             var user = await AccountWithBuilding();
 
-            var output = Run(user, StartWalkthrough + "tap arrow\nwait\nscreen");
+            var output = Run(user, StartWalkthrough + "tap textTitle 2\nwait\ntap arrow\nwait\nscreen\ntype EditText#0 Cracked tiles\nback\nwait\nback\nwait\ntap recyclerOptions 0\nwait\nmenu Finish\nwait\ntap Finish\nwait\ndialog positive\nwait");
 
-            Assert.Contains("InspectionBuildingDetailFragment", Last(output));
-            Assert.Contains("addressView TextView \"Kerkstraat 1, 9000 Gent\"", Last(output));
+            Assert.Contains("InspectionFloorDetailFragment", output);
+            Assert.Contains("[toast] Inspection finished", output);
+            Assert.Equal("Cracked tiles", (string)Assert.Single(await OnServer(user, "StructureInspectionComments"))["Comment"]);
         }
 
         [Fact]

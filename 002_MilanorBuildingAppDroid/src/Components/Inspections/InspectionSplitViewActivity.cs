@@ -308,7 +308,7 @@ namespace Milanor.Building.App.Droid.Components.Inspections
                 case StructureType.Terrain:
                     _detailFragment = InspectionBuildingDetailFragment.New(_inspectionId, id.Value);
                     break;
-                case StructureType.Storey:
+                case StructureType.Floor:
                 case StructureType.SubStructure:
                 case StructureType.AerialPart:
                 case StructureType.RoofPart:
