@@ -216,6 +216,18 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
+        public async Task EmptyMandatoryCheckpointsBlockTheFinish()
+        {
+            var user = await AccountWithBuilding();
+
+            var output = Run(user, Dashboard + "tap title 5\nwait\ntap recyclerOptions 0\nwait\nmenu Finish\nwait\nscreen\nmenu Finish\nwait");
+
+            Assert.Contains("TextView#0 TextView \"Mandatory checkpoints\"", Last(output));
+            Assert.Contains("[toast] Mandatory checkpoints error", output);
+            Assert.DoesNotContain("InspectionFinishActivity", output);
+        }
+
+        [Fact]
         public async Task Job57_FinishedInspectionIsCompleteOnTheServerWithItsReport()
         {
             var user = await AccountWithBuilding();
