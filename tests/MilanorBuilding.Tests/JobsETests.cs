@@ -100,6 +100,18 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
+        public async Task MeterReadingWithoutMetersOffersAddingMeters()
+        {
+            var user = await AccountWithBuilding();
+
+            var output = Run(user, Dashboard + "tap title 6\nwait\ntap recyclerOptions 0\nwait\nscreen\ndialog positive\nwait");
+
+            Assert.Contains("[dialog] Meter reading \"No meters\"", Last(output));
+            Assert.Contains("[activity] BuildingMetersActivity", output);
+            Assert.DoesNotContain("MetersDetailActivity", output);
+        }
+
+        [Fact]
         public async Task UnpaidBusinessGetsNoBuildingsAndNoInspections()
         {
             var user = await AccountWithBuilding(product: null);
