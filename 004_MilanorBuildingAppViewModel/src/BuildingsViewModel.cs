@@ -25,7 +25,7 @@ namespace Milanor.Building.App.ViewModel
 
         public List<BuildingSummary> FilteredBuildings { get; private set; }
 
-        public bool CanAddBuilding => CurrentLogin.CheckPermission(Permission.Create_locations);
+        public bool CanAddBuilding => CurrentLogin.CheckPermission(Permission.BuildingsAdd);
 
         public BuildingsViewModel(IBuildingService buildingService,
                                   IErrorService errorService,

@@ -18,7 +18,7 @@ public class TabBarViewModel : BaseViewModel
 
     public bool CanViewInspectionsTab => _buildingService.AnyAvailableBuildings(CurrentLogin!.Id!.Value);
 
-    public bool CanViewBuildings => CurrentLogin!.CheckPermission(Permission.Buildings);
+    public bool CanViewBuildings => CurrentLogin!.CheckPermission(Permission.BuildingsView);
     public bool CanViewUnits => CurrentLogin!.CheckBusinessProduct(BuildingProductType.Units);
 
     [Obsolete("Workaround for a bug on Android where loginid is not loaded after logging in.")]

@@ -331,6 +331,9 @@ namespace AndroidX.Fragment.App
 
         internal override View CreateView(ViewGroup container)
         {
+            // As on Android, a dialog fragment added into a container shows no dialog but sits in the container.
+            ShowsDialog = ContainerId == 0;
+            if (!ShowsDialog) return base.CreateView(container);
             Dialog = OnCreateDialog(null);
             Dialog.Owner = this;
             var view = OnCreateView(LayoutInflater, null, null);

@@ -239,7 +239,7 @@ namespace Android.Views
         public void SetOnLongClickListener(IOnLongClickListener listener) => _longClickListener = listener;
         public void SetOnTouchListener(IOnTouchListener listener) => _touchListener = listener;
 
-        internal bool HasClickListener => _clickListener != null || Click != null;
+        public bool HasClickListener => _clickListener != null || Click != null;
 
         public virtual bool PerformClick()
         {

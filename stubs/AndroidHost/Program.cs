@@ -62,6 +62,8 @@ namespace AndroidHost
                 case "screen": Screen(); break;
                 case "tap":
                     var target = Target(arg, n);
+                    // A finger on a view that takes no clicks reaches the nearest parent that does, as on the device.
+                    while (!target.Clickable && !target.HasClickListener && target.Parent is View parent) target = parent;
                     if (target is Toolbar toolbar) toolbar.PerformNavigationClick();
                     else target.PerformClick();
                     break;
@@ -114,7 +116,9 @@ namespace AndroidHost
         static View View(string idName)
         {
             var root = Root() ?? throw new InvalidOperationException("nothing on screen");
-            return Tree(root).FirstOrDefault(v => IdName(v) == idName) ?? throw new ArgumentException($"no view {idName} on screen");
+            // A button without an id is found by its text.
+            return Tree(root).FirstOrDefault(v => IdName(v) == idName) ?? Tree(root).OfType<Button>().FirstOrDefault(b => IdName(b) == null && b.Text == idName)
+                   ?? throw new ArgumentException($"no view {idName} on screen");
         }
 
         /// <summary>The view by id, or row N of the list under it.</summary>
@@ -233,6 +237,7 @@ namespace AndroidHost
             foreach (var v in Tree(root))
             {
                 var id = IdName(v);
+                if (id == null && v is Button { Text.Length: > 0 } button) Console.WriteLine($"{indent}{button.Text} Button" + (button.Enabled ? "" : " [disabled]"));
                 if (id == null || v == root && v.Id == Android.Resource.Id.Content) continue;
                 Console.WriteLine(indent + Describe(v, id));
                 var rows = v switch

@@ -68,15 +68,15 @@ namespace Milanor.Building.App.ViewModel.BuildingTiles
                 Type = TileType.BuildingList
             });
 
-            AddInspectionTile(Permission.LaunchInspectionStrolling, InspectionType.OnSite, TileType.Inspect, Localization.InspectDescription, Localization.InspectDisabledDescription);
-            AddInspectionTile(Permission.LaunchInspectionCheckUp, InspectionType.CheckUp, TileType.LaunchCheckUpInspection, Localization.CheckUpDescription, Localization.CheckUpDisabledDescription);
-            AddInspectionTile(Permission.LaunchInspectionChecklist, InspectionType.Checklist, TileType.LaunchChecklistInspection, Localization.ChecklistDescription, Localization.ChecklistDisabledDescription);
-            AddInspectionTile(Permission.LaunchInspectionQuickAudit, InspectionType.QuickAudit, TileType.LaunchQuickAuditInspection, Localization.QuickAuditDescription, Localization.QuickAuditDisabledDescription);
+            AddInspectionTile(Permission.InspectionsExecuteInspect, InspectionType.OnSite, TileType.Inspect, Localization.InspectDescription, Localization.InspectDisabledDescription);
+            AddInspectionTile(Permission.InspectionsExecuteCheckUp, InspectionType.CheckUp, TileType.LaunchCheckUpInspection, Localization.CheckUpDescription, Localization.CheckUpDisabledDescription);
+            AddInspectionTile(Permission.InspectionsExecuteChecklist, InspectionType.Checklist, TileType.LaunchChecklistInspection, Localization.ChecklistDescription, Localization.ChecklistDisabledDescription);
+            AddInspectionTile(Permission.InspectionsExecuteQuickAudit, InspectionType.QuickAudit, TileType.LaunchQuickAuditInspection, Localization.QuickAuditDescription, Localization.QuickAuditDisabledDescription);
             // Reuses the checklist description texts.
-            AddInspectionTile(Permission.LaunchInspectionQuickAuditLite, InspectionType.QuickAuditLite, TileType.LaunchQuickAuditLiteInspection, Localization.ChecklistDescription, Localization.ChecklistDisabledDescription);
-            AddInspectionTile(Permission.LaunchInspectionSystem, InspectionType.System, TileType.LaunchSystemsInspection, Localization.SystemsDescription, Localization.SystemsDisabledDescription);
-            AddInspectionTile(Permission.LaunchInspectionJanitor, InspectionType.Janitor, TileType.LaunchJanitorInspection, Localization.JanitorDescription, Localization.JanitorDisabledDescription);
-            AddInspectionTile(Permission.LaunchInspectionMeterReading, InspectionType.MeterReading, TileType.LaunchMeterInspection, Localization.MeterReadingDescription, Localization.MeterReadingDisabledDescription);
+            AddInspectionTile(Permission.InspectionsExecuteQuickAuditLite, InspectionType.QuickAuditLite, TileType.LaunchQuickAuditLiteInspection, Localization.ChecklistDescription, Localization.ChecklistDisabledDescription);
+            AddInspectionTile(Permission.InspectionsExecuteSystems, InspectionType.System, TileType.LaunchSystemsInspection, Localization.SystemsDescription, Localization.SystemsDisabledDescription);
+            AddInspectionTile(Permission.InspectionsExecuteJanitor, InspectionType.Janitor, TileType.LaunchJanitorInspection, Localization.JanitorDescription, Localization.JanitorDisabledDescription);
+            AddInspectionTile(Permission.InspectionsExecuteMeterReading, InspectionType.MeterReading, TileType.LaunchMeterInspection, Localization.MeterReadingDescription, Localization.MeterReadingDisabledDescription);
 
             _tiles.Add(new BuildingTile
             {
@@ -186,7 +186,7 @@ namespace Milanor.Building.App.ViewModel.BuildingTiles
 
         private void InsertIntakeTile()
         {
-            if (!PermissionEnabledForStructure(Permission.LaunchInspectionIntake))
+            if (!PermissionEnabledForStructure(Permission.InspectionsExecuteIntake))
                 return;
 
             // Intake is offered only for a building with no floors yet or a site with no linked

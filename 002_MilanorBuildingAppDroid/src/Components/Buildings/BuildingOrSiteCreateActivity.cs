@@ -185,10 +185,10 @@ namespace Milanor.Building.App.Droid.Components.Buildings
             _wizardPagerAdapter.Step2View.BuildingIdentificationView.BuildingAddress = ViewModel.Address;
             _wizardPagerAdapter.Step2View.BuildingIdentificationView.BuildingReference = ViewModel.BuildingReference;
 
-            // Binds the alphanumeric reference rule to the residence input so the field shows
-            // validation errors.
+            // Binds the alphanumeric reference rule, where the view model has one, to the residence
+            // input so the field shows validation errors.
             ViewModel.ValidationRules.Get(ValidationRuleType.BuildingReferenceAlphaNumeric.ToString())
-                .BindToView(_wizardPagerAdapter.Step2View.BuildingIdentificationView.ResidenceInput);
+                ?.BindToView(_wizardPagerAdapter.Step2View.BuildingIdentificationView.ResidenceInput);
         }
 
         private void LoadDoneView()
