@@ -144,7 +144,7 @@ namespace Milanor.Building.App.ViewModel
         /// Permission is checked against the site when the building belongs to one, otherwise
         /// against the building itself. Before Load, both ids are null.
         /// </summary>
-        public bool CanEditBuilding => CurrentLogin.CheckPermission(Permission.StructuresEdit, Building?.SiteStructureId ?? Building?.StructureId);
+        public bool CanEditBuilding => CurrentLogin.CheckPermission(Permission.BuildingsEdit, Building?.SiteStructureId ?? Building?.StructureId);
 
         /// <summary>
         /// At most one open inspection per type is allowed: any in-progress one from the matching

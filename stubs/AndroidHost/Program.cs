@@ -61,7 +61,7 @@ namespace AndroidHost
             {
                 case "screen": Screen(); break;
                 case "tap":
-                    var target = Target(arg, n);
+                    var target = n == null && parts.Length > 2 ? View(line.Substring(4)) : Target(arg, n);
                     // A finger on a view that takes no clicks reaches the nearest parent that does, as on the device.
                     while (!target.Clickable && !target.HasClickListener && target.Parent is View parent) target = parent;
                     if (target is Toolbar toolbar) toolbar.PerformNavigationClick();
@@ -116,8 +116,8 @@ namespace AndroidHost
         static View View(string idName)
         {
             var root = Root() ?? throw new InvalidOperationException("nothing on screen");
-            // A button without an id is found by its text.
-            return Tree(root).FirstOrDefault(v => IdName(v) == idName) ?? Tree(root).OfType<Button>().FirstOrDefault(b => IdName(b) == null && b.Text == idName)
+            // A view is also found by the text it shows (a button without an id, one of several views sharing an id).
+            return Tree(root).FirstOrDefault(v => IdName(v) == idName) ?? Tree(root).OfType<TextView>().FirstOrDefault(t => t.Text == idName)
                    ?? throw new ArgumentException($"no view {idName} on screen");
         }
 
