@@ -27,9 +27,7 @@ namespace Milanor.Building.App.DAL
                         cfg.CreateMap<CheckPoint, CheckPointTemplateDetail>();
                         cfg.CreateMap<IIssue, IssueSummary>();
                         cfg.CreateMap<Model.Table.Structure, StructureTreeNode>();
-                        // Explicit list maps let whole structure lists be mapped in one call.
-                        cfg.CreateMap<List<Model.Table.Structure>, List<StructureTreeNode>>();
-                        cfg.CreateMap<IList<Model.Table.Structure>, IList<StructureTreeNode>>();
+                        // Whole structure lists map in one call through the element map above.
 
                         cfg.CreateMap<IInspection, Common.Model.Report.InspectionReport>();
                         cfg.CreateMap<IStructure, Common.Model.Report.ReportStructure>();
