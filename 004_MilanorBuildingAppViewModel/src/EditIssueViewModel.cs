@@ -481,7 +481,7 @@ namespace Milanor.Building.App.ViewModel
                 if (_validationRules == null)
                 {
                     _validationRules = new ValidationRules();
-                    _validationRules.Add(new StringValidationRule(ValidationRuleType.Description.ToString(), () => Issue.Description, true));
+                    _validationRules.Add(new StringValidationRule(ValidationRuleType.IssueDescription.ToString(), () => Issue.Description, true));
                 }
                 return _validationRules;
             }

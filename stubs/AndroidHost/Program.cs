@@ -116,8 +116,10 @@ namespace AndroidHost
         static View View(string idName)
         {
             var root = Root() ?? throw new InvalidOperationException("nothing on screen");
-            // A view is also found by the text it shows (a button without an id, one of several views sharing an id).
-            return Tree(root).FirstOrDefault(v => IdName(v) == idName) ?? Tree(root).OfType<TextView>().FirstOrDefault(t => t.Text == idName)
+            // A view is also found by the text it shows (a button without an id, one of several views sharing an id),
+            // a field without an id by its hint.
+            return Tree(root).FirstOrDefault(v => IdName(v) == idName) ?? (View)Tree(root).OfType<TextView>().FirstOrDefault(t => t.Text == idName)
+                   ?? Tree(root).OfType<TextInputLayout>().FirstOrDefault(t => IdName(t) == null && t.Hint == idName)
                    ?? throw new ArgumentException($"no view {idName} on screen");
         }
 
@@ -238,6 +240,8 @@ namespace AndroidHost
             {
                 var id = IdName(v);
                 if (id == null && v is Button { Text.Length: > 0 } button) Console.WriteLine($"{indent}{button.Text} Button" + (button.Enabled ? "" : " [disabled]"));
+                else if (id == null && v is TextInputLayout { Hint.Length: > 0 } field) Console.WriteLine($"{indent}{Describe(v, field.Hint)}");
+                else if (id == null && v is TextView { Text.Length: > 0 } and not EditText && (v.Parent as View)?.Id is not > 0) Console.WriteLine($"{indent}{Describe(v, "-")}");
                 if (id == null || v == root && v.Id == Android.Resource.Id.Content) continue;
                 Console.WriteLine(indent + Describe(v, id));
                 var rows = v switch
