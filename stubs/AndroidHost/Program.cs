@@ -118,8 +118,8 @@ namespace AndroidHost
             var root = Root() ?? throw new InvalidOperationException("nothing on screen");
             // A view is also found by the text it shows (a button without an id, one of several views sharing an id),
             // a field without an id by its hint.
-            return Tree(root).FirstOrDefault(v => IdName(v) == idName) ?? (View)Tree(root).OfType<TextView>().FirstOrDefault(t => t.Text == idName)
-                   ?? Tree(root).OfType<TextInputLayout>().FirstOrDefault(t => IdName(t) == null && t.Hint == idName)
+            return Tree(root).FirstOrDefault(v => IdName(v) == idName) ?? (View)Tree(root).OfType<TextInputLayout>().FirstOrDefault(t => IdName(t) == null && t.Hint == idName)
+                   ?? Tree(root).OfType<TextView>().FirstOrDefault(t => t.Text == idName)
                    ?? throw new ArgumentException($"no view {idName} on screen");
         }
 
