@@ -1,0 +1,47 @@
+using System;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace MilanorBuilding.Tests
+{
+    /// <summary>
+    /// Jobs of sections F (checkpoints, issues) and H (meters) of the notes, run on the device from the program's start.
+    /// </summary>
+    [Collection("device")]
+    public class JobsFTests
+    {
+        private readonly StandInOnPort80 _server;
+
+        public JobsFTests(StandInOnPort80 server) => _server = server;
+
+        /// <summary>
+        /// A business with a subscription (given by the stand-in's own call), its login on a fresh device and a building
+        /// made with the wizard: the commands end on the building's dashboard.
+        /// </summary>
+        private async Task<string> Dashboard(string user)
+        {
+            await _server.Account(user, "secret");
+            var product = $"{{\"Username\":\"{user}\",\"ProductType\":\"PremiumSubscription\"}}";
+            (await new HttpClient().PostAsync($"http://{StandInOnPort80.Loopback}/standin/products", new StringContent(product, Encoding.UTF8, "application/json"))).EnsureSuccessStatusCode();
+            return Device.ChooseStandIn + $"type usernameInput {user}\ntype passwordInput secret\ntap loginBtn\nwait\n" +
+                   "tap fab\nwait\ntap panelLayout\ntap Next\nwait\ntype residence_input Main\ntype address_street_input Kerkstraat\n" +
+                   "type address_city_input Antwerpen\ntap Next\nwait\ntap Go to dashboard\nwait\n";
+        }
+
+        private const string AddDirectIssue = "tap Add direct issue to building\nwait\ntype Observation Crack in the wall\ntap Save\nwait\n";
+
+        /// <summary>The part of the output after the last command given.</summary>
+        private static string Last(string output) => output[output.LastIndexOf("\n> ", StringComparison.Ordinal)..];
+
+        [Fact]
+        public async Task DirectIssueFromTheDashboardKeepsItsObservation()
+        {
+            var output = Device.Run(await Dashboard("f39@test.example") + AddDirectIssue + "tap Issue list\nwait\ntap recyclerView 1\nwait\nscreen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("Observation CenteredTextInputLayout \"Crack in the wall\"", Last(output));
+        }
+    }
+}
