@@ -103,12 +103,10 @@ namespace AndroidX.Fragment.App
         {
             Stop();
             Children?.RemoveAll();
-            if (View != null)
-            {
-                (View.Parent as ViewGroup)?.RemoveView(View);
-                OnDestroyView();
-                View = null;
-            }
+            // As on Android, OnDestroyView comes also to a fragment whose OnCreateView gave no view (a dialog fragment's).
+            (View?.Parent as ViewGroup)?.RemoveView(View);
+            OnDestroyView();
+            View = null;
             OnDestroy();
             OnDetach();
         }

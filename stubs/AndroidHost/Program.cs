@@ -70,7 +70,11 @@ namespace AndroidHost
                 case "longtap": Target(arg, n).PerformLongClick(); break;
                 case "type":
                     var text = parts.Length > 2 ? parts[2] : "";
-                    var field = View(arg) as TextView ?? (View(arg) as TextInputLayout)?.EditText ?? throw new ArgumentException($"{arg} takes no text");
+                    var found = View(arg);
+                    // A label without a field of its own stands for the field beside it.
+                    var field = found as EditText ?? (found as TextInputLayout)?.EditText
+                                ?? Tree(found.Parent as View).OfType<EditText>().FirstOrDefault()
+                                ?? found as TextView ?? throw new ArgumentException($"{arg} takes no text");
                     field.RequestFocus();
                     field.Text = text;
                     break;
@@ -241,7 +245,7 @@ namespace AndroidHost
                 var id = IdName(v);
                 if (id == null && v is Button { Text.Length: > 0 } button) Console.WriteLine($"{indent}{button.Text} Button" + (button.Enabled ? "" : " [disabled]"));
                 else if (id == null && v is TextInputLayout { Hint.Length: > 0 } field) Console.WriteLine($"{indent}{Describe(v, field.Hint)}");
-                else if (id == null && v is TextView { Text.Length: > 0 } and not EditText && (v.Parent as View)?.Id is not > 0) Console.WriteLine($"{indent}{Describe(v, "-")}");
+                else if (id == null && v is TextView { Text.Length: > 0 } && v.Parent is not TextInputLayout && (v.Parent as View)?.Id is not > 0) Console.WriteLine($"{indent}{Describe(v, "-")}");
                 if (id == null || v == root && v.Id == Android.Resource.Id.Content) continue;
                 Console.WriteLine(indent + Describe(v, id));
                 var rows = v switch

@@ -245,9 +245,9 @@ namespace Milanor.Building.App.Droid.Components.Meters
 
         void LoadView()
         {
-            // Returns early when either the view model or the layout is not ready yet; the other
-            // load path will call again.
-            if (_viewModel == null || _layout == null)
+            // Returns early when either the view model's load (its building comes last) or the
+            // layout is not ready yet; the other load path will call again.
+            if (_viewModel?.BuildingSummary == null || _layout == null)
                 return;
 
             EnableViews();
