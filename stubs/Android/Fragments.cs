@@ -215,6 +215,8 @@ namespace AndroidX.Fragment.App
         {
             fragment.Manager = this;
             fragment.ContainerId = containerId;
+            // As on Android, a dialog fragment added into a container shows no dialog but sits in the container (before its OnCreate may change that).
+            if (fragment is DialogFragment dialogFragment) dialogFragment.ShowsDialog = containerId == 0;
             fragment.Tag = tag;
             fragment.IsRemoving = false;
             Fragments.Add(fragment);
@@ -329,8 +331,6 @@ namespace AndroidX.Fragment.App
 
         internal override View CreateView(ViewGroup container)
         {
-            // As on Android, a dialog fragment added into a container shows no dialog but sits in the container.
-            ShowsDialog = ContainerId == 0;
             if (!ShowsDialog) return base.CreateView(container);
             Dialog = OnCreateDialog(null);
             Dialog.Owner = this;

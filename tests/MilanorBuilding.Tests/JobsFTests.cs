@@ -30,6 +30,16 @@ namespace MilanorBuilding.Tests
                    "type address_city_input Antwerpen\ntap Next\nwait\ntap Go to dashboard\nwait\n";
         }
 
+        /// <summary>
+        /// From the dashboard: a meter reading with no meters offers the building's meters, where the first meter gets its
+        /// label; back on the dashboard the meter reading starts.
+        /// </summary>
+        private const string StartMeterReading = "tap Meter\nwait\ntap recyclerOptions 0\nwait\ndialog positive\nwait\n" +
+                                                 "type Label Kitchen gas\ndialog positive\nwait\nback\nwait\ntap Meter\nwait\ntap recyclerOptions 0\nwait\n";
+
+        /// <summary>In a meter reading: a new water meter, named in its editor.</summary>
+        private const string AddWaterMeter = "tap fab\npopup Water\nwait\ntype Label Garden tap\ndialog positive\nwait\n";
+
         private const string AddDirectIssue = "tap Add direct issue to building\nwait\ntype Observation Crack in the wall\ntap Save\nwait\n";
 
         /// <summary>The part of the output after the last command given.</summary>
@@ -42,6 +52,27 @@ namespace MilanorBuilding.Tests
 
             Assert.DoesNotContain("[crash]", output);
             Assert.Contains("Observation CenteredTextInputLayout \"Crack in the wall\"", Last(output));
+        }
+
+        /// <summary>A reading is stored when the user moves on to another field; the continued inspection shows it.</summary>
+        [Fact]
+        public async Task MeterReadingIsKeptForTheContinuedInspection()
+        {
+            var output = Device.Run(await Dashboard("h52@test.example") + StartMeterReading + "type value 1234\n" + AddWaterMeter +
+                                    "back\nwait\ntap recyclerOptions 1\nwait\ntap Meter\nwait\ntap recyclerOptions 0\nwait\nscreen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("== MetersDetailActivity", Last(output));
+            Assert.Contains("valueLayout TextInputLayout \"1234\"", Last(output));
+        }
+
+        [Fact]
+        public async Task MeterAddedInTheInspectionIsListedForReading()
+        {
+            var output = Device.Run(await Dashboard("h54@test.example") + StartMeterReading + AddWaterMeter + "screen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("] Garden tap #meterView", Last(output));
         }
     }
 }
