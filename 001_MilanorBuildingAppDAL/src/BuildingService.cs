@@ -228,8 +228,8 @@ namespace Milanor.Building.App.DAL
 		}
 
 		/// <summary>
-		/// A BUILDING_READ permission without RootStructureId grants every top-level id. Otherwise
-		/// an id is kept only when a BUILDING_READ permission names it as RootStructureId. For
+		/// A BuildingsView permission without RootStructureId grants every top-level id. Otherwise
+		/// an id is kept only when a BuildingsView permission names it as RootStructureId. For
 		/// example, permissions on roots 3 and 9 with top-level ids 3, 5 and 9 give 3 and 9. With
 		/// no matching permission the result is empty.
 		/// </summary>
@@ -239,13 +239,13 @@ namespace Milanor.Building.App.DAL
 				.Select(e => e.Id).ToList();
 			var permissionsForLogin = _permissionsService.GetPermissionsForLogin(loginId).ToList();
 
-			if (permissionsForLogin.Any(e => e.Permission == Permission.BUILDING_READ && !e.RootStructureId.HasValue))
+			if (permissionsForLogin.Any(e => e.Permission == Permission.BuildingsView && !e.RootStructureId.HasValue))
 				return allBuildingIds;
 
 			var allowedBuildingIds = new List<int>();
 			foreach (var buildingId in allBuildingIds)
 			{
-				if(permissionsForLogin.Any( e => e.Permission == Permission.BUILDING_READ && e.RootStructureId == buildingId))
+				if(permissionsForLogin.Any( e => e.Permission == Permission.BuildingsView && e.RootStructureId == buildingId))
 					allowedBuildingIds.Add(buildingId);
 			}
 
