@@ -54,6 +54,40 @@ namespace MilanorBuilding.Tests
             Assert.Contains("Observation CenteredTextInputLayout \"Crack in the wall\"", Last(output));
         }
 
+        /// <summary>An issue on the server (after a sync) can no longer be deleted; resolving it takes it off the open issues.</summary>
+        [Fact]
+        public async Task SyncedIssueIsResolvedNotDeleted()
+        {
+            var output = Device.Run(await Dashboard("f41@test.example") + AddDirectIssue + "back\nwait\nselect tabs 2\nwait\ntap list 0\nwait\n" +
+                                    "tap Issue list\nwait\ntap recyclerView 1\nwait\nscreen\ntap Resolve\nwait\ndialog positive\nwait\nscreen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("Resolve Button", output);
+            Assert.DoesNotContain("Delete Button", output);
+            Assert.Contains("This building has no issues.", Last(output));
+        }
+
+        [Fact]
+        public async Task NewIssueIsDeletedFromTheIssueList()
+        {
+            var output = Device.Run(await Dashboard("f42@test.example") + AddDirectIssue + "tap Issue list\nwait\ntap recyclerView 1\nwait\ntap Delete\nwait\nscreen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("== BuildingIssueListActivity", Last(output));
+            Assert.Contains("This building has no issues.", Last(output));
+        }
+
+        [Fact]
+        public async Task IssueListShowsTheBuildingsIssuesAndFiltersThem()
+        {
+            var output = Device.Run(await Dashboard("f44@test.example") + AddDirectIssue + "tap Issue list\nwait\nscreen\ntype search_src_text Leak\nwait\nscreen");
+            var list = output[output.LastIndexOf("> tap Issue list", StringComparison.Ordinal)..output.LastIndexOf("> type search_src_text", StringComparison.Ordinal)];
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("[1] Crack in the wall - Main", list);
+            Assert.DoesNotContain("[1]", Last(output));
+        }
+
         /// <summary>A reading is stored when the user moves on to another field; the continued inspection shows it.</summary>
         [Fact]
         public async Task MeterReadingIsKeptForTheContinuedInspection()
@@ -64,6 +98,16 @@ namespace MilanorBuilding.Tests
             Assert.DoesNotContain("[crash]", output);
             Assert.Contains("== MetersDetailActivity", Last(output));
             Assert.Contains("valueLayout TextInputLayout \"1234\"", Last(output));
+        }
+
+        [Fact]
+        public async Task MeterIsDeletedFromTheBuildingsMeters()
+        {
+            var output = Device.Run(await Dashboard("h55@test.example") + "tap Meter\nwait\ntap recyclerOptions 0\nwait\ndialog positive\nwait\n" +
+                                    "type Label Kitchen gas\ndialog positive\nwait\ntap metersList 1\nwait\ndialog negative\nwait\ndialog positive\nwait\nscreen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("This building has no meters.", Last(output));
         }
 
         [Fact]
