@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -20,11 +21,14 @@ namespace MilanorBuilding.Tests
         /// A business with a subscription (given by the stand-in's own call), its login on a fresh device and a building
         /// made with the wizard: the commands end on the building's dashboard.
         /// </summary>
-        private async Task<string> Dashboard(string user)
+        private async Task<string> Dashboard(string user, params string[] moreProducts)
         {
             await _server.Account(user, "secret");
-            var product = $"{{\"Username\":\"{user}\",\"ProductType\":\"PremiumSubscription\"}}";
-            (await new HttpClient().PostAsync($"http://{StandInOnPort80.Loopback}/standin/products", new StringContent(product, Encoding.UTF8, "application/json"))).EnsureSuccessStatusCode();
+            foreach (var productType in moreProducts.Prepend("PremiumSubscription"))
+            {
+                var product = $"{{\"Username\":\"{user}\",\"ProductType\":\"{productType}\"}}";
+                (await new HttpClient().PostAsync($"http://{StandInOnPort80.Loopback}/standin/products", new StringContent(product, Encoding.UTF8, "application/json"))).EnsureSuccessStatusCode();
+            }
             return Device.ChooseStandIn + $"type usernameInput {user}\ntype passwordInput secret\ntap loginBtn\nwait\n" +
                    "tap fab\nwait\ntap panelLayout\ntap Next\nwait\ntype residence_input Main\ntype address_street_input Kerkstraat\n" +
                    "type address_city_input Antwerpen\ntap Next\nwait\ntap Go to dashboard\nwait\n";
@@ -110,13 +114,26 @@ namespace MilanorBuilding.Tests
             Assert.Contains("This building has no meters.", Last(output));
         }
 
+        /// <summary>Without the Pixometer product a reading offers no scan (the row has no reading icon).</summary>
         [Fact]
         public async Task MeterAddedInTheInspectionIsListedForReading()
         {
             var output = Device.Run(await Dashboard("h54@test.example") + StartMeterReading + AddWaterMeter + "screen");
 
             Assert.DoesNotContain("[crash]", output);
-            Assert.Contains("] Garden tap #meterView", Last(output));
+            Assert.Contains("] Garden tap #meterView #MeterReadingView #imageView #valueLayout", Last(output));
+        }
+
+        /// <summary>The scan itself is the meter-reading SDK's (a stand-in here): the app's part ends where its scanning screen starts.</summary>
+        [Fact]
+        public async Task PixometerScanStartsWithTheChosenMeterLook()
+        {
+            var output = Device.Run(await Dashboard("h53@test.example", "Pixometer") + StartMeterReading + "tap MeterReadingIcon\nwait\nscreen\ndialog 2\nwait\nscreen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("[dialog] Select meter type", output);
+            Assert.Contains("[activity] PixoMeterReadingActivity", output);
+            Assert.Contains("== PixoMeterReadingActivity", Last(output));
         }
     }
 }
