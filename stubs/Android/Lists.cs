@@ -58,6 +58,8 @@ namespace AndroidX.RecyclerView.Widget
         /// <summary>The rows as the host numbers them: one view per adapter item, in order.</summary>
         public IReadOnlyList<View> Rows => _holders.Select(h => h.ItemView).ToList();
 
+        private Adapter _pooledFor;
+
         internal void ScheduleRebuild()
         {
             if (_rebuildPosted) return;
@@ -67,6 +69,9 @@ namespace AndroidX.RecyclerView.Widget
 
         private void Rebuild()
         {
+            // As on Android, holders are used again for items of their view type (the recycled pool).
+            var pool = _pooledFor == _adapter ? _holders.ToList() : new List<ViewHolder>();
+            _pooledFor = _adapter;
             foreach (var old in _holders)
             {
                 RemoveView(old.ItemView);
@@ -78,7 +83,9 @@ namespace AndroidX.RecyclerView.Widget
             for (var i = 0; i < _adapter.ItemCount; i++)
             {
                 var type = _adapter.GetItemViewType(i);
-                var holder = _adapter.OnCreateViewHolder(this, type);
+                var holder = pool.FirstOrDefault(h => h.ItemViewType == type);
+                if (holder != null) pool.Remove(holder);
+                else holder = _adapter.OnCreateViewHolder(this, type);
                 holder.ItemViewType = type;
                 holder.Position = i;
                 holder.Owner = this;
