@@ -44,10 +44,50 @@ namespace MilanorBuilding.Tests
         /// <summary>In a meter reading: a new water meter, named in its editor.</summary>
         private const string AddWaterMeter = "tap fab\npopup Water\nwait\ntype Label Garden tap\ndialog positive\nwait\n";
 
+        /// <summary>From the dashboard: a checklist inspection (the stand-in's one checklist starts directly).</summary>
+        private const string StartChecklist = "tap Checklist\nwait\ntap recyclerOptions 0\nwait\n";
+
+        /// <summary>Leaves the inspection without ending it and continues it from the dashboard.</summary>
+        private const string LeaveAndContinue = "back\nwait\ntap recyclerOptions 1\nwait\n{0}\nwait\ntap recyclerOptions 0\nwait\n";
+
         private const string AddDirectIssue = "tap Add direct issue to building\nwait\ntype Observation Crack in the wall\ntap Save\nwait\n";
 
         /// <summary>The part of the output after the last command given.</summary>
         private static string Last(string output) => output[output.LastIndexOf("\n> ", StringComparison.Ordinal)..];
+
+        /// <summary>A value and a comment on a checkpoint stay with the inspection when it is continued later.</summary>
+        [Fact]
+        public async Task CheckpointValueAndCommentAreKept()
+        {
+            var output = Device.Run(await Dashboard("f36@test.example") + StartChecklist + "tap Not Ok\nwait\ntap MoreButton\npopup 0\nwait\n" +
+                                    "type CommentInput Extinguisher missing\nwait\n" + string.Format(LeaveAndContinue, "tap Checklist") + "screen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("== ChecklistInspectionActivity", Last(output));
+            Assert.Contains("\"1 of 5 checkpoints evaluated\"", Last(output));
+            Assert.Contains("CommentInput TextInputEditText \"Extinguisher missing\"", Last(output));
+        }
+
+        [Fact]
+        public async Task PhotoTakenOnACheckpointIsCounted()
+        {
+            var output = Device.Run(await Dashboard("f37@test.example") + StartChecklist + "tap MoreButton\npopup 1\nwait\n" +
+                                    "tap TakePictureIconView\nwait\ntap takePictureImageView\nwait\ntap closeTextView\nwait\nback\nwait\nscreen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("MultimediaCountTextView TextView \"1\"", Last(output));
+        }
+
+        [Fact]
+        public async Task IssueFromACheckpointIsShownUnderIt()
+        {
+            var output = Device.Run(await Dashboard("f38@test.example") + StartChecklist + "tap MoreButton\npopup 2\nwait\nscreen\n" +
+                                    "type Observation Extinguisher expired\ntap Save\nwait\nscreen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("- TextView \"Fire extinguisher valid until\"", output);
+            Assert.Contains("title TextView \"Extinguisher expired\"", Last(output));
+        }
 
         [Fact]
         public async Task DirectIssueFromTheDashboardKeepsItsObservation()
