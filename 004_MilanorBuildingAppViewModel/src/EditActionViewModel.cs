@@ -41,9 +41,9 @@ namespace Milanor.Building.App.ViewModel
             }
         }
 
-        public bool HasEditJobPermission => CurrentLogin.CheckPermission(Permission.EditJob);
+        public bool HasEditJobPermission => CurrentLogin.CheckPermission(Permission.EditJobs);
 
-        public bool HasAddMultipleJobsPermission => CurrentLogin.CheckPermission(Permission.AddMultipleJobs);
+        public bool HasAddMultipleJobsPermission => CurrentLogin.CheckPermission(Permission.BuildingIssueMultipleJobs);
 
         public EditActionViewModel(IActionService actionService, IInterventionTeamService interventionTeamService, IErrorService errorService, IReadOnlyUserStoreService userStoreService) : base(errorService, userStoreService)
         {

@@ -98,6 +98,18 @@ namespace MilanorBuilding.Tests
             Assert.Contains("Observation CenteredTextInputLayout \"Crack in the wall\"", Last(output));
         }
 
+        /// <summary>A job added in the issue editor is saved with the issue and shown when it is opened again.</summary>
+        [Fact]
+        public async Task IssueIsEditedWithAJob()
+        {
+            var output = Device.Run(await Dashboard("f40@test.example") + "tap Add direct issue to building\nwait\ntap Add Job\nwait\n" +
+                                    "type Directive Fill the crack\ntype Observation Crack in the wall\ntap Save\nwait\ntap Issue list\nwait\ntap recyclerView 1\nwait\nscreen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("Directive CenteredTextInputLayout \"Fill the crack\"", Last(output));
+            Assert.Contains("Observation CenteredTextInputLayout \"Crack in the wall\"", Last(output));
+        }
+
         /// <summary>An issue on the server (after a sync) can no longer be deleted; resolving it takes it off the open issues.</summary>
         [Fact]
         public async Task SyncedIssueIsResolvedNotDeleted()
