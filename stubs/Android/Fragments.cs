@@ -103,7 +103,7 @@ namespace AndroidX.Fragment.App
         {
             Stop();
             Children?.RemoveAll();
-            // As on Android, OnDestroyView comes also to a fragment whose OnCreateView gave no view (a dialog fragment's).
+            // OnDestroyView comes whether or not the fragment made a view (a dialog's), as on the device.
             (View?.Parent as ViewGroup)?.RemoveView(View);
             OnDestroyView();
             View = null;
@@ -215,8 +215,6 @@ namespace AndroidX.Fragment.App
         {
             fragment.Manager = this;
             fragment.ContainerId = containerId;
-            // As on Android, a dialog fragment added into a container shows no dialog but sits in the container (before its OnCreate may change that).
-            if (fragment is DialogFragment dialogFragment) dialogFragment.ShowsDialog = containerId == 0;
             fragment.Tag = tag;
             fragment.IsRemoving = false;
             Fragments.Add(fragment);
@@ -308,6 +306,9 @@ namespace AndroidX.Fragment.App
         public Dialog Dialog { get; private set; }
         public bool Cancelable { get; set; } = true;
         public bool ShowsDialog { get; set; } = true;
+
+        /// <summary>As on Android, a dialog fragment added into a container shows inline, not as a dialog.</summary>
+        public override void OnCreate(Bundle savedInstanceState) => ShowsDialog = ContainerId == 0;
 
         public virtual Dialog OnCreateDialog(Bundle savedInstanceState) => new Dialog(Context);
         public virtual void OnDismiss(IDialogInterface dialog) { if (IsAdded && !_dismissing) Dismiss(); }

@@ -39,6 +39,9 @@ namespace AndroidX.RecyclerView.Widget
         public void SetAdapter(Adapter adapter)
         {
             _adapter?.Observers.Remove(this);
+            // Holders of the adapter before are not reused for another.
+            foreach (var old in _holders) { RemoveView(old.ItemView); old.Owner = null; }
+            _holders.Clear();
             _adapter = adapter;
             adapter?.Observers.Add(this);
             ScheduleRebuild();
@@ -58,8 +61,6 @@ namespace AndroidX.RecyclerView.Widget
         /// <summary>The rows as the host numbers them: one view per adapter item, in order.</summary>
         public IReadOnlyList<View> Rows => _holders.Select(h => h.ItemView).ToList();
 
-        private Adapter _pooledFor;
-
         internal void ScheduleRebuild()
         {
             if (_rebuildPosted) return;
@@ -69,22 +70,21 @@ namespace AndroidX.RecyclerView.Widget
 
         private void Rebuild()
         {
-            // As on Android, holders are used again for items of their view type (the recycled pool).
-            var pool = _pooledFor == _adapter ? _holders.ToList() : new List<ViewHolder>();
-            _pooledFor = _adapter;
             foreach (var old in _holders)
             {
                 RemoveView(old.ItemView);
                 _adapter?.OnViewDetachedFromWindow(old);
                 old.Owner = null;
             }
+            // As the device recycles them, a holder of the same view type is bound again rather than made anew.
+            var recycled = _holders.ToList();
             _holders.Clear();
             if (_adapter == null) return;
             for (var i = 0; i < _adapter.ItemCount; i++)
             {
                 var type = _adapter.GetItemViewType(i);
-                var holder = pool.FirstOrDefault(h => h.ItemViewType == type);
-                if (holder != null) pool.Remove(holder);
+                var holder = recycled.FirstOrDefault(h => h.ItemViewType == type);
+                if (holder != null) recycled.Remove(holder);
                 else holder = _adapter.OnCreateViewHolder(this, type);
                 holder.ItemViewType = type;
                 holder.Position = i;

@@ -122,6 +122,8 @@ namespace Android.Views
             }
             if (attrs.Android("enabled") == "false") Enabled = false;
             if (attrs.Android("tag") is string tag) Tag = Host.Resolve(tag);
+            if (attrs.Android("background") is string background && background.StartsWith("@drawable/"))
+                Background = new Graphics.Drawables.Drawable(Host.ResourceId("Drawable", background.Substring("@drawable/".Length)));
         }
 
         public const int NoId = -1;
@@ -230,7 +232,9 @@ namespace Android.Views
         private IOnLongClickListener _longClickListener;
         private IOnTouchListener _touchListener;
 
-        public event EventHandler Click;
+        private EventHandler _click;
+        /// <summary>As on Android, a view with a click handler takes clicks.</summary>
+        public event EventHandler Click { add { _click += value; Clickable = true; } remove => _click -= value; }
         public event EventHandler<LongClickEventArgs> LongClick;
         public event EventHandler<TouchEventArgs> Touch;
         public event EventHandler<FocusChangeEventArgs> FocusChange;
@@ -239,14 +243,14 @@ namespace Android.Views
         public void SetOnLongClickListener(IOnLongClickListener listener) => _longClickListener = listener;
         public void SetOnTouchListener(IOnTouchListener listener) => _touchListener = listener;
 
-        public bool HasClickListener => _clickListener != null || Click != null;
+        internal bool HasClickListener => _clickListener != null || _click != null;
 
         public virtual bool PerformClick()
         {
             if (!Enabled) return false;
             var handled = false;
             if (_clickListener != null) { _clickListener.OnClick(this); handled = true; }
-            if (Click != null) { Click(this, EventArgs.Empty); handled = true; }
+            if (_click != null) { _click(this, EventArgs.Empty); handled = true; }
             return handled;
         }
 

@@ -17,7 +17,7 @@ namespace AndroidHost
 {
     static class Program
     {
-        const string Help = "screen | tap ID [N] | longtap ID [N] | type ID TEXT | check ID | select ID N | menu ID|TITLE | " +
+        const string Help = "screen | tap ID|\"TEXT\" [N] | longtap ID [N] | type ID TEXT | check ID | select ID N | menu ID|TITLE | " +
                             "dialog positive|negative|neutral|N | popup N|TITLE | back | wait | quit";
 
         static int Main()
@@ -55,26 +55,30 @@ namespace AndroidHost
         static void Run(string line)
         {
             var parts = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            // A view without an id by its text in quotes: tap "Next".
+            if (parts.Length > 1 && parts[1].StartsWith('"'))
+            {
+                var rest = line.Substring(line.IndexOf('"') + 1);
+                var end = rest.IndexOf('"');
+                if (end < 0) throw new ArgumentException("no closing quote");
+                parts = new[] { parts[0], rest.Substring(0, end) }.Concat(rest.Substring(end + 1).Split(' ', 2, StringSplitOptions.RemoveEmptyEntries)).ToArray();
+            }
             var arg = parts.Length > 1 ? parts[1] : null;
             int? n = parts.Length > 2 && int.TryParse(parts[2], out var k) ? k : null;
             switch (parts[0])
             {
                 case "screen": Screen(); break;
                 case "tap":
-                    var target = n == null && parts.Length > 2 ? View(line.Substring(4)) : Target(arg, n);
-                    // A finger on a view that takes no clicks reaches the nearest parent that does, as on the device.
-                    while (!target.Clickable && !target.HasClickListener && target.Parent is View parent) target = parent;
+                    var target = Target(arg, n);
+                    // As a touch on the device: a view that takes no clicks passes it to the view it lies in.
+                    while (!target.Clickable && target is not Toolbar && target.Parent is View parent) target = parent;
                     if (target is Toolbar toolbar) toolbar.PerformNavigationClick();
                     else target.PerformClick();
                     break;
                 case "longtap": Target(arg, n).PerformLongClick(); break;
                 case "type":
                     var text = parts.Length > 2 ? parts[2] : "";
-                    var found = View(arg);
-                    // A label without a field of its own stands for the field beside it.
-                    var field = found as EditText ?? (found as TextInputLayout)?.EditText
-                                ?? Tree(found.Parent as View).OfType<EditText>().FirstOrDefault()
-                                ?? found as TextView ?? throw new ArgumentException($"{arg} takes no text");
+                    var field = View(arg) as TextView ?? (View(arg) as TextInputLayout)?.EditText ?? throw new ArgumentException($"{arg} takes no text");
                     field.RequestFocus();
                     field.Text = text;
                     break;
@@ -102,6 +106,27 @@ namespace AndroidHost
 
         static string IdName(View v) => v.Id > 0 ? Host.ResourceName("Id", v.Id) : null;
 
+        /// <summary>
+        /// The views a user can address: by id name, or, for a text or field without an id (views built in code),
+        /// as Type#K, the K-th such view of that type on screen (rows of lists excepted: they are listed as rows).
+        /// </summary>
+        static IEnumerable<(View View, string Name)> Named(View root)
+        {
+            var counts = new Dictionary<string, int>();
+            var rows = new HashSet<View>(Tree(root).OfType<RecyclerView>().SelectMany(l => Tree(l).Skip(1)));
+            foreach (var v in Tree(root))
+            {
+                var id = IdName(v);
+                if (id != null) yield return (v, id);
+                else if ((v is Toolbar || v is TextView t && (t is EditText || !string.IsNullOrEmpty(t.Text))) && !rows.Contains(v))
+                {
+                    var type = v.GetType().Name;
+                    counts[type] = counts.TryGetValue(type, out var k) ? k + 1 : 0;
+                    yield return (v, $"{type}#{counts[type]}");
+                }
+            }
+        }
+
         static IEnumerable<View> Tree(View v)
         {
             if (v == null || v.Visibility == ViewStates.Gone) yield break;
@@ -120,19 +145,23 @@ namespace AndroidHost
         static View View(string idName)
         {
             var root = Root() ?? throw new InvalidOperationException("nothing on screen");
-            // A view is also found by the text it shows (a button without an id, one of several views sharing an id),
-            // a field without an id by its hint.
-            return Tree(root).FirstOrDefault(v => IdName(v) == idName) ?? (View)Tree(root).OfType<TextInputLayout>().FirstOrDefault(t => IdName(t) == null && t.Hint == idName)
-                   ?? Tree(root).OfType<TextView>().FirstOrDefault(t => t.Text == idName)
+            return Named(root).FirstOrDefault(v => v.Name == idName).View
+                   ?? Tree(root).FirstOrDefault(v => v.Id <= 0 && v is TextView t && t.Text == idName)
                    ?? throw new ArgumentException($"no view {idName} on screen");
         }
 
-        /// <summary>The view by id, or row N of the list under it.</summary>
+        /// <summary>The view by id, or row N of the list under it; of views that share the id and hold no list, the Nth.</summary>
         static View Target(string idName, int? row)
         {
             var view = View(idName);
             if (row == null) return view;
-            var rows = Rows(view) ?? throw new ArgumentException($"{idName} has no rows");
+            var rows = Rows(view);
+            if (rows == null)
+            {
+                var same = Tree(Root()).Where(v => IdName(v) == idName || v.Id <= 0 && v is TextView t && t.Text == idName).ToList();
+                if (row < 0 || row >= same.Count) throw new ArgumentException($"{idName} has no rows and {same.Count} views");
+                return same[row.Value];
+            }
             if (row < 0 || row >= rows.Count) throw new ArgumentException($"{idName} has {rows.Count} rows");
             return rows[row.Value];
         }
@@ -151,6 +180,8 @@ namespace AndroidHost
                 case TabLayout tabs: tabs.GetTabAt(n).Select(); break;
                 case ViewPager pager: pager.SetCurrentItem(n, false); break;
                 case BottomNavigationView nav: nav.Select(nav.Menu.GetItem(n)); break;
+                // a label found by its text: the spinner of the view it lies in
+                case var _ when Tree(view.Parent as View).OfType<Spinner>().FirstOrDefault() is Spinner held: held.SetSelection(n); break;
                 default: throw new ArgumentException("select works on a spinner, tabs, pager or navigation bar");
             }
         }
@@ -240,13 +271,9 @@ namespace AndroidHost
         static void Views(View root, string indent)
         {
             if (root == null) return;
-            foreach (var v in Tree(root))
+            foreach (var (v, id) in Named(root))
             {
-                var id = IdName(v);
-                if (id == null && v is Button { Text.Length: > 0 } button) Console.WriteLine($"{indent}{button.Text} Button" + (button.Enabled ? "" : " [disabled]"));
-                else if (id == null && v is TextInputLayout { Hint.Length: > 0 } field) Console.WriteLine($"{indent}{Describe(v, field.Hint)}");
-                else if (id == null && v is TextView { Text.Length: > 0 } && v.Parent is not TextInputLayout && (v.Parent as View)?.Id is not > 0) Console.WriteLine($"{indent}{Describe(v, "-")}");
-                if (id == null || v == root && v.Id == Android.Resource.Id.Content) continue;
+                if (v == root && v.Id == Android.Resource.Id.Content) continue;
                 Console.WriteLine(indent + Describe(v, id));
                 var rows = v switch
                 {
@@ -259,9 +286,11 @@ namespace AndroidHost
                 if (v is Spinner spinner)
                     for (var i = 0; i < spinner.Items.Count; i++)
                         Console.WriteLine($"{indent}  ({i}) {spinner.Items[i]}" + (i == spinner.SelectedItemPosition ? " *" : ""));
+                if (v is Toolbar bar && ((Menu)bar.Menu).Items().ToList() is { Count: > 0 } items)
+                    Console.WriteLine($"{indent}  menu: " + string.Join(", ", items));
                 if (v is TabLayout tabs)
                     foreach (var tab in tabs.Tabs)
-                        Console.WriteLine($"{indent}  ({tab.Position}) {tab.Text}" + (tab.Position == tabs.SelectedTabPosition ? " *" : ""));
+                        Console.WriteLine($"{indent}  ({tab.Position}) {tab.Text ?? string.Join(" ", Tree(tab.CustomView).OfType<TextView>().Select(t => t.Text))}" + (tab.Position == tabs.SelectedTabPosition ? " *" : ""));
             }
         }
 
