@@ -78,7 +78,7 @@ namespace Milanor.Building.App.ViewModel
         /// Rights are checked on the building when the issue has one, otherwise on the site.
         /// </summary>
         public bool CanResolveIssue
-            => CurrentLogin.CheckPermission(Permission.IssueResolve, Issue.BuildingStructureId ?? Issue.SiteStructureId);
+            => CurrentLogin.CheckPermission(Permission.CreateAndEditIssue, Issue.BuildingStructureId ?? Issue.SiteStructureId);
 
         public bool IncludedInReport { get; private set; }
 
