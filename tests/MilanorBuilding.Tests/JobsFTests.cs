@@ -30,27 +30,27 @@ namespace MilanorBuilding.Tests
                 (await new HttpClient().PostAsync($"http://{StandInOnPort80.Loopback}/standin/products", new StringContent(product, Encoding.UTF8, "application/json"))).EnsureSuccessStatusCode();
             }
             return Device.ChooseStandIn + $"type usernameInput {user}\ntype passwordInput secret\ntap loginBtn\nwait\n" +
-                   "tap fab\nwait\ntap panelLayout\ntap Next\nwait\ntype residence_input Main\ntype address_street_input Kerkstraat\n" +
-                   "type address_city_input Antwerpen\ntap Next\nwait\ntap Go to dashboard\nwait\n";
+                   "tap fab\nwait\ntap panelLayout\ntap \"Next\"\nwait\ntype residence_input Main\ntype address_street_input Kerkstraat\n" +
+                   "type address_city_input Antwerpen\ntap \"Next\"\nwait\ntap label 1\nwait\n";
         }
 
         /// <summary>
         /// From the dashboard: a meter reading with no meters offers the building's meters, where the first meter gets its
         /// label; back on the dashboard the meter reading starts.
         /// </summary>
-        private const string StartMeterReading = "tap Meter\nwait\ntap recyclerOptions 0\nwait\ndialog positive\nwait\n" +
-                                                 "type Label Kitchen gas\ndialog positive\nwait\nback\nwait\ntap Meter\nwait\ntap recyclerOptions 0\nwait\n";
+        private const string StartMeterReading = "tap title 6\nwait\ntap recyclerOptions 0\nwait\ndialog positive\nwait\n" +
+                                                 "type EditText#0 Kitchen gas\ndialog positive\nwait\nback\nwait\ntap title 6\nwait\ntap recyclerOptions 0\nwait\n";
 
         /// <summary>In a meter reading: a new water meter, named in its editor.</summary>
-        private const string AddWaterMeter = "tap fab\npopup Water\nwait\ntype Label Garden tap\ndialog positive\nwait\n";
+        private const string AddWaterMeter = "tap fab\npopup Water\nwait\ntype EditText#0 Garden tap\ndialog positive\nwait\n";
 
         /// <summary>From the dashboard: a checklist inspection (the stand-in's one checklist starts directly).</summary>
-        private const string StartChecklist = "tap Checklist\nwait\ntap recyclerOptions 0\nwait\n";
+        private const string StartChecklist = "tap title 2\nwait\ntap recyclerOptions 0\nwait\n";
 
         /// <summary>Leaves the inspection without ending it and continues it from the dashboard.</summary>
         private const string LeaveAndContinue = "back\nwait\ntap recyclerOptions 1\nwait\n{0}\nwait\ntap recyclerOptions 0\nwait\n";
 
-        private const string AddDirectIssue = "tap Add direct issue to building\nwait\ntype Observation Crack in the wall\ntap Save\nwait\n";
+        private const string AddDirectIssue = "tap title 7\nwait\ntype CenteredTextInputEditText#1 Crack in the wall\ntap \"Save\"\nwait\n";
 
         /// <summary>The part of the output after the last command given.</summary>
         private static string Last(string output) => output[output.LastIndexOf("\n> ", StringComparison.Ordinal)..];
@@ -59,8 +59,8 @@ namespace MilanorBuilding.Tests
         [Fact]
         public async Task CheckpointValueAndCommentAreKept()
         {
-            var output = Device.Run(await Dashboard("f36@test.example") + StartChecklist + "tap Not Ok\nwait\ntap MoreButton\npopup 0\nwait\n" +
-                                    "type CommentInput Extinguisher missing\nwait\n" + string.Format(LeaveAndContinue, "tap Checklist") + "screen");
+            var output = Device.Run(await Dashboard("f36@test.example") + StartChecklist + "tap secondToggle 2\nwait\ntap MoreButton\npopup 0\nwait\n" +
+                                    "type CommentInput Extinguisher missing\nwait\n" + string.Format(LeaveAndContinue, "tap title 2") + "screen");
 
             Assert.DoesNotContain("[crash]", output);
             Assert.Contains("== ChecklistInspectionActivity", Last(output));
@@ -82,32 +82,32 @@ namespace MilanorBuilding.Tests
         public async Task IssueFromACheckpointIsShownUnderIt()
         {
             var output = Device.Run(await Dashboard("f38@test.example") + StartChecklist + "tap MoreButton\npopup 2\nwait\nscreen\n" +
-                                    "type Observation Extinguisher expired\ntap Save\nwait\nscreen");
+                                    "type CenteredTextInputEditText#1 Extinguisher expired\ntap \"Save\"\nwait\nscreen");
 
             Assert.DoesNotContain("[crash]", output);
-            Assert.Contains("- TextView \"Fire extinguisher valid until\"", output);
+            Assert.Contains("TextView \"Fire extinguisher valid until\"", output);
             Assert.Contains("title TextView \"Extinguisher expired\"", Last(output));
         }
 
         [Fact]
         public async Task DirectIssueFromTheDashboardKeepsItsObservation()
         {
-            var output = Device.Run(await Dashboard("f39@test.example") + AddDirectIssue + "tap Issue list\nwait\ntap recyclerView 1\nwait\nscreen");
+            var output = Device.Run(await Dashboard("f39@test.example") + AddDirectIssue + "tap title 8\nwait\ntap recyclerView 1\nwait\nscreen");
 
             Assert.DoesNotContain("[crash]", output);
-            Assert.Contains("Observation CenteredTextInputLayout \"Crack in the wall\"", Last(output));
+            Assert.Contains("CenteredTextInputEditText#1 CenteredTextInputEditText \"Crack in the wall\"", Last(output));
         }
 
         /// <summary>A job added in the issue editor is saved with the issue and shown when it is opened again.</summary>
         [Fact]
         public async Task IssueIsEditedWithAJob()
         {
-            var output = Device.Run(await Dashboard("f40@test.example") + "tap Add direct issue to building\nwait\ntap Add Job\nwait\n" +
-                                    "type Directive Fill the crack\ntype Observation Crack in the wall\ntap Save\nwait\ntap Issue list\nwait\ntap recyclerView 1\nwait\nscreen");
+            var output = Device.Run(await Dashboard("f40@test.example") + "tap title 7\nwait\ntap \"Add Job\"\nwait\n" +
+                                    "type CenteredTextInputEditText#3 Fill the crack\ntype CenteredTextInputEditText#1 Crack in the wall\ntap \"Save\"\nwait\ntap title 8\nwait\ntap recyclerView 1\nwait\nscreen");
 
             Assert.DoesNotContain("[crash]", output);
-            Assert.Contains("Directive CenteredTextInputLayout \"Fill the crack\"", Last(output));
-            Assert.Contains("Observation CenteredTextInputLayout \"Crack in the wall\"", Last(output));
+            Assert.Contains("CenteredTextInputEditText \"Fill the crack\"", Last(output));
+            Assert.Contains("CenteredTextInputEditText#1 CenteredTextInputEditText \"Crack in the wall\"", Last(output));
         }
 
         /// <summary>An issue on the server (after a sync) can no longer be deleted; resolving it takes it off the open issues.</summary>
@@ -115,18 +115,18 @@ namespace MilanorBuilding.Tests
         public async Task SyncedIssueIsResolvedNotDeleted()
         {
             var output = Device.Run(await Dashboard("f41@test.example") + AddDirectIssue + "back\nwait\nselect tabs 2\nwait\ntap list 0\nwait\n" +
-                                    "tap Issue list\nwait\ntap recyclerView 1\nwait\nscreen\ntap Resolve\nwait\ndialog positive\nwait\nscreen");
+                                    "tap title 8\nwait\ntap recyclerView 1\nwait\nscreen\ntap \"Resolve\"\nwait\ndialog positive\nwait\nscreen");
 
             Assert.DoesNotContain("[crash]", output);
-            Assert.Contains("Resolve Button", output);
-            Assert.DoesNotContain("Delete Button", output);
+            Assert.Contains("Button \"Resolve\"", output);
+            Assert.DoesNotContain("Button \"Delete\"", output);
             Assert.Contains("This building has no issues.", Last(output));
         }
 
         [Fact]
         public async Task NewIssueIsDeletedFromTheIssueList()
         {
-            var output = Device.Run(await Dashboard("f42@test.example") + AddDirectIssue + "tap Issue list\nwait\ntap recyclerView 1\nwait\ntap Delete\nwait\nscreen");
+            var output = Device.Run(await Dashboard("f42@test.example") + AddDirectIssue + "tap title 8\nwait\ntap recyclerView 1\nwait\ntap \"Delete\"\nwait\nscreen");
 
             Assert.DoesNotContain("[crash]", output);
             Assert.Contains("== BuildingIssueListActivity", Last(output));
@@ -136,8 +136,8 @@ namespace MilanorBuilding.Tests
         [Fact]
         public async Task IssueListShowsTheBuildingsIssuesAndFiltersThem()
         {
-            var output = Device.Run(await Dashboard("f44@test.example") + AddDirectIssue + "tap Issue list\nwait\nscreen\ntype search_src_text Leak\nwait\nscreen");
-            var list = output[output.LastIndexOf("> tap Issue list", StringComparison.Ordinal)..output.LastIndexOf("> type search_src_text", StringComparison.Ordinal)];
+            var output = Device.Run(await Dashboard("f44@test.example") + AddDirectIssue + "tap title 8\nwait\nscreen\ntype search_src_text Leak\nwait\nscreen");
+            var list = output[output.LastIndexOf("> tap title 8", StringComparison.Ordinal)..output.LastIndexOf("> type search_src_text", StringComparison.Ordinal)];
 
             Assert.DoesNotContain("[crash]", output);
             Assert.Contains("[1] Crack in the wall - Main", list);
@@ -149,7 +149,7 @@ namespace MilanorBuilding.Tests
         public async Task MeterReadingIsKeptForTheContinuedInspection()
         {
             var output = Device.Run(await Dashboard("h52@test.example") + StartMeterReading + "type value 1234\n" + AddWaterMeter +
-                                    "back\nwait\ntap recyclerOptions 1\nwait\ntap Meter\nwait\ntap recyclerOptions 0\nwait\nscreen");
+                                    "back\nwait\ntap recyclerOptions 1\nwait\ntap title 6\nwait\ntap recyclerOptions 0\nwait\nscreen");
 
             Assert.DoesNotContain("[crash]", output);
             Assert.Contains("== MetersDetailActivity", Last(output));
@@ -159,8 +159,8 @@ namespace MilanorBuilding.Tests
         [Fact]
         public async Task MeterIsDeletedFromTheBuildingsMeters()
         {
-            var output = Device.Run(await Dashboard("h55@test.example") + "tap Meter\nwait\ntap recyclerOptions 0\nwait\ndialog positive\nwait\n" +
-                                    "type Label Kitchen gas\ndialog positive\nwait\ntap metersList 1\nwait\ndialog negative\nwait\ndialog positive\nwait\nscreen");
+            var output = Device.Run(await Dashboard("h55@test.example") + "tap title 6\nwait\ntap recyclerOptions 0\nwait\ndialog positive\nwait\n" +
+                                    "type EditText#0 Kitchen gas\ndialog positive\nwait\ntap metersList 1\nwait\ndialog negative\nwait\ndialog positive\nwait\nscreen");
 
             Assert.DoesNotContain("[crash]", output);
             Assert.Contains("This building has no meters.", Last(output));
