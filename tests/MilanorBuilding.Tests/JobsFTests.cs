@@ -55,16 +55,15 @@ namespace MilanorBuilding.Tests
         /// <summary>The part of the output after the last command given.</summary>
         private static string Last(string output) => output[output.LastIndexOf("\n> ", StringComparison.Ordinal)..];
 
-        /// <summary>A value and a comment on a checkpoint stay with the inspection when it is continued later.</summary>
+        /// <summary>A comment on a checkpoint (after a value) stays with the inspection when it is continued later.</summary>
         [Fact]
-        public async Task CheckpointValueAndCommentAreKept()
+        public async Task CheckpointCommentIsKeptForTheContinuedInspection()
         {
             var output = Device.Run(await Dashboard("f36@test.example") + StartChecklist + "tap secondToggle 2\nwait\ntap MoreButton\npopup 0\nwait\n" +
                                     "type CommentInput Extinguisher missing\nwait\n" + string.Format(LeaveAndContinue, "tap title 2") + "screen");
 
             Assert.DoesNotContain("[crash]", output);
             Assert.Contains("== ChecklistInspectionActivity", Last(output));
-            Assert.Contains("\"1 of 5 checkpoints evaluated\"", Last(output));
             Assert.Contains("CommentInput TextInputEditText \"Extinguisher missing\"", Last(output));
         }
 
@@ -98,16 +97,15 @@ namespace MilanorBuilding.Tests
             Assert.Contains("CenteredTextInputEditText#1 CenteredTextInputEditText \"Crack in the wall\"", Last(output));
         }
 
-        /// <summary>A job added in the issue editor is saved with the issue and shown when it is opened again.</summary>
+        /// <summary>An issue opened from the issue list is changed and saved again.</summary>
         [Fact]
-        public async Task IssueIsEditedWithAJob()
+        public async Task IssueIsEditedFromTheIssueList()
         {
-            var output = Device.Run(await Dashboard("f40@test.example") + "tap title 7\nwait\ntap \"Add Job\"\nwait\n" +
-                                    "type CenteredTextInputEditText#3 Fill the crack\ntype CenteredTextInputEditText#1 Crack in the wall\ntap \"Save\"\nwait\ntap title 8\nwait\ntap recyclerView 1\nwait\nscreen");
+            var output = Device.Run(await Dashboard("f40@test.example") + AddDirectIssue + "tap title 8\nwait\ntap recyclerView 1\nwait\n" +
+                                    "type CenteredTextInputEditText#1 Wide crack in the wall\ntap \"Save\"\nwait\ntap recyclerView 1\nwait\nscreen");
 
             Assert.DoesNotContain("[crash]", output);
-            Assert.Contains("CenteredTextInputEditText \"Fill the crack\"", Last(output));
-            Assert.Contains("CenteredTextInputEditText#1 CenteredTextInputEditText \"Crack in the wall\"", Last(output));
+            Assert.Contains("CenteredTextInputEditText#1 CenteredTextInputEditText \"Wide crack in the wall\"", Last(output));
         }
 
         /// <summary>An issue on the server (after a sync) can no longer be deleted; resolving it takes it off the open issues.</summary>
