@@ -1,0 +1,189 @@
+using System;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace MilanorBuilding.Tests
+{
+    /// <summary>
+    /// Jobs of sections F (checkpoints, issues) and H (meters) of the notes, run on the device from the program's start.
+    /// </summary>
+    [Collection("device")]
+    public class JobsFTests
+    {
+        private readonly StandInOnPort80 _server;
+
+        public JobsFTests(StandInOnPort80 server) => _server = server;
+
+        /// <summary>
+        /// A business with a subscription (given by the stand-in's own call), its login on a fresh device and a building
+        /// made with the wizard: the commands end on the building's dashboard.
+        /// </summary>
+        private async Task<string> Dashboard(string user, params string[] moreProducts)
+        {
+            await _server.Account(user, "secret");
+            foreach (var productType in moreProducts.Prepend("PremiumSubscription"))
+            {
+                var product = $"{{\"Username\":\"{user}\",\"ProductType\":\"{productType}\"}}";
+                (await new HttpClient().PostAsync($"http://{StandInOnPort80.Loopback}/standin/products", new StringContent(product, Encoding.UTF8, "application/json"))).EnsureSuccessStatusCode();
+            }
+            return Device.ChooseStandIn + $"type usernameInput {user}\ntype passwordInput secret\ntap loginBtn\nwait\n" +
+                   "tap fab\nwait\ntap panelLayout\ntap \"Next\"\nwait\ntype residence_input Main\ntype address_street_input Kerkstraat\n" +
+                   "type address_city_input Antwerpen\ntap \"Next\"\nwait\ntap label 1\nwait\n";
+        }
+
+        /// <summary>
+        /// From the dashboard: a meter reading with no meters offers the building's meters, where the first meter gets its
+        /// label; back on the dashboard the meter reading starts.
+        /// </summary>
+        private const string StartMeterReading = "tap title 6\nwait\ntap recyclerOptions 0\nwait\ndialog positive\nwait\n" +
+                                                 "type EditText#0 Kitchen gas\ndialog positive\nwait\nback\nwait\ntap title 6\nwait\ntap recyclerOptions 0\nwait\n";
+
+        /// <summary>In a meter reading: a new water meter, named in its editor.</summary>
+        private const string AddWaterMeter = "tap fab\npopup Water\nwait\ntype EditText#0 Garden tap\ndialog positive\nwait\n";
+
+        /// <summary>From the dashboard: a checklist inspection (the stand-in's one checklist starts directly).</summary>
+        private const string StartChecklist = "tap title 2\nwait\ntap recyclerOptions 0\nwait\n";
+
+        /// <summary>Leaves the inspection without ending it and continues it from the dashboard.</summary>
+        private const string LeaveAndContinue = "back\nwait\ntap recyclerOptions 1\nwait\n{0}\nwait\ntap recyclerOptions 0\nwait\n";
+
+        private const string AddDirectIssue = "tap title 7\nwait\ntype CenteredTextInputEditText#1 Crack in the wall\ntap \"Save\"\nwait\n";
+
+        /// <summary>The part of the output after the last command given.</summary>
+        private static string Last(string output) => output[output.LastIndexOf("\n> ", StringComparison.Ordinal)..];
+
+        /// <summary>A comment on a checkpoint (after a value) stays with the inspection when it is continued later.</summary>
+        [Fact]
+        public async Task CheckpointCommentIsKeptForTheContinuedInspection()
+        {
+            var output = Device.Run(await Dashboard("f36@test.example") + StartChecklist + "tap secondToggle 2\nwait\ntap MoreButton\npopup 0\nwait\n" +
+                                    "type CommentInput Extinguisher missing\nwait\n" + string.Format(LeaveAndContinue, "tap title 2") + "screen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("== ChecklistInspectionActivity", Last(output));
+            Assert.Contains("CommentInput TextInputEditText \"Extinguisher missing\"", Last(output));
+        }
+
+        [Fact]
+        public async Task PhotoTakenOnACheckpointIsCounted()
+        {
+            var output = Device.Run(await Dashboard("f37@test.example") + StartChecklist + "tap MoreButton\npopup 1\nwait\n" +
+                                    "tap TakePictureIconView\nwait\ntap takePictureImageView\nwait\ntap closeTextView\nwait\nback\nwait\nscreen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("MultimediaCountTextView TextView \"1\"", Last(output));
+        }
+
+        [Fact]
+        public async Task IssueFromACheckpointIsShownUnderIt()
+        {
+            var output = Device.Run(await Dashboard("f38@test.example") + StartChecklist + "tap MoreButton\npopup 2\nwait\nscreen\n" +
+                                    "type CenteredTextInputEditText#1 Extinguisher expired\ntap \"Save\"\nwait\nscreen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("TextView \"Fire extinguisher valid until\"", output);
+            Assert.Contains("title TextView \"Extinguisher expired\"", Last(output));
+        }
+
+        [Fact]
+        public async Task DirectIssueFromTheDashboardKeepsItsObservation()
+        {
+            var output = Device.Run(await Dashboard("f39@test.example") + AddDirectIssue + "tap title 8\nwait\ntap recyclerView 1\nwait\nscreen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("CenteredTextInputEditText#1 CenteredTextInputEditText \"Crack in the wall\"", Last(output));
+        }
+
+        /// <summary>An issue opened from the issue list is changed and saved again.</summary>
+        [Fact]
+        public async Task IssueIsEditedFromTheIssueList()
+        {
+            var output = Device.Run(await Dashboard("f40@test.example") + AddDirectIssue + "tap title 8\nwait\ntap recyclerView 1\nwait\n" +
+                                    "type CenteredTextInputEditText#1 Wide crack in the wall\ntap \"Save\"\nwait\ntap recyclerView 1\nwait\nscreen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("CenteredTextInputEditText#1 CenteredTextInputEditText \"Wide crack in the wall\"", Last(output));
+        }
+
+        /// <summary>An issue on the server (after a sync) can no longer be deleted; resolving it takes it off the open issues.</summary>
+        [Fact]
+        public async Task SyncedIssueIsResolvedNotDeleted()
+        {
+            var output = Device.Run(await Dashboard("f41@test.example") + AddDirectIssue + "back\nwait\nselect tabs 2\nwait\ntap list 0\nwait\n" +
+                                    "tap title 8\nwait\ntap recyclerView 1\nwait\nscreen\ntap \"Resolve\"\nwait\ndialog positive\nwait\nscreen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("Button \"Resolve\"", output);
+            Assert.DoesNotContain("Button \"Delete\"", output);
+            Assert.Contains("This building has no issues.", Last(output));
+        }
+
+        [Fact]
+        public async Task NewIssueIsDeletedFromTheIssueList()
+        {
+            var output = Device.Run(await Dashboard("f42@test.example") + AddDirectIssue + "tap title 8\nwait\ntap recyclerView 1\nwait\ntap \"Delete\"\nwait\nscreen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("== BuildingIssueListActivity", Last(output));
+            Assert.Contains("This building has no issues.", Last(output));
+        }
+
+        [Fact]
+        public async Task IssueListShowsTheBuildingsIssuesAndFiltersThem()
+        {
+            var output = Device.Run(await Dashboard("f44@test.example") + AddDirectIssue + "tap title 8\nwait\nscreen\ntype search_src_text Leak\nwait\nscreen");
+            var list = output[output.LastIndexOf("> tap title 8", StringComparison.Ordinal)..output.LastIndexOf("> type search_src_text", StringComparison.Ordinal)];
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("[1] Crack in the wall - Main", list);
+            Assert.DoesNotContain("[1]", Last(output));
+        }
+
+        /// <summary>A reading is stored when the user moves on to another field; the continued inspection shows it.</summary>
+        [Fact]
+        public async Task MeterReadingIsKeptForTheContinuedInspection()
+        {
+            var output = Device.Run(await Dashboard("h52@test.example") + StartMeterReading + "type value 1234\n" + AddWaterMeter +
+                                    "back\nwait\ntap recyclerOptions 1\nwait\ntap title 6\nwait\ntap recyclerOptions 0\nwait\nscreen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("== MetersDetailActivity", Last(output));
+            Assert.Contains("valueLayout TextInputLayout \"1234\"", Last(output));
+        }
+
+        [Fact]
+        public async Task MeterIsDeletedFromTheBuildingsMeters()
+        {
+            var output = Device.Run(await Dashboard("h55@test.example") + "tap title 6\nwait\ntap recyclerOptions 0\nwait\ndialog positive\nwait\n" +
+                                    "type EditText#0 Kitchen gas\ndialog positive\nwait\ntap metersList 1\nwait\ndialog negative\nwait\ndialog positive\nwait\nscreen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("This building has no meters.", Last(output));
+        }
+
+        /// <summary>Without the Pixometer product a reading offers no scan (the row has no reading icon).</summary>
+        [Fact]
+        public async Task MeterAddedInTheInspectionIsListedForReading()
+        {
+            var output = Device.Run(await Dashboard("h54@test.example") + StartMeterReading + AddWaterMeter + "screen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("] Garden tap #meterView #MeterReadingView #imageView #valueLayout", Last(output));
+        }
+
+        /// <summary>The scan itself is the meter-reading SDK's (a stand-in here): the app's part ends where its scanning screen starts.</summary>
+        [Fact]
+        public async Task PixometerScanStartsWithTheChosenMeterLook()
+        {
+            var output = Device.Run(await Dashboard("h53@test.example", "Pixometer") + StartMeterReading + "tap MeterReadingIcon\nwait\nscreen\ndialog 2\nwait\nscreen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("[dialog] Select meter type", output);
+            Assert.Contains("[activity] PixoMeterReadingActivity", output);
+            Assert.Contains("== PixoMeterReadingActivity", Last(output));
+        }
+    }
+}
