@@ -145,6 +145,7 @@ namespace AndroidHost
 
         static View View(string idName)
         {
+            idName = idName.Trim('"');
             var root = Root() ?? throw new InvalidOperationException("nothing on screen");
             return Named(root).FirstOrDefault(v => v.Name == idName).View
                    ?? Tree(root).FirstOrDefault(v => v is TextView t && t.Text == idName)
@@ -155,6 +156,7 @@ namespace AndroidHost
         /// <summary>The view by id, or row N of the list under it; of views that share the id and hold no list, the Nth.</summary>
         static View Target(string idName, int? row)
         {
+            idName = idName.Trim('"');
             var view = View(idName);
             if (row == null) return view;
             var rows = Rows(view);
