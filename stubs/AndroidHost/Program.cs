@@ -147,6 +147,8 @@ namespace AndroidHost
             var root = Root() ?? throw new InvalidOperationException("nothing on screen");
             return Named(root).FirstOrDefault(v => v.Name == idName).View
                    ?? Tree(root).FirstOrDefault(v => v.Id <= 0 && v is TextView t && t.Text == idName)
+                   // a text whose id many views share (the titles of tiles)
+                   ?? Tree(root).FirstOrDefault(v => v is TextView t && t.Text == idName)
                    ?? throw new ArgumentException($"no view {idName} on screen");
         }
 

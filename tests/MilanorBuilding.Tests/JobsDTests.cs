@@ -31,7 +31,7 @@ namespace MilanorBuilding.Tests
             var output = Device.Run(Device.ChooseStandIn + $"type usernameInput {user}\ntype passwordInput secret\ntap loginBtn\nwait\n" +
                                     "tap fab\nwait\ntap panelLayout\ntap Next\nwait\ntype residence_input Rose Court\ntype address_street_input Main Street\n" +
                                     "type address_number_input 5\ntype address_zip_input 1000\ntype address_city_input Brussels\ntap Next\nwait\n" +
-                                    "tap Go to dashboard\nwait\n" + commands);
+                                    "tap \"Go to dashboard\"\nwait\n" + commands);
             Assert.DoesNotContain("[crash]", output);
             return output;
         }

@@ -248,18 +248,25 @@ namespace Milanor.Building.App.Droid.Components.Multimedia
             }
         }
 
-        private void RemoveMultimedium()
+        private async void RemoveMultimedium()
         {
             if (_multimediaViewPagerAdapter.Items?.Any() != true) return;
 
             var item = _multimediaViewPagerAdapter.Items.ElementAtOrDefault(_multimediaViewPager.CurrentItem);
             if (item == null) return;
 
-            // The item leaves the pager before the view model removes it; once the last item goes
-            // the screen closes.
+            // The item leaves the pager before the view model removes it; once the last item is
+            // removed the screen closes, so the screen below reloads without it.
             _multimediaViewPagerAdapter.Items.Remove(item);
             _multimediaViewPagerAdapter.NotifyDataSetChanged();
-            ViewModel.RemoveMultimedium(item);
+            try
+            {
+                await ViewModel.RemoveMultimedium(item);
+            }
+            catch (Exception ex)
+            {
+                ExceptionHelper.HandleException(ex, ViewModel, this);
+            }
 
             if (_multimediaViewPagerAdapter.Items?.Any() != true)
                 Finish();
