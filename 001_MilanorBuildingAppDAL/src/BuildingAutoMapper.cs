@@ -27,6 +27,7 @@ namespace Milanor.Building.App.DAL
                         cfg.CreateMap<CheckPoint, CheckPointTemplateDetail>();
                         cfg.CreateMap<IIssue, IssueSummary>();
                         cfg.CreateMap<Model.Table.Structure, StructureTreeNode>();
+                        // Whole structure lists map through the element map above.
 
                         cfg.CreateMap<IInspection, Common.Model.Report.InspectionReport>();
                         cfg.CreateMap<IStructure, Common.Model.Report.ReportStructure>();
