@@ -100,6 +100,18 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
+        public async Task MeterReadingWithoutMetersOffersAddingMeters()
+        {
+            var user = await AccountWithBuilding();
+
+            var output = Run(user, Dashboard + "tap title 6\nwait\ntap recyclerOptions 0\nwait\nscreen\ndialog positive\nwait");
+
+            Assert.Contains("[dialog] Meter reading \"No meters\"", Last(output));
+            Assert.Contains("[activity] BuildingMetersActivity", output);
+            Assert.DoesNotContain("MetersDetailActivity", output);
+        }
+
+        [Fact]
         public async Task UnpaidBusinessGetsNoBuildingsAndNoInspections()
         {
             var user = await AccountWithBuilding(product: null);
@@ -157,14 +169,15 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
-        public async Task Job33_BuildingNodeOpensTheBuildingDetail()
+        public async Task Job33_FloorCommentOfTheWalkthroughReachesTheServer()
         {
             var user = await AccountWithBuilding();
 
-            var output = Run(user, StartWalkthrough + "tap arrow\nwait\nscreen");
+            var output = Run(user, StartWalkthrough + "tap textTitle 2\nwait\ntap arrow\nwait\nscreen\ntype EditText#0 Cracked tiles\nback\nwait\nback\nwait\ntap recyclerOptions 0\nwait\nmenu Finish\nwait\ntap Finish\nwait\ndialog positive\nwait");
 
-            Assert.Contains("InspectionBuildingDetailFragment", Last(output));
-            Assert.Contains("addressView TextView \"Kerkstraat 1, 9000 Gent\"", Last(output));
+            Assert.Contains("InspectionFloorDetailFragment", output);
+            Assert.Contains("[toast] Inspection finished", output);
+            Assert.Equal("Cracked tiles", (string)Assert.Single(await OnServer(user, "StructureInspectionComments"))["Comment"]);
         }
 
         [Fact]
@@ -212,6 +225,18 @@ namespace MilanorBuilding.Tests
 
             Assert.Contains("[activity] InspectionSummaryActivity", output);
             Assert.Contains("TextView_Placeholder TextView \"No issues\"", Last(output));
+        }
+
+        [Fact]
+        public async Task EmptyMandatoryCheckpointsBlockTheFinish()
+        {
+            var user = await AccountWithBuilding();
+
+            var output = Run(user, Dashboard + "tap title 5\nwait\ntap recyclerOptions 0\nwait\nmenu Finish\nwait\nscreen\nmenu Finish\nwait");
+
+            Assert.Contains("TextView#0 TextView \"Mandatory checkpoints\"", Last(output));
+            Assert.Contains("[toast] Mandatory checkpoints error", output);
+            Assert.DoesNotContain("InspectionFinishActivity", output);
         }
 
         [Fact]
