@@ -26,10 +26,9 @@ namespace Milanor.Building.App.DAL
                         cfg.CreateMap<Model.Table.Template.Structure, StructureTemplateDetail>();
                         cfg.CreateMap<CheckPoint, CheckPointTemplateDetail>();
                         cfg.CreateMap<IIssue, IssueSummary>();
+                        // Whole structure lists map through this element map; a map between the list types
+                        // themselves would map the lists' indexer and fail the whole configuration.
                         cfg.CreateMap<Model.Table.Structure, StructureTreeNode>();
-                        // Explicit list maps let whole structure lists be mapped in one call.
-                        cfg.CreateMap<List<Model.Table.Structure>, List<StructureTreeNode>>();
-                        cfg.CreateMap<IList<Model.Table.Structure>, IList<StructureTreeNode>>();
 
                         cfg.CreateMap<IInspection, Common.Model.Report.InspectionReport>();
                         cfg.CreateMap<IStructure, Common.Model.Report.ReportStructure>();

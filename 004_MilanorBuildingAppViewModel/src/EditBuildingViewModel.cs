@@ -200,15 +200,14 @@ namespace Milanor.Building.App.ViewModel
                         }
                         BuildingLayers = BuildingLayers.OrderBy(bl => (bl.BuildingLayerStructure as StructureTreeNode).Index).ToList();
 
-                        // First throws when one of these four child types is missing under the
-                        // building, and the whole load then fails.
-                        var saving = t.Children.First(s => (s as StructureTreeNode).Type == StructureType.Saving) as StructureTreeNode;
-                        var therico = t.Children.First(s => (s as StructureTreeNode).Type == StructureType.Therico) as StructureTreeNode;
-                        var safehouse = t.Children.First(s => (s as StructureTreeNode).Type == StructureType.SafeHouse) as StructureTreeNode;
-                        var ammeublementThérico = t.Children.First(s => (s as StructureTreeNode).Type == StructureType.AmmeublementThérico) as StructureTreeNode;
-                        // The order of this list is the order in which these four are passed on
+                        // The default children other than floor zero that BuildingService.Create puts
+                        // under every building; First throws when one is missing, and the whole load then fails.
+                        var saving = t.Children.First(s => (s as StructureTreeNode).Type == StructureType.Entrance) as StructureTreeNode;
+                        var safehouse = t.Children.First(s => (s as StructureTreeNode).Type == StructureType.ParkingSurface) as StructureTreeNode;
+                        var ammeublementThérico = t.Children.First(s => (s as StructureTreeNode).Type == StructureType.Terrain) as StructureTreeNode;
+                        // The order of this list is the order in which these three are passed on
                         // with the layers when the order is saved.
-                        OtherStructures = new List<StructureTreeNode> { safehouse, ammeublementThérico, therico, saving };
+                        OtherStructures = new List<StructureTreeNode> { safehouse, ammeublementThérico, saving };
                     }
                 });
             }

@@ -731,7 +731,6 @@ namespace Milanor.Building.Common.Enums
       Meter,
       ParkingSurface,
       Plot,
-      PrivateUnit,
       PublicUnit,
       Rent,
       SiteStructure,
@@ -743,7 +742,6 @@ namespace Milanor.Building.Common.Enums
       Basement,
       BuildingComplex,
       BuildingFloor,
-      BuildingLayer,
       BuildingSection,
       Ceiling,
       Cellar,
@@ -795,6 +793,8 @@ namespace Milanor.Building.Common.Enums
       SubStructure,
       SubStructureCover,
       TechRoom,
+      BuildingLayer = Floor,
+      PrivateUnit = PrivateUnits,
     }
 
     public enum Temperature

@@ -162,15 +162,18 @@ namespace Android.Widget
         /// <summary>The drop-down's rows as the host lists them.</summary>
         public IReadOnlyList<string> Items => Enumerable.Range(0, Count).Select(i => (_adapter as BaseAdapter)?.ItemText(i)).ToList();
 
-        public virtual void SetSelection(int position)
+        public virtual void SetSelection(int position) => SetSelectionInt(position);
+
+        /// <summary>As on Android, the two-argument form does not go through the overridable one.</summary>
+        public void SetSelection(int position, bool animate) => SetSelectionInt(position);
+
+        private void SetSelectionInt(int position)
         {
             if (_adapter == null || position < 0 || position >= _adapter.Count || position == _selected) return;
             _selected = position;
             Refresh();
             Selected(position);
         }
-
-        public void SetSelection(int position, bool animate) => SetSelection(position);
 
         private void Selected(int position)
         {

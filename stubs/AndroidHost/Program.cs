@@ -253,6 +253,12 @@ namespace AndroidHost
                 var id = IdName(v);
                 // Buttons without an id are tapped by their text.
                 if (id == null && (v is Button { Text.Length: > 0 } && v.Clickable || v is Toolbar)) id = "-";
+                // Other tappable views without an id (not list rows), shown with the texts in them.
+                if (id == null && v is ViewGroup && v.Clickable && v.Parent is not RecyclerView && RowText(v) is { Length: > 0 } texts)
+                {
+                    Console.WriteLine($"{indent}- {v.GetType().Name} \"{texts}\"");
+                    continue;
+                }
                 if (id == null || v == root && v.Id == Android.Resource.Id.Content) continue;
                 Console.WriteLine(indent + Describe(v, id));
                 var rows = v switch
@@ -270,7 +276,7 @@ namespace AndroidHost
                     Console.WriteLine($"{indent}  menu: " + string.Join(", ", items));
                 if (v is TabLayout tabs)
                     foreach (var tab in tabs.Tabs)
-                        Console.WriteLine($"{indent}  ({tab.Position}) {tab.Text}" + (tab.Position == tabs.SelectedTabPosition ? " *" : ""));
+                        Console.WriteLine($"{indent}  ({tab.Position}) {tab.Text ?? (tab.CustomView == null ? null : RowText(tab.CustomView))}" + (tab.Position == tabs.SelectedTabPosition ? " *" : ""));
             }
         }
 

@@ -51,7 +51,7 @@ namespace Milanor.Building.App.DAL.Template
 		/// </summary>
 		public List<Structure> ListByType(params StructureType[] structureType)
 		{
-			return Database.Table<Structure>().Where(s => s.IsDeleted == false && structureType.Contains(s.Type) && s.Active == true).ToList();
+			return Database.Table<Structure>().Where(s => s.IsDeleted == false && structureType.AsEnumerable().Contains(s.Type) && s.Active == true).ToList();
 		}
 
 		/// <summary>

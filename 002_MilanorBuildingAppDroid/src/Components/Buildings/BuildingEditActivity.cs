@@ -279,7 +279,7 @@ namespace Milanor.Building.App.Droid.Components.Buildings
 
             // Binds the address validation rule to the residence input, so Validate in
             // OnBackPressed can mark that field.
-            ViewModel.ValidationRules.Get(ValidationRuleType.BuildingAddress.ToString()).BindToView(_identificationLayout.ResidenceInput);
+            ViewModel.ValidationRules.Get(ValidationRuleType.Address.ToString()).BindToView(_identificationLayout.ResidenceInput);
         }
 
         private void LoadMultimediaView()

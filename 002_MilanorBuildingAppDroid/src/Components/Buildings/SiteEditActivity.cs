@@ -250,8 +250,8 @@ namespace Milanor.Building.App.Droid.Components.Buildings
 				_identificationLayout.MultiMedium = ViewModel.Multimedium;
 				_identificationLayout.BuildingReference = ViewModel.SiteStructure.Reference;
 
-				// Binds the residence rule to its input so validation results show on that field.
-				ViewModel.ValidationRules.Get(ValidationRuleType.ResidenceNameCode.ToString()).BindToView(_identificationLayout.ResidenceInput);
+				// Binds the address rule (a residence name or a street) to the residence input so validation results show on that field.
+				ViewModel.ValidationRules.Get(ValidationRuleType.OneOfAddressFiledsMandatory.ToString()).BindToView(_identificationLayout.ResidenceInput);
 			}
 		}
 
