@@ -84,7 +84,10 @@ namespace Android.Widget
         public abstract Java.Lang.Object GetItem(int position);
         public virtual View GetDropDownView(int position, View convertView, ViewGroup parent) => GetView(position, convertView, parent);
         public void NotifyDataSetChanged() => Changed?.Invoke();
-        internal virtual string ItemText(int position) => GetItem(position)?.ToString();
+        /// <summary>The text of the row the drop-down shows for the item.</summary>
+        internal virtual string ItemText(int position) =>
+            GetDropDownView(position, null, null)?.Descendants().OfType<TextView>().Select(t => t.Text).FirstOrDefault(t => !string.IsNullOrEmpty(t))
+            ?? GetItem(position)?.ToString();
     }
 
     /// <summary>One platform text row (android.R.layout.simple_*) per item, showing the item's text.</summary>
@@ -95,10 +98,8 @@ namespace Android.Widget
         public Context Context { get; }
         public override int Count => Objects.Count;
         public override Java.Lang.Object GetItem(int position) => Objects[position]?.ToString();
-        internal override string ItemText(int position) => Objects[position]?.ToString();
-
         public override View GetView(int position, View convertView, ViewGroup parent) =>
-            new TextView(Context) { Id = Resource.Id.Text1, Text = ItemText(position) };
+            new TextView(Context) { Id = Resource.Id.Text1, Text = Objects[position]?.ToString() };
     }
 
     public class ArrayAdapter<T> : ArrayAdapter

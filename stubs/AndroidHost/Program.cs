@@ -153,6 +153,12 @@ namespace AndroidHost
 
         static void Select(View view, int n)
         {
+            // A spinner without an id is chosen through the tappable row it lies in.
+            if (view is not (Spinner or TabLayout or ViewPager or BottomNavigationView))
+            {
+                while (!view.Clickable && view.Parent is View parent) view = parent;
+                view = Tree(view).OfType<Spinner>().FirstOrDefault() ?? view;
+            }
             switch (view)
             {
                 case Spinner spinner: spinner.SetSelection(n); break;
@@ -257,6 +263,9 @@ namespace AndroidHost
                 if (id == null && v is ViewGroup && v.Clickable && v.Parent is not RecyclerView && RowText(v) is { Length: > 0 } texts)
                 {
                     Console.WriteLine($"{indent}- {v.GetType().Name} \"{texts}\"");
+                    if (Tree(v).OfType<Spinner>().FirstOrDefault() is { } inner)
+                        for (var i = 0; i < inner.Items.Count; i++)
+                            Console.WriteLine($"{indent}  ({i}) {inner.Items[i]}" + (i == inner.SelectedItemPosition ? " *" : ""));
                     continue;
                 }
                 if (id == null || v == root && v.Id == Android.Resource.Id.Content) continue;

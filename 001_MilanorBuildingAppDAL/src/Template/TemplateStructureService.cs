@@ -51,7 +51,9 @@ namespace Milanor.Building.App.DAL.Template
 		/// </summary>
 		public List<Structure> ListByType(params StructureType[] structureType)
 		{
-			return Database.Table<Structure>().Where(s => s.IsDeleted == false && structureType.AsEnumerable().Contains(s.Type) && s.Active == true).ToList();
+			// A list, whose Contains SQLite turns into IN; an array's binds to a span it cannot translate.
+			var types = structureType.ToList();
+			return Database.Table<Structure>().Where(s => s.IsDeleted == false && types.Contains(s.Type) && s.Active == true).ToList();
 		}
 
 		/// <summary>
