@@ -1,0 +1,151 @@
+using System;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace MilanorBuilding.Tests
+{
+    /// <summary>
+    /// Jobs of buildings and sites (7-14) and of their floors and units (15-21), through the device from the program's start.
+    /// </summary>
+    [Collection("device")]
+    public class JobsBTests
+    {
+        private readonly StandInOnPort80 _server;
+
+        public JobsBTests(StandInOnPort80 server) => _server = server;
+
+        private const string CreateBuilding = "tap fab\nwait\ntap panelLayout 0\ntap \"Next\"\nwait\n" +
+            "type residence_input Residentie Zon\ntype reference_input R1\ntype address_street_input Kerkstraat\ntype address_city_input Gent\ntap \"Next\"\nwait\n";
+
+        private const string CreateSite = "tap fab\nwait\ntap panelLayout 1\ntap \"Next\"\nwait\n" +
+            "type residence_input Campus Noord\ntype address_street_input Dorpsstraat\ntype address_city_input Gent\ntap \"Next\"\nwait\n";
+
+        /// <summary>Done step: "Setup building" (or "Add buildings" for a site) is option 0, "Go to dashboard" option 1.</summary>
+        private const string SetUp = "tap label 0\nwait\n";
+        private const string Dashboard = "tap label 1\nwait\n";
+
+        /// <summary>Logs a new account in through the device and runs the commands; a business product only when given.</summary>
+        private async Task<string> Run(string user, string commands, string product = "PremiumSubscription")
+        {
+            await _server.Account(user, "secret");
+            if (product != null)
+                await new HttpClient().PostAsync($"http://{StandInOnPort80.Loopback}/standin/products",
+                    new StringContent($"{{\"Username\":\"{user}\",\"ProductType\":\"{product}\"}}", Encoding.UTF8, "application/json"));
+            var output = Device.Run(Device.ChooseStandIn + $"type usernameInput {user}\ntype passwordInput secret\ntap loginBtn\nwait\n" + commands);
+            Assert.DoesNotContain("[crash]", output);
+            return output;
+        }
+
+        private static string LastScreen(string output) => output.Substring(output.LastIndexOf("> screen", StringComparison.Ordinal));
+
+        [Fact]
+        public async Task UnpaidBusinessGetsNoBuildingsTab()
+        {
+            var output = await Run("b0@test.example", "screen", product: null);
+
+            Assert.Contains("== MainTabActivity [SettingsFragment]", output);
+            Assert.DoesNotContain("Buildings", LastScreen(output));
+        }
+
+        [Fact]
+        public async Task SearchFiltersTheBuildingList()
+        {
+            var output = await Run("b7@test.example", CreateBuilding + Dashboard + "back\nwait\ntype search_src_text zon\nwait\nscreen\ntype search_src_text Kapel\nwait\nscreen");
+
+            var screens = output.Split("> screen");
+            Assert.Contains("[0] Residentie Zon | R1 | Kerkstraat, Gent", screens[1]);
+            Assert.DoesNotContain("[0]", screens[2]);
+        }
+
+        [Fact]
+        public async Task WizardCreatesABuildingAndOpensItsDashboard()
+        {
+            var output = await Run("b8@test.example", CreateBuilding + Dashboard + "screen");
+
+            Assert.Contains("[activity] BuildingDetailActivity", output);
+            Assert.Contains("- Toolbar \"Residentie Zon\"", LastScreen(output));
+        }
+
+        [Fact]
+        public async Task WizardStaysOnTheAddressStepWithoutResidenceOrStreet()
+        {
+            var output = await Run("b8r@test.example", "tap fab\nwait\ntap panelLayout 0\ntap \"Next\"\nwait\ntap \"Next\"\nwait\nscreen");
+
+            Assert.Contains("residence_input TextInputEditText \"\"", LastScreen(output));
+            Assert.DoesNotContain("Go to dashboard", LastScreen(output));
+        }
+
+        [Fact]
+        public async Task BuildingAddedToASiteIsListedUnderTheSite()
+        {
+            var output = await Run("b9@test.example", CreateSite + SetUp + "tap \"Add\"\nwait\nscreen\nback\nwait\nback\nwait\nscreen");
+
+            Assert.Contains("[activity] BuildingEditActivity", output);
+            Assert.Contains("- Toolbar \"Buildings on Campus Noord\"", LastScreen(output));
+            Assert.Contains("[0] Dorpsstraat, Gent", LastScreen(output));
+        }
+
+        [Fact]
+        public async Task DuplicatingABuildingAddsACopyToTheList()
+        {
+            var output = await Run("b10@test.example", CreateBuilding + Dashboard + "back\nwait\nlongtap list 0\nwait\ndialog positive\nwait\nscreen");
+
+            Assert.Contains("[1] Residentie Zon - Copy", LastScreen(output));
+        }
+
+        [Fact]
+        public async Task DashboardTileOpensTheBuildingLogbook()
+        {
+            var output = await Run("b11@test.example", CreateBuilding + Dashboard + "screen\ntap title 11\nwait\nscreen");
+
+            Assert.Contains("title TextView \"View Logbook\"", output);
+            Assert.Contains("- Toolbar \"Logbook\" \"Residentie Zon\"", LastScreen(output));
+        }
+
+        [Fact]
+        public async Task EditedBuildingNameIsSavedOnLeaving()
+        {
+            var output = await Run("b12@test.example", CreateBuilding + SetUp + "type residence_input Residentie Maan\nback\nwait\nscreen");
+
+            Assert.Contains("== BuildingDetailActivity", LastScreen(output));
+            Assert.Contains("- Toolbar \"Residentie Maan\"", LastScreen(output));
+        }
+
+        [Fact]
+        public async Task SiteSetupShowsTheNewSite()
+        {
+            var output = await Run("b13@test.example", CreateSite + SetUp + "screen");
+
+            Assert.Contains("== SiteEditActivity", LastScreen(output));
+            Assert.Contains("residence_input TextInputEditText \"Campus Noord\"", LastScreen(output));
+        }
+
+        [Fact]
+        public async Task DeletedBuildingLeavesTheList()
+        {
+            var output = await Run("b14@test.example", CreateBuilding + Dashboard + "menu \"Delete Building\"\nwait\ndialog positive\nwait\nscreen");
+
+            Assert.Contains("== MainTabActivity [BuildingsFragment]", LastScreen(output));
+            Assert.DoesNotContain("Residentie Zon", LastScreen(output));
+        }
+
+        [Fact]
+        public async Task NewBuildingLayerIsListedInTheBuildingSetup()
+        {
+            var output = await Run("b15@test.example", CreateBuilding + SetUp + "select \"Add Building layer\" 1\nwait\nscreen\nback\nwait\nscreen");
+
+            Assert.Contains("- Toolbar \"Ground floor\"", output);
+            Assert.Contains("structure_label TextView \"Ground floor\"", LastScreen(output));
+        }
+
+        [Fact]
+        public async Task CommonAreaIsAddedToTheFloorFromATemplate()
+        {
+            var output = await Run("b16@test.example", CreateBuilding + SetUp + "select \"Add Building layer\" 1\nwait\ntap \"Add Common area\"\nwait\ntap label 1\nwait\nscreen");
+
+            Assert.Contains("structure_label TextView \"Staircase\"", LastScreen(output));
+        }
+    }
+}
