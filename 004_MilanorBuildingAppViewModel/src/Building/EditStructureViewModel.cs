@@ -65,8 +65,8 @@ namespace Milanor.Building.App.ViewModel.Building
 
                 // Both fields are held as strings so unparsable input can be reported rather than
                 // lost; the false argument is passed the same way to both rules.
-                _validatonRules.Add(new NullableDecimalValidationRule(ValidationRuleType.StructureSurface.ToString(), () => Structure.SurfaceAreaStringValue, false));
-                _validatonRules.Add(new NullableIntValidationRule(ValidationRuleType.StructureNumberOfRoom.ToString(), () => Structure.NumberOfRoomsStringValue, false));
+                _validatonRules.Add(new NullableDecimalValidationRule(ValidationRuleType.SurfaceArea.ToString(), () => Structure.SurfaceAreaStringValue, false));
+                _validatonRules.Add(new NullableIntValidationRule(ValidationRuleType.NumberOfRooms.ToString(), () => Structure.NumberOfRoomsStringValue, false));
 
                 return _validatonRules;
             }
