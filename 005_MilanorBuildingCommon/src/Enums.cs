@@ -342,7 +342,6 @@ namespace Milanor.Building.Common.Enums
       Insurance,
       LiabilityInspection,
       Meeting,
-      Meter,
       MeterO,
       Notification,
       OwnerSearch,
@@ -350,6 +349,7 @@ namespace Milanor.Building.Common.Enums
       Pleadings,
       PractitionerTesting,
       WaterTesting,
+      Meter = MeterReading,
     }
 
     [StoreAsText]
