@@ -103,12 +103,10 @@ namespace AndroidX.Fragment.App
         {
             Stop();
             Children?.RemoveAll();
-            if (View != null)
-            {
-                (View.Parent as ViewGroup)?.RemoveView(View);
-                OnDestroyView();
-                View = null;
-            }
+            // As on Android, OnDestroyView comes whether or not OnCreateView gave a view (a dialog's gives none).
+            (View?.Parent as ViewGroup)?.RemoveView(View);
+            OnDestroyView();
+            View = null;
             OnDestroy();
             OnDetach();
         }
