@@ -107,10 +107,10 @@ namespace MilanorBuilding.Tests
         [Fact]
         public async Task EditedBuildingNameIsSavedOnLeaving()
         {
-            var output = await Run("b12@test.example", CreateBuilding + SetUp + "type residence_input Residentie Maan\nback\nwait\nscreen");
+            var output = await Run("b12@test.example", CreateBuilding + SetUp + "type residence_input Residentie Maan\nback\nwait\nback\nwait\nscreen");
 
-            Assert.Contains("== BuildingDetailActivity", LastScreen(output));
-            Assert.Contains("- Toolbar \"Residentie Maan\"", LastScreen(output));
+            Assert.Contains("== MainTabActivity [BuildingsFragment]", LastScreen(output));
+            Assert.Contains("[0] Residentie Maan | R1 | Kerkstraat, Gent", LastScreen(output));
         }
 
         [Fact]
@@ -146,6 +146,37 @@ namespace MilanorBuilding.Tests
             var output = await Run("b16@test.example", CreateBuilding + SetUp + "select \"Add Building layer\" 1\nwait\ntap \"Add Common area\"\nwait\ntap label 1\nwait\nscreen");
 
             Assert.Contains("structure_label TextView \"Staircase\"", LastScreen(output));
+        }
+
+        [Fact]
+        public async Task UnitSurfaceIsSavedOnLeaving()
+        {
+            var output = await Run("b17@test.example", CreateBuilding + SetUp + "select \"Add Building layer\" 1\nwait\ntap \"Add Common area\"\nwait\ntap label 1\nwait\n" +
+                "tap structure_label 0\nwait\ntype structure_area_value 12.5\nback\nwait\ntap structure_label 0\nwait\nscreen");
+
+            Assert.Contains("== StructureEditActivity", LastScreen(output));
+            Assert.Contains("structure_area_value TextInputEditText \"12.5\"", LastScreen(output));
+        }
+
+        [Fact]
+        public async Task MeterAddedFromTheMeterReadingTileIsListed()
+        {
+            var output = await Run("b20@test.example", CreateBuilding + Dashboard + "tap title 6\nwait\ntap recyclerOptions 0\nwait\ndialog positive\nwait\n" +
+                "tap emptyListView_fab\nwait\npopup Water\nwait\ndialog positive\nwait\nscreen");
+
+            Assert.Contains("[activity] BuildingMetersActivity", output);
+            Assert.Contains("[1] Water", LastScreen(output));
+        }
+        [Fact]
+        public async Task UnitsProductOpensTheUnitList()
+        {
+            await _server.Account("b21@test.example", "secret");
+            await new HttpClient().PostAsync($"http://{StandInOnPort80.Loopback}/standin/products",
+                new StringContent("{\"Username\":\"b21@test.example\",\"ProductType\":\"Units\"}", Encoding.UTF8, "application/json"));
+            var output = await Run("b21@test.example", "select tabs 1\nwait\nscreen");
+
+            Assert.Contains("== MainTabActivity [UnitListFragment]", LastScreen(output));
+            Assert.Contains("(1) Units *", LastScreen(output));
         }
     }
 }
