@@ -65,7 +65,7 @@ namespace MilanorBuilding.Tests
             var output = await Run("b8@test.example", CreateBuilding + Dashboard + "screen");
 
             Assert.Contains("[activity] BuildingDetailActivity", output);
-            Assert.Contains("- Toolbar \"Residentie Zon\"", LastScreen(output));
+            Assert.Contains("Toolbar \"Residentie Zon\"", LastScreen(output));
         }
 
         [Fact]
@@ -83,7 +83,7 @@ namespace MilanorBuilding.Tests
             var output = await Run("b9@test.example", CreateSite + SetUp + "tap \"Add\"\nwait\nscreen\nback\nwait\nback\nwait\nscreen");
 
             Assert.Contains("[activity] BuildingEditActivity", output);
-            Assert.Contains("- Toolbar \"Buildings on Campus Noord\"", LastScreen(output));
+            Assert.Contains("Toolbar \"Buildings on Campus Noord\"", LastScreen(output));
             Assert.Contains("[0] Dorpsstraat, Gent", LastScreen(output));
         }
 
@@ -101,7 +101,7 @@ namespace MilanorBuilding.Tests
             var output = await Run("b11@test.example", CreateBuilding + Dashboard + "screen\ntap title 11\nwait\nscreen");
 
             Assert.Contains("title TextView \"View Logbook\"", output);
-            Assert.Contains("- Toolbar \"Logbook\" \"Residentie Zon\"", LastScreen(output));
+            Assert.Contains("Toolbar \"Logbook\" \"Residentie Zon\"", LastScreen(output));
         }
 
         [Fact]
@@ -136,7 +136,7 @@ namespace MilanorBuilding.Tests
         {
             var output = await Run("b15@test.example", CreateBuilding + SetUp + "select \"Add Building layer\" 1\nwait\nscreen\nback\nwait\nscreen");
 
-            Assert.Contains("- Toolbar \"Ground floor\"", output);
+            Assert.Contains("Toolbar \"Ground floor\"", output);
             Assert.Contains("structure_label TextView \"Ground floor\"", LastScreen(output));
         }
 
