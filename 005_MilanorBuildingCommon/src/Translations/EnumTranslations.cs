@@ -74,7 +74,8 @@ namespace Milanor.Building.Common.Translations
         /// <returns></returns>
         public static Dictionary<T, string> GetTranslations<T>(bool orderAlphabetically = false) where T : struct
         {
-            var values = (T[])Enum.GetValues(typeof(T));
+            // Distinct, as an alias (a second name of a value) would otherwise add its value twice.
+            var values = ((T[])Enum.GetValues(typeof(T))).Distinct().ToArray();
             ResourceManager resourceManger = null;
             // A missing resource manager is not an error: labels then fall back to the enum member
             // names.
