@@ -317,7 +317,6 @@ namespace Milanor.Building.Common.Enums
       Audit,
       Default,
       Pedb,
-      AutomatedSafetyHealthInspection,
       Check,
       CheckList,
       Element,
@@ -349,6 +348,7 @@ namespace Milanor.Building.Common.Enums
       Pleadings,
       PractitionerTesting,
       WaterTesting,
+      AutomatedSafetyHealthInspection = Default,
       Meter = MeterReading,
     }
 
