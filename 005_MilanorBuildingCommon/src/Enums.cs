@@ -322,7 +322,6 @@ namespace Milanor.Building.Common.Enums
       Element,
       InlineJsonCheckup,
       IntakeInspection,
-      None,
       OnSite,
       PowerMeter,
       Private,
@@ -349,6 +348,7 @@ namespace Milanor.Building.Common.Enums
       PractitionerTesting,
       WaterTesting,
       AutomatedSafetyHealthInspection = Default,
+      None = Default,
       Meter = MeterReading,
     }
 
