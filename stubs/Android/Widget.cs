@@ -171,11 +171,12 @@ namespace Android.Widget
         public void SetSelection(int index) => SelectionStart = index;
     }
 
+    /// <summary>Clickable from the start, as the platform's button style makes buttons and check boxes.</summary>
     public class Button : TextView
     {
-        public Button(Context context) : base(context) { }
-        public Button(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public Button(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        public Button(Context context) : base(context) => Clickable = true;
+        public Button(Context context, IAttributeSet attrs) : base(context, attrs) => Clickable = true;
+        public Button(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) => Clickable = true;
         protected Button(IntPtr javaReference, Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
     }
 

@@ -178,5 +178,14 @@ namespace MilanorBuilding.Tests
             Assert.Contains("== MainTabActivity [UnitListFragment]", LastScreen(output));
             Assert.Contains("(1) Units *", LastScreen(output));
         }
+        [Fact]
+        public async Task CheckpointMadeMandatoryIsCountedOnTheUnit()
+        {
+            var output = await Run("b18@test.example", CreateBuilding + SetUp + "select \"Add Building layer\" 1\nwait\ntap \"Add Common area\"\nwait\ntap label 1\nwait\n" +
+                "tap structure_label 0\nwait\ntap \"4 Visible, 1 Mandatory\"\nwait\ntap checkpoint_checkbox2 2\nwait\nback\nwait\nscreen");
+
+            Assert.Contains("[activity] StructureCheckPointsEditActivity", output);
+            Assert.Contains("\"4 Visible, 2 Mandatory\"", LastScreen(output));
+        }
     }
 }
