@@ -162,7 +162,7 @@ namespace MilanorBuilding.Tests
         public async Task MeterAddedFromTheMeterReadingTileIsListed()
         {
             var output = await Run("b20@test.example", CreateBuilding + Dashboard + "tap title 6\nwait\ntap recyclerOptions 0\nwait\ndialog positive\nwait\n" +
-                "tap emptyListView_fab\nwait\npopup Water\nwait\ndialog positive\nwait\nscreen");
+                "tap emptyListView_fab\nwait\npopup Water\nwait\nwait\ndialog positive\nwait\nscreen");
 
             Assert.Contains("[activity] BuildingMetersActivity", output);
             Assert.Contains("[1] Water", LastScreen(output));
