@@ -26,9 +26,8 @@ namespace Milanor.Building.App.DAL
                         cfg.CreateMap<Model.Table.Template.Structure, StructureTemplateDetail>();
                         cfg.CreateMap<CheckPoint, CheckPointTemplateDetail>();
                         cfg.CreateMap<IIssue, IssueSummary>();
-                        // Whole structure lists map through this element map; a map between the list types
-                        // themselves would map the lists' indexer and fail the whole configuration.
                         cfg.CreateMap<Model.Table.Structure, StructureTreeNode>();
+                        // Whole structure lists map through the element map above.
 
                         cfg.CreateMap<IInspection, Common.Model.Report.InspectionReport>();
                         cfg.CreateMap<IStructure, Common.Model.Report.ReportStructure>();

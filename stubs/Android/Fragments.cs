@@ -103,7 +103,7 @@ namespace AndroidX.Fragment.App
         {
             Stop();
             Children?.RemoveAll();
-            // As on Android, OnDestroyView comes whether or not OnCreateView gave a view (a dialog's gives none).
+            // OnDestroyView comes whether or not the fragment made a view (a dialog's), as on the device.
             (View?.Parent as ViewGroup)?.RemoveView(View);
             OnDestroyView();
             View = null;
