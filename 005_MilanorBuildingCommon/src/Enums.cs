@@ -317,13 +317,11 @@ namespace Milanor.Building.Common.Enums
       Audit,
       Default,
       Pedb,
-      AutomatedSafetyHealthInspection,
       Check,
       CheckList,
       Element,
       InlineJsonCheckup,
       IntakeInspection,
-      None,
       OnSite,
       PowerMeter,
       Private,
@@ -342,7 +340,6 @@ namespace Milanor.Building.Common.Enums
       Insurance,
       LiabilityInspection,
       Meeting,
-      Meter,
       MeterO,
       Notification,
       OwnerSearch,
@@ -350,6 +347,9 @@ namespace Milanor.Building.Common.Enums
       Pleadings,
       PractitionerTesting,
       WaterTesting,
+      AutomatedSafetyHealthInspection = Default,
+      None = Default,
+      Meter = MeterReading,
     }
 
     [StoreAsText]
@@ -731,7 +731,6 @@ namespace Milanor.Building.Common.Enums
       Meter,
       ParkingSurface,
       Plot,
-      PrivateUnit,
       PublicUnit,
       Rent,
       SiteStructure,
@@ -743,7 +742,6 @@ namespace Milanor.Building.Common.Enums
       Basement,
       BuildingComplex,
       BuildingFloor,
-      BuildingLayer,
       BuildingSection,
       Ceiling,
       Cellar,
@@ -795,6 +793,8 @@ namespace Milanor.Building.Common.Enums
       SubStructure,
       SubStructureCover,
       TechRoom,
+      BuildingLayer = Floor,
+      PrivateUnit = PrivateUnits,
     }
 
     public enum Temperature

@@ -119,7 +119,7 @@ namespace AndroidHost
             {
                 var id = IdName(v);
                 if (id != null) yield return (v, id);
-                else if ((v is Toolbar || v is TextView t && (t is EditText || !string.IsNullOrEmpty(t.Text))) && !rows.Contains(v))
+                else if ((v is Toolbar || v is Spinner || v is TextView t && (t is EditText || !string.IsNullOrEmpty(t.Text))) && !rows.Contains(v))
                 {
                     var type = v.GetType().Name;
                     counts[type] = counts.TryGetValue(type, out var k) ? k + 1 : 0;
@@ -178,6 +178,12 @@ namespace AndroidHost
 
         static void Select(View view, int n)
         {
+            // A spinner without an id is chosen through the tappable row it lies in.
+            if (view is not (Spinner or TabLayout or ViewPager or BottomNavigationView))
+            {
+                while (!view.Clickable && view.Parent is View parent) view = parent;
+                view = Tree(view).OfType<Spinner>().FirstOrDefault() ?? view;
+            }
             switch (view)
             {
                 case Spinner spinner: spinner.SetSelection(n); break;
