@@ -4,7 +4,8 @@ namespace Milanor.Common.Enums
     /// <summary>
     /// The result code of a server call and the kind of an error. The success names are one
     /// value (0), so a missing Code, which stays None, also counts as success; the server may
-    /// send any of them.
+    /// send any of them. So are the names of a wrong login, of an account not yet activated and
+    /// of a lost connection, each set one value, named by its first name.
     /// </summary>
     [StoreAsText]
     public enum ErrorType
@@ -31,22 +32,22 @@ namespace Milanor.Common.Enums
         UnhandlledException,
         UnspecifiedErrorOccurred,
         Connection,
-        ConnectionFailed,
-        ConnectivityError,
-        NoConnection,
-        NoNetworkConnection,
-        DeviceIsOffline,
-        SERVER_COMMUNICATION_EXCEPTION,
+        ConnectionFailed = Connection,
+        ConnectivityError = Connection,
+        NoConnection = Connection,
+        NoNetworkConnection = Connection,
+        DeviceIsOffline = Connection,
+        SERVER_COMMUNICATION_EXCEPTION = Connection,
         ServerSwitched,
         SyncMultimedium,
         GetLastReservedIdInRangeError,
         InvalidCredentials,
-        InvalidPassword,
-        InvalidUsername,
+        InvalidPassword = InvalidCredentials,
+        InvalidUsername = InvalidCredentials,
         UsernameAlreadyExists,
         AccountNotActive,
-        AccountNotActivated,
-        AccountNotActivatedInService,
+        AccountNotActivated = AccountNotActive,
+        AccountNotActivatedInService = AccountNotActive,
         NoBuildingForUserFound,
         UpdateRequired,
     }

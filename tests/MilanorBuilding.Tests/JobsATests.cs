@@ -134,6 +134,17 @@ namespace MilanorBuilding.Tests
             Assert.Contains("== AuthActivity [LoginFragment]", output);
         }
 
+        [Fact]
+        public async Task AfterAWrongPasswordTheRightOneLogsIn()
+        {
+            await _server.Account("fio@test.example", "secret");
+
+            var output = Device.Run(Login("fio@test.example", "wrong") + "type passwordInput secret\ntap loginBtn\nwait");
+
+            Assert.Contains("[toast] Invalid credentials", output);
+            Assert.Contains("[activity] MainTabActivity", output);
+        }
+
         // Job 5
         [Fact]
         public void ServerSwitchChoosesTheServer()

@@ -166,8 +166,6 @@ namespace Milanor.Building.App.Droid.Components.Authentication
                             break;
 
                         case ErrorType.AccountNotActivated:
-                        // Both not-activated codes lead to the same activation screen.
-                        case ErrorType.AccountNotActivatedInService:
                             ((AuthActivity)Activity).ShowActivationFragment(animate: true);
                             break;
 
