@@ -205,7 +205,7 @@ namespace Milanor.Building.App.DAL
             }
             catch (Exception exception)
             {
-                HandleException(exception, "Failed app logout");
+                throw HandleException(exception, "Failed app logout");
             }
         }
 

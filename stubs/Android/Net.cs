@@ -1,4 +1,4 @@
-// Stand-in for Android.Net: uris and connectivity, which reports Wi-Fi.
+// Stand-in for Android.Net: uris and connectivity, which reports Wi-Fi, or no network with the setting ANDROID_NETWORK=none.
 using System;
 using Android.App;
 
@@ -15,10 +15,10 @@ namespace Android.Net
         public override string ToString() => _uri;
     }
 
-    /// <summary>The device is on Wi-Fi.</summary>
+    /// <summary>The device is on Wi-Fi; with ANDROID_NETWORK=none it has no active network, as in airplane mode.</summary>
     public class ConnectivityManager : Java.Lang.Object
     {
-        public NetworkInfo ActiveNetworkInfo => new NetworkInfo();
+        public NetworkInfo ActiveNetworkInfo => System.Environment.GetEnvironmentVariable("ANDROID_NETWORK") == "none" ? null : new NetworkInfo();
     }
 
     public class NetworkInfo : Java.Lang.Object

@@ -285,21 +285,23 @@ namespace Milanor.Building.AppServiceStandIn
             await Write(context, Response(Codes.NoError));
         }
 
-        /// <summary>E4 GET account/logout: records the logout of the device.</summary>
+        /// <summary>
+        /// E4 GET account/logout: records the logout of the device. A login the server does not
+        /// accept (a wrong password tried, an account not yet activated) has nothing to record and
+        /// is logged out as well.
+        /// </summary>
         public async Task Logout(HttpContext context)
         {
-            JObject response;
             lock (_store.Lock)
             {
-                var login = Authenticate(context, out var code);
+                var login = Authenticate(context, out _);
                 if (login != null)
                 {
                     _store.Add("Logouts", "Logout", login.BusinessId, new JObject { ["LoginId"] = login.Data.GetInt("Id"), ["DeviceToken"] = DeviceToken(context), ["LoggedOutOn"] = _store.Now() });
                     _store.Save();
                 }
-                response = Response(login == null ? code : Codes.NoError);
             }
-            await Write(context, response);
+            await Write(context, Response(Codes.NoError));
         }
 
         /// <summary>E5 GET account/CheckLogin.</summary>

@@ -58,7 +58,8 @@ namespace MilanorBuilding.Tests
         /// <summary>The commands that choose the server stand-in through the login screen's server switch.</summary>
         public const string ChooseStandIn = "type usernameInput switch@server-switch.example\ntype passwordInput <SWITCH_SERVER_PASSWORD>\ntap loginBtn\ntap changeServerLabel\npopup AndroidSimulator\nwait\n";
 
-        public static string Run(string commands, string home = null)
+        /// <summary>Offline: the device has no network (the stand-in's ANDROID_NETWORK=none), as in airplane mode.</summary>
+        public static string Run(string commands, string home = null, bool offline = false)
         {
             var test = AppContext.BaseDirectory;
             var configuration = new DirectoryInfo(test).Parent.Name;
@@ -70,6 +71,8 @@ namespace MilanorBuilding.Tests
                 WorkingDirectory = Path.GetDirectoryName(host),
             };
             start.Environment["HOME"] = home ?? Directory.CreateTempSubdirectory("device").FullName;
+            if (offline)
+                start.Environment["ANDROID_NETWORK"] = "none";
             using var process = Process.Start(start);
             process.StandardInput.Write(commands + "\nquit\n");
             process.StandardInput.Close();

@@ -168,6 +168,23 @@ namespace MilanorBuilding.Tests
             Assert.Contains("== AuthActivity [LoginFragment]", Device.Run("wait", home));
         }
 
+        [Fact]
+        public async Task LogOutOfflineKeepsTheLoginUntilTheDeviceIsOnline()
+        {
+            await _server.Account("gil@test.example", "secret");
+            var home = Directory.CreateTempSubdirectory("device").FullName;
+            Device.Run(Login("gil@test.example"), home);
+            const string LogOut = "select tabs 2\nwait\ntap Button#0\ndialog positive\nwait\nscreen";
+
+            var offline = Device.Run(LogOut, home, offline: true);
+            var online = Device.Run(LogOut, home);
+
+            Assert.Contains("[toast] No connection message", offline);
+            Assert.StartsWith("\n== MainTabActivity", LastScreen(offline));
+            Assert.StartsWith("\n== AuthActivity [LoginFragment]", LastScreen(online));
+            Assert.Contains("== AuthActivity [LoginFragment]", Device.Run("wait", home));
+        }
+
         // Job 61
         [Fact]
         public async Task SettingsShowTheAccountAndKeepTheDeviceName()
