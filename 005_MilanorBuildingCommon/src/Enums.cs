@@ -148,10 +148,10 @@ namespace Milanor.Building.Common.Enums
 
     public enum ContactCreationType
     {
-      AddNewContact,
-      LinkExistingContact,
-      Link,
       New,
+      Link,
+      AddNewContact = New,
+      LinkExistingContact = Link,
     }
 
     public enum DeviceLogType

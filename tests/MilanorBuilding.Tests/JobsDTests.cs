@@ -58,6 +58,19 @@ namespace MilanorBuilding.Tests
             Assert.Contains("[1] Jan Claes | 0470123456 | jan@claes.example", LastScreen(output));
         }
 
+        /// <summary>The building editor's add spinner offers each way once: a new contact, then the same one linked again.</summary>
+        [Fact]
+        public async Task BuildingEditorAddsANewContactAndLinksAnExistingOne()
+        {
+            var output = await OnDashboard("d24@test.example", "menu \"Edit Building\"\nwait\nscreen\nselect \"Add Contact\" 0\nwait\ntype firstNameInput Jan\n" +
+                                                              "type lastNameInput Claes\nselect Type 2\nback\nwait\nselect \"Add Contact\" 1\nwait\ntap \"Jan Claes\"\nwait\n" +
+                                                              "select Type 1\ndialog positive\nwait\nscreen");
+
+            Assert.Contains("EnumSpinner`1#0 EnumSpinner`1\n    (0) New *\n    (1) Link\n  TextView", output.Split("> screen")[1]);
+            Assert.Contains("[0] Jan Claes | Janitor", LastScreen(output));
+            Assert.Contains("[1] Jan Claes | Owner", LastScreen(output));
+        }
+
         [Fact]
         public async Task ContactWithoutNameOrCompanyIsNotSaved()
         {

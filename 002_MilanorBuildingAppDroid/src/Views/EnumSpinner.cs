@@ -31,8 +31,9 @@ namespace Milanor.Building.App.Droid.Views
 
         void Initialize()
         {
-            // Runs in every constructor so the items are set before first use.
-            Items = GetList(Enum.GetValues(typeof(T)).Cast<T>());
+            // Runs in every constructor so the items are set before first use; each value once,
+            // as an alias (a second name of a value) would list it twice.
+            Items = GetList(Enum.GetValues(typeof(T)).Cast<T>().Distinct());
         }
 
         static List<ListItem<T>> GetList(IEnumerable<T> values)
