@@ -70,8 +70,10 @@ namespace Milanor.Building.App.ViewModel
 							? InspectionCheckPointService.InspectionCheckPoints(InspectionId)
 							: InspectionCheckPointService.InspectionCheckPoints(InspectionId, focusedStructureIdOrNull);
 					TemplateChecklist = _templateChecklistService.Get(_inspection.TemplateChecklistNodeId.Value);
+					// A quick audit's checkpoints taken from the structures have no checklist node:
+					// they are listed under the checklist itself, before its sections.
 					GroupedCheckpoints = inspectionCheckPoints
-						.ToLookup(c => c.TemplateChecklistNodeId.Value)
+						.ToLookup(c => c.TemplateChecklistNodeId ?? TemplateChecklist.Id.Value)
 						.ToDictionary(e => e.Key, e => e.OrderBy(c => c.Index).ToList());
 					Title = _building.Label;
 				});

@@ -192,6 +192,31 @@ namespace MilanorBuilding.Tests
             Assert.Contains("positive: Add building layer", Last(output));
         }
 
+        /// <summary>
+        /// A quick audit of a building with a common area made from a template: the area's checkpoints (no checklist
+        /// section) are listed with the checklist's; one gets a value, the mandatory ones too, and the audit finishes.
+        /// </summary>
+        [Fact]
+        public async Task Job29_QuickAuditListsTheStructuresCheckpointsAndFinishes()
+        {
+            const string user = "e29@test.example";
+            await _server.Account(user, "secret");
+            await new HttpClient().PostAsync(Url("/standin/products"), new StringContent($"{{\"Username\":\"{user}\",\"ProductType\":\"PremiumSubscription\"}}", Encoding.UTF8, "application/json"));
+
+            var output = Run(user, "tap fab\nwait\ntap panelLayout 0\ntap \"Next\"\nwait\ntype residence_input Residentie Zon\n" +
+                                   "type address_street_input Kerkstraat\ntype address_city_input Gent\ntap \"Next\"\nwait\ntap label 0\nwait\n" +
+                                   "select \"Add Building layer\" 1\nwait\ntap \"Add Common area\"\nwait\ntap label 1\nwait\nback\nwait\nback\nwait\n" +
+                                   "tap \"QuickAudit\"\nwait\ntap recyclerOptions 0\nwait\nscreen\ntap firstToggle 0\nwait\ntap firstToggle 10\nwait\n" +
+                                   "tap firstToggle 11\nwait\nmenu Finish\nwait\nmenu Finish\nwait\ntap Finish\nwait\ndialog positive\nwait");
+
+            Assert.DoesNotContain("[toast] An unknown error occurred", output);
+            Assert.Contains("Toolbar#0 Toolbar \"QuickAudit - Quick audit\"", output);
+            Assert.Contains("LabelTextView TextView \"Lighting works\"", output);
+            Assert.Contains("LabelTextView TextView \"Smoke detector present and working *\"", output);
+            Assert.Contains("[toast] Inspection finished", output);
+            Assert.Contains(await OnServer(user, "InspectionCheckPoints"), c => (string)c["TemplateChecklistNodeId"] == null && (string)c["Value"] == "Ok");
+        }
+
         [Fact]
         public async Task Job34_IntakeKeepsTheCommentOfTheBuilding()
         {
