@@ -1,4 +1,4 @@
-// Stand-in for the app maker's web service: media upload and download, and the file store (files under data/files).
+// Stand-in for the app maker's web service: media upload and download, documents as its web portal puts them, and the file store (files under data/files).
 using System;
 using System.IO;
 using System.Linq;
@@ -102,6 +102,62 @@ namespace Milanor.Building.AppServiceStandIn
                 }
             }
             await Write(context, response);
+        }
+
+        /// <summary>
+        /// The stand-in's own call, as the maker's web portal puts a document (multipart: username, building or
+        /// contact, label, description, file): the file goes in the file store, and a multimedium with a
+        /// BuildingDocument on the business's building of that name, or a ContactDocument on its contact of that
+        /// name (first and last name), reach the devices by their next two-way sync.
+        /// </summary>
+        public async Task PutDocument(HttpContext context)
+        {
+            var form = await context.Request.ReadFormAsync();
+            var file = form.Files.GetFile("file");
+            using var bytes = new MemoryStream();
+            if (file != null) await file.CopyToAsync(bytes);
+            JObject document = null;
+            lock (_store.Lock)
+            {
+                var login = FindLogin(form["username"]);
+                bool Live(Row row) => login != null && row.BusinessId == login.BusinessId && !row.IsDeleted;
+                var building = _store.Rows("Structures").FirstOrDefault(s => Live(s) && s.Data.GetString("ParentStructureId") == null && s.Data.GetString("Label") == form["building"]);
+                var contact = _store.Rows("Contacts").FirstOrDefault(c => Live(c) && $"{c.Data.GetString("FirstName")} {c.Data.GetString("LastName")}".Trim() == form["contact"]);
+                if (file != null && (building != null || contact != null))
+                {
+                    var name = Path.GetFileName(file.FileName);
+                    var stored = SaveFile(login.BusinessId, name, ContentType(name), bytes.ToArray());
+                    var now = _store.Now();
+                    var multimedium = _store.Add("Multimedia", "Multimedium", login.BusinessId, new JObject
+                    {
+                        ["Type"] = ContentType(name) switch { "application/pdf" => "Pdf", "video/mp4" => "Video", _ => "Image" },
+                        ["FileStoreId"] = stored.Data["Id"],
+                        ["FileStoreReference"] = stored.Data["Reference"],
+                        ["FileSize"] = stored.Data["Size"],
+                        ["DateTaken"] = now,
+                        ["Version"] = 1,
+                        ["CreatedBy"] = login.Data["Id"],
+                        ["IsDeleted"] = false
+                    });
+                    var values = new JObject
+                    {
+                        [building != null ? "StructureId" : "ContactId"] = (building ?? contact).Data["Id"],
+                        ["MultimediumId"] = multimedium.Data["Id"],
+                        ["Filename"] = name,
+                        ["Label"] = form["label"].ToString(),
+                        ["Description"] = form["description"].ToString(),
+                        ["ServerCreatedOn"] = building != null ? now : null,
+                        ["Version"] = 1,
+                        ["CreatedBy"] = login.Data["Id"],
+                        ["IsDeleted"] = false
+                    };
+                    document = building != null ? _store.Add("BuildingDocuments", "BuildingDocument", login.BusinessId, values).Data
+                        : _store.Add("ContactDocuments", "ContactDocument", login.BusinessId, values).Data;
+                    _store.Save();
+                }
+            }
+            if (document == null) context.Response.StatusCode = StatusCodes.Status400BadRequest;
+            await Write(context, document ?? new JObject());
         }
 
         private Row FindFile(string reference) => _store.Rows("FileStore").FirstOrDefault(f => f.Data.GetString("Reference") == reference);

@@ -98,9 +98,10 @@ namespace Milanor.Building.AppServiceStandIn
             app.MapPost(ApiBase + "/Recovery/upload", api.Recovery);
             app.MapGet(FileStorePath, api.FileStore);
 
-            // The stand-in's own calls, outside the app's API: the e-mail confirmation link, and
-            // products, which only a test gives.
+            // The stand-in's own calls, outside the app's API: the e-mail confirmation link, documents
+            // as the maker's web portal puts them, and products, which only a test gives.
             app.MapGet("/standin/confirm", api.Confirm);
+            app.MapPost("/standin/documents", api.PutDocument);
             app.MapPost("/standin/products", api.AddProduct);
             app.MapDelete("/standin/products", api.RemoveProduct);
 
