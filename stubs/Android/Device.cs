@@ -2,7 +2,10 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
+using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
@@ -22,18 +25,31 @@ namespace Xamarin.Android.Net
 {
     /// <summary>
     /// As on the Android emulator, 10.0.2.2 is the host's loopback: requests to it go to 127.0.0.1, or to the loopback
-    /// address that the setting STANDIN_LOOPBACK names (to run devices and servers side by side).
+    /// address that the setting STANDIN_LOOPBACK names (to run devices and servers side by side); so do, under their own
+    /// name, the names that this machine gives 127.0.0.1 (the file store's, by setup-host.sh). As on the device, a server
+    /// it can't reach fails with a WebException.
     /// </summary>
     public class AndroidClientHandler : HttpClientHandler
     {
         public TimeSpan ConnectTimeout { get; set; }
         public TimeSpan ReadTimeout { get; set; }
 
-        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+        protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
         {
-            if (request.RequestUri?.Host == "10.0.2.2")
-                request.RequestUri = new UriBuilder(request.RequestUri) { Host = System.Environment.GetEnvironmentVariable("STANDIN_LOOPBACK") ?? "127.0.0.1" }.Uri;
-            return base.SendAsync(request, cancellationToken);
+            var uri = request.RequestUri;
+            var loopback = System.Environment.GetEnvironmentVariable("STANDIN_LOOPBACK") ?? "127.0.0.1";
+            try
+            {
+                if (loopback != "127.0.0.1" && uri.HostNameType == UriHostNameType.Dns && (await Dns.GetHostAddressesAsync(uri.Host, cancellationToken)).Contains(IPAddress.Loopback))
+                    request.Headers.Host = uri.Authority;
+                if (uri.Host == "10.0.2.2" || request.Headers.Host != null)
+                    request.RequestUri = new UriBuilder(uri) { Host = loopback }.Uri;
+                return await base.SendAsync(request, cancellationToken);
+            }
+            catch (Exception e) when (e is SocketException || e is HttpRequestException { HttpRequestError: HttpRequestError.ConnectionError or HttpRequestError.NameResolutionError })
+            {
+                throw new WebException(e.Message, e, WebExceptionStatus.ConnectFailure, null);
+            }
         }
     }
 }

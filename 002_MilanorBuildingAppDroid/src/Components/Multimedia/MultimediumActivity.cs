@@ -24,6 +24,7 @@ using AndroidX.Core.App;
 using AndroidX.Core.Content;
 using BumpTech.GlideLib;
 using AndroidX.Fragment.App;
+using Xamarin.Android.Net;
 using ViewStates = Android.Views.ViewStates;
 using Uri = Android.Net.Uri;
 using AlertDialog = AndroidX.AppCompat.App.AlertDialog;
@@ -195,7 +196,7 @@ namespace Milanor.Building.App.Droid.Components.Multimedia
         private async Task<AndroidFile> DownloadFile(string url)
         {
             AndroidFile file;
-            using (var client = new HttpClient())
+            using (var client = new HttpClient(new AndroidClientHandler()))
             using (var response = await client.GetAsync(url))
             {
                 response.EnsureSuccessStatusCode();
