@@ -18,7 +18,7 @@ namespace MilanorBuilding.Tests
 
     /// <summary>
     /// The server stand-in where the app's AndroidSimulator server type finds it: 10.0.2.2, which the device sends to
-    /// 127.0.0.1, port 80.
+    /// 127.0.0.1, port 80; and its file store (https, port 443).
     /// </summary>
     public class StandInOnPort80 : IAsyncLifetime
     {
@@ -30,7 +30,7 @@ namespace MilanorBuilding.Tests
 
         public async Task InitializeAsync()
         {
-            _server = Milanor.Building.AppServiceStandIn.Program.Build(new[] { "--DataFolder=" + _folder, "--HttpPort=80", "--HttpsPort=-1" });
+            _server = Milanor.Building.AppServiceStandIn.Program.Build(new[] { "--DataFolder=" + _folder, "--HttpPort=80", "--HttpsPort=443" });
             await _server.StartAsync();
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
@@ -8,8 +9,8 @@ using Xunit;
 namespace MilanorBuilding.Tests
 {
     /// <summary>
-    /// Contacts (jobs 22-27) and the building's documents (51), from the program's start: the login, a building made
-    /// through the wizard, its dashboard.
+    /// Contacts (jobs 22-27) and the documents of a building and a contact (51, 50), from the program's start: the login,
+    /// a building made through the wizard, its dashboard.
     /// </summary>
     [Collection("device")]
     public class JobsDTests
@@ -22,7 +23,7 @@ namespace MilanorBuilding.Tests
                                           "type phoneInput 0470123456\ntype emailInput jan@claes.example\nselect Type 2\n";
 
         /// <summary>Logs in to a business holding the Pro subscription (contacts and documents) and opens a new building's dashboard.</summary>
-        private async Task<string> OnDashboard(string user, string commands)
+        private async Task<string> OnDashboard(string user, string commands, string home = null)
         {
             await _server.Account(user, "secret");
             var product = $"{{\"Username\":\"{user}\",\"ProductType\":\"ProSubscription\"}}";
@@ -31,7 +32,7 @@ namespace MilanorBuilding.Tests
             var output = Device.Run(Device.ChooseStandIn + $"type usernameInput {user}\ntype passwordInput secret\ntap loginBtn\nwait\n" +
                                     "tap fab\nwait\ntap panelLayout\ntap Next\nwait\ntype residence_input Rose Court\ntype address_street_input Main Street\n" +
                                     "type address_number_input 5\ntype address_zip_input 1000\ntype address_city_input Brussels\ntap Next\nwait\n" +
-                                    "tap \"Go to dashboard\"\nwait\n" + commands);
+                                    "tap \"Go to dashboard\"\nwait\n" + commands, home);
             Assert.DoesNotContain("[crash]", output);
             return output;
         }
@@ -111,14 +112,37 @@ namespace MilanorBuilding.Tests
             Assert.Contains("{android.intent.action.SENDTO mailto:jan@claes.example}", output);
         }
 
-        [Fact]
-        public async Task DocumentsTileShowsTheBuildingDocuments()
+        /// <summary>The stand-in's own call that stands for the maker's web portal: a PDF document put on a building or contact.</summary>
+        private static async Task PutDocument(string user, string on, string name, string label, string file)
         {
-            var output = await OnDashboard("d51@test.example", "tap Documents\nwait\nscreen");
+            var form = new MultipartFormDataContent
+            {
+                { new StringContent(user), "username" }, { new StringContent(name), on }, { new StringContent(label), "label" },
+                { new ByteArrayContent(Encoding.ASCII.GetBytes("%PDF-1.4\n%%EOF\n")), "file", file }
+            };
+            (await new HttpClient().PostAsync($"http://{StandInOnPort80.Loopback}/standin/documents", form)).EnsureSuccessStatusCode();
+        }
 
-            var screen = LastScreen(output);
-            Assert.Contains("== BuildingDocumentListActivity [BuildingDocumentListFragment]", screen);
-            Assert.Contains("This building has no documents", screen);
+        [Fact]
+        public async Task DocumentsPutOnTheBuildingAndItsContactAreListedAndOpen()
+        {
+            var home = Directory.CreateTempSubdirectory("device").FullName;
+            await OnDashboard("d51@test.example", NewContact + "back\nwait\nback\nwait\nback\nwait\nselect tabs 2\nwait", home);
+            await PutDocument("d51@test.example", "building", "Rose Court", "Floor plan", "plan.pdf");
+            await PutDocument("d51@test.example", "building", "Rose Court", "Energy certificate", "certificate.pdf");
+            await PutDocument("d51@test.example", "contact", "Jan Claes", "Lease", "lease.pdf");
+
+            var output = Device.Run("select tabs 3\nwait\nselect tabs 1\nwait\ntap list 0\nwait\ntap Documents\nwait\nscreen\ntap list 1\nwait\n" +
+                                    "back\nwait\ntap Contacts\nwait\ntap list 1\nwait\nscreen\ntap \"Lease\"\nwait", home);
+
+            Assert.DoesNotContain("[crash]", output);
+            var screens = output.Split("> screen");
+            Assert.Contains("== BuildingDocumentListActivity [BuildingDocumentListFragment]", screens[1]);
+            Assert.Contains("[0] Floor plan", screens[1]);
+            Assert.Contains("[1] Energy certificate", screens[1]);
+            Assert.Contains($"[intent] android.intent.action.VIEW file://{home}/Download/certificate.pdf application/pdf", output);
+            Assert.Contains("TitleView TextView \"Lease\"", screens[2]);
+            Assert.Contains($"[intent] android.intent.action.VIEW file://{home}/Download/lease.pdf application/pdf", output);
         }
     }
 }
