@@ -192,6 +192,10 @@ namespace Android.App
             {
                 Host.OutsideIntents.Add(intent);
                 Host.Report("intent", intent.ToString());
+                // The gallery hands back the picture picked in it: a blank one, as the camera's.
+                var pick = intent.Extras.Get(Intent.ExtraIntent) as Intent ?? intent;
+                if (requestCode >= 0 && pick.Action == Intent.ActionPick && pick.Type == "image/*")
+                    Host.Post(() => caller.ActivityResult(requestCode, Result.Ok, new Intent { Data = GalleryPicture() }));
                 return;
             }
             Host.Post(() => Launch(intent, caller, requestCode));
@@ -218,6 +222,14 @@ namespace Android.App
                 previous.Stop();
                 if (previous.GetType().GetCustomAttribute<ActivityAttribute>()?.NoHistory == true) previous.Finish();
             }
+        }
+
+        private static Net.Uri GalleryPicture()
+        {
+            var folder = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Host.DataFolder, "DCIM")).FullName;
+            var file = System.IO.Path.Combine(folder, $"IMG_{Guid.NewGuid():N}.png");
+            System.IO.File.WriteAllBytes(file, Graphics.BlankImage.Png(Hardware.Camera.Parameters.PictureWidth, Hardware.Camera.Parameters.PictureHeight));
+            return Net.Uri.Parse("file://" + file);
         }
 
         internal static void Recreate(Activity old)

@@ -164,11 +164,12 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
-        public async Task GalleryHandsOverToThePicturePicker()
+        public async Task PhotoPickedFromTheGalleryIsListed()
         {
-            var output = await OnAddressStep("g47@test.example", "tap PickPictureFromGalleryIconView");
+            var output = await OnAddressStep("g47@test.example", "tap PickPictureFromGalleryIconView\nwait\nscreen");
 
             Assert.Contains("{android.intent.action.PICK content://media/external/images/media image/*}", output);
+            Assert.Contains("[0]  #thumbnail_image_view", LastScreen(output));
         }
 
         [Fact]
