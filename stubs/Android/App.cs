@@ -209,6 +209,10 @@ namespace Android.App
             activity.RequestCode = requestCode;
             if ((intent.Flags & ActivityFlags.ClearTask) != 0)
                 foreach (var old in Host.Activities.ToList()) old.Finish();
+            // ClearTop: the activity's running instance and all above it end; the new one takes their place.
+            var top = Host.Activities.FindLastIndex(a => a.GetType() == intent.Component && !a.IsFinishing);
+            if ((intent.Flags & ActivityFlags.ClearTop) != 0 && top >= 0)
+                foreach (var old in Host.Activities.Skip(top).ToList()) old.Finish();
             var previous = Host.TopActivity;
             previous?.Pause();
             Host.Activities.Add(activity);

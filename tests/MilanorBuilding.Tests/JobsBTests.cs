@@ -131,6 +131,18 @@ namespace MilanorBuilding.Tests
             Assert.DoesNotContain("Residentie Zon", LastScreen(output));
         }
 
+        /// <summary>Deleted from its setup, the building leaves the list, and Back opens no screen of it again.</summary>
+        [Fact]
+        public async Task BuildingDeletedFromItsSetupLeavesNoScreenOfIt()
+        {
+            var output = await Run("b14s@test.example", CreateBuilding + SetUp + "menu \"Delete Building\"\nwait\ndialog positive\nwait\nscreen\nback\nwait\nscreen");
+
+            var screens = output.Split("> screen");
+            Assert.Contains("== MainTabActivity [BuildingsFragment]", screens[1]);
+            Assert.DoesNotContain("Residentie Zon", screens[1]);
+            Assert.DoesNotContain("BuildingDetailActivity", screens[2]);
+        }
+
         [Fact]
         public async Task NewBuildingLayerIsListedInTheBuildingSetup()
         {
