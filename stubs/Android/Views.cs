@@ -215,7 +215,8 @@ namespace Android.Views
             return true;
         }
 
-        public void ClearFocus() => SetFocus(false);
+        /// <summary>As on the device, a group clears the focus of the view in it that holds it.</summary>
+        public void ClearFocus() { foreach (var v in Descendants().Where(v => v.HasFocus).ToList()) v.SetFocus(false); }
 
         private void SetFocus(bool focus)
         {

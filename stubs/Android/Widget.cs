@@ -160,11 +160,12 @@ namespace Android.Widget
     public interface IInputFilter { }
 
 
+    /// <summary>Focusable from the start, as the platform makes fields.</summary>
     public class EditText : TextView
     {
-        public EditText(Context context) : base(context) { }
-        public EditText(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public EditText(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
+        public EditText(Context context) : base(context) => Focusable = FocusableInTouchMode = true;
+        public EditText(Context context, IAttributeSet attrs) : base(context, attrs) => Focusable = FocusableInTouchMode = true;
+        public EditText(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) => Focusable = FocusableInTouchMode = true;
         protected EditText(IntPtr javaReference, Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
         public int SelectionStart { get; private set; }

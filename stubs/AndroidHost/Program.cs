@@ -17,7 +17,7 @@ namespace AndroidHost
 {
     static class Program
     {
-        const string Help = "screen | tap ID|\"TEXT\" [N] | longtap ID [N] | type ID TEXT | check ID | select ID N | menu ID|TITLE | " +
+        const string Help = "screen | tap ID|\"TEXT\" [N] | longtap ID [N] | type ID [N] TEXT | check ID | select ID N | menu ID|TITLE | " +
                             "dialog positive|negative|neutral|N | popup N|TITLE | back | wait | quit";
 
         static int Main()
@@ -71,6 +71,8 @@ namespace AndroidHost
                 case "tap":
                     // "tap TEXT" with spaces names a view by the text it shows.
                     var target = n == null && parts.Length > 2 ? View(line.Substring(4)) : Target(arg, n);
+                    // As a touch on the device: a field not yet focused takes the focus (from the one before), not the click.
+                    if (target is EditText { Focusable: true, HasFocus: false } && target.RequestFocus()) break;
                     // As a touch on the device: a view that takes no clicks passes it to the view it lies in.
                     while (!target.Clickable && target is not Toolbar && target.Parent is View parent) target = parent;
                     if (target is Toolbar toolbar) toolbar.PerformNavigationClick();
@@ -79,7 +81,12 @@ namespace AndroidHost
                 case "longtap": Target(arg, n).PerformLongClick(); break;
                 case "type":
                     var text = parts.Length > 2 ? parts[2] : "";
-                    var field = View(arg) as TextView ?? (View(arg) as TextInputLayout)?.EditText ?? throw new ArgumentException($"{arg} takes no text");
+                    // type ID N TEXT: the Nth of the fields that share the id (as in a list's rows).
+                    var words = text.Split(' ', 2);
+                    var nth = words.Length > 1 && int.TryParse(words[0], out var w) && Same(arg).Count > 1 ? w : (int?)null;
+                    var typed = Target(arg, nth);
+                    if (nth != null) text = words[1];
+                    var field = typed as TextView ?? (typed as TextInputLayout)?.EditText ?? throw new ArgumentException($"{arg} takes no text");
                     field.RequestFocus();
                     field.Text = text;
                     break;
@@ -162,13 +169,15 @@ namespace AndroidHost
             var rows = Rows(view);
             if (rows == null)
             {
-                var same = Tree(Root()).Where(v => IdName(v) == idName || v.Id <= 0 && v is TextView t && t.Text == idName).ToList();
+                var same = Same(idName);
                 if (row < 0 || row >= same.Count) throw new ArgumentException($"{idName} has no rows and {same.Count} views");
                 return same[row.Value];
             }
             if (row < 0 || row >= rows.Count) throw new ArgumentException($"{idName} has {rows.Count} rows");
             return rows[row.Value];
         }
+
+        static List<View> Same(string idName) => Tree(Root()).Where(v => IdName(v) == idName || v.Id <= 0 && v is TextView t && t.Text == idName).ToList();
 
         static IReadOnlyList<View> Rows(View view) => view switch
         {

@@ -34,6 +34,17 @@ namespace MilanorBuilding.Tests
                    "type address_city_input Antwerpen\ntap \"Next\"\nwait\ntap label 1\nwait\n";
         }
 
+        /// <summary>
+        /// From the dashboard: a meter reading with no meters offers the building's meters, where a water and a gas meter
+        /// are added; back on the dashboard the meter reading starts.
+        /// </summary>
+        private const string StartMeterReading = "tap title 6\nwait\ntap recyclerOptions 0\nwait\ndialog positive\nwait\n" +
+                                                 "tap emptyListView_fab\nwait\npopup Water\nwait\ndialog positive\nwait\ntap fab\nwait\npopup Gas\nwait\ndialog positive\nwait\n" +
+                                                 "back\nwait\ntap title 6\nwait\ntap recyclerOptions 0\nwait\n";
+
+        /// <summary>In a meter reading: a new water meter, named in its editor.</summary>
+        private const string AddWaterMeter = "tap fab\npopup Water\nwait\ntype EditText#0 Garden tap\ndialog positive\nwait\n";
+
         /// <summary>From the dashboard: a checklist inspection (the stand-in's one checklist starts directly).</summary>
         private const string StartChecklist = "tap title 2\nwait\ntap recyclerOptions 0\nwait\n";
 
@@ -132,6 +143,19 @@ namespace MilanorBuilding.Tests
             Assert.DoesNotContain("[1]", Last(output));
         }
 
+        /// <summary>A reading is stored when the focus moves on to the next meter, the last one when the screen is left; the continued inspection shows both.</summary>
+        [Fact]
+        public async Task MeterReadingsOfTwoMetersAreKeptForTheContinuedInspection()
+        {
+            var output = Device.Run(await Dashboard("h52@test.example") + StartMeterReading + "type value 0 1234\ntype value 1 5678\n" +
+                                    "back\nwait\ntap recyclerOptions 1\nwait\ntap title 6\nwait\ntap recyclerOptions 0\nwait\nscreen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("== MetersDetailActivity", Last(output));
+            Assert.Contains("[1] Water | 1234 |", Last(output));
+            Assert.Contains("[2] Gas | 5678 |", Last(output));
+        }
+
         [Fact]
         public async Task MeterIsDeletedFromTheBuildingsMeters()
         {
@@ -140,6 +164,28 @@ namespace MilanorBuilding.Tests
 
             Assert.DoesNotContain("[crash]", output);
             Assert.Contains("This building has no meters.", Last(output));
+        }
+
+        /// <summary>Without the Pixometer product a reading offers no scan (the row has no reading icon).</summary>
+        [Fact]
+        public async Task MeterAddedInTheInspectionIsListedForReading()
+        {
+            var output = Device.Run(await Dashboard("h54@test.example") + StartMeterReading + AddWaterMeter + "screen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("] Garden tap #meterView #MeterReadingView #imageView #valueLayout", Last(output));
+        }
+
+        /// <summary>The scan itself is the meter-reading SDK's (a stand-in here): the app's part ends where its scanning screen starts.</summary>
+        [Fact]
+        public async Task PixometerScanStartsWithTheChosenMeterLook()
+        {
+            var output = Device.Run(await Dashboard("h53@test.example", "Pixometer") + StartMeterReading + "tap MeterReadingIcon\nwait\nscreen\ndialog 2\nwait\nscreen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("[dialog] Select meter type", output);
+            Assert.Contains("[activity] PixoMeterReadingActivity", output);
+            Assert.Contains("== PixoMeterReadingActivity", Last(output));
         }
     }
 }
