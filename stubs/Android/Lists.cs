@@ -61,6 +61,12 @@ namespace AndroidX.RecyclerView.Widget
         /// <summary>The rows as the host numbers them: one view per adapter item, in order.</summary>
         public IReadOnlyList<View> Rows => _holders.Select(h => h.ItemView).ToList();
 
+        internal ItemTouchHelper TouchHelper;
+        internal ViewHolder HolderAt(int position) => position >= 0 && position < _holders.Count ? _holders[position] : null;
+
+        /// <summary>What the host's drag does once a touch has picked up a row: lets it go over row <paramref name="position"/>; false when no row is held.</summary>
+        public bool Drop(int position) => TouchHelper?.Drop(position) == true;
+
         internal void ScheduleRebuild()
         {
             if (_rebuildPosted) return;
@@ -209,14 +215,36 @@ namespace AndroidX.RecyclerView.Widget
         public int SpanCount { get; set; }
     }
 
-    /// <summary>Drag and swipe support; the host has no gestures, so the callback is only kept.</summary>
+    /// <summary>Drag support: a row picked up by StartDrag moves (the callback's OnMove) to the row it is let go over; no swipes.</summary>
     public class ItemTouchHelper : RecyclerView.ItemDecoration
     {
         public const int Up = 1, Down = 2, Left = 4, Right = 8, Start = 16, End = 32;
         private readonly Callback _callback;
+        private RecyclerView _list;
+        private RecyclerView.ViewHolder _dragged;
         public ItemTouchHelper(Callback callback) => _callback = callback;
-        public void AttachToRecyclerView(RecyclerView recyclerView) { }
-        public void StartDrag(RecyclerView.ViewHolder viewHolder) { }
+
+        public void AttachToRecyclerView(RecyclerView recyclerView)
+        {
+            _list = recyclerView;
+            if (recyclerView != null) recyclerView.TouchHelper = this;
+        }
+
+        /// <summary>As on the device, a row is picked up only when the callback lets it be dragged.</summary>
+        public void StartDrag(RecyclerView.ViewHolder viewHolder)
+        {
+            if (_list != null && _callback.GetMovementFlags(_list, viewHolder) >> 16 != 0) _dragged = viewHolder;
+        }
+
+        internal bool Drop(int position)
+        {
+            var dragged = _dragged;
+            _dragged = null;
+            if (dragged == null) return false;
+            var target = _list.HolderAt(position);
+            if (target != null && target != dragged) _callback.OnMove(_list, dragged, target);
+            return true;
+        }
 
         public abstract class Callback : Java.Lang.Object
         {

@@ -17,8 +17,8 @@ namespace AndroidHost
 {
     static class Program
     {
-        const string Help = "screen | tap ID|\"TEXT\" [N] | longtap ID [N] | type ID [N] TEXT | check ID | select ID N | menu ID|TITLE | " +
-                            "dialog positive|negative|neutral|N | popup N|TITLE | back | wait | quit";
+        const string Help = "screen | tap ID|\"TEXT\" [N] | longtap ID [N] | type ID [N] TEXT | draw ID [N] | drag ID N M | check ID | select ID N | " +
+                            "menu ID|TITLE | dialog positive|negative|neutral|N | popup N|TITLE | back | wait | quit";
 
         static int Main()
         {
@@ -90,6 +90,13 @@ namespace AndroidHost
                     field.RequestFocus();
                     field.Text = text;
                     break;
+                case "draw": Draw(Target(arg, n)); break;
+                case "drag":
+                    var positions = parts.Length > 2 ? parts[2].Split(' ') : Array.Empty<string>();
+                    if (positions.Length != 2 || !int.TryParse(positions[0], out var from) || !int.TryParse(positions[1], out var to))
+                        throw new ArgumentException("drag ID N M");
+                    Drag(Target(arg, from), to);
+                    break;
                 case "check": ((CompoundButton)View(arg)).PerformClick(); break;
                 case "select": Select(View(arg), n ?? throw new ArgumentException("select ID N")); break;
                 case "menu": Menu(arg); break;
@@ -126,7 +133,7 @@ namespace AndroidHost
             {
                 var id = IdName(v);
                 if (id != null) yield return (v, id);
-                else if ((v is Toolbar || v is Spinner || v is TextView t && (t is EditText || !string.IsNullOrEmpty(t.Text))) && !rows.Contains(v))
+                else if ((v is Toolbar || v is Spinner || Draws(v) || v is TextView t && (t is EditText || !string.IsNullOrEmpty(t.Text))) && !rows.Contains(v))
                 {
                     var type = v.GetType().Name;
                     counts[type] = counts.TryGetValue(type, out var k) ? k + 1 : 0;
@@ -134,6 +141,9 @@ namespace AndroidHost
                 }
             }
         }
+
+        /// <summary>A view that takes the strokes of a finger itself (a drawing pad), so it is named for "draw".</summary>
+        static bool Draws(View v) => v is not ViewGroup && v.GetType().GetMethod(nameof(Android.Views.View.OnTouchEvent)).DeclaringType != typeof(Android.Views.View);
 
         static IEnumerable<View> Tree(View v)
         {
@@ -205,6 +215,24 @@ namespace AndroidHost
             }
         }
         #endregion
+
+        /// <summary>A finger drawn across the view, left to right: one stroke.</summary>
+        static void Draw(View view)
+        {
+            var y = view.Height / 2f;
+            view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 0, y, 0));
+            view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Move, view.Width / 2f, y, 0));
+            view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, view.Width, y, 0));
+        }
+
+        /// <summary>A finger holds the view (a row's drag handle) and lets it go over row M of the list it lies in.</summary>
+        static void Drag(View held, int to)
+        {
+            held.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 0, 0, 0));
+            var list = held.Parent as View;
+            while (list is not null and not RecyclerView) list = list.Parent as View;
+            if (!((list as RecyclerView)?.Drop(to) ?? false)) throw new InvalidOperationException("no row was picked up to drag");
+        }
 
         static void Menu(string key)
         {

@@ -153,6 +153,17 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
+        public async Task FloorDraggedToTheTopKeepsItsPlace()
+        {
+            var output = await Run("b16d@test.example", CreateBuilding + SetUp + "select \"Add Building layer\" 1\nwait\nback\nwait\n" +
+                "drag structure_handle 1 0\nback\nwait\nmenu \"Edit Building\"\nwait\nscreen");
+
+            var screen = LastScreen(output);
+            Assert.Contains("== BuildingEditActivity", screen);
+            Assert.True(screen.IndexOf("structure_label TextView \"Ground floor\"") < screen.IndexOf("structure_label TextView \"Floor\""), screen);
+        }
+
+        [Fact]
         public async Task CommonAreaIsAddedToTheFloorFromATemplate()
         {
             var output = await Run("b16@test.example", CreateBuilding + SetUp + "select \"Add Building layer\" 1\nwait\ntap \"Add Common area\"\nwait\ntap label 1\nwait\nscreen");

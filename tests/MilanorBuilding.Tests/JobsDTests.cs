@@ -189,7 +189,7 @@ namespace MilanorBuilding.Tests
         [Fact]
         public async Task AnnotatedPhotoCanNoLongerBeRotated()
         {
-            var output = await OnAddressStep("g49@test.example", TakePhoto + "tap MultimediaListView 0\nwait\nmenu Annotate\nwait\ntap Save\nwait\nscreen");
+            var output = await OnAddressStep("g49@test.example", TakePhoto + "tap MultimediaListView 0\nwait\nmenu Annotate\nwait\ndraw DrawingCanvasView#0\ntap Save\nwait\nscreen");
 
             Assert.Contains("[activity] AnnotateMultimediumActivity", output);
             var screen = LastScreen(output);

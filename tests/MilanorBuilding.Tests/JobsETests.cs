@@ -253,6 +253,22 @@ namespace MilanorBuilding.Tests
             Assert.Contains(await OnServer(user, "InspectionDocuments"), d => (int)d["InspectionId"] == (int)inspection["Id"]);
         }
 
+        /// <summary>A signature drawn on the finish screen is stored: reopened, the screen shows it signed (no pad, no Save).</summary>
+        [Fact]
+        public async Task Job57_SignatureDrawnOnTheFinishScreenIsSaved()
+        {
+            var user = await AccountWithBuilding();
+
+            var output = Run(user, StartWalkthrough + "back\nwait\ntap recyclerOptions 0\nwait\nmenu Finish\nwait\n" +
+                                   "draw DrawingCanvasView#0\ntap \"Save\"\nwait\nback\nwait\nmenu Finish\nwait\nscreen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("== InspectionFinishActivity", Last(output));
+            Assert.DoesNotContain("DrawingCanvasView", Last(output));
+            Assert.DoesNotContain("Button \"Save\"", Last(output));
+            Assert.Contains("Button \"Clear\"", Last(output));
+        }
+
         [Fact]
         public async Task Job58_PreviewShowsTheReportBeforeFinishing()
         {
