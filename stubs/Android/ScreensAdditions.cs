@@ -1,4 +1,7 @@
-// Stand-in for Android.Webkit (WebView) as the app's report preview uses it: a view that keeps the page it was given.
+// Stand-in for Android.Webkit (WebView) as the app's report preview uses it: a view that keeps the page it was given and shows its text.
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
 using Android.Content;
 using Android.Util;
 using Android.Views;
@@ -18,6 +21,19 @@ namespace Android.Webkit
         {
             BaseUrl = baseUrl;
             Data = data;
+        }
+
+        /// <summary>What the page shows, as the host prints it: the text of its body, a line a block.</summary>
+        public string PageText
+        {
+            get
+            {
+                if (Data == null) return null;
+                var html = Regex.Replace(Data, @"<(head|script|style|svg)\b.*?</\1>", "", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+                html = Regex.Replace(html, @"<(br|/?(p|div|h\d|li|tr|table|section|header|footer))\b[^>]*>", "\n", RegexOptions.IgnoreCase);
+                var lines = WebUtility.HtmlDecode(Regex.Replace(html, "<[^>]*>", " ")).Split('\n').Select(l => Regex.Replace(l, @"\s+", " ").Trim());
+                return string.Join("\n", lines.Where(l => l.Length > 0));
+            }
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Android.App;
 using Android.Views;
+using Android.Webkit;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using AndroidX.ViewPager.Widget;
@@ -133,7 +134,7 @@ namespace AndroidHost
             {
                 var id = IdName(v);
                 if (id != null) yield return (v, id);
-                else if ((v is Toolbar || v is Spinner || Draws(v) || v is TextView t && (t is EditText || !string.IsNullOrEmpty(t.Text))) && !rows.Contains(v))
+                else if ((v is Toolbar || v is Spinner || v is WebView || Draws(v) || v is TextView t && (t is EditText || !string.IsNullOrEmpty(t.Text))) && !rows.Contains(v))
                 {
                     var type = v.GetType().Name;
                     counts[type] = counts.TryGetValue(type, out var k) ? k + 1 : 0;
@@ -348,6 +349,7 @@ namespace AndroidHost
                 TextInputLayout layout => $" \"{layout.EditText?.Text}\"" + (layout.Hint != null ? $" ({layout.Hint})" : ""),
                 TextView t => $" \"{t.Text}\"" + (t is EditText && t.Hint != null ? $" ({t.Hint})" : ""),
                 Toolbar bar => $" \"{bar.Title}\"" + (bar.Subtitle != null ? $" \"{bar.Subtitle}\"" : ""),
+                WebView page => $" \"{page.PageText}\"",
                 _ => ""
             };
             var state = new List<string>();

@@ -274,10 +274,14 @@ namespace MilanorBuilding.Tests
         {
             var user = await AccountWithBuilding();
 
-            var output = Run(user, StartWalkthrough + "back\nwait\ntap recyclerOptions 0\nwait\nmenu Finish\nwait\ntap \"Preview report\"\nwait\nscreen");
+            var output = Run(user, Dashboard + "tap title 2\nwait\ntap recyclerOptions 0\nwait\ntap firstToggle 1\nwait\nmenu Finish\nwait\nmenu Finish\nwait\n" +
+                                   "tap \"Preview report\"\nwait\nscreen");
 
             Assert.DoesNotContain("[crash]", output);
-            Assert.StartsWith("\n== InspectionReportPreviewActivity", Last(output).Replace("\r", ""));
+            var page = Last(output).Replace("\r", "");
+            Assert.StartsWith("\n== InspectionReportPreviewActivity", page);
+            Assert.Contains("Kerkstraat 1", page);
+            Assert.Contains("Heating installation serviced\nNot required", page);
         }
 
         /// <summary>The file store is served over https by another address here: the job is checked up to the download's hand-over.</summary>
