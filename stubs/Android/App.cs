@@ -192,6 +192,10 @@ namespace Android.App
             {
                 Host.OutsideIntents.Add(intent);
                 Host.Report("intent", intent.ToString());
+                // The gallery hands back the picture picked in it: a blank one, as the camera's.
+                var pick = intent.Extras.Get(Intent.ExtraIntent) as Intent ?? intent;
+                if (requestCode >= 0 && pick.Action == Intent.ActionPick && pick.Type == "image/*")
+                    Host.Post(() => caller.ActivityResult(requestCode, Result.Ok, new Intent { Data = GalleryPicture() }));
                 return;
             }
             Host.Post(() => Launch(intent, caller, requestCode));
@@ -205,6 +209,10 @@ namespace Android.App
             activity.RequestCode = requestCode;
             if ((intent.Flags & ActivityFlags.ClearTask) != 0)
                 foreach (var old in Host.Activities.ToList()) old.Finish();
+            // ClearTop: the activity's running instance and all above it end; the new one takes their place.
+            var top = Host.Activities.FindLastIndex(a => a.GetType() == intent.Component && !a.IsFinishing);
+            if ((intent.Flags & ActivityFlags.ClearTop) != 0 && top >= 0)
+                foreach (var old in Host.Activities.Skip(top).ToList()) old.Finish();
             var previous = Host.TopActivity;
             previous?.Pause();
             Host.Activities.Add(activity);
@@ -218,6 +226,14 @@ namespace Android.App
                 previous.Stop();
                 if (previous.GetType().GetCustomAttribute<ActivityAttribute>()?.NoHistory == true) previous.Finish();
             }
+        }
+
+        private static Net.Uri GalleryPicture()
+        {
+            var folder = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Host.DataFolder, "DCIM")).FullName;
+            var file = System.IO.Path.Combine(folder, $"IMG_{Guid.NewGuid():N}.png");
+            System.IO.File.WriteAllBytes(file, Graphics.BlankImage.Png(Hardware.Camera.Parameters.PictureWidth, Hardware.Camera.Parameters.PictureHeight));
+            return Net.Uri.Parse("file://" + file);
         }
 
         internal static void Recreate(Activity old)

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Android.App;
 using Android.Views;
+using Android.Webkit;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using AndroidX.ViewPager.Widget;
@@ -17,8 +18,8 @@ namespace AndroidHost
 {
     static class Program
     {
-        const string Help = "screen | tap ID|\"TEXT\" [N] | longtap ID [N] | type ID TEXT | check ID | select ID N | menu ID|TITLE | " +
-                            "dialog positive|negative|neutral|N | popup N|TITLE | back | wait | quit";
+        const string Help = "screen | tap ID|\"TEXT\" [N] | longtap ID [N] | type ID [N] TEXT | draw ID [N] | drag ID N M | check ID | select ID N | " +
+                            "menu ID|TITLE | dialog positive|negative|neutral|N | popup N|TITLE | back | wait | quit";
 
         static int Main()
         {
@@ -71,6 +72,8 @@ namespace AndroidHost
                 case "tap":
                     // "tap TEXT" with spaces names a view by the text it shows.
                     var target = n == null && parts.Length > 2 ? View(line.Substring(4)) : Target(arg, n);
+                    // As a touch on the device: a field not yet focused takes the focus (from the one before), not the click.
+                    if (target is EditText { Focusable: true, HasFocus: false } && target.RequestFocus()) break;
                     // As a touch on the device: a view that takes no clicks passes it to the view it lies in.
                     while (!target.Clickable && target is not Toolbar && target.Parent is View parent) target = parent;
                     if (target is Toolbar toolbar) toolbar.PerformNavigationClick();
@@ -79,9 +82,21 @@ namespace AndroidHost
                 case "longtap": Target(arg, n).PerformLongClick(); break;
                 case "type":
                     var text = parts.Length > 2 ? parts[2] : "";
-                    var field = View(arg) as TextView ?? (View(arg) as TextInputLayout)?.EditText ?? throw new ArgumentException($"{arg} takes no text");
+                    // type ID N TEXT: the Nth of the fields that share the id (as in a list's rows).
+                    var words = text.Split(' ', 2);
+                    var nth = words.Length > 1 && int.TryParse(words[0], out var w) && Same(arg).Count > 1 ? w : (int?)null;
+                    var typed = Target(arg, nth);
+                    if (nth != null) text = words[1];
+                    var field = typed as TextView ?? (typed as TextInputLayout)?.EditText ?? throw new ArgumentException($"{arg} takes no text");
                     field.RequestFocus();
                     field.Text = text;
+                    break;
+                case "draw": Draw(Target(arg, n)); break;
+                case "drag":
+                    var positions = parts.Length > 2 ? parts[2].Split(' ') : Array.Empty<string>();
+                    if (positions.Length != 2 || !int.TryParse(positions[0], out var from) || !int.TryParse(positions[1], out var to))
+                        throw new ArgumentException("drag ID N M");
+                    Drag(Target(arg, from), to);
                     break;
                 case "check": ((CompoundButton)View(arg)).PerformClick(); break;
                 case "select": Select(View(arg), n ?? throw new ArgumentException("select ID N")); break;
@@ -119,7 +134,7 @@ namespace AndroidHost
             {
                 var id = IdName(v);
                 if (id != null) yield return (v, id);
-                else if ((v is Toolbar || v is Spinner || v is TextView t && (t is EditText || !string.IsNullOrEmpty(t.Text))) && !rows.Contains(v))
+                else if ((v is Toolbar || v is Spinner || v is WebView || Draws(v) || v is TextView t && (t is EditText || !string.IsNullOrEmpty(t.Text))) && !rows.Contains(v))
                 {
                     var type = v.GetType().Name;
                     counts[type] = counts.TryGetValue(type, out var k) ? k + 1 : 0;
@@ -127,6 +142,9 @@ namespace AndroidHost
                 }
             }
         }
+
+        /// <summary>A view that takes the strokes of a finger itself (a drawing pad), so it is named for "draw".</summary>
+        static bool Draws(View v) => v is not ViewGroup && v.GetType().GetMethod(nameof(Android.Views.View.OnTouchEvent)).DeclaringType != typeof(Android.Views.View);
 
         static IEnumerable<View> Tree(View v)
         {
@@ -162,13 +180,15 @@ namespace AndroidHost
             var rows = Rows(view);
             if (rows == null)
             {
-                var same = Tree(Root()).Where(v => IdName(v) == idName || v.Id <= 0 && v is TextView t && t.Text == idName).ToList();
+                var same = Same(idName);
                 if (row < 0 || row >= same.Count) throw new ArgumentException($"{idName} has no rows and {same.Count} views");
                 return same[row.Value];
             }
             if (row < 0 || row >= rows.Count) throw new ArgumentException($"{idName} has {rows.Count} rows");
             return rows[row.Value];
         }
+
+        static List<View> Same(string idName) => Tree(Root()).Where(v => IdName(v) == idName || v.Id <= 0 && v is TextView t && t.Text == idName).ToList();
 
         static IReadOnlyList<View> Rows(View view) => view switch
         {
@@ -196,6 +216,24 @@ namespace AndroidHost
             }
         }
         #endregion
+
+        /// <summary>A finger drawn across the view, left to right: one stroke.</summary>
+        static void Draw(View view)
+        {
+            var y = view.Height / 2f;
+            view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 0, y, 0));
+            view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Move, view.Width / 2f, y, 0));
+            view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, view.Width, y, 0));
+        }
+
+        /// <summary>A finger holds the view (a row's drag handle) and lets it go over row M of the list it lies in.</summary>
+        static void Drag(View held, int to)
+        {
+            held.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 0, 0, 0));
+            var list = held.Parent as View;
+            while (list is not null and not RecyclerView) list = list.Parent as View;
+            if (!((list as RecyclerView)?.Drop(to) ?? false)) throw new InvalidOperationException("no row was picked up to drag");
+        }
 
         static void Menu(string key)
         {
@@ -311,6 +349,7 @@ namespace AndroidHost
                 TextInputLayout layout => $" \"{layout.EditText?.Text}\"" + (layout.Hint != null ? $" ({layout.Hint})" : ""),
                 TextView t => $" \"{t.Text}\"" + (t is EditText && t.Hint != null ? $" ({t.Hint})" : ""),
                 Toolbar bar => $" \"{bar.Title}\"" + (bar.Subtitle != null ? $" \"{bar.Subtitle}\"" : ""),
+                WebView page => $" \"{page.PageText}\"",
                 _ => ""
             };
             var state = new List<string>();

@@ -131,6 +131,18 @@ namespace MilanorBuilding.Tests
             Assert.DoesNotContain("Residentie Zon", LastScreen(output));
         }
 
+        /// <summary>Deleted from its setup, the building leaves the list, and Back opens no screen of it again.</summary>
+        [Fact]
+        public async Task BuildingDeletedFromItsSetupLeavesNoScreenOfIt()
+        {
+            var output = await Run("b14s@test.example", CreateBuilding + SetUp + "menu \"Delete Building\"\nwait\ndialog positive\nwait\nscreen\nback\nwait\nscreen");
+
+            var screens = output.Split("> screen");
+            Assert.Contains("== MainTabActivity [BuildingsFragment]", screens[1]);
+            Assert.DoesNotContain("Residentie Zon", screens[1]);
+            Assert.DoesNotContain("BuildingDetailActivity", screens[2]);
+        }
+
         [Fact]
         public async Task NewBuildingLayerIsListedInTheBuildingSetup()
         {
@@ -138,6 +150,17 @@ namespace MilanorBuilding.Tests
 
             Assert.Contains("Toolbar \"Ground floor\"", output);
             Assert.Contains("structure_label TextView \"Ground floor\"", LastScreen(output));
+        }
+
+        [Fact]
+        public async Task FloorDraggedToTheTopKeepsItsPlace()
+        {
+            var output = await Run("b16d@test.example", CreateBuilding + SetUp + "select \"Add Building layer\" 1\nwait\nback\nwait\n" +
+                "drag structure_handle 1 0\nback\nwait\nmenu \"Edit Building\"\nwait\nscreen");
+
+            var screen = LastScreen(output);
+            Assert.Contains("== BuildingEditActivity", screen);
+            Assert.True(screen.IndexOf("structure_label TextView \"Ground floor\"") < screen.IndexOf("structure_label TextView \"Floor\""), screen);
         }
 
         [Fact]

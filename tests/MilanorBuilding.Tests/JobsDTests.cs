@@ -201,11 +201,12 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
-        public async Task GalleryHandsOverToThePicturePicker()
+        public async Task PhotoPickedFromTheGalleryIsListed()
         {
-            var output = await OnAddressStep("g47@test.example", "tap PickPictureFromGalleryIconView");
+            var output = await OnAddressStep("g47@test.example", "tap PickPictureFromGalleryIconView\nwait\nscreen");
 
             Assert.Contains("{android.intent.action.PICK content://media/external/images/media image/*}", output);
+            Assert.Contains("[0]  #thumbnail_image_view", LastScreen(output));
         }
 
         [Fact]
@@ -225,7 +226,7 @@ namespace MilanorBuilding.Tests
         [Fact]
         public async Task AnnotatedPhotoCanNoLongerBeRotated()
         {
-            var output = await OnAddressStep("g49@test.example", TakePhoto + "tap MultimediaListView 0\nwait\nmenu Annotate\nwait\ntap Save\nwait\nscreen");
+            var output = await OnAddressStep("g49@test.example", TakePhoto + "tap MultimediaListView 0\nwait\nmenu Annotate\nwait\ndraw DrawingCanvasView#0\ntap Save\nwait\nscreen");
 
             Assert.Contains("[activity] AnnotateMultimediumActivity", output);
             var screen = LastScreen(output);

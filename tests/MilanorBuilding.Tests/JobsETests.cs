@@ -278,15 +278,35 @@ namespace MilanorBuilding.Tests
             Assert.Contains(await OnServer(user, "InspectionDocuments"), d => (int)d["InspectionId"] == (int)inspection["Id"]);
         }
 
+        /// <summary>A signature drawn on the finish screen is stored: reopened, the screen shows it signed (no pad, no Save).</summary>
+        [Fact]
+        public async Task Job57_SignatureDrawnOnTheFinishScreenIsSaved()
+        {
+            var user = await AccountWithBuilding();
+
+            var output = Run(user, StartWalkthrough + "back\nwait\ntap recyclerOptions 0\nwait\nmenu Finish\nwait\n" +
+                                   "draw DrawingCanvasView#0\ntap \"Save\"\nwait\nback\nwait\nmenu Finish\nwait\nscreen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("== InspectionFinishActivity", Last(output));
+            Assert.DoesNotContain("DrawingCanvasView", Last(output));
+            Assert.DoesNotContain("Button \"Save\"", Last(output));
+            Assert.Contains("Button \"Clear\"", Last(output));
+        }
+
         [Fact]
         public async Task Job58_PreviewShowsTheReportBeforeFinishing()
         {
             var user = await AccountWithBuilding();
 
-            var output = Run(user, StartWalkthrough + "back\nwait\ntap recyclerOptions 0\nwait\nmenu Finish\nwait\ntap \"Preview report\"\nwait\nscreen");
+            var output = Run(user, Dashboard + "tap title 2\nwait\ntap recyclerOptions 0\nwait\ntap firstToggle 1\nwait\nmenu Finish\nwait\nmenu Finish\nwait\n" +
+                                   "tap \"Preview report\"\nwait\nscreen");
 
             Assert.DoesNotContain("[crash]", output);
-            Assert.StartsWith("\n== InspectionReportPreviewActivity", Last(output).Replace("\r", ""));
+            var page = Last(output).Replace("\r", "");
+            Assert.StartsWith("\n== InspectionReportPreviewActivity", page);
+            Assert.Contains("Kerkstraat 1", page);
+            Assert.Contains("Heating installation serviced\nNot required", page);
         }
 
         /// <summary>The file store is served over https by another address here: the job is checked up to the download's hand-over.</summary>
