@@ -323,15 +323,12 @@ namespace Milanor.Building.App.ViewModel
             var commonAreaStructureTasks = Task.Run(() => _templateStructureService.ListByType(childStructureType)).ConfigureAwait(false);
 
             CommonAreaTemplates = (await commonAreaStructureTasks).Select(ts => new ListItem<int> { Label = ts.Label, Value = ts.Id.Value }).ToList();
-            // Private-unit templates are only loaded in the Apartment case. For other layer types
-            // PrivateUnitTemplates keeps its previous value, which is null on first load.
-            if (childStructureType == StructureType.Apartment)
+            // Private-unit templates are only loaded for a layer that shows its private units, of
+            // the types counted as private units. For other layer types PrivateUnitTemplates keeps
+            // its previous value, which is null on first load.
+            if (ShowPrivateUnitList())
             {
-                var otherPrivateUnitStructures = await Task.Run(() => _templateStructureService.ListByType(StructureType.Space)).ConfigureAwait(false);
-
-                var privateUnitStructures = await Task.Run(() => _templateStructureService.ListByType(StructureType.Room));
-                // Room templates come first in the list, followed by Space templates.
-                privateUnitStructures.AddRange(otherPrivateUnitStructures);
+                var privateUnitStructures = await Task.Run(() => _templateStructureService.ListByType(StructureBusinessRules.GetPrivateUnitStructureTypes().ToArray()));
 
                 PrivateUnitTemplates = privateUnitStructures.Select(ts => new ListItem<int> { Label = ts.Label, Value = ts.Id.Value }).ToList();
             }

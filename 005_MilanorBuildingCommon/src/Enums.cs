@@ -736,7 +736,6 @@ namespace Milanor.Building.Common.Enums
       SiteStructure,
       Storey,
       Terrain,
-      PhysicalBuilding,
       ApartementBuilding,
       Apartment,
       Basement,
@@ -748,7 +747,6 @@ namespace Milanor.Building.Common.Enums
       CommonArea,
       CommonAreaStructure,
       CommonAreaWithStructures,
-      CommonRoom,
       CommonUnit,
       ConciergeUnit,
       DefaultStructure,
@@ -777,7 +775,6 @@ namespace Milanor.Building.Common.Enums
       SimpleStructure,
       Staircase,
       Structure,
-      SubUnit,
       TerracedHouse,
       Therico,
       Undefined,
@@ -795,6 +792,9 @@ namespace Milanor.Building.Common.Enums
       TechRoom,
       BuildingLayer = Floor,
       PrivateUnit = PrivateUnits,
+      PhysicalBuilding = Floor,
+      CommonRoom = Space,
+      SubUnit = SubLivingUnit,
     }
 
     public enum Temperature

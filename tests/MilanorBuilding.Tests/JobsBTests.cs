@@ -1,7 +1,10 @@
 using System;
+using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
+using Milanor.Building.Common.Enums;
+using Milanor.Building.Common.Rules.Business;
 using Xunit;
 
 namespace MilanorBuilding.Tests
@@ -26,6 +29,10 @@ namespace MilanorBuilding.Tests
         private const string SetUp = "tap label 0\nwait\n";
         private const string Dashboard = "tap label 1\nwait\n";
 
+        /// <summary>From the building setup: a new floor with two common areas and two private units from templates, then back.</summary>
+        private const string FloorWithUnits = "select \"Add Building layer\" 1\nwait\ntap \"Add Common area\"\nwait\ntap label 0\nwait\ntap \"Add Common area\"\nwait\ntap label 1\nwait\n" +
+            "tap \"Add Private unit\"\nwait\ntap label 0\nwait\ntap \"Add Private unit\"\nwait\ntap label 1\nwait\nback\nwait\n";
+
         /// <summary>Logs a new account in through the device and runs the commands; a business product only when given.</summary>
         private async Task<string> Run(string user, string commands, string product = "PremiumSubscription")
         {
@@ -39,6 +46,14 @@ namespace MilanorBuilding.Tests
         }
 
         private static string LastScreen(string output) => output.Substring(output.LastIndexOf("> screen", StringComparison.Ordinal));
+
+        /// <summary>The Units product besides the one Run gives.</summary>
+        private async Task GiveUnits(string user)
+        {
+            await _server.Account(user, "secret");
+            await new HttpClient().PostAsync($"http://{StandInOnPort80.Loopback}/standin/products",
+                new StringContent($"{{\"Username\":\"{user}\",\"ProductType\":\"Units\"}}", Encoding.UTF8, "application/json"));
+        }
 
         [Fact]
         public async Task UnpaidBusinessGetsNoBuildingsTab()
@@ -167,12 +182,11 @@ namespace MilanorBuilding.Tests
             Assert.Contains("[activity] BuildingMetersActivity", output);
             Assert.Contains("[1] Water", LastScreen(output));
         }
+
         [Fact]
         public async Task UnitsProductOpensTheUnitList()
         {
-            await _server.Account("b21@test.example", "secret");
-            await new HttpClient().PostAsync($"http://{StandInOnPort80.Loopback}/standin/products",
-                new StringContent("{\"Username\":\"b21@test.example\",\"ProductType\":\"Units\"}", Encoding.UTF8, "application/json"));
+            await GiveUnits("b21@test.example");
             var output = await Run("b21@test.example", "select tabs 1\nwait\nscreen");
 
             Assert.Contains("== MainTabActivity [UnitListFragment]", LastScreen(output));
@@ -186,6 +200,33 @@ namespace MilanorBuilding.Tests
 
             Assert.Contains("[activity] StructureCheckPointsEditActivity", output);
             Assert.Contains("\"4 Visible, 2 Mandatory\"", LastScreen(output));
+        }
+
+        [Fact]
+        public async Task FloorHoldsCommonAreasAndPrivateUnitsFromTemplates()
+        {
+            await GiveUnits("b16u@test.example");
+            var output = await Run("b16u@test.example", CreateBuilding + SetUp + FloorWithUnits + "screen\ntap \"Ground floor\"\nwait\nscreen\nback\nwait\nback\nwait\nback\nwait\nselect tabs 3\nwait");
+            var structures = await JobsETests.OnServer("b16u@test.example", "Structures");
+
+            var screens = output.Split("> screen");
+            Assert.Contains("structure_label TextView \"Ground floor\"\n  structure_description TextView \"2 Private units, Entrance hall, Staircase\"", screens[1]);
+            Assert.Contains("Entrance hall\"\n  structure_description TextView \"\"\n  structure_handle IconView\n  structure_label TextView \"Staircase\"", screens[2]);
+            Assert.Contains("Apartment\"\n  structure_description TextView \"\"\n  structure_handle IconView\n  structure_label TextView \"Shop\"", screens[2]);
+            Assert.Contains("[toast] Sync Completed", output);
+            Assert.Equal(new[] { "Apartment", "Shop" }, structures.Where(s => StructureBusinessRules.IsPrivateUnit(Enum.Parse<StructureType>((string)s["Type"]))).Select(s => (string)s["Label"]));
+        }
+
+        [Fact]
+        public async Task FloorIsDuplicatedWithItsUnitsAndTheCopyDeleted()
+        {
+            var output = await Run("b16d@test.example", CreateBuilding + SetUp + FloorWithUnits + "tap \"Ground floor\"\nwait\ntap stepper_button_row\nwait\ndialog positive\nwait\nscreen\n" +
+                "tap \"Floor 1\"\nwait\nmenu \"Delete Building layer\"\nwait\ndialog positive\nwait\nscreen");
+
+            var screens = output.Split("> screen");
+            Assert.Contains("structure_label TextView \"Floor 1\"\n  structure_description TextView \"2 Private units, Entrance hall, Staircase\"", screens[1]);
+            Assert.DoesNotContain("structure_label TextView \"Floor 1\"", screens[2]);
+            Assert.Contains("structure_label TextView \"Ground floor\"", screens[2]);
         }
     }
 }

@@ -65,7 +65,7 @@ namespace MilanorBuilding.Tests
         }
 
         /// <summary>The rows of a two-way list the server holds for the business.</summary>
-        private static async Task<JArray> OnServer(string user, string list)
+        internal static async Task<JArray> OnServer(string user, string list)
         {
             var response = await new HttpClient().SendAsync(AppCall(user, "/sync/twoway", new JObject { ["CreatedEntities"] = new JObject(), ["ModifiedEntities"] = new JObject() }));
             return (JArray)JObject.Parse(await response.Content.ReadAsStringAsync())["CreatedEntities"][list];
