@@ -420,7 +420,7 @@ namespace Milanor.Building.App.DAL
 					throw new MilanorBuildingException("address id must be null");
 
 				Milanor.Building.App.Model.Table.Structure buildingStructure;
-				// The address, the building and its four default children are inserted together.
+				// The address, the building and its five default children are inserted together.
 				// If Complete is not reached, none of them are kept.
 				using (var transaction = CreateTransactionScope())
 				{
@@ -442,8 +442,8 @@ namespace Milanor.Building.App.DAL
 					buildingStructure.BuildingStructureId = buildingStructure.Id;
 					await Task.Run(() => _structureService.Update(buildingStructure));
 
-                    // The entrance, floor, parking surface and terrain are the default parts of
-                    // every new building. Each hangs directly under the building and carries the
+                    // The entrance, floor, parking surface, terrain and meters are the default parts
+                    // of every new building. Each hangs directly under the building and carries the
                     // same SiteStructureId, which is null for a building without a site.
                     var entranceStructure = new Milanor.Building.App.Model.Table.Structure
                     {
@@ -484,6 +484,15 @@ namespace Milanor.Building.App.DAL
 						SiteStructureId = siteStructureId
 					};
 					await _structureService.Add(terrainStructure);
+
+                    await _structureService.Add(new Milanor.Building.App.Model.Table.Structure
+                    {
+                        Type = StructureType.Meter,
+                        Label = EnumTranslations.GetTranslation(StructureType.Meter),
+                        BuildingStructureId = buildingStructure.BuildingStructureId,
+                        ParentStructureId = buildingStructure.BuildingStructureId,
+						SiteStructureId = siteStructureId
+					});
 
                     transaction.Complete();
 				}

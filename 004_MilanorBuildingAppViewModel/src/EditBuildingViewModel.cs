@@ -205,9 +205,10 @@ namespace Milanor.Building.App.ViewModel
                         var saving = t.Children.First(s => (s as StructureTreeNode).Type == StructureType.Entrance) as StructureTreeNode;
                         var safehouse = t.Children.First(s => (s as StructureTreeNode).Type == StructureType.ParkingSurface) as StructureTreeNode;
                         var ammeublementThérico = t.Children.First(s => (s as StructureTreeNode).Type == StructureType.Terrain) as StructureTreeNode;
-                        // The order of this list is the order in which these three are passed on
+                        var therico = t.Children.First(s => (s as StructureTreeNode).Type == StructureType.Meter) as StructureTreeNode;
+                        // The order of this list is the order in which these four are passed on
                         // with the layers when the order is saved.
-                        OtherStructures = new List<StructureTreeNode> { safehouse, ammeublementThérico, saving };
+                        OtherStructures = new List<StructureTreeNode> { safehouse, ammeublementThérico, therico, saving };
                     }
                 });
             }

@@ -725,17 +725,13 @@ namespace Milanor.Building.Common.Enums
       Site,
       Unit,
       CurrentBusinessStructure,
-      Entrance,
       Flat,
       Location,
-      Meter,
-      ParkingSurface,
       Plot,
       PublicUnit,
       Rent,
       SiteStructure,
       Storey,
-      Terrain,
       ApartementBuilding,
       Apartment,
       Basement,
@@ -795,6 +791,10 @@ namespace Milanor.Building.Common.Enums
       PhysicalBuilding = Floor,
       CommonRoom = Space,
       SubUnit = SubLivingUnit,
+      Meter = Meters,
+      ParkingSurface = Utilities,
+      Entrance = BuildingEnvelope,
+      Terrain = Exterior,
     }
 
     public enum Temperature

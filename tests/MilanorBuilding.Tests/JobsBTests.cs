@@ -228,5 +228,27 @@ namespace MilanorBuilding.Tests
             Assert.DoesNotContain("structure_label TextView \"Floor 1\"", screens[2]);
             Assert.Contains("structure_label TextView \"Ground floor\"", screens[2]);
         }
+
+        [Fact]
+        public async Task OtherPartsOfTheBuildingOpenAndKeepTheirNames()
+        {
+            var output = await Run("b12o@test.example", CreateBuilding + SetUp + "tap \"Utilities\"\nwait\nback\nwait\ntap \"Terrain\"\nwait\nback\nwait\n" +
+                "tap \"Building envelope\"\nwait\nback\nwait\nscreen");
+
+            Assert.Equal(3, output.Split("[activity] BuildingLayerEditActivity").Length - 1);
+            Assert.DoesNotContain("[toast]", output.Substring(output.IndexOf("tap \"Utilities\"", StringComparison.Ordinal)));
+            Assert.Contains("\"Utilities\"\n  structure_description TextView \"\"\n  structure_label TextView \"Terrain\"\n  structure_description TextView \"\"\n" +
+                "  structure_label TextView \"Meter\"\n  structure_description TextView \"\"\n  structure_label TextView \"Building envelope\"", LastScreen(output));
+        }
+
+        [Fact]
+        public async Task MetersOpenFromTheBuildingSetupOnceAMeterExists()
+        {
+            var output = await Run("b20m@test.example", CreateBuilding + Dashboard + "tap title 6\nwait\ntap recyclerOptions 0\nwait\ndialog positive\nwait\n" +
+                "tap emptyListView_fab\nwait\npopup Water\nwait\nwait\ndialog positive\nwait\nback\nwait\nmenu \"Edit Building\"\nwait\ntap \"Meter\"\nwait\nscreen");
+
+            Assert.Contains("== BuildingMetersActivity", LastScreen(output));
+            Assert.Contains("[1] Water", LastScreen(output));
+        }
     }
 }
