@@ -87,7 +87,7 @@ namespace Milanor.Building.App.ViewModel
                     var structures = await Task.Run(() => _structureService.ListByParent(privateUnits.Id.Value)).ConfigureAwait(false);
                     addressIdList.AddRange(structures.Select(s => s.AddressId).Where(s => s.HasValue));
                     units.AddRange(structures
-                        .Where(s => s.Type == StructureType.ApartementBuilding || s.Type == StructureType.ConciergeUnit)
+                        .Where(s => StructureBusinessRules.IsPrivateUnit(s.Type))
                         .Select(s => new StructureToUnitAdapter(s)));
                 }
 
@@ -138,7 +138,7 @@ namespace Milanor.Building.App.ViewModel
                 {
                     var buildingUnits = structures
                         .Where(s => s.BuildingStructureId == building.StructureId)
-                        .Where(s => s.Type == StructureType.ApartementBuilding || s.Type == StructureType.ConciergeUnit)
+                        .Where(s => StructureBusinessRules.IsPrivateUnit(s.Type))
                         .Select(s => new StructureToUnitAdapter(s))
                         .ToList<IUnit>();
                     if (!buildingUnits.Any())
@@ -283,7 +283,7 @@ namespace Milanor.Building.App.ViewModel
             TemplateChecklistNodeType? checklistType = null;
             try
             {
-                checklistType = ChecklistBusinessRules.GetTemplateChecklistTypeForInspectionType(InspectionType.UnitChecklist);
+                checklistType = ChecklistBusinessRules.GetTemplateChecklistTypeForInspectionType(InspectionType.Checklist);
                 return await Task.Run(() => _templateChecklistService.List(structureId, checklistType));
             }
             catch (Exception e)
@@ -304,7 +304,7 @@ namespace Milanor.Building.App.ViewModel
             InspectionType inspectionType = default(InspectionType);
             try
             {
-                inspectionType = InspectionType.UnitChecklist;
+                inspectionType = InspectionType.Checklist;
             }
             catch (Exception e)
             {

@@ -250,5 +250,22 @@ namespace MilanorBuilding.Tests
             Assert.Contains("== BuildingMetersActivity", LastScreen(output));
             Assert.Contains("[1] Water", LastScreen(output));
         }
+
+        [Fact]
+        public async Task UnitListTileAndUnitsTabListThePrivateUnitsAndOpenAUnit()
+        {
+            await GiveUnits("b21t@test.example");
+            var output = await Run("b21t@test.example", CreateBuilding + SetUp + FloorWithUnits + "back\nwait\ntap \"Unit list\"\nwait\nscreen\ntap Items 2\nwait\nscreen\n" +
+                "back\nwait\nback\nwait\nback\nwait\nselect tabs 1\nwait\nscreen");
+
+            var screens = output.Split("> screen");
+            Assert.Contains("== UnitListActivity", screens[1]);
+            Assert.Contains("[1] Apartment | Living Unit", screens[1]);
+            Assert.Contains("[2] Shop | Commercial Unit", screens[1]);
+            Assert.Contains("Toolbar \"Residentie Zon - Shop\"", screens[2]);
+            Assert.Contains("TitleLabel TextView \"View Logbook\"", screens[2]);
+            Assert.Contains("== MainTabActivity [UnitListFragment]", screens[3]);
+            Assert.Contains("[2] Shop | Commercial Unit", screens[3]);
+        }
     }
 }

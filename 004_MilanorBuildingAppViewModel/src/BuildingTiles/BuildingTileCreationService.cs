@@ -123,7 +123,7 @@ namespace Milanor.Building.App.ViewModel.BuildingTiles
 
             // Checked against the login's business product, not against the current subscription
             // used for the other tiles.
-            if (CurrentLogin.CheckBusinessProduct(BuildingProductType.PremiumProperty))
+            if (CurrentLogin.CheckBusinessProduct(BuildingProductType.Units))
             {
                 _tiles.Add(new BuildingTile
                 {

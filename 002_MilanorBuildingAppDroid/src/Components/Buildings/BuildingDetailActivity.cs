@@ -435,6 +435,11 @@ namespace Milanor.Building.App.Droid.Components.Buildings
             StartActivity(BuildingsActivity.New(this, _buildingStructureId));
         }
 
+        public void OpenUnitList()
+        {
+            StartActivity(UnitListActivity.New(this, _buildingStructureId));
+        }
+
         /// <summary>
         /// Toggling the flag needs a full reload so the view model can rebuild BuildingTiles.
         /// </summary>

@@ -78,6 +78,7 @@ namespace Milanor.Building.App.Droid.Components.Buildings
                 case TileType.ViewLogbook: handler?.OpenLogbook(); break;
                 case TileType.Documents: handler?.OpenDocumentsList(); break;
                 case TileType.BuildingList: handler?.OpenBuildingList(); break;
+                case TileType.UnitList: handler?.OpenUnitList(); break;
                 case TileType.ShowDisabledTiles: handler?.ShowDisabledTiles(); break;
                 case TileType.HideDisabledTiles: handler?.HideDisabledTiles(); break;
                 case TileType.Upgrade: handler?.Upgrade(Tile.Title, Tile.Description); break;

@@ -62,6 +62,8 @@ namespace Milanor.Building.App.Droid.Components.Buildings
 
         void OpenBuildingList();
 
+        void OpenUnitList();
+
         void ShowDisabledTiles();
 
         void HideDisabledTiles();
