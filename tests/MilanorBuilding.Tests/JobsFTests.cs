@@ -109,6 +109,18 @@ namespace MilanorBuilding.Tests
             Assert.Contains("CenteredTextInputEditText#1 CenteredTextInputEditText \"Wide crack in the wall\"", Last(output));
         }
 
+        /// <summary>A job added to a new issue keeps the observation typed before it, which is then saved with the issue.</summary>
+        [Fact]
+        public async Task ObservationTypedBeforeAJobIsAddedIsKept()
+        {
+            var output = Device.Run(await Dashboard("f40j@test.example") + "tap title 7\nwait\ntype CenteredTextInputEditText#1 Crack in the wall\ntap \"Add Job\"\nwait\n" +
+                                    "tap \"Save\"\nwait\ntap title 8\nwait\ntap recyclerView 1\nwait\nscreen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("CenteredTextInputEditText#1 CenteredTextInputEditText \"Crack in the wall\"", Last(output));
+            Assert.Contains("actionPanelView IssuePanelView", Last(output));
+        }
+
         /// <summary>An issue on the server (after a sync) can no longer be deleted; resolving it takes it off the open issues.</summary>
         [Fact]
         public async Task SyncedIssueIsResolvedNotDeleted()

@@ -1021,7 +1021,9 @@ namespace Milanor.Building.App.Droid.Components.Inspections.Evaluation
         private async void AddEmptyAction()
         {
             await ViewModel.AddNewAction();
-            // The whole view is rebuilt after adding an action so that the new job is shown.
+            // The whole view is rebuilt after adding an action so that the new job is shown; the
+            // fields edited so far go into the view model first, as the rebuilt view reads them there.
+            MapView();
             LoadView();
         }
 
