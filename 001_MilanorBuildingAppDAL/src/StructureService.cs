@@ -931,10 +931,12 @@ namespace Milanor.Building.App.DAL
 						return 1;
 					case StructureType.Meter:
 						return 2;
+					case StructureType.Floor:
 					case StructureType.Storey:
 						return 3;
 					case StructureType.Location:
 						return 4;
+					case StructureType.Space:
 					case StructureType.PublicUnit:
 						return 5;
 					case StructureType.PrivateUnit:

@@ -22,6 +22,10 @@ namespace MilanorBuilding.Tests
         private const string StartWalkthrough = Dashboard + "tap title 0\nwait\ntap recyclerOptions 0\nwait\n";
         private const string PlanInspect = "tap newButton\nwait\ntap CenteredTextInputEditText#0\npopup Inspect\nwait\ntap DateTimeEditText#0\nwait\ndialog positive\nwait\ndialog positive\nwait\n";
         private const string Sync = "select tabs 3\nwait\n";
+        /// <summary>A building made with the wizard, its setup, a new floor with a common area from a template (Staircase).</summary>
+        private const string FloorWithStaircase = "tap fab\nwait\ntap panelLayout 0\ntap \"Next\"\nwait\ntype residence_input Residentie Zon\n" +
+                                                  "type address_street_input Kerkstraat\ntype address_city_input Gent\ntap \"Next\"\nwait\ntap label 0\nwait\n" +
+                                                  "select \"Add Building layer\" 1\nwait\ntap \"Add Common area\"\nwait\ntap label 1\nwait\n";
         private static int _accounts;
         private readonly StandInOnPort80 _server;
 
@@ -62,6 +66,13 @@ namespace MilanorBuilding.Tests
             var response = await new HttpClient().SendAsync(AppCall(user, "/sync/twoway", new JObject { ["CreatedEntities"] = rows, ["ModifiedEntities"] = new JObject() }));
             response.EnsureSuccessStatusCode();
             return user;
+        }
+
+        /// <summary>An account whose business has the subscription (the stand-in's own call) and nothing else.</summary>
+        private async Task Subscribed(string user)
+        {
+            await _server.Account(user, "secret");
+            await new HttpClient().PostAsync(Url("/standin/products"), new StringContent($"{{\"Username\":\"{user}\",\"ProductType\":\"PremiumSubscription\"}}", Encoding.UTF8, "application/json"));
         }
 
         /// <summary>The rows of a two-way list the server holds for the business.</summary>
@@ -173,11 +184,37 @@ namespace MilanorBuilding.Tests
         {
             var user = await AccountWithBuilding();
 
-            var output = Run(user, StartWalkthrough + "tap textTitle 2\nwait\ntap arrow\nwait\nscreen\ntype EditText#0 Cracked tiles\nback\nwait\nback\nwait\ntap recyclerOptions 0\nwait\nmenu Finish\nwait\ntap Finish\nwait\ndialog positive\nwait");
+            var output = Run(user, StartWalkthrough + "tap textTitle 1\nwait\ntap arrow\nwait\nscreen\ntype EditText#0 Cracked tiles\nback\nwait\nback\nwait\ntap recyclerOptions 0\nwait\nmenu Finish\nwait\ntap Finish\nwait\ndialog positive\nwait");
 
             Assert.Contains("InspectionFloorDetailFragment", output);
             Assert.Contains("[toast] Inspection finished", output);
             Assert.Equal("Cracked tiles", (string)Assert.Single(await OnServer(user, "StructureInspectionComments"))["Comment"]);
+        }
+
+        /// <summary>
+        /// A walkthrough of a building set up in the app (a floor holding a common area and a private unit, the building's
+        /// meters): each node opens the detail of its kind, titled with the node.
+        /// </summary>
+        [Fact]
+        public async Task Job33_EachNodeOfTheWalkthroughOpensItsOwnDetail()
+        {
+            const string user = "e33@test.example";
+            await Subscribed(user);
+            var open = new[] { "", "tap textTitle 3\nwait\n", "tap textTitle 3\nwait\ntap textTitle 4\nwait\n", "tap textTitle 3\nwait\ntap textTitle 5\nwait\n",
+                               "tap textTitle 3\nwait\ntap textTitle 5\nwait\ntap textTitle 6\nwait\n", "tap textTitle 1\nwait\n" };
+
+            var output = Run(user, FloorWithStaircase + "tap \"Add Private unit\"\nwait\ntap label 1\nwait\nback\nwait\nback\nwait\ntap title 0\nwait\ntap recyclerOptions 0\nwait\n" +
+                                   string.Concat(open.Select(node => node + "tap arrow\nwait\nscreen\nback\nwait\n")));
+
+            var details = new[] { ("InspectionBuildingDetailFragment", "Residentie Zon"), ("InspectionFloorDetailFragment", "Ground floor"), ("InspectionCheckPointListFragment", "Staircase"),
+                                  ("InspectionPrivateUnitsDetailFragment", "Private units"), ("InspectionPrivateUnitDetailFragment", "Shop"), ("InspectionMetersDetailFragment", "Meters") };
+            var screens = output.Split("> screen")[1..];
+            Assert.Equal(details.Length, screens.Length);
+            foreach (var ((fragment, title), screen) in details.Zip(screens))
+            {
+                Assert.Contains("== InspectionSplitViewActivity [" + fragment, screen);
+                Assert.Contains($"Toolbar#0 Toolbar \"Inspect - {title}\"", screen);
+            }
         }
 
         [Fact]
@@ -200,13 +237,9 @@ namespace MilanorBuilding.Tests
         public async Task Job29_QuickAuditListsTheStructuresCheckpointsAndFinishes()
         {
             const string user = "e29@test.example";
-            await _server.Account(user, "secret");
-            await new HttpClient().PostAsync(Url("/standin/products"), new StringContent($"{{\"Username\":\"{user}\",\"ProductType\":\"PremiumSubscription\"}}", Encoding.UTF8, "application/json"));
+            await Subscribed(user);
 
-            var output = Run(user, "tap fab\nwait\ntap panelLayout 0\ntap \"Next\"\nwait\ntype residence_input Residentie Zon\n" +
-                                   "type address_street_input Kerkstraat\ntype address_city_input Gent\ntap \"Next\"\nwait\ntap label 0\nwait\n" +
-                                   "select \"Add Building layer\" 1\nwait\ntap \"Add Common area\"\nwait\ntap label 1\nwait\nback\nwait\nback\nwait\n" +
-                                   "tap \"QuickAudit\"\nwait\ntap recyclerOptions 0\nwait\nscreen\ntap firstToggle 0\nwait\ntap firstToggle 10\nwait\n" +
+            var output = Run(user, FloorWithStaircase + "back\nwait\nback\nwait\ntap \"QuickAudit\"\nwait\ntap recyclerOptions 0\nwait\nscreen\ntap firstToggle 0\nwait\ntap firstToggle 10\nwait\n" +
                                    "tap firstToggle 11\nwait\nmenu Finish\nwait\nmenu Finish\nwait\ntap Finish\nwait\ndialog positive\nwait");
 
             Assert.DoesNotContain("[toast] An unknown error occurred", output);

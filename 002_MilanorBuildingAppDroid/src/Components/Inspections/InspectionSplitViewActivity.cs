@@ -309,20 +309,27 @@ namespace Milanor.Building.App.Droid.Components.Inspections
                     _detailFragment = InspectionBuildingDetailFragment.New(_inspectionId, id.Value);
                     break;
                 case StructureType.Floor:
+                case StructureType.Utilities:
+                case StructureType.BuildingEnvelope:
                 case StructureType.SubStructure:
                 case StructureType.AerialPart:
                 case StructureType.RoofPart:
                     _detailFragment = InspectionFloorDetailFragment.New(_inspectionId, id.Value);
                     break;
+                case StructureType.Space:
+                case StructureType.SubLivingUnit:
                 case StructureType.TechRoom:
                 case StructureType.SubStructureCover:
                 case StructureType.RoofCover:
                 case StructureType.ChimneyPart:
                     _detailFragment = InspectionCheckPointListFragment.New(_inspectionId, id.Value);
                     break;
+                case StructureType.PrivateUnits:
                 case StructureType.Apartment:
                     _detailFragment = InspectionPrivateUnitsDetailFragment.New(_inspectionId, id.Value);
                     break;
+                case StructureType.LivingUnit:
+                case StructureType.CommercialUnit:
                 case StructureType.Apartment_Kitchen:
                 case StructureType.Apartment_Room:
                 case StructureType.Apartment_Bathroom:
