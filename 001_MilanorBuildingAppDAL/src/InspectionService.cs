@@ -224,9 +224,9 @@ namespace Milanor.Building.App.DAL
                 await CreateInspectionCheckPointsAsync(inspection);
 
 
-                if (inspection.Type == InspectionType.Default)
+                if (inspection.Type == InspectionType.Inspect)
                 {
-                    // Only Default inspections get an InspectionStructure row per structure.
+                    // Only Inspect inspections get an InspectionStructure row per structure.
                     CreateInspectionStructureForNewInspectionAsync(inspection);
                 }
 
@@ -254,7 +254,7 @@ namespace Milanor.Building.App.DAL
                 await CreateCheckPointsForChecklistInspection(inspection);
             }
 
-            if (inspection.Type == InspectionType.Default)
+            if (inspection.Type == InspectionType.Inspect)
             {
                 await CreateCheckPointsForNewInspectionAsync(inspection);
             }
@@ -360,7 +360,7 @@ namespace Milanor.Building.App.DAL
 
         private async Task CreateQuickAuditCheckPointsForNewInspectionAsync(int inspectionId, int buildingStructureId)
         {
-            // Unlike the Default flow, this looks only at structures under the building and not at
+            // Unlike the Inspect flow, this looks only at structures under the building and not at
             // those under a site.
             var allStructures = Database.Table<Structure>()
                 .Where(s => s.BuildingStructureId == buildingStructureId && s.IsDeleted == false).ToList();

@@ -51,6 +51,20 @@ namespace MilanorBuilding.Tests
         /// <summary>Leaves the inspection without ending it and continues it from the dashboard.</summary>
         private const string LeaveAndContinue = "back\nwait\ntap recyclerOptions 1\nwait\n{0}\nwait\ntap recyclerOptions 0\nwait\n";
 
+        /// <summary>
+        /// From the dashboard: a floor with a common area (Staircase) and a private unit (Shop) from templates, then the
+        /// building's walkthrough (Inspect). Its tree: the building, its meters, the first floor, this floor, the other parts.
+        /// </summary>
+        private const string StartWalkthrough = "menu \"Edit Building\"\nwait\nselect \"Add Building layer\" 1\nwait\ntap \"Add Common area\"\nwait\ntap label 1\nwait\n" +
+                                                "tap \"Add Private unit\"\nwait\ntap label 1\nwait\nback\nwait\nback\nwait\ntap title 0\nwait\ntap recyclerOptions 0\nwait\n";
+
+        /// <summary>From the walkthrough's tree (folded again whenever a detail is left): the Staircase's detail, the Shop's.</summary>
+        private const string OpenStaircase = "tap textTitle 3\nwait\ntap textTitle 4\nwait\ntap arrow\nwait\n";
+        private const string OpenShop = "tap textTitle 3\nwait\ntap textTitle 5\nwait\ntap textTitle 6\nwait\ntap arrow\nwait\n";
+
+        /// <summary>From a detail of the walkthrough: the inspection left open, then a sync.</summary>
+        private const string LeaveAndSync = "back\nwait\nback\nwait\ntap recyclerOptions 1\nwait\nback\nwait\nselect tabs 2\nwait\n";
+
         private const string AddDirectIssue = "tap title 7\nwait\ntype CenteredTextInputEditText#1 Crack in the wall\ntap \"Save\"\nwait\n";
 
         /// <summary>The part of the output after the last command given.</summary>
@@ -66,6 +80,26 @@ namespace MilanorBuilding.Tests
             Assert.DoesNotContain("[crash]", output);
             Assert.Contains("== ChecklistInspectionActivity", Last(output));
             Assert.Contains("CommentInput TextInputEditText \"Extinguisher missing\"", Last(output));
+        }
+
+        /// <summary>In the walkthrough, a value and a comment on a common area's checkpoint and on a private unit's are kept for the continued inspection and reach the server.</summary>
+        [Fact]
+        public async Task WalkthroughCheckpointsOfACommonAreaAndAUnitAreKeptAndSynced()
+        {
+            const string user = "f36w@test.example";
+            var output = Device.Run(await Dashboard(user) + StartWalkthrough + OpenStaircase + "tap firstToggle 0\nwait\ntap MoreButton\npopup 0\nwait\ntype CommentInput Loose handrail\nwait\nback\nwait\n" +
+                                    OpenShop + "tap secondToggle 1\nwait\ntap MoreButton 1\npopup 0\nwait\ntype CommentInput Damp corner\nwait\nback\nwait\n" +
+                                    string.Format(LeaveAndContinue, "tap title 0") + OpenStaircase + "screen\nback\nwait\n" + OpenShop + "screen\n" + LeaveAndSync);
+            var checkPoints = await JobsETests.OnServer(user, "InspectionCheckPoints");
+
+            var screens = output.Split("> screen");
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("== InspectionSplitViewActivity [InspectionCheckPointListFragment", screens[1]);
+            Assert.Contains("CommentInput TextInputEditText \"Loose handrail\"", screens[1]);
+            Assert.Contains("== InspectionSplitViewActivity [InspectionPrivateUnitDetailFragment", screens[2]);
+            Assert.Contains("CommentInput TextInputEditText \"Damp corner\"", screens[2]);
+            Assert.Contains(checkPoints, c => (string)c["Value"] == "Functioning" && (string)c["Comment"] == "Loose handrail");
+            Assert.Contains(checkPoints, c => (string)c["Value"] == "NotOk" && (string)c["Comment"] == "Damp corner");
         }
 
         [Fact]
