@@ -37,8 +37,8 @@ namespace Milanor.Building.App.ViewModel
             }
         }
         /// <summary>
-        /// Grouped by the child structures of the loaded structure. Each list holds one entry per
-        /// grandchild element, and stays null until an Element-type inspection is loaded.
+        /// Grouped by the element groups among the children of the loaded structure. Each list holds one entry per
+        /// grandchild element, and stays null until an Inspect inspection is loaded.
         /// </summary>
         public Dictionary<Structure, List<InspectionElement>> AllElementsGroups { get; private set; }
         public class InspectionElement
@@ -76,7 +76,7 @@ namespace Milanor.Building.App.ViewModel
             }
         }
         /// <summary>
-        /// Runs the service calls off the calling thread. If the inspection is not of type Element,
+        /// Runs the service calls off the calling thread. If the inspection is not of type Inspect,
         /// this returns before AllElementsGroups is rebuilt, so it keeps whatever an earlier load
         /// left, or stays null on a first load.
         /// </summary>
@@ -94,7 +94,7 @@ namespace Milanor.Building.App.ViewModel
                     // inspection's root even when no elements are loaded.
                     _inspectionRootStructureId = inspection.RootStructureId;
 
-                    if (inspection.Type != InspectionType.Element) { return; }
+                    if (inspection.Type != InspectionType.Inspect) { return; }
 
                     var structure = _structureService.Get(structureId);
 
@@ -104,7 +104,7 @@ namespace Milanor.Building.App.ViewModel
                         elementStructureId: _structureId);
                     var interventionteams = _interventionTeamService.GetAvailableInterventionTeams(_inspectionRootStructureId);
 
-                    var elementStructs = _structureService.ListByParent(_structureId);
+                    var elementStructs = _structureService.ListByParent(_structureId).Where(s => StructureBusinessRules.IsElementGroup(s.Type));
                     AllElementsGroups = new Dictionary<Structure, List<InspectionElement>>();
 
                     foreach (var elementStruct in elementStructs)

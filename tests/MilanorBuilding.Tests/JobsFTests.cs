@@ -166,6 +166,22 @@ namespace MilanorBuilding.Tests
             Assert.Contains("This building has no issues.", Last(output));
         }
 
+        /// <summary>
+        /// A job given to an element of a common area opens the job's editor: one job's instructions are kept when the
+        /// editor is left, another job is deleted there; the server gets the first only.
+        /// </summary>
+        [Fact]
+        public async Task ElementJobIsEditedOrDeletedInItsEditor()
+        {
+            const string user = "f43@test.example";
+            var output = Device.Run(await Dashboard(user) + StartWalkthrough + OpenStaircase + "tap typeOfJobView 0\npopup 0\nwait\nscreen\ntype CenteredTextInputEditText#0 Repaint the walls\n" +
+                                    "back\nwait\ntap typeOfJobView 1\npopup 0\nwait\ntap \"Delete\"\nwait\n" + LeaveAndSync);
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("== InspectionSplitViewActivity [InspectionCheckPointListFragment, MultimediaFragment, IssueActionEditFragment]", output);
+            Assert.Equal("Repaint the walls", (string)Assert.Single(await JobsETests.OnServer(user, "MaintenanceActions"))["Instructions"]);
+        }
+
         [Fact]
         public async Task IssueListShowsTheBuildingsIssuesAndFiltersThem()
         {
@@ -175,6 +191,23 @@ namespace MilanorBuilding.Tests
             Assert.DoesNotContain("[crash]", output);
             Assert.Contains("[1] Crack in the wall - Main", list);
             Assert.DoesNotContain("[1]", Last(output));
+        }
+
+        /// <summary>A private unit of the walkthrough lists the elements of its element groups; a job given to one is saved with the element's issue.</summary>
+        [Fact]
+        public async Task ElementJobOfAPrivateUnitIsSaved()
+        {
+            const string user = "f45@test.example";
+            var output = Device.Run(await Dashboard(user) + StartWalkthrough + OpenShop + "screen\ntap typeOfJobView 2\npopup 0\nwait\n" + LeaveAndSync);
+            var structures = await JobsETests.OnServer(user, "Structures");
+            var issue = Assert.Single(await JobsETests.OnServer(user, "Issues"));
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("label TextView \"Walls\"\n  typeOfJobView", output);
+            Assert.Contains("label TextView \"Smoke detector\"\n  typeOfJobView", output);
+            Assert.Single(await JobsETests.OnServer(user, "MaintenanceActions"));
+            Assert.Equal("Shop", (string)structures.Single(s => (int)s["Id"] == (int)issue["StructureId"])["Label"]);
+            Assert.Equal("Lighting", (string)structures.Single(s => (int)s["Id"] == (int)issue["ElementStructureId"])["Label"]);
         }
 
         /// <summary>A reading is stored when the focus moves on to the next meter, the last one when the screen is left; the continued inspection shows both.</summary>

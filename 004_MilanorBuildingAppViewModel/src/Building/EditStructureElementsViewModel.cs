@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 namespace Milanor.Building.App.ViewModel.Building
 {
     /// <summary>
-    /// Edits element groups, which are the children of a parent structure, and the elements under
+    /// Edits element groups, the children of a parent structure of a group type, and the elements under
     /// each group. ElementGroups is the in-memory copy that Add, Delete and Edit keep in step with
     /// the service.
     /// </summary>
@@ -37,7 +37,7 @@ namespace Milanor.Building.App.ViewModel.Building
                     ParentStructure = this._structureService.Get(structureId);
                     Title = ParentStructure.Label;
 
-                    var elementGroups = _structureService.ListByParent(structureId);
+                    var elementGroups = _structureService.ListByParent(structureId).Where(g => StructureBusinessRules.IsElementGroup(g.Type));
 
                     // This makes one ListByParent call per group. Each group needs a non-null Id,
                     // or Value throws.

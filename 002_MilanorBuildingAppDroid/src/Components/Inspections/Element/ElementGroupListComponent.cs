@@ -276,7 +276,7 @@ namespace Milanor.Building.App.Droid.Components.Inspections.Element
                 var issueAction = await _viewModel.AddActionToElement(element.ElementStructure.Id.Value, actionType);
                 var action = await _viewModel.GetAction(issueAction.ActionId.Value);
 
-                ElementGroupHandler?.TryGetTarget()?.OnNewElementAction(action.Id.Value, issueAction.IssueId.Value);
+                ElementGroupHandler?.TryGetTarget()?.OnIssueActionAdded(action.Id.Value, issueAction.IssueId.Value);
                 _actionsUpdatedWeakEventManager.RaiseEvent(this, EventArgs.Empty, nameof(ActionsUpdatedWeak));
 
                 return action;
