@@ -383,6 +383,8 @@ namespace Android.Views
         public virtual void RemoveView(View view)
         {
             if (!_children.Remove(view)) return;
+            // As on the device, a view that leaves the window gives up the focus in it (its listener hears it).
+            view.ClearFocus();
             view.Parent = null;
             if (view.IsAttachedToWindow) view.Attach(false);
         }

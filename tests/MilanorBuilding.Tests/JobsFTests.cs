@@ -210,6 +210,19 @@ namespace MilanorBuilding.Tests
             Assert.Equal("Lighting", (string)structures.Single(s => (int)s["Id"] == (int)issue["ElementStructureId"])["Label"]);
         }
 
+        /// <summary>A meter of the private unit, added from the walkthrough's meters, is read in the unit's detail; the reading is kept.</summary>
+        [Fact]
+        public async Task MeterReadingInsideAPrivateUnitIsKept()
+        {
+            var output = Device.Run(await Dashboard("h52u@test.example") + StartWalkthrough + "tap textTitle 1\nwait\ntap arrow\nwait\ntap fab\npopup Water\nwait\n" +
+                                    "tap \"Private unit\"\nwait\ntap \"Main\"\nwait\ntap \"Ground floor\"\nwait\ntap \"Private unit\"\nwait\ntap \"Shop\"\nwait\ndialog positive\nwait\nback\nwait\n" +
+                                    OpenShop + "type value 4321\nback\nwait\n" + OpenShop + "screen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("== InspectionSplitViewActivity [InspectionPrivateUnitDetailFragment", Last(output));
+            Assert.Contains("value TextInputEditText \"4321\"", Last(output));
+        }
+
         /// <summary>A reading is stored when the focus moves on to the next meter, the last one when the screen is left; the continued inspection shows both.</summary>
         [Fact]
         public async Task MeterReadingsOfTwoMetersAreKeptForTheContinuedInspection()
