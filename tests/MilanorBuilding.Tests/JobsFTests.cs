@@ -51,6 +51,20 @@ namespace MilanorBuilding.Tests
         /// <summary>Leaves the inspection without ending it and continues it from the dashboard.</summary>
         private const string LeaveAndContinue = "back\nwait\ntap recyclerOptions 1\nwait\n{0}\nwait\ntap recyclerOptions 0\nwait\n";
 
+        /// <summary>
+        /// From the dashboard: a floor with a common area (Staircase) and a private unit (Shop) from templates, then the
+        /// building's walkthrough (Inspect). Its tree: the building, its meters, the first floor, this floor, the other parts.
+        /// </summary>
+        private const string StartWalkthrough = "menu \"Edit Building\"\nwait\nselect \"Add Building layer\" 1\nwait\ntap \"Add Common area\"\nwait\ntap label 1\nwait\n" +
+                                                "tap \"Add Private unit\"\nwait\ntap label 1\nwait\nback\nwait\nback\nwait\ntap title 0\nwait\ntap recyclerOptions 0\nwait\n";
+
+        /// <summary>From the walkthrough's tree (folded again whenever a detail is left): the Staircase's detail, the Shop's.</summary>
+        private const string OpenStaircase = "tap textTitle 3\nwait\ntap textTitle 4\nwait\ntap arrow\nwait\n";
+        private const string OpenShop = "tap textTitle 3\nwait\ntap textTitle 5\nwait\ntap textTitle 6\nwait\ntap arrow\nwait\n";
+
+        /// <summary>From a detail of the walkthrough: the inspection left open, then a sync.</summary>
+        private const string LeaveAndSync = "back\nwait\nback\nwait\ntap recyclerOptions 1\nwait\nback\nwait\nselect tabs 2\nwait\n";
+
         private const string AddDirectIssue = "tap title 7\nwait\ntype CenteredTextInputEditText#1 Crack in the wall\ntap \"Save\"\nwait\n";
 
         /// <summary>The part of the output after the last command given.</summary>
@@ -66,6 +80,26 @@ namespace MilanorBuilding.Tests
             Assert.DoesNotContain("[crash]", output);
             Assert.Contains("== ChecklistInspectionActivity", Last(output));
             Assert.Contains("CommentInput TextInputEditText \"Extinguisher missing\"", Last(output));
+        }
+
+        /// <summary>In the walkthrough, a value and a comment on a common area's checkpoint and on a private unit's are kept for the continued inspection and reach the server.</summary>
+        [Fact]
+        public async Task WalkthroughCheckpointsOfACommonAreaAndAUnitAreKeptAndSynced()
+        {
+            const string user = "f36w@test.example";
+            var output = Device.Run(await Dashboard(user) + StartWalkthrough + OpenStaircase + "tap firstToggle 0\nwait\ntap MoreButton\npopup 0\nwait\ntype CommentInput Loose handrail\nwait\nback\nwait\n" +
+                                    OpenShop + "tap secondToggle 1\nwait\ntap MoreButton 1\npopup 0\nwait\ntype CommentInput Damp corner\nwait\nback\nwait\n" +
+                                    string.Format(LeaveAndContinue, "tap title 0") + OpenStaircase + "screen\nback\nwait\n" + OpenShop + "screen\n" + LeaveAndSync);
+            var checkPoints = await JobsETests.OnServer(user, "InspectionCheckPoints");
+
+            var screens = output.Split("> screen");
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("== InspectionSplitViewActivity [InspectionCheckPointListFragment", screens[1]);
+            Assert.Contains("CommentInput TextInputEditText \"Loose handrail\"", screens[1]);
+            Assert.Contains("== InspectionSplitViewActivity [InspectionPrivateUnitDetailFragment", screens[2]);
+            Assert.Contains("CommentInput TextInputEditText \"Damp corner\"", screens[2]);
+            Assert.Contains(checkPoints, c => (string)c["Value"] == "Functioning" && (string)c["Comment"] == "Loose handrail");
+            Assert.Contains(checkPoints, c => (string)c["Value"] == "NotOk" && (string)c["Comment"] == "Damp corner");
         }
 
         [Fact]
@@ -144,6 +178,22 @@ namespace MilanorBuilding.Tests
             Assert.Contains("This building has no issues.", Last(output));
         }
 
+        /// <summary>
+        /// A job given to an element of a common area opens the job's editor: one job's instructions are kept when the
+        /// editor is left, another job is deleted there; the server gets the first only.
+        /// </summary>
+        [Fact]
+        public async Task ElementJobIsEditedOrDeletedInItsEditor()
+        {
+            const string user = "f43@test.example";
+            var output = Device.Run(await Dashboard(user) + StartWalkthrough + OpenStaircase + "tap typeOfJobView 0\npopup 0\nwait\nscreen\ntype CenteredTextInputEditText#0 Repaint the walls\n" +
+                                    "back\nwait\ntap typeOfJobView 1\npopup 0\nwait\ntap \"Delete\"\nwait\n" + LeaveAndSync);
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("== InspectionSplitViewActivity [InspectionCheckPointListFragment, MultimediaFragment, IssueActionEditFragment]", output);
+            Assert.Equal("Repaint the walls", (string)Assert.Single(await JobsETests.OnServer(user, "MaintenanceActions"))["Instructions"]);
+        }
+
         [Fact]
         public async Task IssueListShowsTheBuildingsIssuesAndFiltersThem()
         {
@@ -153,6 +203,36 @@ namespace MilanorBuilding.Tests
             Assert.DoesNotContain("[crash]", output);
             Assert.Contains("[1] Crack in the wall - Main", list);
             Assert.DoesNotContain("[1]", Last(output));
+        }
+
+        /// <summary>A private unit of the walkthrough lists the elements of its element groups; a job given to one is saved with the element's issue.</summary>
+        [Fact]
+        public async Task ElementJobOfAPrivateUnitIsSaved()
+        {
+            const string user = "f45@test.example";
+            var output = Device.Run(await Dashboard(user) + StartWalkthrough + OpenShop + "screen\ntap typeOfJobView 2\npopup 0\nwait\n" + LeaveAndSync);
+            var structures = await JobsETests.OnServer(user, "Structures");
+            var issue = Assert.Single(await JobsETests.OnServer(user, "Issues"));
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("label TextView \"Walls\"\n  typeOfJobView", output);
+            Assert.Contains("label TextView \"Smoke detector\"\n  typeOfJobView", output);
+            Assert.Single(await JobsETests.OnServer(user, "MaintenanceActions"));
+            Assert.Equal("Shop", (string)structures.Single(s => (int)s["Id"] == (int)issue["StructureId"])["Label"]);
+            Assert.Equal("Lighting", (string)structures.Single(s => (int)s["Id"] == (int)issue["ElementStructureId"])["Label"]);
+        }
+
+        /// <summary>A meter of the private unit, added from the walkthrough's meters, is read in the unit's detail; the reading is kept.</summary>
+        [Fact]
+        public async Task MeterReadingInsideAPrivateUnitIsKept()
+        {
+            var output = Device.Run(await Dashboard("h52u@test.example") + StartWalkthrough + "tap textTitle 1\nwait\ntap arrow\nwait\ntap fab\npopup Water\nwait\n" +
+                                    "tap \"Private unit\"\nwait\ntap \"Main\"\nwait\ntap \"Ground floor\"\nwait\ntap \"Private unit\"\nwait\ntap \"Shop\"\nwait\ndialog positive\nwait\nback\nwait\n" +
+                                    OpenShop + "type value 4321\nback\nwait\n" + OpenShop + "screen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("== InspectionSplitViewActivity [InspectionPrivateUnitDetailFragment", Last(output));
+            Assert.Contains("value TextInputEditText \"4321\"", Last(output));
         }
 
         /// <summary>A reading is stored when the focus moves on to the next meter, the last one when the screen is left; the continued inspection shows both.</summary>
