@@ -123,25 +123,32 @@ namespace AndroidHost
         static string IdName(View v) => v.Id > 0 ? Host.ResourceName("Id", v.Id) : null;
 
         /// <summary>
-        /// The views a user can address: by id name, or, for a text or field without an id (views built in code),
-        /// as Type#K, the K-th such view of that type on screen (rows of lists excepted: they are listed as rows).
+        /// The views a user can address: by id name, or, for a text, field or list without an id (views built in code),
+        /// as Type#K, the K-th such view of that type on screen (rows of lists excepted: they are listed as rows);
+        /// so is a view without an id or a text that takes taps (an icon), in a row too, where InRow tells so.
         /// </summary>
-        static IEnumerable<(View View, string Name)> Named(View root)
+        static IEnumerable<(View View, string Name, bool InRow)> Named(View root)
         {
             var counts = new Dictionary<string, int>();
-            var rows = new HashSet<View>(Tree(root).OfType<RecyclerView>().SelectMany(l => Tree(l).Skip(1)));
+            var lists = Tree(root).OfType<RecyclerView>().ToList();
+            var rows = new HashSet<View>(lists.SelectMany(l => Tree(l).Skip(1)));
+            var rowRoots = new HashSet<View>(lists.SelectMany(l => l.Rows));
             foreach (var v in Tree(root))
             {
                 var id = IdName(v);
-                if (id != null) yield return (v, id);
-                else if ((v is Toolbar || v is Spinner || v is WebView || Draws(v) || v is TextView t && (t is EditText || !string.IsNullOrEmpty(t.Text))) && !rows.Contains(v))
+                if (id != null) yield return (v, id, false);
+                else if ((v is Toolbar || v is Spinner || v is WebView || v is RecyclerView || Draws(v) || v is TextView t && (t is EditText || !string.IsNullOrEmpty(t.Text))) && !rows.Contains(v)
+                         || Taps(v) && !rowRoots.Contains(v))
                 {
                     var type = v.GetType().Name;
                     counts[type] = counts.TryGetValue(type, out var k) ? k + 1 : 0;
-                    yield return (v, $"{type}#{counts[type]}");
+                    yield return (v, $"{type}#{counts[type]}", rows.Contains(v));
                 }
             }
         }
+
+        /// <summary>A view that takes taps and shows no text to be tapped by (an icon button).</summary>
+        static bool Taps(View v) => v.Clickable && v is not TextView && !Tree(v).Any(c => c is TextView { Text.Length: > 0 });
 
         /// <summary>A view that takes the strokes of a finger itself (a drawing pad), so it is named for "draw".</summary>
         static bool Draws(View v) => v is not ViewGroup && v.GetType().GetMethod(nameof(Android.Views.View.OnTouchEvent)).DeclaringType != typeof(Android.Views.View);
@@ -319,9 +326,10 @@ namespace AndroidHost
         static void Views(View root, string indent)
         {
             if (root == null) return;
-            foreach (var (v, id) in Named(root))
+            var named = Named(root).ToList();
+            foreach (var (v, id, inRow) in named)
             {
-                if (v == root && v.Id == Android.Resource.Id.Content) continue;
+                if (v == root && v.Id == Android.Resource.Id.Content || inRow) continue;
                 Console.WriteLine(indent + Describe(v, id));
                 var rows = v switch
                 {
@@ -330,7 +338,7 @@ namespace AndroidHost
                 };
                 if (rows != null)
                     for (var i = 0; i < rows.Count; i++)
-                        Console.WriteLine($"{indent}  [{i}] {RowText(rows[i])}");
+                        Console.WriteLine($"{indent}  [{i}] {RowText(rows[i], named.Where(n => n.InRow).ToDictionary(n => n.View, n => n.Name))}");
                 if (v is Spinner spinner)
                     for (var i = 0; i < spinner.Items.Count; i++)
                         Console.WriteLine($"{indent}  ({i}) {spinner.Items[i]}" + (i == spinner.SelectedItemPosition ? " *" : ""));
@@ -361,9 +369,9 @@ namespace AndroidHost
             return $"{id} {v.GetType().Name}{text}" + (state.Count > 0 ? " " + string.Join(" ", state) : "");
         }
 
-        /// <summary>The texts shown in a row, and the ids of what can be tapped in it.</summary>
-        static string RowText(View row) =>
-            string.Join(" | ", Tree(row).Select(v => v is TextView t && !string.IsNullOrEmpty(t.Text) ? t.Text : null).Where(t => t != null))
+        /// <summary>The texts shown in a row with the names of its icons among them, and the ids of what can be tapped in it.</summary>
+        static string RowText(View row, Dictionary<View, string> icons) =>
+            string.Join(" | ", Tree(row).Select(v => v is TextView t && !string.IsNullOrEmpty(t.Text) ? t.Text : icons.GetValueOrDefault(v)).Where(t => t != null))
             + string.Concat(Tree(row).Skip(1).Select(IdName).Where(i => i != null).Distinct().Select(i => " #" + i));
         #endregion
     }

@@ -226,6 +226,20 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
+        public async Task ElementsOfAUnitAreAddedRenamedAndDeletedAndListedAgain()
+        {
+            var output = await Run("b19@test.example", CreateBuilding + SetUp + "select \"Add Building layer\" 1\nwait\ntap \"Add Private unit\"\nwait\ntap label 0\nwait\n" +
+                "tap \"Apartment\"\nwait\ntap TextView#3\nwait\nscreen\ntap \"Add Element\" 1\nwait\ntype TextInputEditText#0 Radiator\ndialog positive\nwait\n" +
+                "tap \"Walls\"\nwait\ntype TextInputEditText#0 Plastered walls\ndialog positive\nwait\ntap IconView#1\nwait\ndialog positive\nwait\nback\nwait\ntap TextView#3\nwait\nscreen");
+
+            var screens = output.Split("> screen");
+            Assert.Contains("[0] Basic element group | Walls | IconView#0 | Floor covering | IconView#1 | Add Element", screens[1]);
+            Assert.Contains("[0] Basic element group | Plastered walls | IconView#0 | Add Element", screens[2]);
+            Assert.Contains("| Heating | IconView#3 | Radiator | IconView#4 | Add Element", screens[2]);
+            Assert.DoesNotContain("Floor covering", screens[2]);
+        }
+
+        [Fact]
         public async Task FloorHoldsCommonAreasAndPrivateUnitsFromTemplates()
         {
             await GiveUnits("b16u@test.example");
