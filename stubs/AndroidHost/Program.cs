@@ -327,6 +327,7 @@ namespace AndroidHost
         {
             if (root == null) return;
             var named = Named(root).ToList();
+            var icons = named.Where(n => n.InRow).ToDictionary(n => n.View, n => n.Name);
             foreach (var (v, id, inRow) in named)
             {
                 if (v == root && v.Id == Android.Resource.Id.Content || inRow) continue;
@@ -338,7 +339,7 @@ namespace AndroidHost
                 };
                 if (rows != null)
                     for (var i = 0; i < rows.Count; i++)
-                        Console.WriteLine($"{indent}  [{i}] {RowText(rows[i], named.Where(n => n.InRow).ToDictionary(n => n.View, n => n.Name))}");
+                        Console.WriteLine($"{indent}  [{i}] {RowText(rows[i], icons)}");
                 if (v is Spinner spinner)
                     for (var i = 0; i < spinner.Items.Count; i++)
                         Console.WriteLine($"{indent}  ({i}) {spinner.Items[i]}" + (i == spinner.SelectedItemPosition ? " *" : ""));
