@@ -1256,6 +1256,8 @@ namespace Milanor.Building.App.DAL
                     RecreateTable<IssueObservation>();
                     RecreateTable<ChecklistNode>();
                     RecreateTable<ChecklistNodeCheckPoint>();
+                    RecreateTable<ChecklistNodeMultimedium>();
+                    RecreateTable<ChecklistVisibility>();
                     RecreateTable<Characteristic>();
                     RecreateTable<CharacteristicCategory>();
                     RecreateTable<CharacteristicValue>();
@@ -1838,6 +1840,8 @@ namespace Milanor.Building.App.DAL
 
             // Only ranges for this table name are considered, in ascending StartId order, so the
             // lowest reserved ids are used first.
+            lock (SqlLock)
+            {
             var reservedIdRanges = Table<ReservedIdRange>()
                 .Where(r => r.TableName == tableName && r.EndId >= r.StartId) //should never be smaller, but ok
                 .OrderBy(s => s.StartId)
@@ -1879,6 +1883,7 @@ namespace Milanor.Building.App.DAL
                 {
                     break;
                 }
+            }
             }
 
             return result;
