@@ -36,7 +36,7 @@ namespace Milanor.Building.App.DAL
                 LEFT JOIN (SELECT MultimediumId, ContactId FROM ContactMultimedium WHERE IsDeleted = 0) ContactMultimediumAlias ON ContactMultimediumAlias.ContactId = StructureContact.ContactId
                 LEFT JOIN 
                     (SELECT StructureContact.Function, StructureContact.Type, StructureContact.ContactId, Str.BuildingStructureId, Str.SiteStructureId FROM StructureContact 
-                        LEFT JOIN Structure as Str ON Str.Id = StructureContact.StructureId WHERE StructureContact.IsDeleted = 0 AND (Str.BuildingStructureId = ?1 || Str.SiteStructureId = ?1)) 
+                        LEFT JOIN Structure as Str ON Str.Id = StructureContact.StructureId WHERE StructureContact.IsDeleted = 0 AND (Str.BuildingStructureId = ?1 OR Str.SiteStructureId = ?1)) 
                         FunctionsAlias ON FunctionsAlias.ContactId  = StructureContact.ContactId
             WHERE Contact.IsDeleted = 0
                 AND StructureContact.IsDeleted = 0

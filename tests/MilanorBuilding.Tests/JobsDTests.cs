@@ -47,7 +47,7 @@ namespace MilanorBuilding.Tests
             var screens = output.Split("> screen");
             Assert.Contains("== BuildingContactListActivity", screens[1]);
             Assert.DoesNotContain("Jan Claes", screens[1]);
-            Assert.Contains("[1] Jan Claes | 0470123456 | jan@claes.example", screens[2]);
+            Assert.Contains("[1] Jan Claes | Janitor | 0470123456 | jan@claes.example", screens[2]);
         }
 
         [Fact]
@@ -56,7 +56,7 @@ namespace MilanorBuilding.Tests
             var output = await OnDashboard("d23@test.example", NewContact + "back\nwait\nscreen");
 
             Assert.Contains("[activity] ContactCreateActivity", output);
-            Assert.Contains("[1] Jan Claes | 0470123456 | jan@claes.example", LastScreen(output));
+            Assert.Contains("[1] Jan Claes | Janitor | 0470123456 | jan@claes.example", LastScreen(output));
         }
 
         /// <summary>The building editor's add spinner offers each way once: a new contact, then the same one linked again.</summary>
@@ -113,7 +113,7 @@ namespace MilanorBuilding.Tests
             var output = await OnDashboard("d26@test.example", NewContact + "back\nwait\ntap list 1\nwait\ntap Title\nwait\ntype lastNameInput Claessens\nback\nwait\nback\nwait\nscreen");
 
             Assert.Contains("[activity] ContactEditActivity", output);
-            Assert.Contains("[1] Jan Claessens | 0470123456", LastScreen(output));
+            Assert.Contains("[1] Jan Claessens | Janitor | 0470123456", LastScreen(output));
         }
 
         [Fact]
