@@ -87,7 +87,7 @@ namespace Milanor.Building.App.DAL
 					else
 					{
 						// Search for containing checkpoints by comparing checkpointId and checklistnodeId
-						var containingCheckPoint = inspectionCheckPoints.SingleOrDefault(icp => 
+						var containingCheckPoint = inspectionCheckPoints.FirstOrDefault(icp => 
 							icp.TemplateCheckPointId == issue.TemplateCheckPointId && icp.TemplateChecklistNodeId == issue.TemplateChecklistNodeId);
 						
 						// found containing checkpoint, add issue to this checkpoint
