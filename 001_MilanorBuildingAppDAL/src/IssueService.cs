@@ -122,9 +122,10 @@ namespace Milanor.Building.App.DAL
 					//If Structure Id is set then we copy Site and Building from there.
 					if (issue.StructureId.HasValue)
 					{
-						// In this method ElementStructureId is always overwritten with StructureId
-						// whenever a location is set.
-						issue.ElementStructureId = issue.StructureId;
+						// In this method ElementStructureId defaults to StructureId whenever a
+						// location is set and no element is chosen.
+						if (!issue.ElementStructureId.HasValue)
+							issue.ElementStructureId = issue.StructureId;
 						if (!issue.BuildingStructureId.HasValue || !issue.SiteStructureId.HasValue) //they might be being changed
 						{
 							var structure = Database.Get<Model.Table.Structure>(issue.StructureId.Value);
@@ -217,7 +218,11 @@ namespace Milanor.Building.App.DAL
 					}
 					else
 					{
-						await Database.DeleteAsync<IssueAction>(relatedActionId);
+						var issueActions = Database.Table<IssueAction>().Where(ia => ia.IssueId == issueId && ia.ActionId == relatedActionId && ia.IsDeleted == false).ToList();
+						foreach (var issueAction in issueActions)
+						{
+							await Database.DeleteAsync<IssueAction>(issueAction.Id.Value);
+						}
 					}
 				}
 
