@@ -28,7 +28,7 @@ namespace Milanor.Building.App.DAL.Mocks
             Database.Insert<Login>(login);
             // The row just inserted becomes the current login for the database.
             Database.SetCurrentLogin(login);
-            return ErrorType.UnexpectedError;
+            return ErrorType.None;
         }
     }
 }
