@@ -25,7 +25,7 @@ namespace Milanor.Building.App.DAL
         /// root structure.
         /// </summary>
         private const string InspectionCheckPointsSummaryQuery = @"
-            SELECT InspectionCheckPointMultimedium.MultimediumId AS 'MultimediumId', Inspection.RootStructureId AS 'RootStructureId'
+            SELECT InspectionCheckPointMultimedium.MultimediumId AS 'MultimediumId', Inspection.RootStructureId AS 'StructureId'
             FROM InspectionCheckPointMultimedium
                 JOIN InspectionCheckPoint ON InspectionCheckPointMultimedium.InspectionCheckPointId = InspectionCheckPoint.Id
                 JOIN Inspection ON InspectionCheckPoint.InspectionId = Inspection.Id
@@ -53,7 +53,7 @@ namespace Milanor.Building.App.DAL
             ";
 
         const string MeterReadingMultimediumSummaryQuery = @"
-            SELECT MeterReadingMultimedium.MultimediumId AS 'MultimediumId', Inspection.RootStructureId AS 'RootStructureId'
+            SELECT MeterReadingMultimedium.MultimediumId AS 'MultimediumId', Inspection.RootStructureId AS 'StructureId'
             FROM MeterReadingMultimedium
                 JOIN MeterReading ON MeterReadingMultimedium.MeterReadingId = MeterReading.Id
                 JOIN Inspection ON MeterReading.InspectionId = Inspection.Id
@@ -353,7 +353,7 @@ namespace Milanor.Building.App.DAL
 
                 if (typeof(T) == typeof(Structure))
                 {
-                    multimediaIds = Database.Table<StructureMultimedium>().Where(m => m.StructureId == relationId).Select(m => m.MultimediumId).ToList();
+                    multimediaIds = Database.Table<StructureMultimedium>().Where(m => m.StructureId == relationId && !m.IsDeleted).Select(m => m.MultimediumId).ToList();
                 }
                 else if (typeof(T) == typeof(Issue))
                 {
