@@ -96,7 +96,7 @@ namespace Milanor.Building.App.DAL
                     var templateValue = characteristicResult.AsValue();
                     // The LEFT JOIN yields a row with null value columns for characteristics
                     // without template values; those rows add no value.
-                    if (templateValue != null)
+                    if (templateValue != null && !characteristic.TemplateValues.Any(v => v.Id == templateValue.Id))
                         characteristic.TemplateValues.Add(templateValue);
                 }
 
