@@ -244,7 +244,7 @@ namespace Milanor.Building.App.DAL
             {
                 // Single throws if the address is deleted or missing, because only non-deleted
                 // addresses were loaded. The whole copy then fails.
-                var copiedAddress = GetAddressCopy(allAddresses.Single(a => a.Id == structure.AddressId), structureLabel, utcNow);
+                var copiedAddress = GetAddressCopy(allAddresses.Single(a => a.Id == structure.AddressId), copiedStructure.Label, utcNow);
                 await Database.InsertAsync<Address>(copiedAddress).ConfigureAwait(false);
 
                 copiedStructure.AddressId = copiedAddress.Id;
