@@ -324,10 +324,13 @@ namespace Milanor.Building.App.DAL
                     request.CreatedEntities.InspectionIssues = GetCreatedList<InspectionIssue>().ToList<IInspectionIssue>();
                     request.CreatedEntities.MaintenanceActions = GetCreatedMaintenanceList<Milanor.Building.App.Model.Table.Maintenance.Action>().ToList<Milanor.Building.Common.Model.Maintenance.IAction>();
                     request.CreatedEntities.MaintenanceIssueActions = GetCreatedMaintenanceList<IssueAction>().ToList<Milanor.Building.Common.Model.Maintenance.IIssueAction>();
-                    request.CreatedEntities.MaintenanceActionLogs = GetCreatedMaintenanceList<ActionLog>().ToList<Milanor.Building.Common.Model.Maintenance.IActionLog>();
+                    var createdActionLogs = GetCreatedMaintenanceList<ActionLog>();
+                    request.CreatedEntities.MaintenanceActionLogs = createdActionLogs.ToList<Milanor.Building.Common.Model.Maintenance.IActionLog>();
                     request.CreatedEntities.MaintenanceInterventionTeams = GetCreatedMaintenanceList<InterventionTeam>().ToList<Milanor.Building.Common.Model.Maintenance.IInterventionTeam>();
-                    request.CreatedEntities.IssueLogs = GetCreatedList<IssueLog>().ToList<Milanor.Building.Common.Model.IIssueLog>();
-                    request.CreatedEntities.InspectionLogs = GetCreatedList<InspectionLog>().ToList<Milanor.Building.Common.Model.IInspectionLog>();
+                    var createdIssueLogs = GetCreatedList<IssueLog>();
+                    request.CreatedEntities.IssueLogs = createdIssueLogs.ToList<Milanor.Building.Common.Model.IIssueLog>();
+                    var createdInspectionLogs = GetCreatedList<InspectionLog>();
+                    request.CreatedEntities.InspectionLogs = createdInspectionLogs.ToList<Milanor.Building.Common.Model.IInspectionLog>();
 
                     request.ModifiedEntities.Addresses = GetModifiedList<Address>().ToList<IAddress>();
                     request.ModifiedEntities.BuildingDocuments = GetModifiedList<BuildingDocument>().ToList<IBuildingDocument>();
@@ -356,10 +359,13 @@ namespace Milanor.Building.App.DAL
                     request.ModifiedEntities.InspectionIssues = GetModifiedList<InspectionIssue>().ToList<IInspectionIssue>();
                     request.ModifiedEntities.MaintenanceActions = GetModifiedMaintenanceList<Milanor.Building.App.Model.Table.Maintenance.Action>().ToList<Milanor.Building.Common.Model.Maintenance.IAction>();
                     request.ModifiedEntities.MaintenanceIssueActions = GetModifiedMaintenanceList<IssueAction>().ToList<Milanor.Building.Common.Model.Maintenance.IIssueAction>();
-                    request.ModifiedEntities.MaintenanceActionLogs = GetModifiedMaintenanceList<ActionLog>().ToList<Milanor.Building.Common.Model.Maintenance.IActionLog>();
+                    var modifiedActionLogs = GetModifiedMaintenanceList<ActionLog>();
+                    request.ModifiedEntities.MaintenanceActionLogs = modifiedActionLogs.ToList<Milanor.Building.Common.Model.Maintenance.IActionLog>();
                     request.ModifiedEntities.MaintenanceInterventionTeams = GetModifiedMaintenanceList<InterventionTeam>().ToList<Milanor.Building.Common.Model.Maintenance.IInterventionTeam>();
-                    request.ModifiedEntities.IssueLogs = GetModifiedList<IssueLog>().ToList<Milanor.Building.Common.Model.IIssueLog>();
-                    request.ModifiedEntities.InspectionLogs = GetModifiedList<InspectionLog>().ToList<Milanor.Building.Common.Model.IInspectionLog>();
+                    var modifiedIssueLogs = GetModifiedList<IssueLog>();
+                    request.ModifiedEntities.IssueLogs = modifiedIssueLogs.ToList<Milanor.Building.Common.Model.IIssueLog>();
+                    var modifiedInspectionLogs = GetModifiedList<InspectionLog>();
+                    request.ModifiedEntities.InspectionLogs = modifiedInspectionLogs.ToList<Milanor.Building.Common.Model.IInspectionLog>();
 
                     var response = await webApiService.Post<TwoWaySyncServiceResponse<TwoWaySyncList>>(appProperties.BaseApiLink + "sync/twoway", request, true, timeout:TimeSpan.FromMinutes(10));
 
@@ -452,12 +458,12 @@ namespace Milanor.Building.App.DAL
                             UpdateFromServer(response.ModifiedEntities.GetActions());
                             UpdateFromServer(response.ModifiedEntities.GetIssueActions());
 
-                            // Local log rows are emptied outright, not flagged, once the server
+                            // Local log rows sent in the request are deleted outright, not flagged, once the server
                             // has answered with a logged-in code. This is inside the transaction,
                             // so a rollback keeps them for the next upload.
-                            DeleteDataFromTablesAfterSync<ActionLog>();
-                            DeleteDataFromTablesAfterSync<IssueLog>();
-                            DeleteDataFromTablesAfterSync<InspectionLog>();
+                            DeleteSentDataAfterSync<ActionLog>(createdActionLogs.Concat(modifiedActionLogs).Select(l => (object)l.Id));
+                            DeleteSentDataAfterSync<IssueLog>(createdIssueLogs.Concat(modifiedIssueLogs).Select(l => (object)l.Id));
+                            DeleteSentDataAfterSync<InspectionLog>(createdInspectionLogs.Concat(modifiedInspectionLogs).Select(l => (object)l.Id));
 
 
                             transactionScope.Complete();
@@ -501,6 +507,14 @@ namespace Milanor.Building.App.DAL
             // the whole table is emptied.
             var sql = "DELETE FROM " + typeof(T).GetSqlTableName();
             Database.Execute(sql);
+        }
+
+        private void DeleteSentDataAfterSync<T>(IEnumerable<object> ids) where T : class
+        {
+            // Each id is passed as a parameter, so int and Guid keys match as stored.
+            var sql = "DELETE FROM " + typeof(T).GetSqlTableName() + " WHERE Id = ?";
+            foreach (var id in ids)
+                Database.Execute(sql, id);
         }
 
         /// <summary>
@@ -692,7 +706,7 @@ namespace Milanor.Building.App.DAL
                 }
                 catch
                 {
-                    if (Database.FindAsync<T>(e.Id.Value) != null)
+                    if (Database.FindAsync<T>(e.Id.Value).Result != null)
                     {
                         Database.UpdateAsync<T>(e, true).Wait();
                         updatedDbEntities.Add(e);
