@@ -28,9 +28,8 @@ namespace Milanor.Building.App.DAL.Template
 
             Dictionary<int?, TemplateChecklistNodeDetail> checklistLockup = flatNodes.ToDictionary(n => n.Id, n => n);
             var checkPointsLookup = checkPoints.ToLookup(n => n.TemplateChecklistNodeId, n => n);
-            // The start node is only found here when its ParentId is null, so a non-root id yields
-            // null even though its subtree was loaded.
-            var root = flatNodes.FirstOrDefault(n => n.ParentId == null);
+            // The start node is found by its id, so a non-root id yields its loaded subtree.
+            var root = flatNodes.FirstOrDefault(n => n.Id == templateChecklistNodeId);
 
             var multimediaWithChecklistNodeId = Database.Query<MultimediumWithChecklistNodeId>(MultimediaForChecklistQuery, templateChecklistNodeId).ToList();
             var multimediaLookup = multimediaWithChecklistNodeId.ToLookup(m => m.TemplateChecklistNodeId, m => m);
@@ -39,7 +38,7 @@ namespace Milanor.Building.App.DAL.Template
             {
                 // Linking relies on the parent being in the lookup; a parent outside the walked
                 // set would throw KeyNotFoundException.
-                if (node.ParentId != null)
+                if (node.ParentId != null && node.Id != templateChecklistNodeId)
                 {
                     checklistLockup[node.ParentId].ChildNodes.Add(node);
                 }
@@ -84,10 +83,10 @@ namespace Milanor.Building.App.DAL.Template
                 .Select(x => x.TemplateChecklistRootNodeId)
                 .ToList();
 
-            // Roots with no RootStructureId are shared by all sites. Deleted roots are not
-            // filtered out here.
+            // Roots with no RootStructureId are shared by all sites. Deleted roots are filtered
+            // out here.
             var rootChecklists = Database.Table<ChecklistNode>()
-                .Where(x => x.ParentId == null && (x.RootStructureId == null || x.RootStructureId == rootStructureId))
+                .Where(x => x.ParentId == null && x.IsDeleted == false && (x.RootStructureId == null || x.RootStructureId == rootStructureId))
                 .ToList();
 
             foreach (var checklist in rootChecklists)
