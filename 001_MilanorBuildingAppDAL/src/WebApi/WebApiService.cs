@@ -120,7 +120,7 @@ namespace Milanor.Building.App.DAL.WebApi
 			if (cacheOnFileSystemPath != null)
 			{
 				// One GUID names both temp files so concurrent calls never share a file; the files
-				// are left in place after the call.
+				// are deleted once the response has been read from them.
 				var randomGuid = Guid.NewGuid();
 				tempCompressedFilePath = Path.Combine(cacheOnFileSystemPath, $"tempCompressed{randomGuid}.json");
 				tempUncompressedFilePath = Path.Combine(cacheOnFileSystemPath, $"tempUncompressed{randomGuid}.json");
@@ -183,6 +183,9 @@ namespace Milanor.Building.App.DAL.WebApi
 				JsonSerializer serializer = JsonSerializer.Create(_serializerSettings);
 				responseObject = serializer.Deserialize<T>(jsonReader);
 			}
+
+			File.Delete(tempCompressedFilePath);
+			File.Delete(tempUncompressedFilePath);
 
 			return responseObject;
 		}
