@@ -98,7 +98,7 @@ namespace Milanor.Building.App.Droid.Components.Authentication
         }
 
         /// <summary>
-        /// On failure the spinner is not dismissed, as the exception skips Dismiss.
+        /// The spinner is dismissed whether or not logging out succeeds.
         /// </summary>
         private async void Cancel()
         {
@@ -106,8 +106,14 @@ namespace Milanor.Building.App.Droid.Components.Authentication
             {
                 var progress = new SpinningProgressDialog(Context);
                 progress.Show();
-                await ViewModel.LogOut();
-                progress.Dismiss();
+                try
+                {
+                    await ViewModel.LogOut();
+                }
+                finally
+                {
+                    progress.Dismiss();
+                }
 
                 ((AuthActivity)Activity).ShowLoginFragment(animate: true);
             }
