@@ -277,9 +277,10 @@ namespace Milanor.Building.App.Droid.Components.Authentication
 
         private async void ForgotPassword()
         {
+            SpinningProgressDialog progress = null;
             try
             {
-                var progress = new SpinningProgressDialog(Context);
+                progress = new SpinningProgressDialog(Context);
                 progress.Show();
 
                 // Reset uses the trimmed username as typed, without running the login validation
@@ -302,6 +303,7 @@ namespace Milanor.Building.App.Droid.Components.Authentication
             catch (Exception e)
             {
                 Console.WriteLine(e);
+                progress?.Dismiss();
                 Toast.MakeText(Context, Localization.ForgotPasswordError, ToastLength.Short).Show();
             }
         }
@@ -317,16 +319,25 @@ namespace Milanor.Building.App.Droid.Components.Authentication
         }
 
         /// <summary>
-        /// Any failure in ChangeServer escapes this async void method, leaving the spinner on
-        /// screen.
+        /// Any failure in ChangeServer is reported here, and the spinner is closed in every case.
         /// </summary>
         private async void UpdateServer(ServerType server)
         {
             var progress = new SpinningProgressDialog(Context);
             progress.Show();
-            await ViewModel.ChangeServer(server);
-            progress.Dismiss();
-            _changeServerLabel.Text = ViewModel.GetServerDetails();
+            try
+            {
+                await ViewModel.ChangeServer(server);
+                _changeServerLabel.Text = ViewModel.GetServerDetails();
+            }
+            catch (Exception e)
+            {
+                e.HandleException(ViewModel, Context);
+            }
+            finally
+            {
+                progress.Dismiss();
+            }
         }
     }
 }
