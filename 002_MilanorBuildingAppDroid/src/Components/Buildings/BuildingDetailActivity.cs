@@ -416,8 +416,15 @@ namespace Milanor.Building.App.Droid.Components.Buildings
 
         public async void AddDirectIssue()
         {
-            Issue issue = await ViewModel.AddIssue();
-            IssueEditFragment.DisplayAt(SupportFragmentManager, FindViewById(Android.Resource.Id.Content).RootView, issue.Id.Value, true, null, null, true, true, true);
+            try
+            {
+                Issue issue = await ViewModel.AddIssue();
+                IssueEditFragment.DisplayAt(SupportFragmentManager, FindViewById(Android.Resource.Id.Content).RootView, issue.Id.Value, true, null, null, true, true, true);
+            }
+            catch (Exception e)
+            {
+                ExceptionHelper.HandleException(e, ViewModel, this);
+            }
         }
 
         public void OpenContactsList()
