@@ -428,16 +428,23 @@ namespace Milanor.Building.App.Droid.Components.Buildings
 
         private async void DeleteBuilding()
         {
-            // The summary is fetched before asking, so the dialog can state what the deletion will
-            // remove.
-            var deleteSummary = await ViewModel.GetDeleteBuildingSummary();
+            try
+            {
+                // The summary is fetched before asking, so the dialog can state what the deletion will
+                // remove.
+                var deleteSummary = await ViewModel.GetDeleteBuildingSummary();
 
-            new AlertDialog.Builder(this)
-                .SetTitle(String.Format(Localization.DeleteItem, ViewModel.BuildingStructure.Label))
-                .SetMessage(deleteSummary.GetDeleteMessage())
-                .SetPositiveButton(Localization.Delete,(sender, args) => ConfirmDeleteBuilding())
-                .SetNegativeButton(Localization.Cancel, (sender, args) => { })
-                .Show();
+                new AlertDialog.Builder(this)
+                    .SetTitle(String.Format(Localization.DeleteItem, ViewModel.BuildingStructure.Label))
+                    .SetMessage(deleteSummary.GetDeleteMessage())
+                    .SetPositiveButton(Localization.Delete,(sender, args) => ConfirmDeleteBuilding())
+                    .SetNegativeButton(Localization.Cancel, (sender, args) => { })
+                    .Show();
+            }
+            catch (Exception e)
+            {
+                e.HandleException(ViewModel, this);
+            }
         }
 
         private async void ConfirmDeleteBuilding()
@@ -467,6 +474,8 @@ namespace Milanor.Building.App.Droid.Components.Buildings
             }
             catch (Exception e)
             {
+                if (ViewModel?.BuildingStructure != null) ViewModel.BuildingStructure.IsDeleted = false;
+
                 e.HandleException(ViewModel, this);
             }
         }
