@@ -178,9 +178,9 @@ namespace Milanor.Building.App.Droid.Components.Buildings
                 {
                     _structureFilter.Load(_buildingStructureId, ViewModel.GetAllowedStructureTypesForSelector(), null, new StructureSelection(_selectedStructureId.Value, _selectedStructureLabel));
                     // Applies the initial location filter together with any search text already
-                    // typed. This runs on every LoadView while a structure id was passed in, even
-                    // if the user has since chosen another location.
+                    // typed. This runs only once, so a later location choice by the user is kept.
                     ViewModel.FilterIssues(_selectedStructureId, _searchFilter.Query);
+                    _selectedStructureId = null;
                     await _adapter.SetStructureIssues(ViewModel.IssueDictionary);
                     _adapter.NotifyDataSetChanged();
                 }
@@ -259,7 +259,7 @@ namespace Milanor.Building.App.Droid.Components.Buildings
         /// </summary>
         public bool OnQueryTextChange(string newText)
         {
-            ViewModel.FilterIssues(_structureFilter.SelectedStructureId, newText);
+            ViewModel?.FilterIssues(_structureFilter.SelectedStructureId, newText);
 
             LoadView();
 
