@@ -480,16 +480,23 @@ namespace Milanor.Building.App.Droid.Components.Buildings.BuildingLayer
 
         async void DeleteBuildingLayer()
         {
-            // The summary is fetched before asking for confirmation, so the dialog can describe
-            // what the delete removes.
-            var deleteSummary = await _viewModel.GetDeleteStructureSummary(_viewModel.BuildingLayerStructure.Id.Value);
+            try
+            {
+                // The summary is fetched before asking for confirmation, so the dialog can describe
+                // what the delete removes.
+                var deleteSummary = await _viewModel.GetDeleteStructureSummary(_viewModel.BuildingLayerStructure.Id.Value);
 
-            new AndroidX.AppCompat.App.AlertDialog.Builder(this)
-                .SetTitle(string.Format(Localization.DeleteItem, _viewModel.Title))
-                .SetMessage(deleteSummary.GetDeleteMessage())
-                .SetPositiveButton(Localization.Delete, ConfirmDeleteBuildingLayer)
-                .SetNegativeButton(Localization.Cancel, (sender, args) => { })
-                .Show();
+                new AndroidX.AppCompat.App.AlertDialog.Builder(this)
+                    .SetTitle(string.Format(Localization.DeleteItem, _viewModel.Title))
+                    .SetMessage(deleteSummary.GetDeleteMessage())
+                    .SetPositiveButton(Localization.Delete, ConfirmDeleteBuildingLayer)
+                    .SetNegativeButton(Localization.Cancel, (sender, args) => { })
+                    .Show();
+            }
+            catch (Exception e)
+            {
+                ExceptionHelper.HandleException(e, _viewModel, this);
+            }
         }
 
         async void ConfirmDeleteBuildingLayer(object sender, DialogClickEventArgs dialogClickEventArgs)
