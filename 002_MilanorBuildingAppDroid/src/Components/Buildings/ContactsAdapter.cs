@@ -42,7 +42,7 @@ namespace Milanor.Building.App.Droid.Components.Buildings {
             foreach (var group in list) {
                 // The group key is added as a string item, which GetItemViewType maps to a header
                 // row.
-                _objects.Add(group.Key);
+                _objects.Add(group.Key ?? string.Empty);
                 _objects.AddRange(group.ToList());
             }
         }
