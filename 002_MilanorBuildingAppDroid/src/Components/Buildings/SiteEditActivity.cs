@@ -350,16 +350,23 @@ namespace Milanor.Building.App.Droid.Components.Buildings
 		}
 		private async void DeleteSite()
 		{
-			var deleteSummary = await ViewModel.GetDeleteBuildingSummary();
+			try
+			{
+				var deleteSummary = await ViewModel.GetDeleteBuildingSummary();
 
-			// The message comes from the delete summary, so the user sees what else will go before
-			// confirming.
-			new AlertDialog.Builder(this)
-				.SetTitle(string.Format(Localization.DeleteItem, ViewModel.SiteStructure.Label))
-				.SetMessage(deleteSummary.GetDeleteMessage())
-				.SetPositiveButton(Localization.Delete, (sender, args) => ConfirmDeleteSite())
-				.SetNegativeButton(Localization.Cancel, (sender, args) => { })
-				.Show();
+				// The message comes from the delete summary, so the user sees what else will go before
+				// confirming.
+				new AlertDialog.Builder(this)
+					.SetTitle(string.Format(Localization.DeleteItem, ViewModel.SiteStructure.Label))
+					.SetMessage(deleteSummary.GetDeleteMessage())
+					.SetPositiveButton(Localization.Delete, (sender, args) => ConfirmDeleteSite())
+					.SetNegativeButton(Localization.Cancel, (sender, args) => { })
+					.Show();
+			}
+			catch (Exception e)
+			{
+				Helpers.ExceptionHelper.HandleException(e, ViewModel, this);
+			}
 		}
 
 		private async void ConfirmDeleteSite()
@@ -389,12 +396,20 @@ namespace Milanor.Building.App.Droid.Components.Buildings
 		{
 			if (v == _addBuildingButton)
 			{
-				// No try here: if AddBuilding or opening the editor throws, the progress bar stays
-				// visible.
-				_progress.Visibility = ViewStates.Visible;
-				var buildingStructure = await ViewModel.AddBuilding();
-				await OnStructureSelected(buildingStructure.StructureId);
-				_progress.Visibility = ViewStates.Invisible;
+				try
+				{
+					// If AddBuilding or opening the editor throws, the progress bar is hidden
+					// again and the error is reported.
+					_progress.Visibility = ViewStates.Visible;
+					var buildingStructure = await ViewModel.AddBuilding();
+					await OnStructureSelected(buildingStructure.StructureId);
+					_progress.Visibility = ViewStates.Invisible;
+				}
+				catch (Exception e)
+				{
+					_progress.Visibility = ViewStates.Invisible;
+					Helpers.ExceptionHelper.HandleException(e, ViewModel, this);
+				}
 			}
 		}
 	}
