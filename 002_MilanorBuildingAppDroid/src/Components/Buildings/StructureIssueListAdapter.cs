@@ -35,18 +35,22 @@ namespace Milanor.Building.App.Droid.Components.Buildings
         /// </summary>
         public async Task SetStructureIssues(Dictionary<StructureKey, List<IssueSummary>> structureIssues)
         {
-            await Task.Run(() => 
+            var objects = await Task.Run(() => 
             {
-                // A new list is assigned instead of clearing the old one, so a bind running during
-                // the rebuild still reads the previous, complete list.
-                _objects = new List<object>();
+                // A new list is built and assigned after the rebuild instead of clearing the old one,
+                // so a bind running during the rebuild still reads the previous, complete list.
+                var list = new List<object>();
 
                 foreach (var kvp in structureIssues)
                 {
-                    _objects.Add(kvp.Key);
-                    _objects.AddRange(kvp.Value);
+                    list.Add(kvp.Key);
+                    list.AddRange(kvp.Value);
                 }
+
+                return list;
             });
+
+            _objects = objects;
         }
 
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
