@@ -236,10 +236,12 @@ namespace Milanor.Building.App.Droid.Components.Buildings {
                         _unit.PropertyChanged += UnitPropertyChanged;
                     }
                     Name.Text = _unit.Name;
-                    // With no address info, a recycled row keeps the address text from its
-                    // previous unit.
+                    // With no address info, the address text is cleared so a recycled row does
+                    // not show its previous unit's address.
                     if (_unit.AdressInfo != null) {
                         Address.Text = _unit.GetFormattedAddress(false);
+                    } else {
+                        Address.Text = string.Empty;
                     }
                     // Assumes every unit also implements IContainer<Structure>; otherwise the cast
                     // yields null and this throws.
