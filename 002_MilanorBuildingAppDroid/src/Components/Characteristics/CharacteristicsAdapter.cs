@@ -29,18 +29,22 @@ namespace Milanor.Building.App.Droid.Components.Characteristics
         {
             // The list is rebuilt on a worker thread and the adapter is not notified here. The
             // caller must call NotifyDataSetChanged after awaiting.
-            await Task.Run(() =>
+            var objects = await Task.Run(() =>
             {
                 // Each category contributes its label followed by its characteristics. For
                 // example, two categories of 2 and 3 give 7 items.
-                _objects = new List<object>();
+                var list = new List<object>();
 
                 foreach (var characteristicCategory in characteristicCategories)
                 {
-                    _objects.Add(characteristicCategory.TemplateCharacteristicCategoryLabel);
-                    _objects.AddRange(characteristicCategory.Characteristics);
+                    list.Add(characteristicCategory.TemplateCharacteristicCategoryLabel);
+                    list.AddRange(characteristicCategory.Characteristics);
                 }
+
+                return list;
             });
+
+            _objects = objects;
         }
 
         public System.WeakReference<ICharacteristicEditHandler> Handler { get; set; }
