@@ -23,6 +23,9 @@ namespace Milanor.Building.App.Droid.Components.Common
             // visibly sliding in.
             intent.SetFlags(ActivityFlags.NoAnimation);
 
+            if (!(context is Activity))
+                intent.AddFlags(ActivityFlags.NewTask);
+
             context.StartActivity(intent);
 
             (context as Activity)?.OverridePendingTransition(0, 0);
