@@ -60,35 +60,38 @@ namespace Milanor.Building.App.Droid.Components.Inspections.CheckPoint
         
         public async Task SetInspectionStructureCheckPoints(List<IssuesByStructure> structureGroups)
         {
-            // The list is rebuilt on a worker thread. The caller must call a Notify method
+            // The rows are built on a worker thread and swapped in once it finishes. The caller must call a Notify method
             // afterward, on the UI thread.
-            await Task.Run(() =>
+            var rows = await Task.Run(() =>
             {
-                _rowData.Clear();
-                _headers.Clear();
+                var newRows = new List<object>();
                 
                 foreach (var structureGroup in structureGroups)
                 {
-                    _rowData.Add(structureGroup);
+                    newRows.Add(structureGroup);
                     foreach (var issuesByCategory in structureGroup.IssuesByCategories)
                     {
-                        _rowData.Add(issuesByCategory);
-                        _rowData.AddRange(issuesByCategory.Issues);
+                        newRows.Add(issuesByCategory);
+                        newRows.AddRange(issuesByCategory.Issues);
                     }
                     foreach (var issuesByCheckPoint in structureGroup.IssuesByCheckPoints)
                     {
-                        _rowData.Add(issuesByCheckPoint);
-                        _rowData.AddRange(issuesByCheckPoint.Issues);
+                        newRows.Add(issuesByCheckPoint);
+                        newRows.AddRange(issuesByCheckPoint.Issues);
                     }
                     foreach (var issuesByElement in structureGroup.IssuesByElements)
                     {
-                        _rowData.Add(issuesByElement);
-                        _rowData.AddRange(issuesByElement.Issues);
+                        newRows.Add(issuesByElement);
+                        newRows.AddRange(issuesByElement.Issues);
                         
                     }
-                    _rowData.AddRange(ConvertChecklist(structureGroup.Checklist));
+                    newRows.AddRange(ConvertChecklist(structureGroup.Checklist));
                 }
+                return newRows;
             });
+            _rowData.Clear();
+            _headers.Clear();
+            _rowData.AddRange(rows);
         }
 
         private List<object> ConvertChecklist(ReportChecklistNode checklistNode, string label = null, int level = 0)
