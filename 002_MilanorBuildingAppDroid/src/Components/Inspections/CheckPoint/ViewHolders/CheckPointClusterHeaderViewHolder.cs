@@ -19,6 +19,7 @@ namespace Milanor.Building.App.Droid.Components.Inspections.CheckPoint.ViewHolde
     {
         private readonly CheckPointClusterHeaderView _view;
         private CheckPointClusterHeaderViewHolderData _data;
+        private readonly int _basePaddingLeft;
 
         public CheckPointClusterHeaderViewHolderData Data
         {
@@ -32,6 +33,7 @@ namespace Milanor.Building.App.Droid.Components.Inspections.CheckPoint.ViewHolde
         public CheckPointClusterHeaderViewHolder(ViewGroup parent) : base(new CheckPointClusterHeaderView(parent.Context))
         {
             _view = (CheckPointClusterHeaderView)ItemView;
+            _basePaddingLeft = _view.PaddingLeft;
             _view.SetOnClickListener(this);
             _view.InfoIcon.SetOnClickListener(this);
         }
@@ -51,7 +53,7 @@ namespace Milanor.Building.App.Droid.Components.Inspections.CheckPoint.ViewHolde
             // Indent grows with depth: level 2 gets twice the indent dimension, and level 0 gets
             // no left padding.
             _view.SetPadding(
-                (GetResourcePixelSize(_data.Indent) ?? _view.PaddingLeft) * _data.NodeLevel,
+                (GetResourcePixelSize(_data.Indent) ?? _basePaddingLeft) * _data.NodeLevel,
                 _view.PaddingTop,
                 _view.PaddingRight,
                 _view.PaddingBottom);
