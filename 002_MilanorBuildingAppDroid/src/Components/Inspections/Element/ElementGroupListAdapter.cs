@@ -83,22 +83,24 @@ namespace Milanor.Building.App.Droid.Components.Inspections.Element
         /// </summary>
         public async Task SetElementGroups(Dictionary<Milanor.Building.App.Model.Table.Structure, List<InspectionElementsDetailViewModel.InspectionElement>> elementsGroups)
         {
-            await Task.Run(() =>
+            var objects = await Task.Run(() =>
             {
-                _objects = new List<object>();
-                if (elementsGroups == null) return;
+                var list = new List<object>();
+                if (elementsGroups == null) return list;
                 foreach (var group in elementsGroups)
                 {
-                    _objects.Add(group.Key);
+                    list.Add(group.Key);
                     foreach (var element in group.Value)
                     {
-                        _objects.Add(element);
+                        list.Add(element);
                         // Each job row keeps its part's structure id. An element whose
                         // ElementStructure.Id has no value throws here.
-                        _objects.AddRange(element.IssueActions.Select(ia => new ElementIssueActionSummary() { ElementStructureId = element.ElementStructure.Id.Value, IssueAction = ia }));
+                        list.AddRange(element.IssueActions.Select(ia => new ElementIssueActionSummary() { ElementStructureId = element.ElementStructure.Id.Value, IssueAction = ia }));
                     }
                 }
+                return list;
             });
+            _objects = objects;
         }
 
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
@@ -131,12 +133,6 @@ namespace Milanor.Building.App.Droid.Components.Inspections.Element
                     var viewHolder3 = (ElementIssueActionViewHolder)holder;
                     viewHolder3.IssueAction = elementIssueSummary.IssueAction;
                     viewHolder3.ElementStructureId = elementIssueSummary.ElementStructureId;
-                    // A recycled holder collects one more subscription on every bind, so one
-                    // urgency change can be raised once for each earlier bind.
-                    viewHolder3.UpdateActionUrgencynWeakEventManager += (s, e) =>
-                    {
-                        _updateActionUrgencynWeakEventManager.RaiseEvent(this, e, nameof(UpdateActionUrgencynWeakEventManager));
-                    };
                     break;
 
                 default:
@@ -165,10 +161,9 @@ namespace Milanor.Building.App.Droid.Components.Inspections.Element
                     };
                     viewHolder.RemoveActionClickedWeak += (s, guid) =>
                     {
-                        // This only edits the element's job list and redraws the holder. The
-                        // matching job row stays in _objects and no adapter event is raised.
-                        viewHolder.Element.IssueActions.RemoveAll(x => x.Action.Id == guid);
-                        viewHolder.RefreshContent();
+                        // Removes the job from the element and its row from _objects, then raises
+                        // the adapter event.
+                        RemoveObject(viewHolder, guid);
                     };
                     
                     viewHolder.CreateIssueWeak += (s, elementStructure) =>
@@ -179,6 +174,10 @@ namespace Milanor.Building.App.Droid.Components.Inspections.Element
                     return viewHolder;
                 case ElementIssueActionViewType:
                     var ia = new ElementIssueActionViewHolder(parent);
+                    ia.UpdateActionUrgencynWeakEventManager += (s, e) =>
+                    {
+                        _updateActionUrgencynWeakEventManager.RaiseEvent(this, e, nameof(UpdateActionUrgencynWeakEventManager));
+                    };
                     return ia;
                 default:
                     throw new Exception("Unknown View Type at ElementsAdapter.");
