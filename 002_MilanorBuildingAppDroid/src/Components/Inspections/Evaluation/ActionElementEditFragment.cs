@@ -85,9 +85,8 @@ namespace Milanor.Building.App.Droid.Components.Inspections.Evaluation
             _actionId = Guid.Parse(Arguments.GetString(ActionIdParam));
             _structureId = Arguments.GetInt(StructureIdParam);
             _elementStructureId = Arguments.GetInt(ElementStructureIdParam);
-            // This reads a plain int, so when no inspection id was stored the field gets the
-            // bundle default rather than null.
-            _inspectionId = Arguments.GetInt(InspectionIdParam);
+            // When no inspection id was stored the key is absent, so the field stays null.
+            _inspectionId = Arguments.ContainsKey(InspectionIdParam) ? Arguments.GetInt(InspectionIdParam) : (int?)null;
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container,
