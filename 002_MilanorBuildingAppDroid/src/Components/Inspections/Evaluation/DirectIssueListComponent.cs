@@ -81,8 +81,15 @@ namespace Milanor.Building.App.Droid.Components.Inspections.Evaluation
             _structureId = structureId;
             _subTitleHeader = subTitleHeader;
 
-            await _viewModel.Load(_inspectionId, _structureId);
-            _adapter.NotifyDataSetChanged();
+            try
+            {
+                await _viewModel.Load(_inspectionId, _structureId);
+                _adapter.NotifyDataSetChanged();
+            }
+            catch (Exception e)
+            {
+                ExceptionHelper.HandleException(e, _viewModel, Context);
+            }
         }
 
         #endregion
