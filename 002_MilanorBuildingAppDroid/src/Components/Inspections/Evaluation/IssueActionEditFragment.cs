@@ -58,15 +58,14 @@ namespace Milanor.Building.App.Droid.Components.Inspections.Evaluation
             IActionEditHandler handler = null,
             bool editIssue = default)
         {
-            // Only one instance is shown at a time, but it is added under the class name while the
-            // lookup uses FragmentTag.
+            // Only one instance is shown at a time; it is added and looked up under FragmentTag.
             var existingFragment = fm.FindFragmentByTag(FragmentTag);
             // When a fragment with FragmentTag already exists, the call does nothing and the
             // handler passed in is not attached to it.
             if (existingFragment is null)
             {
                 var inspectionEditFragment = New(actionId, issueId, new WeakReference<IActionEditHandler>(handler), editIssue);
-                inspectionEditFragment.Show(fm, nameof(IssueActionEditFragment));
+                inspectionEditFragment.Show(fm, FragmentTag);
             }
         }
 
