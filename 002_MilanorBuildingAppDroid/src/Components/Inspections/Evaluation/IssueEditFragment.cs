@@ -435,12 +435,13 @@ namespace Milanor.Building.App.Droid.Components.Inspections.Evaluation
             _actionsView.InterventionTeamEmailChangedWeak += (s, email) => _interventionTeamEmail = email;
             _actionsView.DueDateChangedWeak += (s, dueDate) => _dueDate = dueDate;
             // A null or empty team id marks the entry as a new executor to be created on save. A
-            // real id keeps the selection, and _isNewExecutor is not cleared again here.
+            // real id keeps the selection and clears _isNewExecutor.
             _actionsView.InterventionTeamChangedWeak += (s, guid) =>
             {
                 if (guid != null && guid != Guid.Empty)
                 {
                     _interventionTeamId = guid.Value;
+                    _isNewExecutor = false;
                 }
                 else
                 {
@@ -707,9 +708,7 @@ namespace Milanor.Building.App.Droid.Components.Inspections.Evaluation
                 _removeResolveButton.Visibility = _isNew ? ViewStates.Gone : ViewStates.Visible;
                 _removeResolveButton.Enabled = true;
 
-                // Delete takes precedence over resolve for the label. OnClick checks resolve
-                // first, so when both are enabled the button reads Delete but opens the resolve
-                // dialog.
+                // Delete takes precedence over resolve, both for the label and in OnClick.
                 if (ViewModel.IsDeleteEnabled())
                 {
                     _removeResolveButton.Text = Localization.Delete;
@@ -898,13 +897,13 @@ namespace Milanor.Building.App.Droid.Components.Inspections.Evaluation
             {
                 try
                 {
-                    if (ViewModel.IsResolveEnabled())
-                    {
-                        ShowResolveIssueDialog();
-                    }
-                    else if (ViewModel.IsDeleteEnabled())
+                    if (ViewModel.IsDeleteEnabled())
                     {
                         DeleteIssue();
+                    }
+                    else if (ViewModel.IsResolveEnabled())
+                    {
+                        ShowResolveIssueDialog();
                     }
                 }
                 catch (Exception e)
