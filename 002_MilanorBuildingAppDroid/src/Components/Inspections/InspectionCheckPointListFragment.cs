@@ -366,8 +366,15 @@ namespace Milanor.Building.App.Droid.Components.Inspections
         {
             _checkPointList?.ClearFocus();
 
-            await LoadData();
-            LoadCheckPointsView();
+            try
+            {
+                await LoadData();
+                LoadCheckPointsView();
+            }
+            catch (Exception e)
+            {
+                ExceptionHelper.HandleException(e, ViewModel, Context);
+            }
         }
 
         public void OnSelectElementAction(Guid actionId, int elementStructureId)
