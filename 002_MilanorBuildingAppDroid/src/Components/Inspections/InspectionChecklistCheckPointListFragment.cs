@@ -290,7 +290,7 @@ namespace Milanor.Building.App.Droid.Components.Inspections
 
 		/// <summary>
 		/// Reloads only the checkpoints, since multimedia changes affect only the checkpoint rows.
-		/// Unlike Initialize, a failure here is not caught.
+		/// As in Initialize, a failure here is caught and handled.
 		/// </summary>
 		public async void OnDialogDestroyed()
 		{
@@ -298,8 +298,15 @@ namespace Milanor.Building.App.Droid.Components.Inspections
 			_checkPointListView?.ClearFocus();
 
 			// refresh data
-			await LoadData();
-			LoadCheckPointsView();
+			try
+			{
+				await LoadData();
+				LoadCheckPointsView();
+			}
+			catch (Exception e)
+			{
+				ExceptionHelper.HandleException(e, _viewModel, Context);
+			}
 		}
 
 		public async Task OnStructureSelected(int structureId)
