@@ -246,11 +246,11 @@ namespace Milanor.Building.App.Droid.Components.Inspections
             }
         }
 
-        public void OnUpdateMeterReadingValue(int meterReadingId, string value)
+        public async void OnUpdateMeterReadingValue(int meterReadingId, string value)
         {
             try
             {
-                _viewModel.SetMeterValue(meterReadingId, value);
+                await _viewModel.SetMeterValue(meterReadingId, value);
             }
             catch (Exception ex)
             {
@@ -386,21 +386,28 @@ namespace Milanor.Building.App.Droid.Components.Inspections
 
         async void ConfirmMeterReadingDialog(int meterId, string meterValue, string filePath)
         {
-            PictureData pictureData = null;
-            // Reads and converts the bitmap off the UI thread. The using block disposes the native
-            // bitmap as soon as it has been converted.
-            await Task.Run(() =>
+            try
             {
-                using (var bitmap = ImageHelper.GetBitmapFromFile(filePath))
+                PictureData pictureData = null;
+                // Reads and converts the bitmap off the UI thread. The using block disposes the native
+                // bitmap as soon as it has been converted.
+                await Task.Run(() =>
                 {
-                    pictureData = ImageHelper.ConvertBitmapToPictureData(bitmap);
-                }
-            });
-            // The value is saved before the photo, and the list is reloaded only after both have
-            // been stored.
-            await _viewModel.SetMeterValue(meterId, meterValue);
-            await _viewModel.SetMeterReadingMultimedium(meterId, pictureData);
-            await LoadDataAsync();
+                    using (var bitmap = ImageHelper.GetBitmapFromFile(filePath))
+                    {
+                        pictureData = ImageHelper.ConvertBitmapToPictureData(bitmap);
+                    }
+                });
+                // The value is saved before the photo, and the list is reloaded only after both have
+                // been stored.
+                await _viewModel.SetMeterValue(meterId, meterValue);
+                await _viewModel.SetMeterReadingMultimedium(meterId, pictureData);
+                await LoadDataAsync();
+            }
+            catch (Exception e)
+            {
+                ExceptionHelper.HandleException(e, _viewModel, Context);
+            }
         }
 
         public void OnClick(View view)
