@@ -660,20 +660,27 @@ namespace Milanor.Building.App.Droid.Components.Inspections
         /// </summary>
         private async void ConfirmMeterReadingDialog(int meterId, string meterValue, string filePath)
         {
-            PictureData pictureData = null;
-
-            await Task.Run(() =>
+            try
             {
-                using (var bitmap = ImageHelper.GetBitmapFromFile(filePath))
+                PictureData pictureData = null;
+
+                await Task.Run(() =>
                 {
-                    pictureData = ImageHelper.ConvertBitmapToPictureData(bitmap);
-                }
-            });
+                    using (var bitmap = ImageHelper.GetBitmapFromFile(filePath))
+                    {
+                        pictureData = ImageHelper.ConvertBitmapToPictureData(bitmap);
+                    }
+                });
 
-            await ViewModel.SetMeterValue(meterId, meterValue);
-            await ViewModel.SetMeterReadingMultimedium(meterId, pictureData);
+                await ViewModel.SetMeterValue(meterId, meterValue);
+                await ViewModel.SetMeterReadingMultimedium(meterId, pictureData);
 
-            LoadMetersView();
+                LoadMetersView();
+            }
+            catch (Exception e)
+            {
+                ExceptionHelper.HandleException(e, ViewModel, Context);
+            }
         }
 
         public void OnNewElementAction(Guid actionId, int issueId)
