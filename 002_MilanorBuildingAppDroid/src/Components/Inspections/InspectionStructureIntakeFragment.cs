@@ -210,7 +210,7 @@ namespace Milanor.Building.App.Droid.Components.Inspections
 			commentLayout.AddView(_commentView = new CenteredTextInputEditText(Context)
 			{
 				Background = null,
-				InputType = Android.Text.InputTypes.TextFlagCapSentences
+				InputType = Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextFlagCapSentences
 			});
 			commentPanel.AddView(commentLayout);
 			_layout.AddView(commentPanel);
