@@ -23,7 +23,7 @@ namespace Milanor.Building.App.Droid.Components.Inspections
     /// </summary>
     [Activity(WindowSoftInputMode = SoftInput.AdjustPan, ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize)]
     public class IntakeInspectionActivity : AInspectionActivity,
-        Toolbar.IOnMenuItemClickListener, IOptionHandler<InspectionOptionType>
+        AndroidX.AppCompat.Widget.Toolbar.IOnMenuItemClickListener, IOptionHandler<InspectionOptionType>
     {
         const int ToolBarMenuFinishId = 0;
 
