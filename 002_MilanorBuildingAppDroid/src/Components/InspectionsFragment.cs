@@ -124,9 +124,16 @@ namespace Milanor.Building.App.Droid.Components
             // Remembered so OnResume and OnInspectionUpdated reload the same tab.
             _completedInspections = completedInspections;
 
-            await ViewModel.LoadInspections(completedInspections);
+            try
+            {
+                await ViewModel.LoadInspections(completedInspections);
 
-            LoadView();
+                LoadView();
+            }
+            catch (Exception e)
+            {
+                ExceptionHelper.HandleException(e, ViewModel, Context);
+            }
         }
 
         private void LoadView()
