@@ -40,17 +40,19 @@ namespace Milanor.Building.App.Droid.Components.Meters
         {
             // The list is rebuilt on a worker thread; the caller should await it and then notify
             // the adapter on the UI thread.
-            await Task.Run(() =>
+            var objects = await Task.Run(() =>
             {
-                _objects = new List<object>();
+                var list = new List<object>();
                 foreach (var key in meterDictionary.Keys)
                 {
                     // Each group becomes its title row followed by its meters, in the dictionary's
                     // key order.
-                    _objects.Add(key.Label);
-                    _objects.AddRange(meterDictionary[key]);
+                    list.Add(key.Label);
+                    list.AddRange(meterDictionary[key]);
                 }
+                return list;
             });
+            _objects = objects;
         }
 
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
