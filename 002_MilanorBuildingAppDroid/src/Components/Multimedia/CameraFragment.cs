@@ -114,7 +114,7 @@ namespace Milanor.Building.App.Droid.Components.Multimedia
         public override void OnActivityCreated(Bundle savedInstanceState)
         {
             base.OnActivityCreated(savedInstanceState);
-            Dialog.Window.Attributes.WindowAnimations = Resource.Style.Animation;
+            if (Dialog?.Window != null) Dialog.Window.Attributes.WindowAnimations = Resource.Style.Animation;
         }
 
         public override void OnStart()
