@@ -184,21 +184,29 @@ namespace Milanor.Building.App.Droid.Components.Multimedia
             PictureData pictureData = null;
 
             // Decoding and rotating run off the UI thread; only the result is passed back.
-            await Task.Run(() =>
+            try
             {
-                // Create rotated image.
-                using (var bitmap = ImageHelper.GetBitmapFromFile(multimedium.LocalFilePath))
+                await Task.Run(() =>
                 {
-                    var mutableBitmap = ImageHelper.RotateImage(bitmap, 90);
+                    // Create rotated image.
+                    using (var bitmap = ImageHelper.GetBitmapFromFile(multimedium.LocalFilePath))
+                    {
+                        var mutableBitmap = ImageHelper.RotateImage(bitmap, 90);
 
-                    var byteArray = ImageHelper.BitmapToByteArray(mutableBitmap);
-                    // Width is used for both sides, so the stored data is square whatever the
-                    // rotated shape.
-                    var pictureDimensionSize = mutableBitmap.Width;
+                        var byteArray = ImageHelper.BitmapToByteArray(mutableBitmap);
+                        // Width is used for both sides, so the stored data is square whatever the
+                        // rotated shape.
+                        var pictureDimensionSize = mutableBitmap.Width;
 
-                    pictureData = new PictureData(byteArray, pictureDimensionSize, pictureDimensionSize);
-                }
-            });
+                        pictureData = new PictureData(byteArray, pictureDimensionSize, pictureDimensionSize);
+                    }
+                });
+            }
+            catch (Exception ex)
+            {
+                ExceptionHelper.HandleException(ex, ViewModel, this);
+                return;
+            }
 
             if (pictureData != null)
                 UpdateMultimedium(multimedium, pictureData);
