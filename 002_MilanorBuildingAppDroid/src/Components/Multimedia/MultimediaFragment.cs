@@ -97,6 +97,12 @@ namespace Milanor.Building.App.Droid.Components.Multimedia
             _inspectionCheckPointId = inspectionCheckPointId;
             _enabled = enabled;
 
+            // A null id is stored as -1, which GetNullableInt reads back as null.
+            Arguments?.PutInt(StructureIdParam, structureId ?? -1);
+            Arguments?.PutInt(IssueIdParam, issueId ?? -1);
+            Arguments?.PutInt(InspectionCheckPointIdParam, inspectionCheckPointId ?? -1);
+            Arguments?.PutBoolean(EnabledParam, enabled);
+
             LoadDataAsync();
         }
 
