@@ -17,6 +17,7 @@ namespace BumpTech.GlideLib
     {
         public RequestBuilder Load(string path) => new RequestBuilder(path);
         public RequestBuilder Load(Android.Net.Uri uri) => new RequestBuilder(uri?.Path);
+        public void Clear(Android.Views.View view) => (view as ImageView)?.SetImageDrawable(null);
     }
 
     public class RequestBuilder : BaseRequestOptions

@@ -176,9 +176,9 @@ namespace Milanor.Building.App.Droid.Components.Multimedia
         {
             if (disposing)
             {
-                // Recycling the bitmap means it must not be shared with any other view.
+                // Clearing the request hands the bitmap back to Glide, which owns and may reuse it.
                 ItemView.Click -= ItemViewOnClick;
-                (ImageView.Drawable as BitmapDrawable)?.Bitmap?.Recycle();
+                Glide.With(ItemView.Context).Clear(ImageView);
             }
 
             base.Dispose(disposing);
