@@ -140,10 +140,15 @@ namespace Milanor.Building.App.Droid.Components.Multimedia
             base.OnStop();
         }
 
+        protected override void OnStart()
+        {
+            base.OnStart();
+            _isVisible = true;
+        }
+
         /// <summary>
-        /// This is async void, so only WebException is caught here. Any other failure, including
-        /// the missing Content-Disposition header case in DownloadFile, is not caught inside this
-        /// method.
+        /// This is async void, so only WebException and HttpRequestException are caught here. Any
+        /// other failure is not caught inside this method.
         /// </summary>
         private async void LoadData()
         {
@@ -174,9 +179,13 @@ namespace Milanor.Building.App.Droid.Components.Multimedia
             {
                 OnNoInternetConnectionAvailable();
             }
+            catch (HttpRequestException)
+            {
+                OnNoInternetConnectionAvailable();
+            }
 
-            // This runs after a successful display and after a WebException, so the spinner is
-            // hidden on both paths.
+            // This runs after a successful display and after a caught exception, so the spinner is
+            // hidden on all these paths.
             if (_progress != null)
             {
                 _progress.Visibility = ViewStates.Gone;
@@ -191,7 +200,7 @@ namespace Milanor.Building.App.Droid.Components.Multimedia
 
         /// <summary>
         /// Downloads the whole response into public Downloads and returns the file. A non-success
-        /// status throws HttpRequestException, which LoadData does not catch.
+        /// status throws HttpRequestException, which LoadData catches.
         /// </summary>
         private async Task<AndroidFile> DownloadFile(string url)
         {
@@ -200,9 +209,9 @@ namespace Milanor.Building.App.Droid.Components.Multimedia
             using (var response = await client.GetAsync(url))
             {
                 response.EnsureSuccessStatusCode();
-                // ContentDisposition is null when the server sends no such header. This line then
-                // throws even if the caller supplied a file name.
-                var responseFileName = response.Content.Headers.ContentDisposition.FileName;
+                // ContentDisposition is null when the server sends no such header. The response
+                // file name is then null.
+                var responseFileName = response.Content.Headers.ContentDisposition?.FileName;
                 // A file name passed in the intent takes precedence over the name sent by the
                 // server.
                 var filename = string.IsNullOrEmpty(_multimediumFileName) ? responseFileName : _multimediumFileName;
@@ -276,8 +285,14 @@ namespace Milanor.Building.App.Droid.Components.Multimedia
             var id = "com.google.android.apps.pdfviewer";
             var intent = new Intent(Intent.ActionView, Uri.Parse("market://details?id=" + id));
             // The result code is not checked; any return lands in OnActivityResult, which retries.
-            // If no store app is installed, this throws ActivityNotFoundException.
-            StartActivityForResult(intent, 10);
+            // If no store app is installed, nothing opens.
+            try
+            {
+                StartActivityForResult(intent, 10);
+            }
+            catch (ActivityNotFoundException)
+            {
+            }
         }
     }
 }
