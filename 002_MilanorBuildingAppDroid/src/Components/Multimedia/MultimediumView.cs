@@ -351,6 +351,7 @@ public class MultimediumView : IconView
     /// </summary>
     public void OnImageUpdated()
     {
+        MultimediumId = null;
         DisplayEmpty();
 
         if (MultimediumHandler is null)
