@@ -33,12 +33,22 @@ namespace Milanor.Building.App.Droid.Components.Settings.Views
         public Button SendButton { get; private set; }
 
         /// <summary>
-        /// Every constructor calls InitializeControl, including the JNI handle one, so the child
-        /// views exist however the view gets created.
+        /// Every constructor calls InitializeControl, except that the JNI handle one rebinds the
+        /// child views of an existing native view, so the child views exist however the view gets created.
         /// </summary>
         protected FeedbackView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
-            InitializeControl();
+            if (ChildCount == 0)
+            {
+                InitializeControl();
+                return;
+            }
+            _feedbackTitle = GetChildAt(0).JavaCast<TextView>();
+            _feedbackDescription = GetChildAt(1).JavaCast<TextView>();
+            _textArea = GetChildAt(2).JavaCast<EditText>();
+            SendButton = GetChildAt(3).JavaCast<Button>();
+            _textAreaText = _textArea.Text;
+            SubscribeToEvents();
         }
 
         public FeedbackView(Context context) : base(context)
