@@ -147,8 +147,9 @@ namespace Milanor.Building.App.Droid.Components.StructureContact
                 catch (Exception e)
                 {
                     ExceptionHelper.HandleException(e, ViewModel, this);
+                    return;
                 }
-                // Leaves even when saving threw, once the exception has been handled.
+                // Leaves only once saving has succeeded.
                 base.OnBackPressed();
             }
         }
