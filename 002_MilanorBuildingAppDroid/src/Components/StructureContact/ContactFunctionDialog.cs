@@ -98,8 +98,9 @@ namespace Milanor.Building.App.Droid.Components.StructureContact
             catch (Exception e)
             {
                 ExceptionHelper.HandleException(e, ViewModel, Context);
-                // After a load failure the dialog is dismissed, but LoadView still runs below.
+                // After a load failure the dialog is dismissed and LoadView is skipped.
                 Dismiss();
+                return;
             }
 
             LoadView();
