@@ -213,9 +213,9 @@ namespace Milanor.Building.App.Droid.Components.StructureContact
                     _structureDivider.Visibility = ViewStates.Visible;
                     _structureView.Visibility = ViewStates.Visible;
                     _structureView.RightText = _structure?.Label;
-                    // The tree is rooted at the selected building. This assumes one is selected
-                    // even when _structure was given.
-                    _structureView.Load(_buildingView.SelectedValue.Value.StructureId, _allowedStructureTypesForLocation);
+                    // The tree is rooted at the selected building. With none selected it falls
+                    // back to the structure's building, or its site if no building is set.
+                    _structureView.Load(_buildingView.SelectedValue?.Value.StructureId ?? _structure.BuildingStructureId ?? _structure.SiteStructureId.Value, _allowedStructureTypesForLocation);
                 }
             }
             else
