@@ -298,8 +298,15 @@ namespace Milanor.Building.App.Droid.Components.StructureContact
             {
                 // Toggles the current state, then redraws the toolbar so the icon follows the
                 // saved value.
-                await ViewModel.MarkContactAsFavorite(!ViewModel.Contact.Favorite);
-                LoadToolbarView();
+                try
+                {
+                    await ViewModel.MarkContactAsFavorite(!ViewModel.Contact.Favorite);
+                    LoadToolbarView();
+                }
+                catch (Exception e)
+                {
+                    ExceptionHelper.HandleException(e, ViewModel, this);
+                }
             }
         }
 
