@@ -16,7 +16,7 @@ namespace Milanor.Building.App.Droid.Components.StructureContact
         /// Write-only: the list goes straight to the adapter, which every constructor creates
         /// through Initialize, so setting it never meets a null adapter.
         /// </summary>
-        public IList<InterventionTeam> InterventionTeams { set => _adapter.InterventionTeams = value; }
+        public IList<InterventionTeam> InterventionTeams { set { _adapter.InterventionTeams = value; _adapter.NotifyDataSetChanged(); } }
 
         public InterventionTeamListView(Context context) : base(context)
         {
