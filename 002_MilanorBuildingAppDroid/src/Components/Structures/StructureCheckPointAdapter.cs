@@ -45,16 +45,16 @@ namespace Milanor.Building.App.Droid.Components.Structures
         /// </summary>
         public async Task SetStructureCheckPoints(Dictionary<IssueCategoryType, List<EditStructureCheckpointItem>> items)
         {
-            await Task.Run(() =>
+            _objects = await Task.Run(() =>
             {
-                // A new list is built and assigned off the UI thread while the adapter may still
-                // read the old one.
-                _objects = new List<object>();
+                // A new list is built off the UI thread and only assigned once it is complete.
+                var objects = new List<object>();
                 foreach (var i in items)
                 {
-                    _objects.Add(i.Key);
-                    _objects.AddRange(i.Value);
+                    objects.Add(i.Key);
+                    objects.AddRange(i.Value);
                 }
+                return objects;
             });
         }
 
