@@ -433,14 +433,21 @@ namespace Milanor.Building.App.Droid.Components.Structures
 
 		public async void DeleteStructure()
 		{
-			var deleteSummary = await ViewModel.GetDeleteStructureSummary();
+			try
+			{
+				var deleteSummary = await ViewModel.GetDeleteStructureSummary();
 
-			new AlertDialog.Builder(Context)
-				.SetTitle(string.Format(Localization.DeleteItem, ViewModel.Title))
-				.SetMessage(deleteSummary.GetDeleteMessage())
-				.SetPositiveButton(Localization.Delete, ConfirmDeleteStructure)
-				.SetNegativeButton(Localization.Cancel, (sender, args) => { })
-				.Show();
+				new AlertDialog.Builder(Context)
+					.SetTitle(string.Format(Localization.DeleteItem, ViewModel.Title))
+					.SetMessage(deleteSummary.GetDeleteMessage())
+					.SetPositiveButton(Localization.Delete, ConfirmDeleteStructure)
+					.SetNegativeButton(Localization.Cancel, (sender, args) => { })
+					.Show();
+			}
+			catch (Exception e)
+			{
+				ExceptionHelper.HandleException(e, ViewModel, Context);
+			}
 		}
 
 		private async void ConfirmDeleteStructure(object sender, DialogClickEventArgs dialogClickEventArgs)
