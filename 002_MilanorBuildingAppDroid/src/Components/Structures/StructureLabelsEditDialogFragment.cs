@@ -169,6 +169,9 @@ namespace Milanor.Building.App.Droid.Components.Structures
             set
             {
                 _structure = value;
+                _structureLabelView.LabelInput.RemoveTextChangedListener(this);
+                _structureLabelView.LabelInput.Text = null;
+                _structureLabelView.LabelInput.AddTextChangedListener(this);
                 // The current label is shown as the hint; the input stays empty until focused.
                 _structureLabelView.Hint = value.Label;
                 _structureLabelView.LabelInput.SetSelection(_structureLabelView.LabelInput.Text.Length);
