@@ -66,12 +66,13 @@ namespace Milanor.Building.App.Droid.Extensions
                         var v = (View)t ?? _view;
                         if (t != null)
                         {
+                            var danger = t.Context.GetColorCompat(Resource.Color.colorDanger).ToArgb();
                             t.DefaultHintTextColor = new ColorStateList(States
                                 , new[] {
-                                    Resource.Color.colorDanger, //enabled
-                                    Resource.Color.colorDanger, //disabled
-                                    Resource.Color.colorDanger, //unchecked
-                                    Resource.Color.colorDanger  //pressed
+                                    danger, //enabled
+                                    danger, //disabled
+                                    danger, //unchecked
+                                    danger  //pressed
                                 });
                             t.SetHintTextAppearance(Resource.Style.TextAppearance_Error_Floating);
                             if (_focusOnError)
