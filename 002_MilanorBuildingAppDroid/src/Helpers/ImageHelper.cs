@@ -189,8 +189,8 @@ namespace Milanor.Building.App.Droid.Helpers
         {
             var ratio = (float)height / (float)width;
             return new System.Drawing.Size(
-                (int)(ratio > 1 ? maxSize : maxSize * ratio),
-                (int)(ratio > 1 ? maxSize * ratio : maxSize));
+                (int)(ratio > 1 ? maxSize / ratio : maxSize),
+                (int)(ratio > 1 ? maxSize : maxSize * ratio));
         }
 
         /// <summary>
