@@ -147,6 +147,7 @@ namespace Android.Views
 {
     public abstract class OrientationEventListener : Java.Lang.Object
     {
+        public const int OrientationUnknown = -1;
         protected OrientationEventListener(Context context) { }
         public abstract void OnOrientationChanged(int orientation);
     }

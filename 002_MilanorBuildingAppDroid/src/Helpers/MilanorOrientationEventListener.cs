@@ -20,6 +20,9 @@ namespace Milanor.Building.App.Droid.Helpers
 
         public override void OnOrientationChanged(int orientation)
         {
+            if (orientation == OrientationUnknown)
+                return;
+
             var newOrientation = ScreenOrientation.Portrait;
 
             if (orientation > 45 && orientation < 135)
