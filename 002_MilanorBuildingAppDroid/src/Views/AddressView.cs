@@ -106,10 +106,13 @@ namespace Milanor.Building.App.Droid.Views
             if(Address != null)
             {
                 Address.Street = _streetInput.Text;
-                // Keeps only letters, digits, spaces and hyphens before parsing. Input that still
-                // isn't a plain integer, such as "12a", makes int.Parse throw.
-                Address.HouseNumber = !string.IsNullOrEmpty(_nrInput.Text) ? int.Parse(new Regex("[^a-zA-Z0-9 -]").Replace(_nrInput.Text, "")) : new int?();
-                Address.HouseNumberExtension = _extInput.Text;
+                // Keeps only letters, digits, spaces and hyphens. The leading integer is the house
+                // number; what follows it, such as the "a" of "12a", goes in front of the extension.
+                var nr = new Regex("[^a-zA-Z0-9 -]").Replace(_nrInput.Text ?? string.Empty, "");
+                var number = Regex.Match(nr, @"^\s*-?\d+");
+                Address.HouseNumber = number.Success && int.TryParse(number.Value, out var houseNumber) ? houseNumber : new int?();
+                var suffix = (Address.HouseNumber.HasValue ? nr.Substring(number.Length) : nr).Trim();
+                Address.HouseNumberExtension = suffix.Length > 0 ? suffix + _extInput.Text : _extInput.Text;
                 Address.ZipCode = _zipcodeInput.Text;
                 Address.MailBox = _mailboxInput.Text;
                 Address.City = _cityInput.Text;
