@@ -66,9 +66,9 @@ namespace Milanor.Building.App.Droid.Views
 
         private float GetHeight(int lineCount)
         {
-            // Example: 3 lines with line height 20 and font spacing 18 gives 3*20 + 2*18 = 96 px.
+            // Example: 3 lines with line height 20 gives 3*20 = 60 px.
             // Empty text has 0 lines and 0 height.
-            return lineCount * LineHeight + (lineCount > 0 ? (lineCount - 1) * Paint.FontSpacing : 0);
+            return lineCount * LineHeight;
         }
 
         /// <summary>
@@ -83,7 +83,8 @@ namespace Milanor.Building.App.Droid.Views
             
             while (i < text.Length) 
             {
-                i += paint.BreakText(text, i, text.Length, true, maxWidth, null);
+                var fitted = paint.BreakText(text, i, text.Length, true, maxWidth, null);
+                i += fitted > 0 ? fitted : 1;
                 count++;
             }
 
