@@ -28,9 +28,9 @@ namespace Milanor.Building.App.Droid.Views
 
         public override void UpdateDiskCacheKey(MessageDigest messageDigest)
         {
-            // The cache key is the same for every radius and sampling, so cached results can't
-            // tell those settings apart.
-            messageDigest.Update(ASCIIEncoding.ASCII.GetBytes("BlurTransformation"));
+            // The cache key includes radius and sampling, so cached results can tell those
+            // settings apart.
+            messageDigest.Update(ASCIIEncoding.ASCII.GetBytes("BlurTransformation(radius=" + _radius + ", sampling=" + _sampling + ")"));
         }
 
         protected override Bitmap Transform(IBitmapPool pool, Bitmap toTransform, int outwidth, int outheight)
