@@ -22,15 +22,19 @@ namespace Milanor.Building.App.Droid.Views
         private int? _originalPaddingBottom;
         private int? _originalPaddingTop;
         /// <summary>
-        /// An outside focus listener is held only weakly, so it is dropped once nothing else keeps
-        /// it alive.
+        /// An outside focus listener is kept alive by this view for as long as it is assigned.
         /// </summary>
         private WeakReference<View.IOnFocusChangeListener> _onFocusChangeListener;
+        private View.IOnFocusChangeListener _onFocusChangeListenerTarget;
 
         public override View.IOnFocusChangeListener OnFocusChangeListener
         {
             get => _onFocusChangeListener?.TryGetTarget();
-            set => _onFocusChangeListener = new WeakReference<IOnFocusChangeListener>(value);
+            set
+            {
+                _onFocusChangeListenerTarget = value;
+                _onFocusChangeListener = new WeakReference<IOnFocusChangeListener>(value);
+            }
         }
 
         public CenteredTextInputEditText(Context context) : base(context)
