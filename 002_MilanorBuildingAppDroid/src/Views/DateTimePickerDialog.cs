@@ -206,9 +206,9 @@ namespace Milanor.Building.App.Droid.Views
                 widthMeasureSpec = MeasureSpec.MakeMeasureSpec(maxWidth, MeasureSpecMode.Exactly);
             }
 
-            // The window width is set from the measure spec integer, which carries mode bits, plus
+            // The window width is set from the size held in the measure spec, plus
             // an extra margin. This runs on every measure pass.
-            Dialog?.Window?.SetLayout(widthMeasureSpec + ScreenHelper.PxToDp(125), ViewGroup.LayoutParams.WrapContent);
+            Dialog?.Window?.SetLayout(MeasureSpec.GetSize(widthMeasureSpec) + ScreenHelper.PxToDp(125), ViewGroup.LayoutParams.WrapContent);
             base.OnMeasure(widthMeasureSpec, heightMeasureSpec);
         }
     }
