@@ -71,11 +71,11 @@ namespace Milanor.Building.App.Droid.Views
             var v = DateTime ?? System.DateTime.Now;
 
             _dateTimePickerDialog = new DateTimePickerDialog(this.Context, this, v);
-            _dialog = _dateTimePickerDialog.Show();
-            // The clear button is added after Show, to the dialog that Show returned.
+            // The clear button is set on the builder before Show, so the dialog is built with it.
             if (AllowClear)
-                _dialog.SetButton((int) DialogButtonType.Neutral, Localization.Clear,
+                _dateTimePickerDialog.SetNeutralButton(Localization.Clear,
                     new EventHandler<DialogClickEventArgs>((sender, args) => OnDateTimeSet(null)));
+            _dialog = _dateTimePickerDialog.Show();
         }
 
         protected override void OnConfigurationChanged(Android.Content.Res.Configuration newConfig)
