@@ -101,8 +101,9 @@ namespace Milanor.Building.App.Droid.Views
 
         public virtual T SelectedValue
         {
-            // Throws if read before any value was set, since _selectedItem starts as null.
-            get => _selectedItem.Value;
+            // Reads as the default (null for the nullable and reference types used here) before
+            // any value was set, since _selectedItem starts as null.
+            get => _selectedItem != null ? _selectedItem.Value : default;
             set
             {
                 // A value not found in ListItems still gets kept, wrapped in an item with no
