@@ -214,9 +214,9 @@ namespace Milanor.Building.App.Droid.Views
             }
             else
             {
-                // If the handler target has been collected, TryGetTarget returns null and this
-                // throws.
-                _handler.TryGetTarget().OnItemSelect(value);
+                // If the handler target has been collected, TryGetTarget returns null and the
+                // choice is not reported.
+                _handler?.TryGetTarget()?.OnItemSelect(value);
                 if (_dismissOnSelect) Dismiss();
             }
         }
