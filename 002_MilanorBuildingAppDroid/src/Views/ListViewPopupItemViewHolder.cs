@@ -61,8 +61,8 @@ namespace Milanor.Building.App.Droid.Views
         private void UpdateIcon()
         {
             _icon.Visibility = ShowIcon ? ViewStates.Visible : ViewStates.Invisible;
-            // The icon is looked up only when icons are off or the item or its value is null.
-            if (ShowIcon && ListItem != null && ListItem.Value != null) return;
+            // The icon is looked up only when icons are on and the item and its value are not null.
+            if (!ShowIcon || ListItem == null || ListItem.Value == null) return;
             var iconResource = ListItem.GetIconResource();
             if (!iconResource.HasValue) return;
             _icon.SetImageResource((int)iconResource);
