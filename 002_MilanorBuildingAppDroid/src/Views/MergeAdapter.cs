@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Android.Views;
@@ -77,12 +78,20 @@ namespace Milanor.Building.App.Droid.Views
         private void AddAdapter(int index, RecyclerView.Adapter adapter)
         {
             _adapters.Insert(index, new LocalAdapter(adapter));
-            // Child change events are forwarded with the child's own positions; they are not
-            // offset by the items of earlier adapters.
-            adapter.RegisterAdapterDataObserver(_observer);
-            // The index counts adapters, not items, so it matches an item position only while
-            // every earlier adapter holds exactly one item.
-            NotifyItemInserted(index);
+            // Child change events are forwarded offset by the items of earlier adapters.
+            adapter.RegisterAdapterDataObserver(new ForwardingDataSetObserver(this, () => OffsetOf(adapter)));
+            // The inserted items start after the items of every earlier adapter.
+            NotifyItemRangeInserted(OffsetOf(adapter), adapter.ItemCount);
+        }
+        private int OffsetOf(RecyclerView.Adapter adapter)
+        {
+            int total = 0;
+            foreach (var la in _adapters)
+            {
+                if (ReferenceEquals(la.Adapter, adapter)) return total;
+                total += la.Adapter.ItemCount;
+            }
+            return total;
         }
         public void AddView(View view)
         {
@@ -143,15 +152,21 @@ namespace Milanor.Building.App.Droid.Views
         }
     }
     /// <summary>
-    /// Relays a child adapter's change events to the merged adapter without position offsets.
+    /// Relays a child adapter's change events to the merged adapter, offset by the supplied offset.
     /// </summary>
     public class ForwardingDataSetObserver : RecyclerView.AdapterDataObserver
     {
         readonly MergeAdapter _mergeAdapter;
+        readonly Func<int> _offset;
         public ForwardingDataSetObserver(MergeAdapter mergeAdapter)
         {
             _mergeAdapter = mergeAdapter;
         }
+        public ForwardingDataSetObserver(MergeAdapter mergeAdapter, Func<int> offset) : this(mergeAdapter)
+        {
+            _offset = offset;
+        }
+        int Offset => _offset?.Invoke() ?? 0;
         public override void OnChanged()
         {
             _mergeAdapter.NotifyDataSetChanged();
@@ -159,17 +174,17 @@ namespace Milanor.Building.App.Droid.Views
         public override void OnItemRangeChanged(int positionStart, int itemCount)
         {
             base.OnItemRangeChanged(positionStart, itemCount);
-            _mergeAdapter.NotifyItemRangeChanged(positionStart, itemCount);
+            _mergeAdapter.NotifyItemRangeChanged(Offset + positionStart, itemCount);
         }
         public override void OnItemRangeInserted(int positionStart, int itemCount)
         {
             base.OnItemRangeInserted(positionStart, itemCount);
-            _mergeAdapter.NotifyItemRangeInserted(positionStart, itemCount);
+            _mergeAdapter.NotifyItemRangeInserted(Offset + positionStart, itemCount);
         }
         public override void OnItemRangeRemoved(int positionStart, int itemCount)
         {
             base.OnItemRangeRemoved(positionStart, itemCount);
-            _mergeAdapter.NotifyItemRangeRemoved(positionStart, itemCount);
+            _mergeAdapter.NotifyItemRangeRemoved(Offset + positionStart, itemCount);
         }
     }
     public class ViewsAdapter : RecyclerView.Adapter
