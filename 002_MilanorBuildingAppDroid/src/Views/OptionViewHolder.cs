@@ -28,12 +28,12 @@ namespace Milanor.Building.App.Droid.Views
                 _title.Text = value.Title;
                 _description.Text = value.Description;
                 
-                // The icon is hidden when there is no IconId, but it is never made visible again
-                // here, so a recycled holder that once got an icon-less option keeps the icon
-                // hidden.
+                // The icon is hidden when there is no IconId and made visible again when there is
+                // one, so a recycled holder shows the icon of its current option.
                 if (value.IconId.HasValue)
                 {
                     _icon.SetImageResource(value.IconId.Value);
+                    _icon.Visibility = ViewStates.Visible;
                 }
                 else
                 {
