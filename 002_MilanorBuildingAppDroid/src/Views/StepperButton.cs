@@ -163,9 +163,9 @@ namespace Milanor.Building.App.Droid.Views
 
         public bool OnTouch(View v, MotionEvent e)
         {
-            // Only Up stops the repeat; the return value of false leaves normal click and
+            // Up or Cancel stops the repeat; the return value of false leaves normal click and
             // long-click handling intact.
-            if (e.Action == MotionEventActions.Up) 
+            if (e.Action == MotionEventActions.Up || e.Action == MotionEventActions.Cancel) 
                 _handler.RemoveMessages(What);
 
             return false;
