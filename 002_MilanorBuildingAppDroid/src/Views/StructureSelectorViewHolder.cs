@@ -84,7 +84,7 @@ namespace Milanor.Building.App.Droid.Views
             // OnCheckedChanged fires as for a direct tap.
             if(TreeNode.Children?.Any() != true)
             {
-                _checkBox.PerformClick();
+                if (_checkBox.Enabled) _checkBox.PerformClick();
             }
             else
             {
