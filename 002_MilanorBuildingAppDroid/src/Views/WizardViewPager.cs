@@ -148,6 +148,7 @@ namespace Milanor.Building.App.Droid.Views
 			_wizardPagerAdapter.Steps = Steps;
 			_wizardPagerAdapter.OnStepSelected(1);
 			_wizardPagerAdapter.NotifyDataSetChanged();
+			_wizardViewPager.SetCurrentItem(0, false);
 		}
 
 		public void OnClick(View v)
