@@ -105,7 +105,8 @@ namespace Milanor.Building.App.Model
         }
 
         /// <summary>
-        /// Collects the nodes from this one up to the root, which is bottom-up unless topDown is
+        /// Collects the nodes from this one up to the root or the first parent that is not a
+        /// structure node, which is bottom-up unless topDown is
         /// set. Building and site labels are dropped only when the path has more than one node, so
         /// a lone building still has a label. Unit labels are dropped even then, which can leave an
         /// empty string.
@@ -115,9 +116,9 @@ namespace Milanor.Building.App.Model
             var nodes = new List<StructureTreeNode> { this };
             var currentTreeNode = this;
 
-            while (currentTreeNode.Parent != null)
+            while (currentTreeNode.Parent is StructureTreeNode parentStructureNode)
             {
-                currentTreeNode = currentTreeNode.Parent as StructureTreeNode;
+                currentTreeNode = parentStructureNode;
                 nodes.Add(currentTreeNode);
             }
             if (topDown)
