@@ -37,13 +37,13 @@ namespace Milanor.Building.App.Model.Table
         public string Weather { get; set; }
         public string Temperature { get; set; }
         /// <summary>
-        /// Always false, even when compared with itself, so hash-based collections and default
-        /// equality never match two inspections; compare field values with Equals(Inspection)
+        /// True only for the same instance, so hash-based collections and default equality never
+        /// match two distinct inspections; compare field values with Equals(Inspection)
         /// instead.
         /// </summary>
         public override bool Equals(object obj)
         {
-            return false;
+            return ReferenceEquals(this, obj);
         }
 
         /// <summary>
