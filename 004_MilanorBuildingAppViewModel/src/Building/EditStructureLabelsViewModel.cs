@@ -55,10 +55,10 @@ namespace Milanor.Building.App.ViewModel.Building
 
                     foreach (var structure in Structures)
                     {
-                        // First throws if a child has been removed since Load. Label.Equals throws
-                        // when the stored label is null. The comparison is ordinal and
+                        // First throws if a child has been removed since Load. A null stored label
+                        // is compared like any other value. The comparison is ordinal and
                         // case-sensitive, so a change of case counts as a change.
-                        if (!currentStructures.First(s => s.Id == structure.Id).Label.Equals(structure.Label))
+                        if (!string.Equals(currentStructures.First(s => s.Id == structure.Id).Label, structure.Label))
                         {
                             _structureService.Update(structure);
                         }
