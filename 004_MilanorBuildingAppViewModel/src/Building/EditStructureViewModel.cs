@@ -209,7 +209,7 @@ namespace Milanor.Building.App.ViewModel.Building
         /// </summary>
         bool IsStructureChanged()
         {
-            Structure.Label = Structure.Label.Trim();
+            Structure.Label = Structure.Label?.Trim();
             var editedStructure = _structureService.Get(Structure.Id.Value);
             // Only label, room count and the two surface fields are compared; edits to anything
             // else are not saved.
