@@ -155,9 +155,10 @@ namespace Milanor.Building.App.ViewModel
                     parentStructureId = PrivateUnitsStructure.Id.Value;
                 }
 
-                // The position passed is one past the current common-area count. For example, with
-                // 3 common areas the new structure gets 4, whichever list it joins.
-                App.Model.Table.Structure structure = await _structureService.CreateFromTemplate(structureTemplate, parentStructureId, BuildingLayerStructure.BuildingStructureId.Value, BuildingLayerStructure.SiteStructureId, CommonAreas.Count + 1);
+                // The position passed is one past the current count of the list the new structure
+                // joins. For example, with 3 common areas a new common area gets 4.
+                int position = (StructureBusinessRules.IsPrivateUnit(structureTemplate.Type) ? PrivateUnits.Count : CommonAreas.Count) + 1;
+                App.Model.Table.Structure structure = await _structureService.CreateFromTemplate(structureTemplate, parentStructureId, BuildingLayerStructure.BuildingStructureId.Value, BuildingLayerStructure.SiteStructureId, position);
 
                 if (StructureBusinessRules.IsPrivateUnit(structureTemplate.Type))
                 {
