@@ -277,7 +277,7 @@ namespace Milanor.Building.App.ViewModel
         /// </summary>
         public bool AllowCopyAddressFromBuilding()
         {
-            return Contact?.Address == null || (string.IsNullOrWhiteSpace(Contact.Address.Street) && !Contact.Address.HouseNumber.HasValue && string.IsNullOrWhiteSpace(Contact.Address.City));
+            return Structure?.AddressId != null && (Contact?.Address == null || (string.IsNullOrWhiteSpace(Contact.Address.Street) && !Contact.Address.HouseNumber.HasValue && string.IsNullOrWhiteSpace(Contact.Address.City)));
         }
 
         public async Task Init(int structureId, int contactId)
