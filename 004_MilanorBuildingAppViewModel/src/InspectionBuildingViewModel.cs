@@ -71,7 +71,7 @@ namespace Milanor.Building.App.ViewModel
 			}
 			catch (Exception e)
 			{
-				HandleException(e, $"Failed loading InspectionDetails with inspectionId:'{inspectionId}'");
+				throw HandleException(e, $"Failed loading InspectionDetails with inspectionId:'{inspectionId}'");
 			}
         }
 
