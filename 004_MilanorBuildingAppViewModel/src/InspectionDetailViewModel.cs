@@ -47,10 +47,11 @@ namespace Milanor.Building.App.ViewModel
             // The list includes this structure itself, so its flag written above counts toward the
             // check.
             var siblingStructures = _structureService.ListByParent(parentStructure.Id.Value);
-            // A BuildingComplex parent is never updated. With isFinished false, the all-finished
-            // check fails once this unit is cleared, so the parent keeps its flag.
+            // A BuildingComplex parent is never updated. With isFinished false, the parent is
+            // cleared as well.
             if (parentStructure.Type != StructureType.BuildingComplex &&
-                siblingStructures.All(s => _inspectionStructureService.IsMarkedAsFinished(InspectionId, s.Id.Value)))
+                (!isFinished ||
+                 siblingStructures.All(s => _inspectionStructureService.IsMarkedAsFinished(InspectionId, s.Id.Value))))
             {
                 _inspectionStructureService.UpdateMarkedAsFinished(isFinished, InspectionId, parentStructure.Id.Value);
             }
