@@ -164,9 +164,8 @@ namespace Milanor.Building.App.ViewModel
         {
             await _actionService.Update(action);
 
-            // Fetches the issue only when none is current. An issue already held is reused even if
-            // issueId points elsewhere.
-            if (_currentIssue == null && issueId.HasValue)
+            // Fetches the issue when none is current or when issueId points to a different issue.
+            if (issueId.HasValue && (_currentIssue == null || _currentIssue.Id != issueId))
             {
                 _currentIssue = _issueService.Get(issueId.Value);
             }
@@ -273,12 +272,13 @@ namespace Milanor.Building.App.ViewModel
                     AllElementsGroups.Values.SelectMany(l => l)
                         .FirstOrDefault(e => e.ElementStructure.Id == elementStructureId);
 
-                // Reuses the issue recorded for the element at load time, which is the
-                // last-observed one. A new issue is created only if the element had none.
+                // Reuses the issue recorded for the element, which is the last-observed one or
+                // one created in this session. A new issue is created only if the element had none.
                 _currentIssue = inspectionElement.Issue;
                 if (_currentIssue == null)
                 {
                     await CreateIssue(elementStructureId);
+                    inspectionElement.Issue = _currentIssue;
                 }
                 // The action's status and team are left unset here, unlike AddIssueToElement.
                 var action = new Action { Type = actionType };
