@@ -66,9 +66,9 @@ namespace Milanor.Building.App.ViewModel
             }
             catch (Exception ex)
             {
-                // Unlike the load methods, the result is not rethrown, so callers are not told
+                // As with the load methods, the result is rethrown, so callers are told
                 // that cancelling failed.
-                HandleException(ex, $"Failed cancelling Inspection with inspectionId:'{inspectionId}'");
+                throw HandleException(ex, $"Failed cancelling Inspection with inspectionId:'{inspectionId}'");
             }
         }
 
