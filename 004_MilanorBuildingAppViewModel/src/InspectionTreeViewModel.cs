@@ -122,12 +122,12 @@ namespace Milanor.Building.App.ViewModel
                         floorOfStructureChanged = true;
                         //The floor of the structure has changed, save the state before going to the new floor
                         await SaveNodeState(floorOfPreviousSelectedNode, InspectionLogActionType.Close);
-                        await SaveNodeState(selectedStructureTreeNode, InspectionLogActionType.Start);
+                        await SaveNodeState(floorOfSelectedNode, InspectionLogActionType.Start);
                     }
 
                     if (floorOfPreviousSelectedNode == null)
                     {
-                        await SaveNodeState(selectedStructureTreeNode, InspectionLogActionType.Start);
+                        await SaveNodeState(floorOfSelectedNode, InspectionLogActionType.Start);
                     }
                 }
 
