@@ -103,6 +103,7 @@ namespace Milanor.Building.App.ViewModel.Models.Adapters
             // holds none; its address is the fallback for this structure.
             ParentBuilding = context.FirstOrDefault(b => b.StructureId == RootStructureId);
             UpdateAddressInfo();
+            UpdateSearchString();
         }
 
         private void UpdateLastExecutedInspectionAuthor()
