@@ -49,6 +49,7 @@ public class PickStructureViewModel : BaseViewModel
                     foreach (var node in Tree)
                     {
                         node.Parent = null;
+                        FilterTree(node);
                     }
                 }
 
