@@ -41,9 +41,8 @@ public static class DateTimeExtensions
 
             if (string.IsNullOrEmpty(_shortDateFormat))
             {
-                // Returns the text "d" itself, not a formatted date, and leaves the empty format
-                // cached.
-                return "d";
+                // Falls back to the standard short date format and caches it.
+                _shortDateFormat = "d";
             }
         }
 
