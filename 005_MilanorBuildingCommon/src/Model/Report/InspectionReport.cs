@@ -332,7 +332,7 @@ namespace Milanor.Building.Common.Model.Report
 
 
                     // group checkpoints
-                    foreach (var checkpoint in structureOrCheckpoint.CheckPoints.Where(c => c.Issues.Any()))
+                    foreach (var checkpoint in structureOrCheckpoint.CheckPoints?.Where(c => c.Issues.Any()) ?? Enumerable.Empty<ReportInspectionCheckPoint>())
                     {
                         if(Type == InspectionType.Inspect)
                         {
