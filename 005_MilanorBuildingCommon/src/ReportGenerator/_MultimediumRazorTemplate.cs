@@ -15,7 +15,7 @@ namespace Milanor.Building.Common.ReportGenerator
 WriteLiteral("<img");
 
 WriteAttribute("src", " src=\"", "\"", 
-new Tuple<string, object, bool>("", this.Model.Type != MultimediumType.IMAGE ? (Object)(this.Model.GetUrl()) : (Object)(this.Model.GetVideoSnapshotUrl()), false)
+new Tuple<string, object, bool>("", this.Model.Type == MultimediumType.IMAGE ? (Object)(this.Model.GetUrl()) : (Object)(this.Model.GetVideoSnapshotUrl()), false)
 );
 
 WriteLiteral(" alt=\"Issue Photo\"");
