@@ -33,7 +33,7 @@ namespace Milanor.Building.Common.Validation
             }
             else
             {
-                string[] emails = value.Split(';');
+                string[] emails = (value ?? string.Empty).Split(';');
                 foreach(var e in emails)
                 {
                     var email = e.Trim();
