@@ -39,8 +39,8 @@ namespace Milanor.Building.Common.Validation
 
             if (MinimumDateTime != null)
             {
-                // A missing value fails the minimum check even when the field is not required.
-                if (!value.HasValue || MinimumDateTime.Value > value.Value)
+                // A missing value passes the minimum check; presence is checked by Required.
+                if (value.HasValue && MinimumDateTime.Value > value.Value)
                 {
                     validationResult.Add(Key + " Minimumdate is not met");
                 }
@@ -48,7 +48,7 @@ namespace Milanor.Building.Common.Validation
 
             if (MaximumDateTime != null)
             {
-                // A missing value passes the maximum check, unlike the minimum check above.
+                // A missing value passes the maximum check, like the minimum check above.
                 if (value.HasValue && MaximumDateTime.Value < value.Value)
                 {
                     validationResult.Add(Key + " Maximumdate is not met");
