@@ -20,7 +20,7 @@ namespace Milanor.Building.Common.Validation
         /// <summary>
         /// All error messages stored here.
         /// </summary>
-        public List<ValidationMessage> Errors => ValidationMessages.FindAll(m => !m.IsValid);
+        public List<ValidationMessage> Errors => ValidationMessages?.FindAll(m => !m.IsValid) ?? new List<ValidationMessage>();
 
         /// <summary>
         /// List of messages of this validation.
