@@ -71,6 +71,40 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
+        public async Task ContactOfABuildingIsListedWithItsFunction()
+        {
+            ReserveIds(nameof(Contact), 1000, 1002);
+            ReserveIds(nameof(Address), 2000, 2002);
+            ReserveIds(nameof(Structure), 3000, 3010);
+            ReserveIds(nameof(StructureContact), 4000, 4002);
+            var created = await _device.Resolve<IBuildingService>().Create(null, new Address { Street = "Main Street", City = "Ghent" });
+            var contact = new Contact { LastName = "Plumber" };
+            await _device.Resolve<IContactService>().Add(contact);
+
+            await _device.Resolve<IStructureContactService>().Add(new StructureContact { ContactId = contact.Id.Value, StructureId = created.StructureId, Type = StructureContactType.Other, Function = "Caretaker" });
+
+            Assert.Equal("Caretaker", Assert.Single(_device.Resolve<IContactService>().GetContactsWithMultimediumByBuilding(created.StructureId)).Functions);
+        }
+
+        [Fact]
+        public async Task UpdatedIssueKeepsItsElementBesideItsLocation()
+        {
+            ReserveIds(nameof(Address), 2000, 2002);
+            ReserveIds(nameof(Structure), 3000, 3010);
+            ReserveIds(nameof(Issue), 5000, 5002);
+            ReserveIds(nameof(IssueLog), 6000, 6004);
+            var created = await _device.Resolve<IBuildingService>().Create(null, new Address { Street = "Main Street", City = "Ghent" });
+            var parts = _database.Table<Structure>().Where(s => s.ParentStructureId == created.StructureId).ToList();
+            var issues = _device.Resolve<IIssueService>();
+            var issue = new Issue { StructureId = parts[0].Id, ElementStructureId = parts[1].Id, Description = "Crack in the wall" };
+            await issues.Add(issue);
+
+            await issues.Update(issues.Get(issue.Id.Value));
+
+            Assert.Equal(parts[1].Id, issues.Get(issue.Id.Value).ElementStructureId);
+        }
+
+        [Fact]
         public async Task UpdateOfAClientServerRowWithoutItsStampsIsRefused()
         {
             ReserveIds(nameof(Contact), 1000, 1002);
