@@ -16,6 +16,7 @@ using Milanor.Building.Common.Model;
 using Milanor.Building.Common.Service;
 using Milanor.Common.Enums;
 using Xunit;
+using ActionLog = Milanor.Building.App.Model.Table.Maintenance.ActionLog;
 
 namespace MilanorBuilding.Tests
 {
@@ -98,6 +99,25 @@ namespace MilanorBuilding.Tests
             await second.Resolve<ISyncService>().Sync();
 
             Assert.True(second.Resolve<IBuildingDatabase>().Get<Contact>(contact.Id.Value, true).IsDeleted);
+        }
+
+        [Fact]
+        public async Task LogRecordedDuringTheUploadIsKeptForTheNext()
+        {
+            var device = await LoggedInDevice("ann@test.example");
+            var database = device.Resolve<IBuildingDatabase>();
+            var sentIssueLog = new IssueLog { Comment = "Sent" };
+            await database.InsertAsync(sentIssueLog);
+            var sentActionLog = new ActionLog { Status = ActionStatusType.Open };
+            await database.InsertAsync<ActionLog>(sentActionLog);
+            var lateActionLog = new ActionLog { Status = ActionStatusType.Finished };
+            device.BeforeSend = request => { if (request.RequestUri.AbsolutePath.EndsWith("sync/twoway")) database.InsertAsync<ActionLog>(lateActionLog).Wait(); };
+
+            await device.Resolve<ISyncService>().Sync();
+
+            Assert.Null(database.Find<IssueLog>(sentIssueLog.Id.Value));
+            Assert.Null(await database.FindAsync<ActionLog>(sentActionLog.Id.Value));
+            Assert.NotNull(await database.FindAsync<ActionLog>(lateActionLog.Id.Value));
         }
 
         [Fact]
@@ -211,12 +231,15 @@ namespace MilanorBuilding.Tests
         {
             Directory.CreateDirectory(folder);
             var builder = new ContainerBuilder();
-            builder.AddAppDAL(new Properties(folder), new Connectivity(online), new NetworkClient(serverPort), new Locale(), new Location());
+            builder.AddAppDAL(new Properties(folder), new Connectivity(online), new NetworkClient(serverPort, this), new Locale(), new Location());
             _container = builder.Build();
             Resolve<ILoginService>().InitDatabase();
         }
 
         public T Resolve<T>() => _container.Resolve<T>();
+
+        /// <summary>Runs on the app's side before each request goes to the server.</summary>
+        public Action<HttpRequestMessage> BeforeSend { get; set; }
 
         private class Properties(string folder) : AppProperties
         {
@@ -244,16 +267,17 @@ namespace MilanorBuilding.Tests
         }
 
         /// <summary>As the Android stand-in does, sends the emulator's host address to this machine's loopback.</summary>
-        private class NetworkClient(int serverPort) : INetworkClientService
+        private class NetworkClient(int serverPort, TestDevice device) : INetworkClientService
         {
             public HttpMessageHandler GetHttpClientHandler(TimeSpan? timeout = null) =>
-                new LoopbackHandler(serverPort) { InnerHandler = new HttpClientHandler { AutomaticDecompression = System.Net.DecompressionMethods.GZip } };
+                new LoopbackHandler(serverPort, device) { InnerHandler = new HttpClientHandler { AutomaticDecompression = System.Net.DecompressionMethods.GZip } };
         }
 
-        private class LoopbackHandler(int serverPort) : DelegatingHandler
+        private class LoopbackHandler(int serverPort, TestDevice device) : DelegatingHandler
         {
             protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
             {
+                device.BeforeSend?.Invoke(request);
                 if (request.RequestUri.Host == "10.0.2.2")
                     request.RequestUri = new UriBuilder(request.RequestUri) { Host = StandInOnPort80.Loopback, Port = serverPort }.Uri;
                 return base.SendAsync(request, cancellationToken);
