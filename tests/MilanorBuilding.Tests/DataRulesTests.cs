@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using Milanor.Building.App.DAL;
 using Milanor.Building.App.Model.Table;
@@ -9,6 +10,7 @@ using Milanor.Building.Common.Model;
 using Milanor.Building.Common.Service;
 using Milanor.Common.Enums;
 using Xunit;
+using Template = Milanor.Building.App.Model.Table.Template;
 
 namespace MilanorBuilding.Tests
 {
@@ -130,6 +132,24 @@ namespace MilanorBuilding.Tests
 
             Assert.Equal(ErrorType.Validation, result.Code);
             Assert.Equal("LastName is required", Assert.Single(viewModel.Validate(false).Errors).Message);
+        }
+
+        [Fact]
+        public async Task CharacteristicMatchedByTwoLinksListsEachValueOnce()
+        {
+            ReserveIds(nameof(Address), 2000, 2002);
+            ReserveIds(nameof(Structure), 3000, 3010);
+            _database.Insert(new Template.CharacteristicCategory { Id = 1, Label = "Roof", Active = true });
+            _database.Insert(new Template.Characteristic { Id = 1, Label = "Roof type", Active = true });
+            _database.Insert(new Template.CharacteristicValue { Id = 1, TemplateCharacteristicId = 1, Label = "Flat", Active = true });
+            _database.Insert(new Template.CharacteristicValue { Id = 2, TemplateCharacteristicId = 1, Label = "Pitched", Active = true, Index = 1 });
+            _database.Insert(new Template.CharacteristicLink { Id = 1, TemplateCharacteristicId = 1, TemplateCharacteristicCategoryId = 1, StructureType = StructureType.Building, Active = true });
+            _database.Insert(new Template.CharacteristicLink { Id = 2, TemplateCharacteristicId = 1, TemplateCharacteristicCategoryId = 1, OnRootStructure = true, Active = true });
+            var building = await _device.Resolve<IBuildingService>().Create(null, new Address { Street = "Main Street", City = "Ghent" });
+
+            var category = Assert.Single(_device.Resolve<IStructureCharacteristicService>().GetCharacteristicsWithTemplates(building.StructureId));
+
+            Assert.Equal(new int?[] { 1, 2 }, Assert.Single(category.Characteristics).TemplateValues.Select(v => v.Id));
         }
 
         [Fact]
