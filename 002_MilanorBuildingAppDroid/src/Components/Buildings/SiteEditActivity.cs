@@ -388,6 +388,8 @@ namespace Milanor.Building.App.Droid.Components.Buildings
 			}
 			catch (Exception e)
 			{
+				if (ViewModel?.SiteStructure != null) ViewModel.SiteStructure.IsDeleted = false;
+
 				Helpers.ExceptionHelper.HandleException(e, ViewModel, this);
 			}
 		}
