@@ -205,6 +205,20 @@ namespace MilanorBuilding.Tests
             Assert.DoesNotContain("[1]", Last(output));
         }
 
+        /// <summary>A unit's issue list opens on the unit; once the user clears the location, the issues of the building's other units show.</summary>
+        [Fact]
+        public async Task UnitIssueListKeepsTheLocationTheUserCleared()
+        {
+            var output = Device.Run(await Dashboard("f44u@test.example", "Units") + "menu \"Edit Building\"\nwait\nselect \"Add Building layer\" 1\nwait\n" +
+                                    "tap \"Add Private unit\"\nwait\ntap label 0\nwait\ntap \"Add Private unit\"\nwait\ntap label 1\nwait\nback\nwait\nback\nwait\n" +
+                                    "tap \"Unit list\"\nwait\ntap Items 2\nwait\ntap \"Add direct issue to building\"\nwait\ntype CenteredTextInputEditText#1 Broken shop window\ntap \"Save\"\nwait\n" +
+                                    "back\nwait\ntap Items 1\nwait\ntap \"Issue list\"\nwait\ntap structureFilter\nwait\ndialog positive\nwait\nscreen");
+
+            Assert.DoesNotContain("[crash]", output);
+            Assert.Contains("== BuildingIssueListActivity", Last(output));
+            Assert.Contains("Broken shop window - Shop", Last(output));
+        }
+
         /// <summary>A private unit of the walkthrough lists the elements of its element groups; a job given to one is saved with the element's issue.</summary>
         [Fact]
         public async Task ElementJobOfAPrivateUnitIsSaved()
