@@ -85,6 +85,15 @@ namespace MilanorBuilding.Tests
             Assert.DoesNotContain("Forgot password message", output);
         }
 
+        [Fact]
+        public void ForgotPasswordOfflineLeavesTheLoginScreenFree()
+        {
+            var output = Device.Run("type usernameInput ann@test.example\ntap forgotPasswordLabel\nwait\nscreen", offline: true);
+
+            Assert.Contains("[toast] Forgot password error", output);
+            Assert.DoesNotContain("[dialog]", LastScreen(output));
+        }
+
         // Job 3
         [Fact]
         public void RegisterOpensThePortalInTheBrowser()
