@@ -132,60 +132,65 @@ namespace Milanor.Building.App.Droid.Components.Inspections.CheckPoint
 
         public async Task SetInspectionCheckPointGroups(Dictionary<IssueCategoryType, List<InspectionCheckPointDetail>> checkPointGroups)
         {
-            await Task.Run(() =>
+            var rows = await Task.Run(() =>
             {
-               _rowData.Clear(); 
-               _headers.Clear();
+               var newRows = new List<object>();
                
                foreach (var group in checkPointGroups)
                {
                    // The category enum value itself is the row and is bound as a title. Its
                    // checkpoints follow it with no parent node id.
-                   _rowData.Add(group.Key);
+                   newRows.Add(group.Key);
                    var checkPointClusterItemsToAdd = new List<CheckPointClusterItemViewHolderData>();
                    AddCheckPoints(null, group.Value, checkPointClusterItemsToAdd);
-                   _rowData.AddRange(checkPointClusterItemsToAdd);
+                   newRows.AddRange(checkPointClusterItemsToAdd);
                }
+               return newRows;
             });
+            _rowData.Clear();
+            _headers.Clear();
+            _rowData.AddRange(rows);
         }
 
         public async Task SetInspectionCheckPoints(List<InspectionCheckPointDetail> checkpoints)
         {
-            await Task.Run(() =>
+            var rows = await Task.Run(() =>
             {
-                _rowData.Clear();
-                _headers.Clear();
-
                 var checkPointClusterItemsToAdd = new List<CheckPointClusterItemViewHolderData>();
                 AddCheckPoints(null, checkpoints, checkPointClusterItemsToAdd);
-                _rowData.AddRange(checkPointClusterItemsToAdd);
+                return checkPointClusterItemsToAdd;
             });
+            _rowData.Clear();
+            _headers.Clear();
+            _rowData.AddRange(rows);
         }
         
         public async Task SetWalkthroughInspectionSummariesAsync(List<WalkthroughInspectionPrivateUnitSummary> walkthroughInspectionPrivateUnitSummaries)
         {
-            await Task.Run(() =>
+            var rows = await Task.Run(() =>
             {
-                _rowData.Clear();
-                _headers.Clear();
+                var newRows = new List<object>();
                 
                 foreach (var privateUnitSummary in walkthroughInspectionPrivateUnitSummaries)
                 {
-                    _rowData.Add(privateUnitSummary);
+                    newRows.Add(privateUnitSummary);
                 }
+                return newRows;
             });
+            _rowData.Clear();
+            _headers.Clear();
+            _rowData.AddRange(rows);
         }
         
         public async Task SetAuditInspectionSummariesAsync(List<AuditInspectionPrivateUnitSummary> auditInspectionPrivateUnitSummaries)
         {
-            await Task.Run(() =>
+            var rows = await Task.Run(() =>
             {
-                _rowData.Clear();
-                _headers.Clear();
+                var newRows = new List<object>();
 
                 foreach (var privateUnitSummary in auditInspectionPrivateUnitSummaries)
                 {
-                    _rowData.Add(privateUnitSummary);
+                    newRows.Add(privateUnitSummary);
 
                     var checkPointClusterItemsToAdd = new List<CheckPointClusterItemViewHolderData>();
 
@@ -193,23 +198,28 @@ namespace Milanor.Building.App.Droid.Components.Inspections.CheckPoint
                     // no parent node id. These rows never collapse.
                     AddCheckPoints(null, privateUnitSummary.InspectionCheckPoints, checkPointClusterItemsToAdd);
                 
-                    _rowData.AddRange(checkPointClusterItemsToAdd);
+                    newRows.AddRange(checkPointClusterItemsToAdd);
                 }
+                return newRows;
             });
+            _rowData.Clear();
+            _headers.Clear();
+            _rowData.AddRange(rows);
         }
 
         public async Task SetChecklistCheckPointsAsync(TemplateChecklistNodeDetail templateChecklist, Dictionary<int, List<InspectionCheckPointDetail>> groupedInspectionCheckPoints)
         {
-            await Task.Run(() =>
+            var rows = await Task.Run(() =>
             {
                 _groupedInspectionCheckPoints = groupedInspectionCheckPoints;
                 
-                _rowData.Clear();
-                _headers.Clear();
                 var checkPointClusterItemsToAdd = new List<CheckPointClusterItemViewHolderData>();
                 ExpandCheckListNodeRecursive(templateChecklist, 0, checkPointClusterItemsToAdd);
-                _rowData.AddRange(checkPointClusterItemsToAdd);
+                return checkPointClusterItemsToAdd;
             });
+            _rowData.Clear();
+            _headers.Clear();
+            _rowData.AddRange(rows);
         }
 
         private void ExpandCheckListNodeRecursive(TemplateChecklistNodeDetail checklistNode, int level, List<CheckPointClusterItemViewHolderData> clusterItemsToAdd)
