@@ -200,7 +200,7 @@ namespace Milanor.Building.App.Droid.Components.Inspections
 			#region Comment
 			_layout.AddView(_commentPanel = new PanelView(Context) { Title = Localization.Comment, LayoutParameters = new ViewGroup.MarginLayoutParams(ViewGroup.MarginLayoutParams.MatchParent, ViewGroup.MarginLayoutParams.WrapContent) { BottomMargin = Resources.MarginMedium() } });
 			_commentPanel.SetMargins(bottom: Resources.MarginXLarge());
-			_commentPanel.AddView(_commentView = new EditText(Context) { Hint = string.Format(Localization.AddItem, Localization.Comment), Background = null, InputType = Android.Text.InputTypes.TextFlagCapSentences });
+			_commentPanel.AddView(_commentView = new EditText(Context) { Hint = string.Format(Localization.AddItem, Localization.Comment), Background = null, InputType = Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextFlagCapSentences });
 			// Passing null is meant to lift the length limit on the comment.
 			_commentView.SetMaxLength(null);
 			#endregion
