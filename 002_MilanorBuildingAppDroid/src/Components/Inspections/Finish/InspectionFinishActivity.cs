@@ -115,7 +115,7 @@ namespace Milanor.Building.App.Droid.Components.Inspections.Finish
             _commentPanel.AddView(_commentsView = new EditText(this)
             {
                 Hint = string.Format(Localization.AddItem, Localization.Comment),
-                InputType = Android.Text.InputTypes.TextFlagCapSentences
+                InputType = Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextFlagCapSentences
             });
 
             _commentsView.SetMaxLength();
