@@ -472,8 +472,15 @@ namespace Milanor.Building.App.Droid.Components.Inspections
 		{
 			_checkPointsView?.ClearFocus();
 
-			await LoadData();
-			LoadChecklistView();
+			try
+			{
+				await LoadData();
+				LoadChecklistView();
+			}
+			catch (Exception e)
+			{
+				ExceptionHelper.HandleException(e, ViewModel, Context);
+			}
 		}
 
 		public void OnUpdateMeterReadingDate(int meterReadingId, DateTime? value)
