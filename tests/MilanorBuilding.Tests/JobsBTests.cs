@@ -83,6 +83,16 @@ namespace MilanorBuilding.Tests
             Assert.Contains("Toolbar \"Residentie Zon\"", LastScreen(output));
         }
 
+        /// <summary>A letter typed after the house number is kept as its extension.</summary>
+        [Fact]
+        public async Task WizardKeepsTheLetterOfAHouseNumber()
+        {
+            var output = await Run("b8n@test.example", "tap fab\nwait\ntap panelLayout 0\ntap \"Next\"\nwait\ntype residence_input Residentie Zon\ntype reference_input R1\n" +
+                                                       "type address_street_input Kerkstraat\ntype address_number_input 12a\ntype address_city_input Gent\ntap \"Next\"\nwait\n" + Dashboard + "back\nwait\nscreen");
+
+            Assert.Contains("[0] Residentie Zon | R1 | Kerkstraat 12/a, Gent", LastScreen(output));
+        }
+
         [Fact]
         public async Task WizardStaysOnTheAddressStepWithoutResidenceOrStreet()
         {
