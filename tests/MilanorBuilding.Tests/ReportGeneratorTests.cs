@@ -5,7 +5,9 @@ using Milanor.Building.App.DAL;
 using Milanor.Building.App.Model.Table;
 using Milanor.Building.App.ViewModel;
 using Milanor.Building.Common.Enums;
+using Milanor.Building.Common.Model;
 using Milanor.Building.Common.Model.Report;
+using Milanor.Common.Enums;
 using Xunit;
 
 namespace MilanorBuilding.Tests
@@ -68,6 +70,17 @@ namespace MilanorBuilding.Tests
             Assert.Contains("<symbol id=\"icons_issue_Security\"", html);
             Assert.Contains("xlink:href=\"#icons_issue_Security\"", html);
             Assert.EndsWith("</body></html>", html);
+        }
+
+        [Fact]
+        public async Task IssuePhotoShowsItsOwnFile()
+        {
+            var report = Report(InspectionType.Inspect);
+            report.Structures[0].Issues[0].Multimedia = new List<IMultimedium> { new Multimedium { Type = MultimediumType.Image, LocalFilePath = "lock.jpg", VideoSnapshotLocalFilePath = "lock-video.jpg" } };
+
+            var html = await new InspectionReportPreviewViewModel(new ReportService(report), null, null, null, null).LoadAsHtml(7, ReportType.Full, false);
+
+            Assert.Contains("<img src=\"lock.jpg\" alt=\"Issue Photo\" />", html);
         }
 
         [Theory]
