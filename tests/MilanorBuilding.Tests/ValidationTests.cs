@@ -1,3 +1,4 @@
+using System;
 using Milanor.Building.Common.Validation;
 using Xunit;
 
@@ -24,6 +25,16 @@ namespace MilanorBuilding.Tests
         public void EmailRule(string value, bool required, string expectedError)
         {
             var result = new EmailValidationRule("Email", () => value, required).Validate(false);
+
+            Assert.Equal(expectedError, result.IsValid ? null : Assert.Single(result.Errors).Message);
+        }
+
+        [Theory]
+        [InlineData(false, null)]
+        [InlineData(true, "Date is required")]
+        public void EmptyDateWithAMinimum(bool required, string expectedError)
+        {
+            var result = new DateTimeValidationRule("Date", () => null, required) { MinimumDateTime = new DateTime(2026, 1, 1) }.Validate(false);
 
             Assert.Equal(expectedError, result.IsValid ? null : Assert.Single(result.Errors).Message);
         }
