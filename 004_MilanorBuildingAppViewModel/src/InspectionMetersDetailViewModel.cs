@@ -253,7 +253,7 @@ namespace Milanor.Building.App.ViewModel
 
         /// <summary>
         /// Logs the cancellation, clears the inspection logs, then cancels, in that order; failures
-        /// are logged and not rethrown.
+        /// are logged and rethrown.
         /// </summary>
         public async Task CancelInspection()
         {
@@ -268,7 +268,7 @@ namespace Milanor.Building.App.ViewModel
             }
             catch (Exception ex)
             {
-                HandleException(ex, $"Failed cancelling Inspection with inspectionId:'{Inspection?.Id}'");
+                throw HandleException(ex, $"Failed cancelling Inspection with inspectionId:'{Inspection?.Id}'");
             }
         }
 
