@@ -46,7 +46,7 @@ namespace Milanor.Building.App.Droid.Components
             _toolBar.AddMenuItem(0, string.Format(Localization.EditItem, Localization.Site), Resource.Drawable.ic_action_edit);
             _toolBar.SetOnMenuItemClickListener(this);
             var bg = FindViewById(Resource.Id.fragment_container);
-            bg.SetBackgroundResource(2131165284);
+            bg.SetBackgroundResource(Resource.Drawable.background_activity);
             // Replace rather than add, so the container never holds two list fragments at once.
             SupportFragmentManager.BeginTransaction().Replace(Resource.Id.fragment_container, BuildingsFragment.New(_siteStructureId)).Commit();
         }

@@ -41,7 +41,7 @@ namespace Milanor.Building.App.Droid.Components
                         .Apply(RequestOptions.DiskCacheStrategyOf(DiskCacheStrategy.None)))
                     .Into(vh.Image);
             else
-                vh.Image.SetImageResource(item.Type == StructureType.Site ? 2131165470 : 2131165467);
+                vh.Image.SetImageResource(item.Type == StructureType.Site ? Resource.Drawable.ic_site : Resource.Drawable.ic_building);
             vh.Title.Text = item.Label;
             vh.Title.HideIfEmpty();
             vh.Reference.Text = item.Reference;
@@ -64,7 +64,7 @@ namespace Milanor.Building.App.Droid.Components
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
-            var itemView = LayoutInflater.From(parent.Context).Inflate(2131427372, parent, false);
+            var itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.item_building, parent, false);
             return new BuildingViewHolder(itemView);
         }
 

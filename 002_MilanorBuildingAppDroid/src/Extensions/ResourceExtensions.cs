@@ -62,35 +62,33 @@ namespace Milanor.Building.App.Droid.Extensions
             switch (inspectionType)
             {
                 case InspectionType.PractitionerTesting:
-                    // These are literal resource ids, so they stay fixed even if the generated
-                    // resource ids change.
-                    return 2131165564;
+                    return Resource.Drawable.Enum_InspectionType_PractitionerTesting;
                 case InspectionType.WaterTesting:
-                    return 2131165569;
+                    return Resource.Drawable.Enum_InspectionType_WaterTesting;
                 case InspectionType.Pleadings:
-                    return 2131165566;
+                    return Resource.Drawable.Enum_InspectionType_Pleadings;
                 case InspectionType.OwnerSearch:
-                    return 2131165570;
+                    return Resource.Drawable.Enum_InspectionType_OwnerSearch;
                 case InspectionType.Meeting:
-                    return 2131165565;
+                    return Resource.Drawable.Enum_InspectionType_Meeting;
                 case InspectionType.Compliance:
-                    return 2131165561;
+                    return Resource.Drawable.Enum_InspectionType_Compliance;
                 // MeterO and Construction return the same drawable id.
                 case InspectionType.MeterO:
-                    return 2131165571;
+                    return Resource.Drawable.Enum_InspectionType_MeterO;
                 // Design and Insurance return the same drawable id.
                 case InspectionType.Design:
-                    return 2131165563;
+                    return Resource.Drawable.Enum_InspectionType_Design;
                 case InspectionType.Construction:
-                    return 2131165571;
+                    return Resource.Drawable.Enum_InspectionType_MeterO;
                 case InspectionType.Insurance:
-                    return 2131165563;
+                    return Resource.Drawable.Enum_InspectionType_Design;
                 case InspectionType.Complaint:
-                    return 2131165568;
+                    return Resource.Drawable.Enum_InspectionType_Complaint;
                 case InspectionType.Notification:
-                    return 2131165573;
+                    return Resource.Drawable.Enum_InspectionType_Notification;
                 case InspectionType.PersonalActions:
-                    return 2131165567;
+                    return Resource.Drawable.Enum_InspectionType_PersonalActions;
                 default:
                     // The other types take their icon by name, as every enum icon (none: 0).
                     return inspectionType.GetIconResource();

@@ -50,7 +50,7 @@ namespace Milanor.Building.App.Droid.Views
             // The navigation icon is the theme's up indicator, so it follows the app theme.
             Context.Theme.ResolveAttribute(Android.Resource.Attribute.HomeAsUpIndicator, outValue, true);
             Toolbar.SetNavigationIcon(outValue.ResourceId);
-            Toolbar.SetBackgroundResource(2131034265);
+            Toolbar.SetBackgroundResource(Resource.Color.colorPrimary);
             Toolbar.SetTitleTextColor(Context.GetColorCompat(Resource.Color.white));
             Toolbar.SetSubtitleTextColor(Context.GetColorCompat(Resource.Color.whiteAlpha70));
             Toolbar.PopupTheme = 16974410;

@@ -72,7 +72,7 @@ namespace Milanor.Building.App.Droid.Components.Buildings
             // backdrop.
             AddView(_imageView = new ImageView(Context) { Alpha = 0.8f });
             _imageView.SetScaleType(Android.Widget.ImageView.ScaleType.CenterCrop);
-            _imageView.SetBackgroundResource(2131165284);
+            _imageView.SetBackgroundResource(Resource.Drawable.background_activity);
             AddView(recyclerView);
         }
     }
@@ -175,7 +175,7 @@ namespace Milanor.Building.App.Droid.Components.Buildings
                     Value = InspectionOpenOptionType.ContinueInspection,
                     Title = Localization.ContinueBuildingInspectionOption,
                     Description = string.Format(Localization.ContinueBuildingInspectionDescription, inspectionType.GetTranslation(), Tile.InspectionInProgress().StartedOn?.ToString("g") ?? ""),
-                    IconId = 2131165313
+                    IconId = Resource.Drawable.ic_edit_24dp
                 });
             }
             if (Tile.ScheduledInspection() != null)
@@ -185,7 +185,7 @@ namespace Milanor.Building.App.Droid.Components.Buildings
                     Value = InspectionOpenOptionType.StartPlannedInspection,
                     Title = Localization.StartPlannedBuildingInspectionOption,
                     Description = string.Format(Localization.StartPlannedBuildingInspectionDescription, inspectionType.GetTranslation()),
-                    IconId = 2131165315
+                    IconId = Resource.Drawable.ic_watch_later_white_24dp
                 });
             }
             options.Add(new Option<InspectionOpenOptionType>
@@ -193,7 +193,7 @@ namespace Milanor.Building.App.Droid.Components.Buildings
                 Value = InspectionOpenOptionType.CreateNewInspection,
                 Title = Localization.NewBuildingInspectionOption,
                 Description = string.Format(Localization.NewBuildingInspectionDescription, inspectionType.GetTranslation()),
-                IconId = 2131165323
+                IconId = Resource.Drawable.ic_add_24dp
             });
 
             ShowTileInfo(options);

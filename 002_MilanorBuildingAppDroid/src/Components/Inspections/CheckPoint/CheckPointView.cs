@@ -127,7 +127,7 @@ namespace Milanor.Building.App.Droid.Components.Inspections.CheckPoint
                 // Only the " *" is coloured.
                 var targetString = CheckPoint.Label + " *";
                 var spannableText = new SpannableString(targetString);
-                spannableText.SetSpan(new ForegroundColorSpan(Context.GetColorCompat(2131034151)), CheckPoint.Label?.Length ?? 0, targetString.Length, SpanTypes.ExclusiveExclusive);
+                spannableText.SetSpan(new ForegroundColorSpan(Context.GetColorCompat(Resource.Color.colorDanger)), CheckPoint.Label?.Length ?? 0, targetString.Length, SpanTypes.ExclusiveExclusive);
                 _labelView.SetText(spannableText, Android.Widget.TextView.BufferType.Spannable);
             }
             else

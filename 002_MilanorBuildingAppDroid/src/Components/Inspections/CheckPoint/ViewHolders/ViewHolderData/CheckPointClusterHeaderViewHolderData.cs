@@ -36,17 +36,17 @@ namespace Milanor.Building.App.Droid.Components.Inspections.CheckPoint.ViewHolde
             {
                 BackgroundColorResource = Resource.Color.colorPrimaryDark;
                 MarginTop = Resource.Dimension.large;
-                MarginBottom = 2131099654;
-                Indent = 2131099649;
+                MarginBottom = Resource.Dimension.BottomMarginPlus;
+                Indent = Resource.Dimension.Padding;
                 TextSize = Resource.Dimension.text_size_huge;
                 Height = Resource.Dimension.height_huge;
             }
             else
             {
                 BackgroundColorResource = Resource.Color.lightDarkBlack;
-                MarginTop = 2131099653;
+                MarginTop = Resource.Dimension.TopMarginPlus;
                 MarginBottom = Resource.Dimension.small;
-                Indent = 2131099649;
+                Indent = Resource.Dimension.Padding;
                 TextSize = Resource.Dimension.text_size_large;
                 Height = Resource.Dimension.height_large;
             }
