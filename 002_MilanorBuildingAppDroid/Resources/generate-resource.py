@@ -30,7 +30,7 @@ FRAMEWORK = os.environ.get('ANDROID_FRAMEWORK_RES', '/usr/share/android-framewor
 CLASSES = {'anim': 'Animation', 'animator': 'Animator', 'attr': 'Attribute', 'bool': 'Boolean', 'color': 'Color',
            'dimen': 'Dimension', 'drawable': 'Drawable', 'id': 'Id', 'integer': 'Integer', 'layout': 'Layout',
            'menu': 'Menu', 'mipmap': 'Mipmap', 'string': 'String', 'style': 'Style', 'styleable': 'Styleable'}
-# Resource.Xml is written by hand in src/Resource.2.designer.cs (not partial): never generated here.
+# Resource.Xml is written by hand in src/Resource.StyleableAndXml.designer.cs (not partial): never generated here.
 SKIP = {'xml'}
 KEYWORDS = {'abstract', 'as', 'base', 'bool', 'break', 'byte', 'case', 'catch', 'char', 'checked', 'class', 'const',
             'continue', 'decimal', 'default', 'delegate', 'do', 'double', 'else', 'enum', 'event', 'explicit',
@@ -92,7 +92,7 @@ def read_r_java(path):
 
 
 def styleable_arrays_assigned_in_src():
-    text = open(os.path.join(SRC, 'Resource.2.designer.cs'), encoding='utf-8-sig').read()
+    text = open(os.path.join(SRC, 'Resource.StyleableAndXml.designer.cs'), encoding='utf-8-sig').read()
     return re.findall(r'^\s*(\w+) = new int\[\]', text, re.M)
 
 
@@ -143,7 +143,7 @@ def generate():
             name = names.get((rclass, name), name)
             lines.append('\t\t\t')
             if value is None:
-                # Assigned in the static constructor in src/Resource.2.designer.cs.
+                # Assigned in the static constructor in src/Resource.StyleableAndXml.designer.cs.
                 lines.append('\t\t\tpublic static int[] %s;' % cs_name(name))
             elif isinstance(value, list):
                 lines.append('\t\t\tpublic static int[] %s = new int[] {%s};'
