@@ -67,7 +67,6 @@ namespace MilanorBuilding.Tests
         private static Task Activate(string username) =>
             new HttpClient().GetStringAsync($"http://{StandInOnPort80.Loopback}/standin/confirm?username=" + Uri.EscapeDataString(username));
 
-        // Job 2
         [Fact]
         public void ForgotPasswordAsksTheServerForANewOne()
         {
@@ -94,7 +93,6 @@ namespace MilanorBuilding.Tests
             Assert.DoesNotContain("[dialog]", LastScreen(output));
         }
 
-        // Job 3
         [Fact]
         public void RegisterOpensThePortalInTheBrowser()
         {
@@ -103,7 +101,6 @@ namespace MilanorBuilding.Tests
             Assert.Contains("[intent] android.intent.action.VIEW https://www.register-portal.example/register/?culture=", output);
         }
 
-        // Job 4
         [Fact]
         public async Task ActivationScreenWaitsForTheConfirmationLink()
         {
@@ -154,7 +151,6 @@ namespace MilanorBuilding.Tests
             Assert.Contains("[activity] MainTabActivity", output);
         }
 
-        // Job 5
         [Fact]
         public void ServerSwitchChoosesTheServer()
         {
@@ -164,7 +160,6 @@ namespace MilanorBuilding.Tests
             Assert.Contains("changeServerLabel TextView \"Server:'AndroidSimulator'\"", LastScreen(output));
         }
 
-        // Job 6
         [Fact]
         public async Task LogOutReturnsToTheLoginScreen()
         {
@@ -194,7 +189,6 @@ namespace MilanorBuilding.Tests
             Assert.Contains("== AuthActivity [LoginFragment]", Device.Run("wait", home));
         }
 
-        // Job 61
         [Fact]
         public async Task SettingsShowTheAccountAndKeepTheDeviceName()
         {
@@ -208,7 +202,6 @@ namespace MilanorBuilding.Tests
             Assert.Contains("EditText#0 EditText \"Site tablet\"", screen);
         }
 
-        // Job 62
         [Fact]
         public async Task FeedbackIsSent()
         {
@@ -230,7 +223,6 @@ namespace MilanorBuilding.Tests
             Assert.DoesNotContain("[toast]", output.Split("> tap Button#1")[^1]);
         }
 
-        // Job 63
         [Fact]
         public async Task DatabaseIsUploadedForRecovery()
         {
@@ -241,7 +233,7 @@ namespace MilanorBuilding.Tests
             Assert.Contains("[dialog] \"DB has been uploaded successfully.\"", LastScreen(output));
         }
 
-        // K: the Sync tab of the main screen
+        // The Sync tab of the main screen
         [Fact]
         public async Task SyncTabBringsWhatTheServerGaveTheBusiness()
         {

@@ -10,7 +10,7 @@ using Xunit;
 namespace MilanorBuilding.Tests
 {
     /// <summary>
-    /// Jobs of buildings and sites (7-14) and of their floors and units (15-21), through the device from the program's start.
+    /// Jobs of buildings and sites and of their floors and units, through the device from the program's start.
     /// </summary>
     [Collection("device")]
     public class JobsBTests

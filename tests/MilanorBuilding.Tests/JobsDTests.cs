@@ -9,7 +9,7 @@ using Xunit;
 namespace MilanorBuilding.Tests
 {
     /// <summary>
-    /// Contacts (jobs 22-27) and the documents of a building and a contact (51, 50), from the program's start: the login,
+    /// Contacts and the documents of a building and a contact, from the program's start: the login,
     /// a building made through the wizard, its dashboard.
     /// </summary>
     [Collection("device")]
@@ -163,7 +163,7 @@ namespace MilanorBuilding.Tests
 namespace MilanorBuilding.Tests
 {
     /// <summary>
-    /// Photos (jobs 46-49) in the multimedia panel of the building wizard's address step, from the program's start.
+    /// Photos in the multimedia panel of the building wizard's address step, from the program's start.
     /// </summary>
     [Collection("device")]
     public class JobsGTests

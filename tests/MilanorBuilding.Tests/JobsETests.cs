@@ -12,7 +12,7 @@ using Xunit;
 namespace MilanorBuilding.Tests
 {
     /// <summary>
-    /// Inspections (jobs 28-35) and their finish (56-60), from the program's start on the device.
+    /// Inspections and their finish, from the program's start on the device.
     /// </summary>
     [Collection("device")]
     public class JobsETests
@@ -88,7 +88,7 @@ namespace MilanorBuilding.Tests
         private static string Last(string output) => output.Split("> screen")[^1];
 
         [Fact]
-        public async Task Job28_CompletedTabListsTheFinishedInspection()
+        public async Task CompletedTabListsTheFinishedInspection()
         {
             var user = await AccountWithBuilding();
 
@@ -99,7 +99,7 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
-        public async Task Job29_InspectTileStartsTheWalkthroughOfTheBuilding()
+        public async Task InspectTileStartsTheWalkthroughOfTheBuilding()
         {
             var user = await AccountWithBuilding();
 
@@ -134,7 +134,7 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
-        public async Task Job30_PlannedInspectionIsListedAndSynced()
+        public async Task PlannedInspectionIsListedAndSynced()
         {
             var user = await AccountWithBuilding();
 
@@ -158,7 +158,7 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
-        public async Task Job31_PlannedInspectionStartsFromTheList()
+        public async Task PlannedInspectionStartsFromTheList()
         {
             var user = await AccountWithBuilding();
 
@@ -169,7 +169,7 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
-        public async Task Job32_CancelledInspectionLeavesTheListAndIsCancelledOnTheServer()
+        public async Task CancelledInspectionLeavesTheListAndIsCancelledOnTheServer()
         {
             var user = await AccountWithBuilding();
 
@@ -180,7 +180,7 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
-        public async Task Job33_FloorCommentOfTheWalkthroughReachesTheServer()
+        public async Task FloorCommentOfTheWalkthroughReachesTheServer()
         {
             var user = await AccountWithBuilding();
 
@@ -196,7 +196,7 @@ namespace MilanorBuilding.Tests
         /// meters): each node opens the detail of its kind, titled with the node.
         /// </summary>
         [Fact]
-        public async Task Job33_EachNodeOfTheWalkthroughOpensItsOwnDetail()
+        public async Task EachNodeOfTheWalkthroughOpensItsOwnDetail()
         {
             const string user = "e33@test.example";
             await Subscribed(user);
@@ -234,7 +234,7 @@ namespace MilanorBuilding.Tests
         /// section) are listed with the checklist's; one gets a value, the mandatory ones too, and the audit finishes.
         /// </summary>
         [Fact]
-        public async Task Job29_QuickAuditListsTheStructuresCheckpointsAndFinishes()
+        public async Task QuickAuditListsTheStructuresCheckpointsAndFinishes()
         {
             const string user = "e29@test.example";
             await Subscribed(user);
@@ -251,7 +251,7 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
-        public async Task Job34_IntakeKeepsTheCommentOfTheBuilding()
+        public async Task IntakeKeepsTheCommentOfTheBuilding()
         {
             var user = await AccountWithBuilding(floor: false, extraProduct: "Intake");
 
@@ -263,7 +263,7 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
-        public async Task Job35_ChecklistAnswerReachesTheServer()
+        public async Task ChecklistAnswerReachesTheServer()
         {
             var user = await AccountWithBuilding();
 
@@ -275,7 +275,7 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
-        public async Task Job56_FinishFromTheWalkthroughShowsTheSummary()
+        public async Task FinishFromTheWalkthroughShowsTheSummary()
         {
             var user = await AccountWithBuilding();
 
@@ -298,7 +298,7 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
-        public async Task Job57_FinishedInspectionIsCompleteOnTheServerWithItsReport()
+        public async Task FinishedInspectionIsCompleteOnTheServerWithItsReport()
         {
             var user = await AccountWithBuilding();
 
@@ -313,7 +313,7 @@ namespace MilanorBuilding.Tests
 
         /// <summary>A signature drawn on the finish screen is stored: reopened, the screen shows it signed (no pad, no Save).</summary>
         [Fact]
-        public async Task Job57_SignatureDrawnOnTheFinishScreenIsSaved()
+        public async Task SignatureDrawnOnTheFinishScreenIsSaved()
         {
             var user = await AccountWithBuilding();
 
@@ -328,7 +328,7 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
-        public async Task Job58_PreviewShowsTheReportBeforeFinishing()
+        public async Task PreviewShowsTheReportBeforeFinishing()
         {
             var user = await AccountWithBuilding();
 
@@ -344,7 +344,7 @@ namespace MilanorBuilding.Tests
 
         /// <summary>The file store is served over https by another address here: the job is checked up to the download's hand-over.</summary>
         [Fact]
-        public async Task Job59_CompletedInspectionOpensItsReportPdf()
+        public async Task CompletedInspectionOpensItsReportPdf()
         {
             var user = await AccountWithBuilding();
 
@@ -354,7 +354,7 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
-        public async Task Job60_LogbookListsTheFinishedInspection()
+        public async Task LogbookListsTheFinishedInspection()
         {
             var user = await AccountWithBuilding();
 

@@ -8,7 +8,7 @@ using Xunit;
 namespace MilanorBuilding.Tests
 {
     /// <summary>
-    /// Jobs of sections F (checkpoints, issues) and H (meters) of the notes, run on the device from the program's start.
+    /// Jobs of checkpoints, issues and meters, run on the device from the program's start.
     /// </summary>
     [Collection("device")]
     public class JobsFTests
