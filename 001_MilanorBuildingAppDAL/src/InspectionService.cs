@@ -631,7 +631,7 @@ namespace Milanor.Building.App.DAL
                 if (onlyMyInspections)
                     loginId = Database.CurrentLoginId;
 
-                string deviceToken = null;//droppen deviceToken in queries (WBSOP-1353)
+                string deviceToken = null;//droppen deviceToken in queries
 
                 var list = Database.Query<InspectionDbListItem>(InspectionsListQuery, completedInspections, loginId, deviceToken);
                 // Planned inspections are kept only if the user has the permission for their type
