@@ -89,7 +89,7 @@ namespace Milanor.Building.App.ViewModel
         /// <summary>
         /// True only when the inspection carries the same device token as this app instance.
         /// </summary>
-        public bool IsCurrentDeviceTokenMatchInpsectionDeviceToken(int inspectionId)
+        public bool IsCurrentDeviceTokenMatchInspectionDeviceToken(int inspectionId)
         {
             return _inspectionService.Get(inspectionId).DeviceToken == _appProperties.DeviceToken;
         }

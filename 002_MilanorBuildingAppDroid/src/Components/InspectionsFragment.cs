@@ -410,7 +410,7 @@ namespace Milanor.Building.App.Droid.Components
         {
             // An inspection only opens on the device whose token it carries. Any other device gets
             // a message and no activity.
-            bool sameDevice = ViewModel.IsCurrentDeviceTokenMatchInpsectionDeviceToken(_selectedInspection.Inspection.Id.Value);
+            bool sameDevice = ViewModel.IsCurrentDeviceTokenMatchInspectionDeviceToken(_selectedInspection.Inspection.Id.Value);
             if (sameDevice)
             {
                 Intent intent;

@@ -8,6 +8,6 @@ namespace Milanor.Building.App.ViewModel.UnitTiles
     /// </summary>
     public interface IUnitTileCreationService
     {
-        List<UnitTile> Create(IUnit uni, bool showDisabledTilest);
+        List<UnitTile> Create(IUnit unit, bool showDisabledTiles);
     }
 }

@@ -48,16 +48,16 @@ namespace Milanor.Building.App.Droid.Components.Structures
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
             var item = TreeNodes[position];
-            var item2 = holder as StructureSelectorViewHolder;
-            item2.TreeNode = item;
-            item2.IsMultiSelect = true;
+            var viewHolder = holder as StructureSelectorViewHolder;
+            viewHolder.TreeNode = item;
+            viewHolder.IsMultiSelect = true;
             // The cast assumes every node is a StructureTreeNode and PickTypes is set before the
             // first bind; otherwise this throws.
-            item2.SetCheckedEnabled(PickTypes.Contains((item as StructureTreeNode).Type));
+            viewHolder.SetCheckedEnabled(PickTypes.Contains((item as StructureTreeNode).Type));
             // Rows are recycled, so the check state is cleared on every bind rather than carried
             // over from a previous node.
-            item2.SetChecked(false);
-            SetAnimation(item2.ItemView, position);
+            viewHolder.SetChecked(false);
+            SetAnimation(viewHolder.ItemView, position);
         }
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
