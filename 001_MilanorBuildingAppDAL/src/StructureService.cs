@@ -434,7 +434,7 @@ namespace Milanor.Building.App.DAL
 				throw new MilanorBuildingException("Cannot insert when id is not null");
 
 			structure.Label = structure.Label?.Trim();
-			if (structure.Index == -9876)
+			if (structure.Index == Structure.DefaultNotSetIndex)
 			{
 				if (structure.ParentStructureId != null)
 				{
@@ -529,7 +529,7 @@ namespace Milanor.Building.App.DAL
 				ParentStructureId = parentStructureId,
 				Type = template.Type,
 				TemplateStructureId = template.Id,
-				Index = index ?? -9876
+				Index = index ?? Structure.DefaultNotSetIndex
 			};
 			await Add(structure);
 			// Creates one StructureTemplateCheckPoint per checkpoint per inspection type it is

@@ -21,7 +21,7 @@ internal class AuxiliaryMultimediumFragment : Fragment
     {
         // 499 is the full-screen viewer's result, forwarded whatever the result code; 999 is a
         // gallery pick, taken only when not cancelled (result code 0).
-        if (requestCode == 499)
+        if (requestCode == MultimediaHelper.ShowFullScreenMultimediaCode)
         {
             if (Handler is null)
             {
@@ -30,7 +30,7 @@ internal class AuxiliaryMultimediumFragment : Fragment
 
             Handler.TryGetTarget()?.OnImageUpdated();
         }
-        else if (resultCode != 0 && requestCode == 999)
+        else if (resultCode != 0 && requestCode == MultimediaHelper.PickImageRequestCode)
         {
             Uri uri = data.Data;
 

@@ -152,7 +152,7 @@ namespace Milanor.Building.App.Droid.Components.Multimedia
         {
             // 500 matches the request code used in PopulateView; a denied or cancelled request
             // closes the dialog through OnCameraError.
-            if (requestCode == 500 && grantResults.Length > 0 && grantResults[0] == Permission.Granted)
+            if (requestCode == MultimediaHelper.RequestCameraPermissionCode && grantResults.Length > 0 && grantResults[0] == Permission.Granted)
             {
                 OpenCameraApiFragment();
             }
@@ -201,7 +201,7 @@ namespace Milanor.Building.App.Droid.Components.Multimedia
             var permission = ContextCompat.CheckSelfPermission(Context, Android.Manifest.Permission.Camera);
             if (permission != Permission.Granted)
             {
-                RequestPermissions(new[] { Android.Manifest.Permission.Camera }, 500);
+                RequestPermissions(new[] { Android.Manifest.Permission.Camera }, MultimediaHelper.RequestCameraPermissionCode);
             }
             else
             {

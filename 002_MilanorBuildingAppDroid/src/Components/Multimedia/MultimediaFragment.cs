@@ -282,7 +282,7 @@ namespace Milanor.Building.App.Droid.Components.Multimedia
 
             // Code 499 is the return from the full-screen viewer, where items may have changed;
             // reload whatever the result code is.
-            if (requestCode == 499)
+            if (requestCode == MultimediaHelper.ShowFullScreenMultimediaCode)
             {
                 LoadDataAsync();
                 return;
@@ -294,7 +294,7 @@ namespace Milanor.Building.App.Droid.Components.Multimedia
 
             // Code 999 is the gallery pick; the chosen image is stored, listeners are told, and
             // the add buttons are hidden if the limit is now reached.
-            if (requestCode == 999)
+            if (requestCode == MultimediaHelper.PickImageRequestCode)
             {
                 Android.Net.Uri uri = data.Data;
 
@@ -349,7 +349,7 @@ namespace Milanor.Building.App.Droid.Components.Multimedia
             // code 499.
             if (multimedium.HasFile && (!multimedium.WithAnnotation || multimedium.HasEditedFile))
             {
-                StartActivityForResult(FullScreenMultimediaActivity.New(Context, _structureId, _issueId, _inspectionCheckPointId, multimedium.Id, _enabled), 499);
+                StartActivityForResult(FullScreenMultimediaActivity.New(Context, _structureId, _issueId, _inspectionCheckPointId, multimedium.Id, _enabled), MultimediaHelper.ShowFullScreenMultimediaCode);
                 return;
             }
         }
