@@ -44,7 +44,7 @@ namespace Milanor.Building.App.DAL
             var loginResponse =
                 await webApiService.Get<LoginServiceResponse<Login>>(_appProperties.BaseApiLink + "account/login");
 
-            if ((int)loginResponse.Code == (int)ErrorType.Ok)
+            if (loginResponse.Code == ErrorType.Ok)
             {
                 var login = loginResponse.Login;
                 login.PasswordHash = passwordHash;
@@ -119,7 +119,7 @@ namespace Milanor.Building.App.DAL
                     var registerResponse =
                         await webApiService.Post<RegisterServiceResponse<Login>>(_appProperties.BaseApiLink + "account/register", login);
 
-                    if ((int)registerResponse.Code == (int)ErrorType.Ok)
+                    if (registerResponse.Code == ErrorType.Ok)
                     {
                         login.Id = -1; //Set login id to -1 for current logged in login (which we are registering)
                         Database.Insert(login);
@@ -154,7 +154,7 @@ namespace Milanor.Building.App.DAL
                 webApiService.SetCredentials(Database.CurrentLogin.Username, Database.CurrentLogin.PasswordHash);
 
                 var loginResponse = await webApiService.Get<LoginServiceResponse<Login>>(_appProperties.BaseApiLink + "account/login");
-                if ((int)loginResponse.Code == (int)ErrorType.Ok)
+                if (loginResponse.Code == ErrorType.Ok)
                 {
                     var login = loginResponse.Login;
                     if (Database.CurrentLoginId != login.Id)

@@ -54,7 +54,7 @@ namespace Milanor.Building.App.ViewModel
         /// </summary>
         public async Task Load(int inspectionId, int structureId)
         {
-            await Task.Run((Action)(() =>
+            await Task.Run(() =>
             {
                 _inspection = _inspectionService.Get(inspectionId);
                 Building = _buildingService.Get(_inspection.RootStructureId);
@@ -62,7 +62,7 @@ namespace Milanor.Building.App.ViewModel
                 _structure = _structureService.Get(structureId);
                 Comment = _structureInspectionCommentService.GetComment(inspectionId, structureId);
                 Title = _structure.Label;
-            }));
+            });
 
             // Runs after the first block because LoadIssues reads InspectionId and _structure,
             // which that block sets.
@@ -75,7 +75,7 @@ namespace Milanor.Building.App.ViewModel
         /// </summary>
         public async Task LoadIssues()
         {
-            await Task.Run((Action)(() =>
+            await Task.Run(() =>
             {
                 var inspectionIssues = _issueService.List(inspectionId: InspectionId, locationStructureId: _structure.Id.Value);
                 _issueGroups = new Dictionary<IssueCategoryType, List<IssueSummary>>();
@@ -85,7 +85,7 @@ namespace Milanor.Building.App.ViewModel
                 {
                     _issueGroups.Add(category, inspectionIssues.Where(i => i.Category == category).ToList());
                 }
-            }));
+            });
         }
 
         /// <summary>

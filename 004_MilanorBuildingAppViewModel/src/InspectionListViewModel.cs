@@ -38,10 +38,10 @@ namespace Milanor.Building.App.ViewModel
         {
             try
             {
-                await Task.Run((Action)(() =>
+                await Task.Run(() =>
                 {
                     Inspections = _inspectionService.List(completedInspections, true);
-                }));
+                });
             }
             catch (Exception ex)
             {
@@ -58,11 +58,11 @@ namespace Milanor.Building.App.ViewModel
             try
             {
                 await _inspectionLogService.SaveUserLocation(inspectionId, null, InspectionLogType.InspectionCancelled, InspectionLogActionType.InspectionEnd).ConfigureAwait(false);
-                await Task.Run((Action)(() =>
+                await Task.Run(() =>
                 {
                     _inspectionLogService.DeleteInspectionLogsForInspection(inspectionId);
                     _inspectionService.CancelInspection(inspectionId);
-                }));
+                });
             }
             catch (Exception ex)
             {

@@ -74,11 +74,11 @@ namespace Milanor.Building.App.ViewModel
         {
             try
             {
-                await Task.Run((Action)(() =>
+                await Task.Run(() =>
                 {
                     Inspection = _inspectionService.Get(inspectionId);
                     _locationService.InitializeIfNeeded();
-                }));
+                });
 
                 // A locked inspection is left in its current state; any other is marked in
                 // progress on open.
@@ -129,7 +129,7 @@ namespace Milanor.Building.App.ViewModel
         {
             try
             {
-                await Task.Run((Action)(() =>
+                await Task.Run(() =>
                 {
                     // Single throws when the id matches no meter or more than one; the error is
                     // logged and not rethrown.
@@ -140,7 +140,7 @@ namespace Milanor.Building.App.ViewModel
                         meter.DateTime = DateTime.UtcNow;
                     }
                     _meterService.UpdateMeterReading(meter);
-                }));
+                });
             }
             catch (Exception ex)
             {
@@ -152,12 +152,12 @@ namespace Milanor.Building.App.ViewModel
         {
             try
             {
-                await Task.Run((Action)(() =>
+                await Task.Run(() =>
                 {
                     var meter = Meters.Single(m => m.MeterReading.Id == meterReadingId);
                     meter.MeterReading.DateTime = dateTime;
                     _meterService.UpdateMeterReading(meter.MeterReading);
-                }));
+                });
             }
             catch (Exception ex)
             {
@@ -176,14 +176,14 @@ namespace Milanor.Building.App.ViewModel
                 // Looked up before the background work so that a bad id fails before any photo is
                 // deleted.
                 var meterDetails = Meters.Single(m => m.MeterReading.Id == meterReadingId);
-                await Task.Run((Action)(() =>
+                await Task.Run(() =>
                 {
                     if (meterDetails.MeterReadingMultimedium != null)
                     {
                         _multimediumService.Delete(meterDetails.MeterReadingMultimedium.Id.Value);
                         meterDetails.MeterReadingMultimedium = null;
                     }
-                }));
+                });
                 if (pictureData != null)
                 {
                     var multimedium = new Multimedium { DateTaken = DateTime.Now, Type = Milanor.Common.Enums.MultimediumType.Bitmap };
@@ -260,10 +260,10 @@ namespace Milanor.Building.App.ViewModel
             try
             {
                 await _inspectionLogService.SaveUserLocation(Inspection.Id.Value, null, InspectionLogType.InspectionCancelled, InspectionLogActionType.InspectionEnd).ConfigureAwait(false);
-                await Task.Run((Action)(() =>
+                await Task.Run(() =>
                 {
                     _inspectionLogService.DeleteInspectionLogsForInspection(Inspection.Id.Value);
-                }));
+                });
                 await _inspectionService.CancelInspection(Inspection.Id.Value);
             }
             catch (Exception ex)

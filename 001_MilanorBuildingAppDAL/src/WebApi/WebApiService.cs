@@ -214,7 +214,7 @@ namespace Milanor.Building.App.DAL.WebApi
 
 				// Any non-zero code throws, and the HTTP status is not checked, so the body must
 				// still parse as T; a null body gives a null result and fails here.
-				if ((int)resultObject.Code != (int)ErrorType.NoError)
+				if (resultObject.Code != ErrorType.NoError)
 					throw new Exception($"Error during webrequest. Error code: {resultObject.Code}");
 
 				return resultObject;
@@ -237,7 +237,7 @@ namespace Milanor.Building.App.DAL.WebApi
 
 				// The server error code is checked only when T is exactly ServiceResponse, not for
 				// subclasses.
-				if (typeof(T).Equals(typeof(ServiceResponse)) && throwExceptionOnServerError && (int)(resultObject as ServiceResponse).Code != (int)ErrorType.NoError)
+				if (typeof(T).Equals(typeof(ServiceResponse)) && throwExceptionOnServerError && (resultObject as ServiceResponse).Code != ErrorType.NoError)
 				{
 					throw new Exception($"Error during webrequest. Error code: {(resultObject as ServiceResponse).Code}");
 				}

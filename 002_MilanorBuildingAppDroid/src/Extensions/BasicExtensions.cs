@@ -157,7 +157,7 @@ namespace Milanor.Building.App.Droid.Extensions
         private static void ToggleKeyboard(bool display, Context context, View view = null)
         {
             if (view == null)
-                view = ((Android.App.Activity)GetActivityFromContext(context)).CurrentFocus;
+                view = GetActivityFromContext(context).CurrentFocus;
             if (view != null)
             {
                 var imm = (Android.Views.InputMethods.InputMethodManager)context.GetSystemService(Context.InputMethodService);

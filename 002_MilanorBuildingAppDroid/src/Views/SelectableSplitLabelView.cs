@@ -66,7 +66,7 @@ namespace Milanor.Building.App.Droid.Views
 
         public void SetIconColor(int? colorResource)
         {
-            _icon.SetColorFilter(Context.GetColorCompat((int)(colorResource ?? Resource.Color.lightBlackText)));
+            _icon.SetColorFilter(Context.GetColorCompat(colorResource ?? Resource.Color.lightBlackText));
         }
 
         /// <summary>

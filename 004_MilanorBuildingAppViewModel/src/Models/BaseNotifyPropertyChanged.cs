@@ -14,7 +14,7 @@ namespace Milanor.Building.App.ViewModel.Models
 		/// A null property name tells listeners that every property has changed; one shared
 		/// instance is enough.
 		/// </summary>
-		private static readonly PropertyChangedEventArgs _AllPropertiesHaveChangedEventArgs = new PropertyChangedEventArgs((string)null);
+		private static readonly PropertyChangedEventArgs _AllPropertiesHaveChangedEventArgs = new PropertyChangedEventArgs(null);
 
 		private event PropertyChangingEventHandler _PropertyChanging;
 		public event PropertyChangingEventHandler PropertyChanging

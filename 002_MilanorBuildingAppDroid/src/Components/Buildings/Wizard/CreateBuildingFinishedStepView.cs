@@ -96,7 +96,7 @@ namespace Milanor.Building.App.Droid.Components.Buildings.Wizard
                                          null, 
                                          Resources.MarginSmall(), 
                                          Resources.MarginXLarge());
-            _finishedTextView.SetTextSize(ComplexUnitType.Px, (float)Context.Resources.TextMedium());
+            _finishedTextView.SetTextSize(ComplexUnitType.Px, Context.Resources.TextMedium());
 
             // The intake and setup buttons both start hidden, and LoadView makes exactly one of
             // them visible. The dashboard button starts visible and LoadView hides it only for
