@@ -501,14 +501,6 @@ namespace Milanor.Building.App.DAL
             return structures;
         }
 
-        private void DeleteDataFromTablesAfterSync<T>() where T : class
-        {
-            // The table name comes from the entity type's own mapping, not from server data, and
-            // the whole table is emptied.
-            var sql = "DELETE FROM " + typeof(T).GetSqlTableName();
-            Database.Execute(sql);
-        }
-
         private void DeleteSentDataAfterSync<T>(IEnumerable<object> ids) where T : class
         {
             // Each id is passed as a parameter, so int and Guid keys match as stored.

@@ -13,12 +13,10 @@ namespace Milanor.Building.App.Droid.Views
     public class MergeAdapter : RecyclerView.Adapter
     {
         readonly List<LocalAdapter> _adapters;
-        readonly ForwardingDataSetObserver _observer;
         int _viewTypeIndex = 0;
         public MergeAdapter()
         {
             _adapters = new List<LocalAdapter>();
-            _observer = new ForwardingDataSetObserver(this);
         }
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
         {
@@ -158,15 +156,12 @@ namespace Milanor.Building.App.Droid.Views
     {
         readonly MergeAdapter _mergeAdapter;
         readonly Func<int> _offset;
-        public ForwardingDataSetObserver(MergeAdapter mergeAdapter)
+        public ForwardingDataSetObserver(MergeAdapter mergeAdapter, Func<int> offset)
         {
             _mergeAdapter = mergeAdapter;
-        }
-        public ForwardingDataSetObserver(MergeAdapter mergeAdapter, Func<int> offset) : this(mergeAdapter)
-        {
             _offset = offset;
         }
-        int Offset => _offset?.Invoke() ?? 0;
+        int Offset => _offset();
         public override void OnChanged()
         {
             _mergeAdapter.NotifyDataSetChanged();

@@ -18,11 +18,7 @@ public static class StructureLabelHelper
             return GetDuplicateLabelProposalWithNumberFormat(currentStructureLabel, numberShift + 1);
         }
         
-        // Find last integer in string; the leading ordinal is the one replaced
-        var r2 = new Regex(@"(\d+)(?!.*\d)");
-        var match2 = r2.Match(match.Value);
-        if (!match2.Success) return currentStructureLabel;
-
+        // The leading ordinal is the number replaced.
         if (!int.TryParse(match.Groups[1].Value, out var number)) return currentStructureLabel;
         
         // Replaces every occurrence of the old ordinal text in the label, not just the first.
