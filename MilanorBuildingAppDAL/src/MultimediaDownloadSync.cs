@@ -35,7 +35,9 @@ namespace Milanor.Building.App.DAL
             // processed rather than downloaded.
             var downloadedMultimedia = 0;
             progress?.Report(new SyncProgress() { Step = 5, Message = Localization.AppSync_MultimediaDownloadStart, SyncStatus = SyncStatus.InProgress });
-            var webApiService = new WebApiService(_appProperties.GetAppInfo(), Database.CurrentLogin, _networkClientService.GetHttpClientHandler());
+            // The handler serves every download of this sync and is disposed in the finally below,
+            // so the clients of the single downloads leave it open.
+            var webApiService = new WebApiService(_appProperties.GetAppInfo(), Database.CurrentLogin, _networkClientService.GetHttpClientHandler(), false);
 
             try
             {

@@ -48,23 +48,24 @@ namespace Milanor.Building.App.DAL
                     byte[] multimediumFile = null;
                     byte[] editedMultimediumFile = null;
 
-                    // If no local file needs sending, the array stays null and the multimedium is
-                    // still posted with just its id.
-                    if (multimedium.HasFile && multimedium.FileStoreId == null)
-                    {
-                        var originalFilePath = _multimediumService.GetFilePath(multimedium.Id.Value, multimedium.Type);
-                        multimediumFile = File.ReadAllBytes(originalFilePath);
-                    }
-
-                    if (multimedium.WithAnnotation && multimedium.HasEditedFile && multimedium.EditedFileStoreReference == null)
-                    {
-                        var editedFilePath = _multimediumService.GetFilePath(multimedium.Id.Value, multimedium.Type, withAnnotations: true);
-                        editedMultimediumFile = File.ReadAllBytes(editedFilePath);
-                    }
-
-                    // call backend to update the multimedium
+                    // A file that can't be read fails this item only, as a failed upload does.
                     try
                     {
+                        // If no local file needs sending, the array stays null and the multimedium is
+                        // still posted with just its id.
+                        if (multimedium.HasFile && multimedium.FileStoreId == null)
+                        {
+                            var originalFilePath = _multimediumService.GetFilePath(multimedium.Id.Value, multimedium.Type);
+                            multimediumFile = File.ReadAllBytes(originalFilePath);
+                        }
+
+                        if (multimedium.WithAnnotation && multimedium.HasEditedFile && multimedium.EditedFileStoreReference == null)
+                        {
+                            var editedFilePath = _multimediumService.GetFilePath(multimedium.Id.Value, multimedium.Type, withAnnotations: true);
+                            editedMultimediumFile = File.ReadAllBytes(editedFilePath);
+                        }
+
+                        // call backend to update the multimedium
                         var response = await UploadMultimedium(multimedium.Id.Value, multimediumFile, editedMultimediumFile);
 
                         if (response.Code == ErrorType.Success)

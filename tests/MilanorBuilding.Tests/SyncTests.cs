@@ -136,6 +136,37 @@ namespace MilanorBuilding.Tests
         }
 
         [Fact]
+        public async Task PhotosOfAContactReachTheOtherDevice()
+        {
+            var first = await LoggedInDevice("ann@test.example");
+            var contact = new Contact { FirstName = "Paul", LastName = "Plumber" };
+            await first.Resolve<IContactService>().Add(contact);
+            var photos = new[] { new Multimedium { Type = MultimediumType.Image, DateTaken = DateTime.UtcNow }, new Multimedium { Type = MultimediumType.Image, DateTaken = DateTime.UtcNow } };
+            foreach (var photo in photos)
+                await first.Resolve<IMultimediumService>().InsertFor<Contact>(photo, new PictureData(new byte[] { 0xFF, 0xD8, 1 }, 1, 1), contact.Id.Value);
+            await first.Resolve<ISyncService>().Sync();
+
+            var second = await LoggedInDevice("ann@test.example");
+
+            Assert.All(photos, photo => Assert.True(second.Resolve<IMultimediumService>().Get(photo.Id.Value).HasFile));
+        }
+
+        [Fact]
+        public async Task PhotoWithoutItsFileLeavesTheOthersToUpload()
+        {
+            var device = await LoggedInDevice("ann@test.example");
+            var lost = new Multimedium { Type = MultimediumType.Image, DateTaken = DateTime.UtcNow };
+            var kept = new Multimedium { Type = MultimediumType.Image, DateTaken = DateTime.UtcNow };
+            await device.Resolve<IMultimediumService>().Insert(lost, new PictureData(new byte[] { 0xFF, 0xD8, 1 }, 1, 1));
+            await device.Resolve<IMultimediumService>().Insert(kept, new PictureData(new byte[] { 0xFF, 0xD8, 2 }, 1, 1));
+            File.Delete(lost.LocalFilePath);
+
+            await device.Resolve<ISyncService>().Sync();
+
+            Assert.NotNull(device.Resolve<IMultimediumService>().Get(kept.Id.Value).FileStoreReference);
+        }
+
+        [Fact]
         public async Task BusinessIsUnpaidUntilGivenAProduct()
         {
             var device = await LoggedInDevice("ann@test.example");
@@ -266,7 +297,7 @@ namespace MilanorBuilding.Tests
             public override NetworkStatus InternetConnectionStatus() => online ? NetworkStatus.ReachableViaWiFiNetwork : NetworkStatus.NotReachable;
         }
 
-        /// <summary>As the Android stand-in does, sends the emulator's host address to this machine's loopback.</summary>
+        /// <summary>As the Android stand-in does, sends the emulator's host address and the file store to this machine's loopback.</summary>
         private class NetworkClient(int serverPort, TestDevice device) : INetworkClientService
         {
             public HttpMessageHandler GetHttpClientHandler(TimeSpan? timeout = null) =>
@@ -278,8 +309,8 @@ namespace MilanorBuilding.Tests
             protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
             {
                 device.BeforeSend?.Invoke(request);
-                if (request.RequestUri.Host == "10.0.2.2")
-                    request.RequestUri = new UriBuilder(request.RequestUri) { Host = StandInOnPort80.Loopback, Port = serverPort }.Uri;
+                if (request.RequestUri.Host == "10.0.2.2" || request.RequestUri.Host == "filestore-dev.example")
+                    request.RequestUri = new UriBuilder(request.RequestUri) { Scheme = "http", Host = StandInOnPort80.Loopback, Port = serverPort }.Uri;
                 return base.SendAsync(request, cancellationToken);
             }
         }
