@@ -64,10 +64,9 @@ namespace Milanor.Building.App.DAL
 
         public Contact GetByLoginId(int loginId)
         {
-            // FirstOrDefault returns null for an unknown login, and the next line then throws a
-            // NullReferenceException.
+            // A login without a contact gives null.
             var contact = Database.Table<Contact>().FirstOrDefault(c => c.LoginId == loginId);
-            if (contact.AddressId.HasValue) contact.Address = _addressService.Get(contact.AddressId.Value);
+            if (contact?.AddressId.HasValue == true) contact.Address = _addressService.Get(contact.AddressId.Value);
             return contact;
         }
 

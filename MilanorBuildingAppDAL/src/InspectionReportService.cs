@@ -260,7 +260,7 @@ namespace Milanor.Building.App.DAL
                         {
                             if (issue.CreatedBy != null)
                             {
-                                issue.CreatedByFullName = _contactService.GetByLoginId(issue.CreatedBy.Value).FullName();
+                                issue.CreatedByFullName = _contactService.GetByLoginId(issue.CreatedBy.Value)?.FullName();
                             }
                             if (issue.TemplateCheckPointId != null)
                             {
@@ -274,7 +274,7 @@ namespace Milanor.Building.App.DAL
                             {
                                 if (issue.CreatedBy != null)
                                 {
-                                    issue.CreatedByFullName = _contactService.GetByLoginId(issue.CreatedBy.Value).FullName();
+                                    issue.CreatedByFullName = _contactService.GetByLoginId(issue.CreatedBy.Value)?.FullName();
                                 }
                             }
                         }

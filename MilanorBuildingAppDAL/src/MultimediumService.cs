@@ -602,6 +602,7 @@ namespace Milanor.Building.App.DAL
 
         class StructureMultimediaSummary : MultimediaSummary
         {
+            public int? BuildingStructureId { get; set; }
             public StructureType StructureType { get; set; }
         }
 
@@ -663,7 +664,8 @@ namespace Milanor.Building.App.DAL
             else
             {
                 var allowedBuildingsMultimediumIds = structureHavingPermissions.Where(e => e.RootStructureId.HasValue).Select(e => e.RootStructureId.Value).Distinct().ToList();
-                var allowedMultimediumIds = buildingStructureMultimediaSummaries.Where(e => allowedBuildingsMultimediumIds.Contains(e.StructureId)).Select(e => e.MultimediumId);
+                // A structure inside a building is permitted through its building.
+                var allowedMultimediumIds = buildingStructureMultimediaSummaries.Where(e => allowedBuildingsMultimediumIds.Contains(e.BuildingStructureId ?? e.StructureId)).Select(e => e.MultimediumId);
                 structureMultimediumIds.AddRange(allowedMultimediumIds);
             }
 

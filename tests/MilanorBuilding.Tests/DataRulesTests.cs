@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Milanor.Building.App.DAL;
+using Milanor.Building.App.DAL.Template;
 using Milanor.Building.App.Model.Table;
 using Milanor.Building.App.ViewModel;
 using Milanor.Building.Common.Enums;
@@ -104,6 +105,41 @@ namespace MilanorBuilding.Tests
             await issues.Update(issues.Get(issue.Id.Value));
 
             Assert.Equal(parts[1].Id, issues.Get(issue.Id.Value).ElementStructureId);
+        }
+
+        [Fact]
+        public async Task IssueOfALoginWithoutAContactOpens()
+        {
+            ReserveIds(nameof(Address), 2000, 2002);
+            ReserveIds(nameof(Structure), 3000, 3010);
+            ReserveIds(nameof(Issue), 5000, 5002);
+            ReserveIds(nameof(IssueLog), 6000, 6004);
+            var created = await _device.Resolve<IBuildingService>().Create(null, new Address { Street = "Main Street", City = "Ghent" });
+            var issue = new Issue { StructureId = created.StructureId, Description = "Crack in the wall" };
+            await _device.Resolve<IIssueService>().Add(issue);
+            var viewModel = new EditIssueViewModel(_device.Resolve<IContactService>(), _device.Resolve<IStructureService>(), _device.Resolve<IIssueService>(), _device.Resolve<ITemplateCheckPointService>(),
+                _device.Resolve<IActionService>(), _device.Resolve<IInterventionTeamService>(), _device.Resolve<IInspectionService>(), _device.Resolve<IErrorService>(), _device.Resolve<IReadOnlyUserStoreService>());
+
+            await viewModel.Load(issue.Id.Value);
+
+            Assert.Null(viewModel.IssueCreator);
+        }
+
+        [Fact]
+        public async Task PhotoOfAFloorIsDownloadedForAPermissionOnItsBuilding()
+        {
+            ReserveIds(nameof(Address), 2000, 2002);
+            ReserveIds(nameof(Structure), 3000, 3010);
+            var building = await _device.Resolve<IBuildingService>().Create(null, new Address { Street = "Main Street", City = "Ghent" });
+            var floor = _database.Table<Structure>().First(s => s.ParentStructureId == building.StructureId);
+            _database.Insert(new BusinessProduct { Id = 1, ProductType = BuildingProductType.PremiumSubscription });
+            _database.Insert(new Role { Id = 1, Label = "Inspector" });
+            _database.Insert(new RolePermission { Id = 1, RoleId = 1, Permission = Permission.InspectionsExecuteInspect });
+            _database.Insert(new LoginRole { Id = 1, LoginId = 7, RoleId = 1, RootStructureId = building.StructureId });
+            _database.InsertFromServer(new Multimedium { Id = 1, Type = MultimediumType.Image, FileStoreId = 1, FileStoreReference = "photo" });
+            _database.InsertFromServer(new StructureMultimedium { Id = 1, StructureId = floor.Id.Value, MultimediumId = 1 });
+
+            Assert.Equal(1, Assert.Single(_device.Resolve<IMultimediumService>().GetMultimediaToDownload()).Id);
         }
 
         [Fact]
