@@ -84,6 +84,7 @@ namespace MilanorBuilding.Tests
         [Theory]
         [InlineData(null, true)]
         [InlineData(CountryType.NL, false)]
+        [InlineData(CountryType.UnitedStates, true)]
         public void ImperialUnitSystem(CountryType? country, bool expected)
         {
             Assert.Equal(expected, CountryRules.IsCountryWithImperialUnitSystem(country));

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Translations;
+using Milanor.Common.Culture;
 using Milanor.Common.Enums;
 
 namespace Milanor.Building.Common.Rules
@@ -89,14 +90,14 @@ namespace Milanor.Building.Common.Rules
         }
 
         /// <summary>
-        /// A null country counts as imperial. A name that RegionInfo cannot resolve throws
-        /// ArgumentException, which is caught, so that country counts as metric.
+        /// A null country counts as imperial. The region is found by the country's code or name;
+        /// a country without a known region counts as metric.
         /// </summary>
         public static bool IsCountryWithImperialUnitSystem(CountryType? country)
         {
             try
             {
-                return country == null || !new RegionInfo(country.ToString()).IsMetric;
+                return country == null || CultureParser.GetRegion(country.Value)?.IsMetric == false;
             }
             catch (Exception)
             {

@@ -65,7 +65,7 @@ namespace Milanor.Common.Culture
         /// The country's name is a two- or three-letter ISO code or the region's English name
         /// (spaces and underscores left out).
         /// </summary>
-        private static RegionInfo GetRegion(CountryType country)
+        public static RegionInfo GetRegion(CountryType country)
         {
             var name = country.ToString().Replace("_", "");
             return CultureInfo.GetCultures(CultureTypes.SpecificCultures)
