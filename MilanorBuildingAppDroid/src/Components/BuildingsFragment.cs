@@ -230,9 +230,16 @@ namespace Milanor.Building.App.Droid.Components
             // the user chooses between a building and a site.
             if (_siteStructureId != null)
             {
-                var building = await ViewModel.AddBuildingToSiteAsync(_siteStructureId.Value);
+                try
+                {
+                    var building = await ViewModel.AddBuildingToSiteAsync(_siteStructureId.Value);
                 
-                StartActivity(Components.Buildings.BuildingEditActivity.New(Context, building.StructureId, new System.WeakReference<Components.Buildings.IBuildingEditHandler>(this)));
+                    StartActivity(Components.Buildings.BuildingEditActivity.New(Context, building.StructureId, new System.WeakReference<Components.Buildings.IBuildingEditHandler>(this)));
+                }
+                catch (System.Exception e)
+                {
+                    ExceptionHelper.HandleException(e, ViewModel, Context);
+                }
             }
             else
             {
@@ -272,13 +279,20 @@ namespace Milanor.Building.App.Droid.Components
                     .SetMessage(string.Format(Localization.DuplicateStructureMessage, structure.Label))
                     .SetPositiveButton(Localization.Duplicate, async (senderAlert, args) =>
                     {
-                        if (structure.Type == StructureType.Site)
+                        try
                         {
-                            await ViewModel.CopySiteStructure(structure.StructureId);
+                            if (structure.Type == StructureType.Site)
+                            {
+                                await ViewModel.CopySiteStructure(structure.StructureId);
+                            }
+                            else
+                            {
+                                await ViewModel.CopyStructure(structure.StructureId);
+                            }
                         }
-                        else
+                        catch (System.Exception e)
                         {
-                            await ViewModel.CopyStructure(structure.StructureId);
+                            ExceptionHelper.HandleException(e, ViewModel, Context);
                         }
 
                         // Reloads so the copy appears in the list.

@@ -23,6 +23,7 @@ namespace Milanor.Building.App.Droid.Extensions
         private readonly View _view;
         private readonly bool _allowAnimate;
         private readonly bool _focusOnError;
+        private ColorStateList _hintTextColor;
 
         public ValidationHandler(View view, bool allowAnimate, bool focusOnError)
         {
@@ -41,8 +42,13 @@ namespace Milanor.Building.App.Droid.Extensions
             {
                 if (rule.ValidationResult.IsValid)
                 {
-                    // A valid result only redraws the view; any red filter or danger hint colour
-                    // set earlier is not removed here.
+                    // A valid result takes back the red filter and the hint colour of an earlier
+                    // invalid one; the redraw gives a SplitLabelView its own colours again.
+                    _view.Background?.ClearColorFilter();
+                    if (_hintTextColor != null && (_view.Parent as TextInputLayout ?? _view.Parent?.Parent as TextInputLayout) is TextInputLayout layout)
+                    {
+                        layout.DefaultHintTextColor = _hintTextColor;
+                    }
                     _view.Invalidate();
                 }
                 else
@@ -67,6 +73,7 @@ namespace Milanor.Building.App.Droid.Extensions
                         if (t != null)
                         {
                             var danger = t.Context.GetColorCompat(Resource.Color.colorDanger).ToArgb();
+                            _hintTextColor ??= t.DefaultHintTextColor;
                             t.DefaultHintTextColor = new ColorStateList(States
                                 , new[] {
                                     danger, //enabled

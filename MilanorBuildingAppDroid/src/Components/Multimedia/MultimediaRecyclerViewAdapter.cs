@@ -113,7 +113,7 @@ namespace Milanor.Building.App.Droid.Components.Multimedia
         }
     }
 
-    class MultimediumThumbnailViewHolder : RecyclerView.ViewHolder
+    class MultimediumThumbnailViewHolder : RecyclerView.ViewHolder, View.IOnTouchListener
     {
         private EventHandler<int> _clickEventHandler;
 
@@ -135,6 +135,8 @@ namespace Milanor.Building.App.Droid.Components.Multimedia
             ImageView = ItemView.FindViewById<ImageView>(Resource.Id.thumbnail_image_view);
             PlayIconView = ItemView.FindViewById<ImageView>(Resource.Id.list_item_play_image_view);
             CommentTextView = ItemView.FindViewById<TextView>(Resource.Id.thumbnail_comment_text_view);
+
+            ItemView.SetOnTouchListener(this);
         }
 
         /// <summary>

@@ -217,7 +217,8 @@ namespace Milanor.Building.App.Droid.Components.Inspections.Evaluation
             _executorEmailView.TextChanged += OnEmailChanged;
             if (_interventionTeamView.SelectedValue != null)
             {
-                _executorEmailView.Text = _interventionTeams.Where(it => it.Id.Equals(_interventionTeamView.SelectedValue)).FirstOrDefault().Email;
+                // A team missing from the list gives no email, as in the initializer above.
+                _executorEmailView.Text = _interventionTeams?.Where(it => it.Id.Equals(_interventionTeamView.SelectedValue)).FirstOrDefault()?.Email;
             }
             _executorEmailLayout = new CenteredTextInputLayout(_context)
             {
