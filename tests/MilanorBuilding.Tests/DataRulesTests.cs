@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Milanor.Building.App.DAL;
 using Milanor.Building.App.DAL.Template;
+using Milanor.Building.App.Model;
 using Milanor.Building.App.Model.Table;
 using Milanor.Building.App.ViewModel;
 using Milanor.Building.Common.Enums;
@@ -37,6 +38,14 @@ namespace MilanorBuilding.Tests
 
         private void ReserveIds(string tableName, int startId, int endId) =>
             _database.Insert(new ReservedIdRange { TableName = tableName, StartId = startId, EndId = endId });
+
+        /// <summary>A building made through the data layer, with ids reserved for its address and structures.</summary>
+        private Task<BuildingSummary> NewBuilding()
+        {
+            ReserveIds(nameof(Address), 2000, 2002);
+            ReserveIds(nameof(Structure), 3000, 3010);
+            return _device.Resolve<IBuildingService>().Create(null, new Address { Street = "Main Street", City = "Ghent" });
+        }
 
         [Fact]
         public async Task InsertWithoutReservedIdsWhileOfflineFails()
@@ -77,10 +86,8 @@ namespace MilanorBuilding.Tests
         public async Task ContactOfABuildingIsListedWithItsFunction()
         {
             ReserveIds(nameof(Contact), 1000, 1002);
-            ReserveIds(nameof(Address), 2000, 2002);
-            ReserveIds(nameof(Structure), 3000, 3010);
             ReserveIds(nameof(StructureContact), 4000, 4002);
-            var created = await _device.Resolve<IBuildingService>().Create(null, new Address { Street = "Main Street", City = "Ghent" });
+            var created = await NewBuilding();
             var contact = new Contact { LastName = "Plumber" };
             await _device.Resolve<IContactService>().Add(contact);
 
@@ -92,11 +99,9 @@ namespace MilanorBuilding.Tests
         [Fact]
         public async Task UpdatedIssueKeepsItsElementBesideItsLocation()
         {
-            ReserveIds(nameof(Address), 2000, 2002);
-            ReserveIds(nameof(Structure), 3000, 3010);
             ReserveIds(nameof(Issue), 5000, 5002);
             ReserveIds(nameof(IssueLog), 6000, 6004);
-            var created = await _device.Resolve<IBuildingService>().Create(null, new Address { Street = "Main Street", City = "Ghent" });
+            var created = await NewBuilding();
             var parts = _database.Table<Structure>().Where(s => s.ParentStructureId == created.StructureId).ToList();
             var issues = _device.Resolve<IIssueService>();
             var issue = new Issue { StructureId = parts[0].Id, ElementStructureId = parts[1].Id, Description = "Crack in the wall" };
@@ -110,11 +115,9 @@ namespace MilanorBuilding.Tests
         [Fact]
         public async Task IssueOfALoginWithoutAContactOpens()
         {
-            ReserveIds(nameof(Address), 2000, 2002);
-            ReserveIds(nameof(Structure), 3000, 3010);
             ReserveIds(nameof(Issue), 5000, 5002);
             ReserveIds(nameof(IssueLog), 6000, 6004);
-            var created = await _device.Resolve<IBuildingService>().Create(null, new Address { Street = "Main Street", City = "Ghent" });
+            var created = await NewBuilding();
             var issue = new Issue { StructureId = created.StructureId, Description = "Crack in the wall" };
             await _device.Resolve<IIssueService>().Add(issue);
             var viewModel = new EditIssueViewModel(_device.Resolve<IContactService>(), _device.Resolve<IStructureService>(), _device.Resolve<IIssueService>(), _device.Resolve<ITemplateCheckPointService>(),
@@ -128,9 +131,7 @@ namespace MilanorBuilding.Tests
         [Fact]
         public async Task PhotoOfAFloorIsDownloadedForAPermissionOnItsBuilding()
         {
-            ReserveIds(nameof(Address), 2000, 2002);
-            ReserveIds(nameof(Structure), 3000, 3010);
-            var building = await _device.Resolve<IBuildingService>().Create(null, new Address { Street = "Main Street", City = "Ghent" });
+            var building = await NewBuilding();
             var floor = _database.Table<Structure>().First(s => s.ParentStructureId == building.StructureId);
             _database.Insert(new BusinessProduct { Id = 1, ProductType = BuildingProductType.PremiumSubscription });
             _database.Insert(new Role { Id = 1, Label = "Inspector" });
@@ -173,15 +174,13 @@ namespace MilanorBuilding.Tests
         [Fact]
         public async Task CharacteristicMatchedByTwoLinksListsEachValueOnce()
         {
-            ReserveIds(nameof(Address), 2000, 2002);
-            ReserveIds(nameof(Structure), 3000, 3010);
             _database.Insert(new Template.CharacteristicCategory { Id = 1, Label = "Roof", Active = true });
             _database.Insert(new Template.Characteristic { Id = 1, Label = "Roof type", Active = true });
             _database.Insert(new Template.CharacteristicValue { Id = 1, TemplateCharacteristicId = 1, Label = "Flat", Active = true });
             _database.Insert(new Template.CharacteristicValue { Id = 2, TemplateCharacteristicId = 1, Label = "Pitched", Active = true, Index = 1 });
             _database.Insert(new Template.CharacteristicLink { Id = 1, TemplateCharacteristicId = 1, TemplateCharacteristicCategoryId = 1, StructureType = StructureType.Building, Active = true });
             _database.Insert(new Template.CharacteristicLink { Id = 2, TemplateCharacteristicId = 1, TemplateCharacteristicCategoryId = 1, OnRootStructure = true, Active = true });
-            var building = await _device.Resolve<IBuildingService>().Create(null, new Address { Street = "Main Street", City = "Ghent" });
+            var building = await NewBuilding();
 
             var category = Assert.Single(_device.Resolve<IStructureCharacteristicService>().GetCharacteristicsWithTemplates(building.StructureId));
 

@@ -25,6 +25,12 @@ namespace Milanor.Building.App.Droid.Extensions
         private readonly bool _focusOnError;
         private ColorStateList _hintTextColor;
 
+        /// <summary>
+        /// The TextInputLayout may be the parent or the grandparent, depending on whether an inner
+        /// frame wraps the edit text.
+        /// </summary>
+        private TextInputLayout InputLayout => _view.Parent as TextInputLayout ?? _view.Parent?.Parent as TextInputLayout;
+
         public ValidationHandler(View view, bool allowAnimate, bool focusOnError)
         {
             _view = view;
@@ -45,7 +51,7 @@ namespace Milanor.Building.App.Droid.Extensions
                     // A valid result takes back the red filter and the hint colour of an earlier
                     // invalid one; the redraw gives a SplitLabelView its own colours again.
                     _view.Background?.ClearColorFilter();
-                    if (_hintTextColor != null && (_view.Parent as TextInputLayout ?? _view.Parent?.Parent as TextInputLayout) is TextInputLayout layout)
+                    if (_hintTextColor != null && InputLayout is TextInputLayout layout)
                     {
                         layout.DefaultHintTextColor = _hintTextColor;
                     }
@@ -66,9 +72,7 @@ namespace Milanor.Building.App.Droid.Extensions
 
                     if (_allowAnimate && animate)
                     {
-                        // The TextInputLayout may be the parent or the grandparent, depending on
-                        // whether an inner frame wraps the edit text.
-                        var t = _view.Parent as TextInputLayout ?? _view.Parent?.Parent as TextInputLayout;
+                        var t = InputLayout;
                         var v = (View)t ?? _view;
                         if (t != null)
                         {

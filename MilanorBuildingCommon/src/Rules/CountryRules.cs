@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using Milanor.Building.Common.Enums;
 using Milanor.Building.Common.Translations;
